@@ -1,0 +1,12 @@
+using Object = UnityEngine.Object;
+
+public class AchieveItem : NUIInterface
+{
+    public AchieveItem()
+    {
+        // No widget fields are declared, and the node-name string is left empty.
+        _nodeNames = string.Empty;
+        _windowName = "AchieveItem";
+        init();
+    }
+}

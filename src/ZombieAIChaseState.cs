@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base chase behaviour unchanged.
+/// </summary>
+public class ZombieAIChaseState : ZombieAIBaseChaseState {
+	
+}
