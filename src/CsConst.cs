@@ -1,5 +1,4 @@
 using UnityEngine;
-using Wit.Data;
 
 public class CsConst
 {

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using VelteLix;
 using System.Collections.Generic;
+using OnPlayerValueChanged = PlayerStoreData.OnPlayerValueChanged;
 
 /// <summary>
 /// 选人场景脚本

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using cn.garrilio.ugui;
 
 /// <summary>
 /// Holds the equipment places and their draggable items; itemSet maps every place to its item or to

@@ -1,8 +1,5 @@
 using UnityEngine;
 using VelteLix;
-using WitComponent;
-using GameWit.WActor;
-using GameWit.WMap;
 
 /// <summary>
 /// 可以站立的点

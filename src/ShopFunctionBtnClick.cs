@@ -1,5 +1,4 @@
 using UnityEngine;
-using cn.garrilio.ugui;
 
 /// <summary>
 /// Public parameterless handlers for the shop menu buttons; each looks up OutPanel by name on every

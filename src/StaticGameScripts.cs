@@ -7,12 +7,6 @@ using System.Xml.Serialization;
 
 using UnityEngine;
 
-public enum ScriptLanguage
-{
-    Chinese,
-    English
-}
-
 
 public static class StaticGameScripts
 {

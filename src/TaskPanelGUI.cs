@@ -1,5 +1,4 @@
 using UnityEngine;
-using WitCsCommon;
 using VelteLix;
 
 /// <summary>

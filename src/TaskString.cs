@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using OnPlayerValueChanged = PlayerStoreData.OnPlayerValueChanged;
 
 /// <summary>
 /// Hosts the level-select dialogs: fills each panel's labels and textures from a data object, then

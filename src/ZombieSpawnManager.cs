@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using VelteLix;
-using VelteLix.Dispatcher;
+using Dispatcher = VelteLix.Dispatcher;
 public class ZombieSpawnManager : MonoBehaviour {
 	public List<SpawnArea> spawnAreas;
 	[HideInInspector]

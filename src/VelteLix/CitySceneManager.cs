@@ -5,7 +5,6 @@ namespace VelteLix
 	using System.Collections;
 	using System.Collections.Generic;
 	using UnityEngine;
-	using WIT.UI;
 
 	/// <summary>
 	/// Singleton that owns the city scene's grid, its building GameObjects, the queue of building

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using WitSocket;
-using WitCsCommon;
 
 namespace VelteLix
 {

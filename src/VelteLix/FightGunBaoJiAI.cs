@@ -1,7 +1,3 @@
-using zGame;
-using Com.Game.Module;
-using com.game;
-using Com.Game.Manager;
 using UnityEngine;
 
 namespace VelteLix

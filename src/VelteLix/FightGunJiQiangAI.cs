@@ -1,8 +1,4 @@
 using System.Collections.Generic;
-using zGame;
-using Com.Game.Module;
-using com.game;
-using Com.Game.Manager;
 using UnityEngine;
 
 namespace VelteLix

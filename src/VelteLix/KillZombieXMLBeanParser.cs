@@ -1,5 +1,4 @@
 using System;
-using com.qq.wemi.utils;
 using UnityEngine;
 using ProtoBuf;
 using JsonFx.Json;

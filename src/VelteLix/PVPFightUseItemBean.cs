@@ -1,7 +1,5 @@
 using System.Xml.Serialization;
 using UnityEngine;
-using Kernel.Data;
-using Kernel.Module;
 
 namespace VelteLix
 {

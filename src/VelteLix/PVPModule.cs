@@ -2,8 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
-using Kernel.Data;
-using Kernel.Module;
 
 namespace VelteLix
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using com.evnora;
 using VelteLix;
-using JSONDef;
 
 namespace VelteLix
 {

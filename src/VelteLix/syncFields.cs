@@ -1,8 +1,6 @@
 using System;
 using System.Reflection;
 using UnityEngine;
-using WitSocket;
-using WitCsCommon;
 
 namespace VelteLix
 {

@@ -1,0 +1,4 @@
+namespace Wit
+{
+  public delegate void WitAcceptCB(WitSocket pSocket, WitAsyncAcceptArgs pArgs);
+}

@@ -1,0 +1,8 @@
+namespace Wit
+{
+  public class WitAsyncConnectArgs
+  {
+    public bool Success;
+    public string Msg;
+  }
+}

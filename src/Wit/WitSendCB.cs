@@ -1,0 +1,4 @@
+namespace Wit
+{
+  public delegate void WitSendCB(int iSent);
+}

@@ -1,0 +1,8 @@
+namespace Wit
+{
+  public enum WitSocketType
+  {
+    TCP,
+    UDP,
+  }
+}
