@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using VelteLix;
+using OnPlayerValueChanged = PlayerStoreData.OnPlayerValueChanged;
 
 //战斗场景的NGUI的UI逻辑
 public class BattleSceneNGUI : MonoBehaviour {

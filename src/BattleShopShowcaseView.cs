@@ -1,5 +1,4 @@
 using UnityEngine;
-using VelteLix.Shop;
 
 /// <summary>
 /// A single-item card for the in-battle shop, drawn through OverlayPanelGUI.

@@ -1,4 +1,5 @@
 using Object = UnityEngine.Object;
+namespace VelteLix;
 
 public class ChooseSkillItem : NUIInterface
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using String = System.String;
-using ItemID = VelteLix.Shop.ItemShooping.ItemID;
-using UnityEngineInternal;
-using VelteLix.Shop;
 using VelteLix;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using String = System.String;
-using Innate = VelteLix.Shop.Innate;
-using VelteLix.Shop;
 using VelteLix;
 
 /// <summary>

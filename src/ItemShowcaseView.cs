@@ -1,5 +1,4 @@
 using UnityEngine;
-using VelteLix.Shop;
 
 /// <summary>
 /// One shop card holding up to two items stacked vertically; the lower slot is optional and stays

@@ -32,6 +32,17 @@ namespace UnityEngine
             return c;
         }
 
+        // Stand-in only: an engine component's share of each frame (animation, sound, particles).
+        internal virtual void Advance(float deltaTime)
+        {
+        }
+
+        // Stand-in only: after Instantiate copied the fields, an engine component copies the state
+        // that a field copy would share with the original.
+        internal virtual void Copied(Component original)
+        {
+        }
+
         public GameObject gameObject
         {
             get { return owner; }
@@ -40,6 +51,47 @@ namespace UnityEngine
         public Transform transform
         {
             get { return owner == null ? null : owner.transform; }
+        }
+
+        // The old shortcuts, to the object's first component of each engine type.
+        public Renderer renderer
+        {
+            get { return owner == null ? null : owner.GetComponent<Renderer>(); }
+        }
+
+        public Collider collider
+        {
+            get { return owner == null ? null : owner.GetComponent<Collider>(); }
+        }
+
+        public Rigidbody rigidbody
+        {
+            get { return owner == null ? null : owner.GetComponent<Rigidbody>(); }
+        }
+
+        public Animation animation
+        {
+            get { return owner == null ? null : owner.GetComponent<Animation>(); }
+        }
+
+        public AudioSource audio
+        {
+            get { return owner == null ? null : owner.GetComponent<AudioSource>(); }
+        }
+
+        public Camera camera
+        {
+            get { return owner == null ? null : owner.GetComponent<Camera>(); }
+        }
+
+        public Light light
+        {
+            get { return owner == null ? null : owner.GetComponent<Light>(); }
+        }
+
+        public ParticleSystem particleSystem
+        {
+            get { return owner == null ? null : owner.GetComponent<ParticleSystem>(); }
         }
 
         public override string name

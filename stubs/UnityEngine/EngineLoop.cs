@@ -76,12 +76,14 @@ namespace UnityEngine
                 fixedTime -= Time.fixedDeltaTime;
                 Time.inFixedUpdate = true;
                 Phase("FixedUpdate");
+                Physics.Simulate(Time.fixedDeltaTime);
                 Time.inFixedUpdate = false;
                 ResumeCoroutines(Coroutine.Wait.FixedUpdate);
             }
             Phase("Update");
             RunInvokes();
             ResumeCoroutines(Coroutine.Wait.NextFrame);
+            AdvanceComponents(Time.deltaTime);
             Phase("LateUpdate");
             GUI.BeginPass();
             Phase("OnGUI");
@@ -266,6 +268,25 @@ namespace UnityEngine
                 MonoBehaviour b = held[0];
                 held.RemoveAt(0);
                 Refresh(b, false);
+            }
+        }
+
+        // The engine's own components (animation, sound, particles) move on after Update, as in Unity.
+        static void AdvanceComponents(float deltaTime)
+        {
+            foreach (GameObject go in objects.ToArray())
+            {
+                if (go.destroyed || !go.activeInHierarchy)
+                {
+                    continue;
+                }
+                foreach (Component c in go.components.ToArray())
+                {
+                    if (!c.destroyed)
+                    {
+                        c.Advance(deltaTime);
+                    }
+                }
             }
         }
 

@@ -112,6 +112,12 @@ namespace UnityEngine
             return Clickable(image == null ? null : image.name, style);
         }
 
+        public static string TextField(Rect position, string text)
+        {
+            Record(text);
+            return text;
+        }
+
         public static bool Toggle(Rect position, bool value, string text)
         {
             return Toggle(position, value, text, skin.GetStyle("toggle"));

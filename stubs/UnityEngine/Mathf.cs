@@ -137,6 +137,15 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
+        public static float MoveTowards(float current, float target, float maxDelta)
+        {
+            if (Abs(target - current) <= maxDelta)
+            {
+                return target;
+            }
+            return current + (target > current ? maxDelta : -maxDelta);
+        }
+
         public static float InverseLerp(float a, float b, float value)
         {
             if (a != b)

@@ -207,6 +207,10 @@ namespace UnityEngine
             {
                 CopyFields(pair[0], pair[1], map);
             }
+            foreach (Component[] pair in pairs)
+            {
+                pair[1].Copied(pair[0]);
+            }
             EngineLoop.Register(rootCopy);
             if (rootCopy.activeInHierarchy)
             {

@@ -1,0 +1,4 @@
+public enum BackColor
+{
+    orangePic
+}

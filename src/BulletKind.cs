@@ -1,0 +1,5 @@
+public enum BulletKind
+{
+	Bullet,
+	Fire,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// What kind of thing a DamagableObject is.
+/// </summary>
+public enum DamageableObjectType
+{
+	Player,
+	Zombie,
+	Building,
+	Item,
+}

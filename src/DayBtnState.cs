@@ -1,0 +1,6 @@
+public enum DayBtnState
+{
+    Normal,
+    HasReward,
+    Cilcked
+}

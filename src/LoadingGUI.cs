@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// The loading page: loads GlobalPlayerInfo.nextLevelName, the level chosen before it, and shows
+/// the progress. When the scene package had to be downloaded first, DownloadScene calls
+/// OnFinishDownloadAsset to go on.
+/// </summary>
+public class LoadingGUI : MonoBehaviour
+{
+    private AsyncOperation loading;
+
+    void Start()
+    {
+        if (GetComponent<DownloadScene>() == null || !GetComponent<DownloadScene>().enabled)
+        {
+            OnFinishDownloadAsset();
+        }
+    }
+
+    public void OnFinishDownloadAsset()
+    {
+        if (loading == null)
+        {
+            loading = Application.LoadLevelAsync(GlobalPlayerInfo.Instance.nextLevelName);
+        }
+    }
+
+    void OnGUI()
+    {
+        if (loading != null)
+        {
+            GUI.Label(CsGUI.CRect(412, 600, 200, 40), StaticGameScripts.GetSceneScript("MainMenu").GetScript("Loading") + loading.progress.ToString("P0"));
+        }
+    }
+}

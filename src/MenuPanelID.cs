@@ -1,0 +1,6 @@
+public enum MenuPanelID
+{
+    Achieve,
+    Sign,
+    Task
+}

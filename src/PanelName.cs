@@ -1,0 +1,8 @@
+public enum PanelName
+{
+    CheckLinePanel,
+    CheckNetPanelNoWeb,
+    CheckNetPanelWeb,
+    MuitGameName,
+    MuitGamePass
+}

@@ -1,0 +1,8 @@
+public enum PanelType
+{
+    Balance,
+    Dead,
+    Pause,
+    Setting,
+    Shop
+}

@@ -1,0 +1,9 @@
+public enum ShouChongItemType
+{
+    Weapon,
+    Item,
+    item,
+    gold,
+    diamond,
+    unLockChar
+}

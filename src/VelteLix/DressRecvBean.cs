@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace VelteLix
+{
+    [ProtoContract]
+    public class DressRecvBean : OrderBeanInterface
+    {
+        [ProtoMember(1)]
+        public string cmd;
+        [ProtoMember(2)]
+        public string success;
+        [ProtoMember(3)]
+        public string msg;
+        [ProtoMember(4)]
+        public string uid;
+        [ProtoMember(5)]
+        public List<string> array;
+    }
+}

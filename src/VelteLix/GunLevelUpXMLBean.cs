@@ -1,0 +1,11 @@
+namespace VelteLix
+{
+    // Gun part strengthening cost, keyed by gunId + part type + part level:
+    // money = exp * gunCharacter * money.
+    public class GunLevelUpXMLBean
+    {
+        public string id;
+        public float gunCharacter;
+        public float money;
+    }
+}

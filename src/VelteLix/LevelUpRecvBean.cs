@@ -1,0 +1,19 @@
+using ProtoBuf;
+
+namespace VelteLix
+{
+    [ProtoContract]
+    public class LevelUpRecvBean : OrderBeanInterface
+    {
+        [ProtoMember(1)]
+        public string cmd;
+        [ProtoMember(2)]
+        public string success;
+        [ProtoMember(3)]
+        public string msg;
+        [ProtoMember(4)]
+        public int level;
+        [ProtoMember(5)]
+        public int expPool;
+    }
+}

@@ -1,0 +1,15 @@
+namespace VelteLix
+{
+    // A main role level: its hp bonus, the soldier and skill slots of the pre-battle choice, and
+    // how many soldiers, competitive and decorative buildings the city may hold.
+    public class MainRoleLevelUpXMLBean
+    {
+        public int level;
+        public int hp;
+        public int soldierTrough;
+        public int skillTrough;
+        public int shiBingCount;
+        public int jingJiCount;
+        public int zhuangShiCount;
+    }
+}

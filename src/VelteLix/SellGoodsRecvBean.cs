@@ -1,0 +1,15 @@
+using ProtoBuf;
+
+namespace VelteLix
+{
+    [ProtoContract]
+    public class SellGoodsRecvBean : OrderBeanInterface
+    {
+        [ProtoMember(1)]
+        public string cmd;
+        [ProtoMember(2)]
+        public string success;
+        [ProtoMember(3)]
+        public string msg;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using ProtoBuf;
+
+namespace VelteLix
+{
+    public class ServerEditorBean
+    {
+    }
+}

@@ -1,0 +1,23 @@
+using ProtoBuf;
+
+namespace VelteLix
+{
+    // What skill_query returns about a player: the gun, the outfit and the three skills that
+    // RoleModule's buttons (wuqi, zhuangbei, skillOne..skillThree) show.
+    [ProtoContract]
+    public class SkillNewBean
+    {
+        [ProtoMember(1)]
+        public string uid;
+        [ProtoMember(2)]
+        public string wuqi;
+        [ProtoMember(3)]
+        public string zhuangbei;
+        [ProtoMember(4)]
+        public string skillOne;
+        [ProtoMember(5)]
+        public string skillTwo;
+        [ProtoMember(6)]
+        public string skillThree;
+    }
+}

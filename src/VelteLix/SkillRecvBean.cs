@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace VelteLix
+{
+    [ProtoContract]
+    public class SkillRecvBean : OrderBeanInterface
+    {
+        [ProtoMember(1)]
+        public string cmd;
+        [ProtoMember(2)]
+        public string success;
+        [ProtoMember(3)]
+        public string msg;
+        [ProtoMember(4)]
+        public string handler;
+        [ProtoMember(5)]
+        public string skillName;
+        [ProtoMember(6)]
+        public int goldMoney;
+        [ProtoMember(7)]
+        public int diamondMoney;
+        [ProtoMember(8)]
+        public int gloryMoney;
+        [ProtoMember(9)]
+        public List<FightSkillBean> fightSkillList;
+        [ProtoMember(10)]
+        public List<HeroBean> heroList;
+    }
+}

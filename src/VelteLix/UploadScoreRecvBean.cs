@@ -1,0 +1,19 @@
+using ProtoBuf;
+
+namespace VelteLix
+{
+    [ProtoContract]
+    public class UploadScoreRecvBean : OrderBeanInterface
+    {
+        [ProtoMember(1)]
+        public string cmd;
+        [ProtoMember(2)]
+        public string success;
+        [ProtoMember(3)]
+        public string msg;
+        [ProtoMember(4)]
+        public string isRecord;
+        [ProtoMember(5)]
+        public int highScore;
+    }
+}

@@ -1,0 +1,5 @@
+public enum WarnType
+{
+    BuyConfirmation,
+    NotEnought
+}

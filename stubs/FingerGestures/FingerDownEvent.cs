@@ -1,0 +1,4 @@
+// Stands in for FingerGestures' FingerDownEvent: a finger touched the screen.
+public class FingerDownEvent : FingerEvent
+{
+}

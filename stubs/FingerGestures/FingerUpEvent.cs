@@ -1,0 +1,5 @@
+// Stands in for FingerGestures' FingerUpEvent: a finger left the screen.
+public class FingerUpEvent : FingerEvent
+{
+    public float TimeHeldDown;
+}

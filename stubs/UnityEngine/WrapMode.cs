@@ -1,0 +1,13 @@
+// Stands in for UnityEngine.WrapMode: what an animation does at the end of its clip.
+namespace UnityEngine
+{
+    public enum WrapMode
+    {
+        Default = 0,
+        Once = 1,
+        Clamp = 1,
+        Loop = 2,
+        PingPong = 4,
+        ClampForever = 8
+    }
+}
