@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using VelteLix;
 
 /// <summary>
 /// Base values set by InitWeapon. The buff multipliers are applied by the Weapon properties when

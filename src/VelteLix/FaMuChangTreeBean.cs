@@ -1,8 +1,6 @@
-using UnityEngine;
-using ProtoBuf;
-
 namespace VelteLix
 {
+    // Working state of the trees of the lumber yard (SongShu1, SongShu2); BuildingAIManager creates it by this name.
     public class FaMuChangTreeBean : AIBuildingBean
     {
     }

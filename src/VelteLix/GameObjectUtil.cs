@@ -7,7 +7,7 @@ namespace VelteLix {
     /// Static helpers for walking, showing, hiding and reconfiguring GameObject hierarchies. Every
     /// method is stateless except for the shared callback ID counter.
     /// </summary>
-    public class GameObjectUtil
+    public static class GameObjectUtil
     {
         /// <summary>
         /// Counter for iTween callback IDs. It is incremented before use, so the first ID handed
@@ -141,7 +141,7 @@ namespace VelteLix {
         /// scripts keep running. Instead they are moved to y = 10000, their renderers are switched
         /// off, and their ragdoll physics is made kinematic. Every other object is deactivated.
         /// </summary>
-        public static void hide(GameObject go)
+        public static void hide(this GameObject go)
         {
             GameObject child = null;
             Transform parent = null;
@@ -229,7 +229,7 @@ namespace VelteLix {
         /// Every other object, and all of its children, is activated, and unlike hide, children
         /// that were inactive are not skipped.
         /// </summary>
-        public static void show(GameObject go)
+        public static void show(this GameObject go)
         {
             GameObject child = null;
             Transform parent = null;
@@ -706,7 +706,7 @@ namespace VelteLix {
         /// Depth-first search through all descendants that returns the first name match, checking
         /// children before grandchildren within each branch. Go itself is never compared.
         /// </summary>
-        public static GameObject findChild(GameObject go, string name)
+        public static GameObject findChild(this GameObject go, string name)
         {
             GameObject child = null;
             GameObject result = null;

@@ -1,9 +1,16 @@
-using UnityEngine;
-using ProtoBuf;
-
 namespace VelteLix
 {
+    // A row of the role table, keyed by library name.
     public class RoleXMLBean
     {
+        public string libName = string.Empty;
+        public string icon = string.Empty;
+        public float hp;
+        public float speed;
+        public bool isFly;
+        public bool isMagicUseless;
+        public string deadEffect = string.Empty;
+        public string deadBoomLibName = string.Empty;
+        public bool deadHide;
     }
 }

@@ -1,9 +1,0 @@
-using UnityEngine;
-using ProtoBuf;
-
-namespace VelteLix
-{
-    public class XMLBean
-    {
-    }
-}

@@ -1,0 +1,279 @@
+// Stands in for the game server: listens on 127.0.0.1 and answers each order with the reply that ClientRecv names for its cmd.
+// Built by GameServer.csproj; stubs/Stubs.csproj leaves this folder out.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Xml;
+using VelteLix;
+
+namespace GameServer
+{
+    // Speaks the client's framing (VelteLix.Sockets.pack / readFrame): [int32 length][int32 order id][protobuf],
+    // big-endian. An order is looked up by id in ClientSend (cmd name and the bean class it was sent as) and
+    // decoded; when ClientRecv has a row for the same cmd, the reply bean of that row is sent back under its id,
+    // with cmd set, success "Y" (true where success is a bool), every field that the order carries under the same
+    // name and type copied over, and other text fields empty. Orders without a ClientRecv row get no reply.
+    public class Server : IDisposable
+    {
+        class OrderRow
+        {
+            public int id;
+            public string name;
+            public string bean;
+        }
+
+        readonly Dictionary<int, OrderRow> sendById = new Dictionary<int, OrderRow>();
+        readonly Dictionary<string, OrderRow> recvByName = new Dictionary<string, OrderRow>();
+        readonly Assembly beans = typeof(Sockets).Assembly;
+        readonly List<TcpClient> clients = new List<TcpClient>();
+        readonly List<string> received = new List<string>();
+        readonly object sync = new object();
+        readonly int requestedPort;
+        TcpListener listener;
+        Thread acceptThread;
+        volatile bool running;
+
+        // port 0 takes a free port (see Port once started). resourcesFolder holds config/socket/ClientSend.xml and
+        // ClientRecv.xml; null means the Resources folder beside this program (copied from the game project).
+        public Server(int port, string resourcesFolder = null)
+        {
+            requestedPort = port;
+            string folder = Path.Combine(resourcesFolder ?? Path.Combine(AppContext.BaseDirectory, "Resources"), "config", "socket");
+            ReadRows(Path.Combine(folder, "ClientSend.xml"), row => sendById[row.id] = row);
+            ReadRows(Path.Combine(folder, "ClientRecv.xml"), row => recvByName[row.name] = row);
+        }
+
+        public int Port { get; private set; }
+
+        // The cmd of every order read so far, in order of arrival.
+        public List<string> Received
+        {
+            get { lock (sync) { return new List<string>(received); } }
+        }
+
+        // Clients connected now.
+        public int ClientCount
+        {
+            get { lock (sync) { return clients.Count; } }
+        }
+
+        public void Start()
+        {
+            listener = new TcpListener(IPAddress.Loopback, requestedPort);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            running = true;
+            acceptThread = new Thread(AcceptLoop) { IsBackground = true, Name = "GameServer accept" };
+            acceptThread.Start();
+        }
+
+        public void Stop()
+        {
+            running = false;
+            try
+            {
+                if (listener != null)
+                {
+                    listener.Stop();
+                }
+            }
+            catch (Exception)
+            {
+            }
+            lock (sync)
+            {
+                foreach (TcpClient client in clients)
+                {
+                    client.Close();
+                }
+                clients.Clear();
+            }
+        }
+
+        public void Dispose()
+        {
+            Stop();
+        }
+
+        // Closes every client connection (the client sees the server close it) and keeps listening.
+        public void DropClients()
+        {
+            lock (sync)
+            {
+                foreach (TcpClient client in clients)
+                {
+                    client.Close();
+                }
+                clients.Clear();
+            }
+        }
+
+        // Sends a reply the client did not ask for: the bean under the ClientRecv id of cmd.
+        public void Push(string cmd, object bean)
+        {
+            OrderRow row;
+            if (!recvByName.TryGetValue(cmd, out row))
+            {
+                throw new ArgumentException("no ClientRecv order " + cmd);
+            }
+            byte[] frame = Sockets.pack(row.id, ProtoBufUtil.toBytes(bean));
+            lock (sync)
+            {
+                foreach (TcpClient client in clients)
+                {
+                    Write(client, frame);
+                }
+            }
+        }
+
+        static void ReadRows(string file, Action<OrderRow> add)
+        {
+            XmlDocument document = new XmlDocument();
+            document.XmlResolver = null;
+            document.Load(file);
+            foreach (XmlNode node in document.DocumentElement.ChildNodes)
+            {
+                XmlElement element = node as XmlElement;
+                if (element == null)
+                {
+                    continue;
+                }
+                OrderRow row = new OrderRow();
+                row.id = int.Parse(element.GetAttribute("id").Trim());
+                row.name = element.GetAttribute("name").Trim();
+                row.bean = element.GetAttribute("bean").Trim();
+                add(row);
+            }
+        }
+
+        void AcceptLoop()
+        {
+            while (running)
+            {
+                TcpClient client;
+                try
+                {
+                    client = listener.AcceptTcpClient();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                client.NoDelay = true;
+                lock (sync)
+                {
+                    clients.Add(client);
+                }
+                new Thread(() => ClientLoop(client)) { IsBackground = true, Name = "GameServer client" }.Start();
+            }
+        }
+
+        void ClientLoop(TcpClient client)
+        {
+            try
+            {
+                NetworkStream stream = client.GetStream();
+                int id;
+                byte[] payload;
+                while (running && Sockets.readFrame(stream, out id, out payload))
+                {
+                    byte[] reply = Answer(id, payload);
+                    if (reply != null)
+                    {
+                        Write(client, reply);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+            lock (sync)
+            {
+                clients.Remove(client);
+            }
+            client.Close();
+        }
+
+        static void Write(TcpClient client, byte[] frame)
+        {
+            try
+            {
+                lock (client)
+                {
+                    client.GetStream().Write(frame, 0, frame.Length);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        // The reply frame for one order, or null when the order gets none.
+        byte[] Answer(int id, byte[] payload)
+        {
+            OrderRow sendRow;
+            if (!sendById.TryGetValue(id, out sendRow))
+            {
+                Console.WriteLine("GameServer: unknown order id " + id);
+                return null;
+            }
+            lock (sync)
+            {
+                received.Add(sendRow.name);
+            }
+            OrderRow recvRow;
+            if (!recvByName.TryGetValue(sendRow.name, out recvRow))
+            {
+                return null;
+            }
+            Type replyType = beans.GetType("VelteLix." + recvRow.bean);
+            if (replyType == null)
+            {
+                Console.WriteLine("GameServer: no bean class " + recvRow.bean);
+                return null;
+            }
+            object order = null;
+            Type orderType = sendRow.bean == string.Empty ? null : beans.GetType("VelteLix." + sendRow.bean);
+            if (orderType != null)
+            {
+                order = payload.Length == 0 ? Activator.CreateInstance(orderType) : ProtoBufUtil.toObject(payload, orderType);
+            }
+            object reply = Activator.CreateInstance(replyType);
+            foreach (FieldInfo field in replyType.GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (field.Name == "cmd" && field.FieldType == typeof(string))
+                {
+                    field.SetValue(reply, sendRow.name);
+                    continue;
+                }
+                if (field.Name == "success")
+                {
+                    if (field.FieldType == typeof(string))
+                    {
+                        field.SetValue(reply, "Y");
+                    }
+                    else if (field.FieldType == typeof(bool))
+                    {
+                        field.SetValue(reply, true);
+                    }
+                    continue;
+                }
+                FieldInfo carried = order == null ? null : order.GetType().GetField(field.Name, BindingFlags.Public | BindingFlags.Instance);
+                if (carried != null && field.FieldType.IsAssignableFrom(carried.FieldType) && carried.GetValue(order) != null)
+                {
+                    field.SetValue(reply, carried.GetValue(order));
+                }
+                else if (field.FieldType == typeof(string) && field.GetValue(reply) == null)
+                {
+                    field.SetValue(reply, string.Empty);
+                }
+            }
+            byte[] bytes = ProtoBufUtil.toBytes(reply);
+            return Sockets.pack(recvRow.id, bytes);
+        }
+    }
+}
