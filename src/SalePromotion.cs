@@ -14,7 +14,7 @@ public class SalePromotion : MonoBehaviour
         saleWeapon = null;
         foreach (WeaponData data in StaticGameData.WeaponDataList)
         {
-            if (data.onSale && !PlayerStoreData.Instance.HasGun(data.id))
+            if (data.onSale == 1 && !PlayerStoreData.Instance.HasGun(data.id))
             {
                 saleWeapon = data;
                 break;

@@ -52,7 +52,6 @@ namespace VelteLix
 			initWindow("FriendView");
 			_root = (FriendView)view;
 			_root.layer = NUIInterface.MiddleLayer;
-			animationShow = true;
 			_scrollView = new NGUIScrollView(_root.Grid, false);
 
 			_root.addEvent(_root.CloseButton, Events.MOUSE_CLICK, closeClick);
@@ -88,6 +87,8 @@ namespace VelteLix
 			_root.addEvent(_root.QQ_JuJueButton, Events.MOUSE_CLICK, refuseClick);
 			_root.addEvent(_root.QQ_TongYiButton, Events.MOUSE_CLICK, agreeClick);
 			hide();
+			// Set after the first hide, which then hides at once instead of sliding out.
+			animationShow = true;
 		}
 
 		public override void show()

@@ -43,7 +43,6 @@ namespace VelteLix
 			initWindow("ComposeGemView");
 			_root = (ComposeGemView)view;
 			_root.layer = NUIInterface.MiddleLayer;
-			animationShow = true;
 			_root.addEvent(_root.CloseButton, Events.MOUSE_CLICK, closeClick);
 			_root.addEvent(_root.ComposeButton, Events.MOUSE_CLICK, composeClick);
 			_root.addEvent(_root.CancelButton, Events.MOUSE_CLICK, cancelClick);
@@ -53,6 +52,8 @@ namespace VelteLix
 			_root.addEvent(_root.ThourBG, Events.MOUSE_CLICK, slotClick);
 			_root.addEvent(_root.FiveBG, Events.MOUSE_CLICK, slotClick);
 			hide();
+			// Set after the first hide, which then hides at once instead of sliding out.
+			animationShow = true;
 		}
 
 		public override void show()

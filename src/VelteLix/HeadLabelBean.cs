@@ -5,7 +5,7 @@ namespace VelteLix
     // A label shown above a body: the label object, the body it follows and how high above it.
     public class HeadLabelBean
     {
-        public GameObject label;
+        public Transform label;
         public Transform body;
         public string resName;
         public float height;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -58,7 +57,6 @@ namespace VelteLix
 			initWindow("InlayGemView");
 			_root = (InlayGemView)view;
 			_root.layer = NUIInterface.MiddleLayer;
-			animationShow = true;
 			_root.addEvent(_root.CloseButton, Events.MOUSE_CLICK, closeClick);
 			_root.addEvent(_root.InlayButton, Events.MOUSE_CLICK, inlayClick);
 			_root.addEvent(_root.OpenButton, Events.MOUSE_CLICK, openClick);
@@ -69,6 +67,8 @@ namespace VelteLix
 			_root.addEvent(_root.ThourBG, Events.MOUSE_CLICK, holeFourClick);
 			_root.addEvent(_root.FiveBG, Events.MOUSE_CLICK, holeFiveClick);
 			hide();
+			// Set after the first hide, which then hides at once instead of sliding out.
+			animationShow = true;
 		}
 
 		public override void show()
@@ -196,11 +196,23 @@ namespace VelteLix
 				PushMessageModule.instance.alert("请先开启宝石孔");
 				return;
 			}
-			List<GemListBean> free = _gemList.FindAll(gem => gem.isNope != 2 && gem.count > 0 && Array.IndexOf(_chooseList, gem.ID) < 0);
+			List<GemListBean> free = _gemList.FindAll(gem => gem.isNope != 2 && gem.count > 0 && !chosenElsewhere(gem.ID, hole));
 			// A gem in the hole that is not among the free ones (-1) starts the choice at the first.
 			int index = free.IndexOf(getGem(_chooseList[hole]));
 			_chooseList[hole] = index + 1 < free.Count ? free[index + 1].ID : _inlayList[hole];
 			showInlay();
+		}
+
+		private bool chosenElsewhere(string id, int hole)
+		{
+			for(int i = 0; i < _maxHole; i++)
+			{
+				if(i != hole && _chooseList[i] == id)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		private void holeOneClick(Events evt)

@@ -58,7 +58,6 @@ namespace VelteLix
 			initWindow("MailView");
 			_root = (MailView)view;
 			_root.layer = NUIInterface.MiddleLayer;
-			animationShow = true;
 			_scrollView = new NGUIScrollView(_root.Grid, false);
 
 			_root.addEvent(_root.CloseButton, Events.MOUSE_CLICK, closeClick);
@@ -78,6 +77,8 @@ namespace VelteLix
 			_root.addEvent(_root.SelectFriendButton, Events.MOUSE_CLICK, selectFriendClick);
 			_root.addEvent(_root.SendMailButton, Events.MOUSE_CLICK, sendMailClick);
 			hide();
+			// Set after the first hide, which then hides at once instead of sliding out.
+			animationShow = true;
 		}
 
 		public override void show()

@@ -39,11 +39,12 @@ namespace VelteLix
 			initWindow("PursueEntrustView");
 			_root = (PursueEntrustView)view;
 			_root.layer = NUIInterface.MiddleLayer;
-			animationShow = true;
 			_root.addEvent(_root.CloseButton, Events.MOUSE_CLICK, closeClick);
 			_root.addEvent(_root.PublishEntrust, Events.MOUSE_CLICK, publishClick);
 			_root.addEvent(_root.PursueName, Events.MOUSE_CLICK, nameClick);
 			hide();
+			// Set after the first hide, which then hides at once instead of sliding out.
+			animationShow = true;
 		}
 
 		public override void show()

@@ -53,7 +53,6 @@ namespace VelteLix
 			initWindow("PursueView");
 			_root = (PursueView)view;
 			_root.layer = NUIInterface.MiddleLayer;
-			animationShow = true;
 			_scrollView = new NGUIScrollView(_root.Grid, false);
 			_root.addEvent(_root.CloseButton, Events.MOUSE_CLICK, closeClick);
 			_root.addEvent(_root.PursueList, Events.MOUSE_CLICK, pursueListClick);
@@ -72,6 +71,8 @@ namespace VelteLix
 				GameObjectUtil.hide(_entrustView.gameObject);
 			}
 			hide();
+			// Set after the first hide, which then hides at once instead of sliding out.
+			animationShow = true;
 		}
 
 		public override void show()

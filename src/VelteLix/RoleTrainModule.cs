@@ -49,7 +49,6 @@ namespace VelteLix
 			initWindow("RoleTrainView");
 			_root = (RoleTrainView)view;
 			_root.layer = NUIInterface.MiddleLayer;
-			animationShow = true;
 			_root.addEvent(_root.CloseTrainButton, Events.MOUSE_CLICK, closeClick);
 			_root.addEvent(_root.AddTrainTimeButton, Events.MOUSE_CLICK, addTimeClick);
 			_root.addEvent(_root.DelTrainTimeButton, Events.MOUSE_CLICK, delTimeClick);
@@ -59,6 +58,8 @@ namespace VelteLix
 			_timer = new Timer(1000, 0);
 			_timer.addEventListener(Events.TIMER, timerHandler);
 			hide();
+			// Set after the first hide, which then hides at once instead of sliding out.
+			animationShow = true;
 		}
 
 		public override void show()

@@ -51,7 +51,6 @@ namespace VelteLix
 			initWindow("TowerLevelUpView");
 			_root = (TowerLevelUpView)view;
 			_root.layer = NUIInterface.MiddleLayer;
-			animationShow = true;
 			_root.addEvent(_root.CloseButton, Events.MOUSE_CLICK, closeClick);
 			_root.addEvent(_root.LevelUpButton, Events.MOUSE_CLICK, levelUpClick);
 			_root.addEvent(_root.SpeedUpButton, Events.MOUSE_CLICK, speedUpClick);
@@ -65,6 +64,8 @@ namespace VelteLix
 			_timer = new Timer(1000, 0);
 			_timer.addEventListener(Events.TIMER, timerHandler);
 			hide();
+			// Set after the first hide, which then hides at once instead of sliding out.
+			animationShow = true;
 		}
 
 		public override void show()
