@@ -13,6 +13,13 @@ public class AvaliableTarget
 	private float distance;
 	private Vector3 dir = Vector3.forward;
 
+	/// <summary>
+	/// A target not yet pointing at anything.
+	/// </summary>
+	public AvaliableTarget()
+	{
+	}
+
 	public AvaliableTarget(GameObject target, Transform self)
 	{
 		targetTransform = target.transform;

@@ -145,7 +145,7 @@ public class BattleSceneManager : MonoBehaviour
 		if (player == null)
 		{
 			Debug.Log("Main Player is null, create new player");
-			player = SceneTalkUtils.createMainRole(isLan: false);
+			player = SceneTalkUtils.createMainRole();
 		}
 		if (player != null)
 		{

@@ -364,7 +364,7 @@ public class CharacterStatus : DamagableObject
 		{
 			return;
 		}
-		CurrentHp = currentHp - Mathf.CeilToInt(dmg);
+		CurrentHp = currentHp - (int)Mathf.Ceil(dmg);
 
 		PlayerController controller = GetComponent<PlayerController>();
 		bool isMain = controller != null && controller.isMain;

@@ -16,7 +16,7 @@ public class DamagableItem : DamagableObject
 
 	public Color mainColor = Color.white;
 	public Color onHitColor = Color.red;
-	public Color DamagedColor = Color.gray;
+	public Color DamagedColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 
 	protected GlobalPlayerInfo playerInfo;
 	private float life = -1;

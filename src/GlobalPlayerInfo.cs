@@ -21,7 +21,8 @@ public enum IAPPlugin
     JalvoliaPay,
     Jalvolia3Pay,
     MobileMMPay,
-    MobileJDPay
+    MobileJDPay,
+    StoreKit
 }
 
 public class GlobalPlayerInfo : MonoBehaviour{

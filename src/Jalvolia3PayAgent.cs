@@ -7,9 +7,9 @@ public delegate void OnAppPayCanceled ();
 public class Jalvolia3PayAgent : MonoBehaviour
 {
 
-	public static event OnAppPaySuccess OnJalvoliaSuccess;
-	public static event OnAppPayFaild OnJalvoliaFaild;
-	public static event OnAppPayCanceled OnJalvoliaCancel;
+	public static OnAppPaySuccess OnJalvoliaSuccess;
+	public static OnAppPayFaild OnJalvoliaFaild;
+	public static OnAppPayCanceled OnJalvoliaCancel;
 	private const string PHONE_PAYMENT_SUCCESS = "2000";
 	private const string PHONE_PAYMENT_FAILURE = "4000";
 	private const string PHONE_LOGIN_FAILURE = "3000";

@@ -4,9 +4,9 @@ using VelteLix;
 public class MmSdkAgent : MonoBehaviour
 {
 	// 声明静态的委托事件
-	public static event OnAppPaySuccess onMmSuccess;
-	public static event OnAppPayFaild onMmFailure;
-	public static event OnAppPayCanceled onMmPayCancel;
+	public static OnAppPaySuccess onMmSuccess;
+	public static OnAppPayFaild onMmFailure;
+	public static OnAppPayCanceled onMmPayCancel;
 	private int index = 0;
 	
 

@@ -4,9 +4,9 @@ using VelteLix;
 public class MobileJDPayAgent : MonoBehaviour
 {
 
-	public static event OnAppPaySuccess OnMobileJDSuccess;
-	public static event OnAppPayFaild OnMobileJDFaild;
-	public static event OnAppPayCanceled OnMobileJDCancel;
+	public static OnAppPaySuccess OnMobileJDSuccess;
+	public static OnAppPayFaild OnMobileJDFaild;
+	public static OnAppPayCanceled OnMobileJDCancel;
 	private const string PHONE_PAYMENT_SUCCESS = "2000";
 	private const string PHONE_PAYMENT_FAILURE = "4000";
 	private const string PHONE_LOGIN_FAILURE = "3000";

@@ -13,15 +13,15 @@ public class MobileMMPayAgent : MonoBehaviour
     /// <summary>
     /// pay success event
     /// </summary>
-    public static event OnAppPaySuccess OnMobileMMSuccess;
+    public static OnAppPaySuccess OnMobileMMSuccess;
     /// <summary>
     /// pay faild event
     /// </summary>
-    public static event OnAppPayFaild OnMobileMMFaild;
+    public static OnAppPayFaild OnMobileMMFaild;
     /// <summary>
     /// pay cancel event
     /// </summary>
-    public static event OnAppPayCanceled OnMobileMMCancel;
+    public static OnAppPayCanceled OnMobileMMCancel;
     int index = 0;
     void Start()
     {

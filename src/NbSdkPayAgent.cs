@@ -25,15 +25,15 @@ public class NbSdkPayAgent : MonoBehaviour
     /// <summary>
     /// pay success event
     /// </summary>
-    public static event OnAppPaySuccess OnNbPaySuccess;
+    public static OnAppPaySuccess OnNbPaySuccess;
     /// <summary>
     /// pay faild event
     /// </summary>
-    public static event OnAppPayFaild OnNbPayFaild;
+    public static OnAppPayFaild OnNbPayFaild;
     /// <summary>
     /// pay cancel event
     /// </summary>
-    public static event OnAppPayCanceled OnNbPayCancel;
+    public static OnAppPayCanceled OnNbPayCancel;
     int index = 0;
 
     private string value = string.Empty;

@@ -1,19 +1,17 @@
 using UnityEngine;
 using VelteLix;
 
-/// <summary>
-/// Lets a scene-talk NPC follow a role. While running it walks toward the role bound to
-/// followRoleID until it is within followDistance; when followNearID names a role that is farther
-/// than nearDistance, it goes to that role first. Its skill skillID is used every skillCDTime
-/// seconds. Setting an ID looks its role up again, so SceneTalkManager.refreshFollowTarget
-/// re-binds a role that was created anew.
-/// </summary>
+// Lets a scene-talk NPC follow a role. While running it walks toward the role bound to
+// followRoleID until it is within followDistance; when followNearID names a role that is farther
+// than nearDistance, it goes to that role first. Its skill skillID is used every skillCDTime
+// seconds. Setting an ID looks its role up again, so SceneTalkManager.refreshFollowTarget
+// re-binds a role that was created anew.
 public class NpcFollowAI : MonoBehaviour
 {
     public float skillCDTime;
     public int skillID;
-    public float followDistance = 2f;
-    public float nearDistance = 4f;
+    private const float followDistance = 2f;
+    private const float nearDistance = 4f;
 
     private string _followRoleID = string.Empty;
     private string _followNearID = string.Empty;
@@ -46,14 +44,6 @@ public class NpcFollowAI : MonoBehaviour
         {
             _followNearID = value == null ? string.Empty : value;
             _followNearGo = findRole(_followNearID);
-        }
-    }
-
-    public bool isRunning
-    {
-        get
-        {
-            return _running;
         }
     }
 

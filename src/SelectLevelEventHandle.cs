@@ -204,8 +204,8 @@ public class SelectLevelEventHandle : MonoBehaviour
             else
             {
                 // An ID of 0 is treated as no map to unlock.
-                int unLockMapID = StringUtil.chgInt(sd.data["UnLockMapID"]);
-                LevelClick lc = (LevelClick)sd.data["LevelClick"];
+                int unLockMapID = StringUtil.chgInt(sd.data.get("UnLockMapID"));
+                LevelClick lc = (LevelClick)sd.data.get("LevelClick");
                 if (lc == null || unLockMapID == 0)
                 {
                     Debug.Log("UnLockMap levelClick is null : " + lc + " or unLockMapID is null : " + unLockMapID);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using VelteLix;
 
 /// <summary>
 /// Builds the battle skill and item buttons, tracks their cooldowns, and buys an item when a press

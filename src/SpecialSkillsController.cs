@@ -7,8 +7,8 @@ using System.Collections.Generic;
 /// </summary>
 public class SpecialSkillsController : MonoBehaviour
 {
-	// Skill ids of the skill classes in SpecialSkills.cs (the second character's row of the skill
-	// table; 5006 and 5007 are the ids of their animations and effects).
+	// Skill ids of the skill classes in SpecialSkills.cs (the second character's skills in the
+	// Skill table).
 	public const int MineZoneSkillID = 5006;
 	public const int SpeedFastSkillID = 5007;
 	public const int HardDefendSkillID = 5008;
@@ -185,6 +185,10 @@ public class SpecialSkillsController : MonoBehaviour
 		case GatherGold2ItemID:
 			return new GatherGold2ItemSkill(itemData, this);
 		default:
+			if (PlayerItemSkill.Handles(itemData.ItemID))
+			{
+				return new PlayerItemSkill(itemData, this);
+			}
 			return new ItemSkillBase(itemData, this);
 		}
 	}

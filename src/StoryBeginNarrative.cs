@@ -77,7 +77,7 @@ public class StoryBeginNarrative : MonoBehaviour
 	{
 		// Only the App Store channel starts the story by itself; on other channels InitScene must
 		// be called from outside.
-		if (GlobalPlayerInfo.Instance.payChannel == IAPPlugin.Channel.APPSTORE)
+		if (GlobalPlayerInfo.Instance.payChannel == IAPPlugin.StoreKit)
 		{
 			InitScene();
 		}

@@ -5,9 +5,9 @@ using UnityEngine;
 public class ThreeSixZeroAgent : MonoBehaviour
 {
     
-    public static event OnAppPaySuccess OnTSZPaySuccess;
-    public static event OnAppPayFaild OnTSZPayFaild;
-    public static event OnAppPayCanceled OnTSZPayCancel;
+    public static OnAppPaySuccess OnTSZPaySuccess;
+    public static OnAppPayFaild OnTSZPayFaild;
+    public static OnAppPayCanceled OnTSZPayCancel;
 
     int index = 0;
     void Start()

@@ -15,15 +15,15 @@ public class UnicomPayAgent : MonoBehaviour
     /// <summary>
     /// pay success event
     /// </summary>
-    public static event OnAppPaySuccess OnUnicomSuccess;
+    public static OnAppPaySuccess OnUnicomSuccess;
     /// <summary>
     /// pay faild event
     /// </summary>
-    public static event OnAppPayFaild OnUnicomFaild;
+    public static OnAppPayFaild OnUnicomFaild;
     /// <summary>
     /// pay cancel event
     /// </summary>
-    public static event OnAppPayCanceled OnUnicomCancel;
+    public static OnAppPayCanceled OnUnicomCancel;
     int index = 0;
     void Start()
     {

@@ -15,15 +15,15 @@ public class XiaoMiPayAgent : MonoBehaviour
     /// <summary>
     /// pay success event
     /// </summary>
-    public static event OnAppPaySuccess OnXMPaySuccess;
+    public static OnAppPaySuccess OnXMPaySuccess;
     /// <summary>
     /// pay faild event
     /// </summary>
-    public static event OnAppPayFaild OnXMPayFaild;
+    public static OnAppPayFaild OnXMPayFaild;
     /// <summary>
     /// pay cancel event
     /// </summary>
-    public static event OnAppPayCanceled OnXMPayCancel;
+    public static OnAppPayCanceled OnXMPayCancel;
     int index = 0;
     void Start()
     {

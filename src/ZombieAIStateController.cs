@@ -28,6 +28,9 @@ public class ZombieAIStateController : MonoBehaviour
 
 	[HideInInspector]
 	public ZombieSpawnManager spawner;
+	// The lure bullet that holds this zombie, if one does.
+	[HideInInspector]
+	public StomeBullet belongToStomeBullet;
 
 	private Dictionary<ZombieState, ZombieAIState> states = new Dictionary<ZombieState, ZombieAIState>();
 	private ZombieState currentState = ZombieState.UnderGround;
@@ -123,6 +126,7 @@ public class ZombieAIStateController : MonoBehaviour
 		if (state == ZombieState.UnderGround)
 		{
 			// Dead and buried: back to the pool until it is born again.
+			belongToStomeBullet = null;
 			if (spawner != null)
 			{
 				spawner.OnZombieKilled(gameObject);

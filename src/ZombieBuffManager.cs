@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Keeps a zombie's buffs. Each buff begins when added, is updated every frame and ends when it
-/// removes itself or is removed; a buff of a type the zombie already has replaces it. A dead
-/// zombie takes no buffs.
+/// removes itself or is removed. A stun or burn the zombie already has is replaced by the new one
+/// (its time starts again); speed buffs (mad, slow) add up. A dead zombie takes no buffs.
 /// </summary>
 public class ZombieBuffManager : MonoBehaviour
 {
@@ -66,7 +66,7 @@ public class ZombieBuffManager : MonoBehaviour
 		}
 		foreach (ZombieBuffBase old in buffs.ToArray())
 		{
-			if (old.buffType == buff.buffType)
+			if (old.buffType == buff.buffType && buff.buffType != ZombieBuff.Mad)
 			{
 				RemoveBuff(old);
 			}

@@ -184,7 +184,7 @@ namespace VelteLix
 			Vector3 delta = destPos - srcPos;
 			delta.y = 0;
 			float step = Mathf.Max(0.1f, AstarPath.active.nodeSize * 0.5f);
-			int steps = Mathf.CeilToInt(delta.magnitude / step);
+			int steps = (int)Mathf.Ceil(delta.magnitude / step);
 			for (int i = 0; i <= steps; i++)
 			{
 				Vector3 p = steps == 0 ? srcPos : srcPos + delta * ((float)i / steps);
@@ -207,7 +207,7 @@ namespace VelteLix
 				return pos + offset;
 			}
 			float nodeSize = AstarPath.active.nodeSize;
-			int rings = Mathf.Max(1, Mathf.CeilToInt(range / nodeSize));
+			int rings = Mathf.Max(1, (int)Mathf.Ceil(range / nodeSize));
 			Vector3 best = pos;
 			float bestDistance = float.MaxValue;
 			for (int x = -rings; x <= rings; x++)

@@ -3,7 +3,6 @@ namespace VelteLix
     // The sound an animation plays, and at what volume.
     public class AniSoundXMLBean
     {
-        public string name = string.Empty;
         public string sound = string.Empty;
         public float volume = 1f;
     }

@@ -4,7 +4,6 @@ namespace VelteLix
     // hire gives.
     public class ArmyLevelUpXMLBean
     {
-        public int level;
         public int hp;
         public int baseHP;
         public int price;

@@ -4,7 +4,6 @@ namespace VelteLix
     // of the hero skill window.
     public class BaseSkillXMLBean
     {
-        public string name = string.Empty;
         public string className = string.Empty;
 
         public float hpPercent;

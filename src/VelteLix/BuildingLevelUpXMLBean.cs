@@ -4,7 +4,6 @@ namespace VelteLix
     // hp, and the income it adds per minute.
     public class BuildingLevelUpXMLBean
     {
-        public int level;
         public float levelUpTime;
         public float priceAdd;
         public int moneyAdd;

@@ -688,7 +688,7 @@ namespace VelteLix
 		/// </summary>
 		/// <param name="role"></param>
 		/// <param name="isMainAttacker"></param>
-		public void addAttacker(Role role, bool isMainAttacker)
+		public void addAttacker(Role role, bool isMainAttacker = false)
 		{
 			if (role == null)
 			{

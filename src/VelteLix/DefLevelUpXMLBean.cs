@@ -3,7 +3,6 @@ namespace VelteLix
     // A defence device by its database ID: its icon and the player level that opens it.
     public class DefLevelUpXMLBean
     {
-        public string id;
         public string icon;
         public int openClass;
     }

@@ -11,7 +11,5 @@ namespace VelteLix
         public string success;
         [ProtoMember(3)]
         public string msg;
-        [ProtoMember(4)]
-        public string petID;
     }
 }

@@ -13,12 +13,8 @@ namespace VelteLix
         [ProtoMember(3)]
         public string msg;
         [ProtoMember(4)]
-        public string fightID;
-        [ProtoMember(5)]
-        public string result;
-        [ProtoMember(6)]
         public List<ShiBingBean> shiBingList;
-        [ProtoMember(7)]
+        [ProtoMember(5)]
         public List<ShiBingBean> defenceShiBingList;
     }
 }

@@ -960,7 +960,7 @@ namespace VelteLix
         /// <param name="str">文本</param>
         /// <param name="pos">文本出现的坐标</param>
         /// <param name="height">飘高度</param>
-        public static void playUITextEffect(string str, Vector3 pos, float height, Transform followTransform,bool mustFront)
+        public static void playUITextEffect(string str, Vector3 pos, float height, Transform followTransform = null,bool mustFront = false)
         {
             // In 2.5D scenes, effects are placed at z = 1 regardless of the z passed in.
             if (GameData.is25D)
@@ -1146,7 +1146,7 @@ namespace VelteLix
         /// 取得聊天云彩的文本
         /// </summary>
         /// <returns></returns>
-        public static String getChatCloudMessage(string roleLibName, bool isKind)
+        public static String getChatCloudMessage(string roleLibName, bool isKind = false)
         {
             ChatCloudBean chatCloudBean = (ChatCloudBean)GameData.chatCloudXMLMap.get(roleLibName);
             if (chatCloudBean == null)

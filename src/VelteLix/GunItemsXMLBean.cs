@@ -3,9 +3,6 @@ namespace VelteLix
     // A gun material by type and level (key: type + level); exp is what one item gives.
     public class GunItemsXMLBean
     {
-        public string id;
-        public string gunEleType;
-        public int gunEleLevel;
         public int exp;
     }
 }

@@ -4,7 +4,6 @@ namespace VelteLix
     // money = exp * gunCharacter * money.
     public class GunLevelUpXMLBean
     {
-        public string id;
         public float gunCharacter;
         public float money;
     }

@@ -8,7 +8,5 @@ namespace VelteLix
     {
         [ProtoMember(1)]
         public string heroKind;
-        [ProtoMember(2)]
-        public int level;
     }
 }

@@ -20,7 +20,7 @@ namespace VelteLix
 		private Vector3 _lookAtPosition=new Vector3();
 		private string _playingAniName = string.Empty;
 		private bool _animationEnabled = true;
-		public IGameObject(string libraryName,GameObject igo)
+		public IGameObject(string libraryName,GameObject igo = null)
 		{
             init(libraryName, igo);
 		}

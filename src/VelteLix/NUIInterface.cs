@@ -115,22 +115,8 @@ namespace VelteLix
                 // Any previous offset is dropped; the depth set by layer has to be applied after
                 // this.
                 windowGo.transform.localPosition = Vector3.zero;
-                buildNodes(windowGo);
                 setWindowValue(windowGo);
             }  
-		}
-		
-		// A window with no prefab behind it gets a child for each name of _nodeNames, carrying the widget of the field of that name and an NGUIEvent.
-		private void buildNodes(GameObject windowGo)
-		{
-			foreach(string nodeName in _nodeNames.Split('&')){
-				if(nodeName == string.Empty || GameObjectUtil.findChild(windowGo, nodeName) != null) continue;
-				GameObject go = new GameObject(nodeName);
-				go.transform.parent = windowGo.transform;
-				System.Reflection.FieldInfo field = GetType().GetField(nodeName);
-				if(field != null && typeof(Component).IsAssignableFrom(field.FieldType)) go.AddComponent(field.FieldType);
-				go.AddComponent<NGUIEvent>();
-			}
 		}
 		
 		public bool createWindowGoFromPool

@@ -83,7 +83,7 @@ public class Role:EventDispatcher{
 	private string _commonAniPlus = "XiaDun";
 	private bool _physicsWalk = true;
 	//同样库名创建多个
-	public Role (string libraryName, GameObject sceneGO, GameObject roleGO) {
+	public Role (string libraryName, GameObject sceneGO = null, GameObject roleGO = null) {
 		initRole (libraryName, sceneGO, roleGO, GameData.is25D);
 	}
 
@@ -555,7 +555,7 @@ public class Role:EventDispatcher{
 	/// per role. An unknown name returns null. If the base-skill class cannot be resolved,
 	/// SkillModuleCommon is used.
 	/// </summary>
-	public SkillModule playSkill(string skillName, bool play) {
+	public SkillModule playSkill(string skillName, bool play = false) {
 		if (skillName == null || skillName == string.Empty) {
 			return null;
 		}
@@ -1366,7 +1366,7 @@ public class Role:EventDispatcher{
 	}
 
 	//添加一个动画任务
-	public RoleTask addAnimationTask (string name, int loopCount) {
+	public RoleTask addAnimationTask (string name, int loopCount = 0) {
 		RoleTask task = addAnimationTask (name, loopCount, true);
 		return task;
 	}
@@ -1456,7 +1456,7 @@ public class Role:EventDispatcher{
 	}
 
 	//添加一个行走任务 path:寻路路径 isActive:是否是自动寻路添加的任务
-	public RoleTask addPathTask(List<Vector3> path, bool isActive) {
+	public RoleTask addPathTask(List<Vector3> path, bool isActive = false) {
 		if (path == null || path.Count == 0) {
 			return null;
 		}

@@ -3,7 +3,6 @@ namespace VelteLix
     // A row of the role table, keyed by library name.
     public class RoleXMLBean
     {
-        public string libName = string.Empty;
         public string icon = string.Empty;
         public float hp;
         public float speed;

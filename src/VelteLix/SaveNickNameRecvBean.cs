@@ -13,7 +13,5 @@ namespace VelteLix
         public string msg;
         [ProtoMember(4)]
         public string error;
-        [ProtoMember(5)]
-        public string nickName;
     }
 }

@@ -4,7 +4,6 @@ namespace VelteLix
     // stage costs.
     public class SkillLevelUpXMLBean
     {
-        public int level;
         public float hp;
         public float hurt;
         public float range;

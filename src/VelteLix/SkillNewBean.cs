@@ -8,16 +8,14 @@ namespace VelteLix
     public class SkillNewBean
     {
         [ProtoMember(1)]
-        public string uid;
-        [ProtoMember(2)]
         public string wuqi;
-        [ProtoMember(3)]
+        [ProtoMember(2)]
         public string zhuangbei;
-        [ProtoMember(4)]
+        [ProtoMember(3)]
         public string skillOne;
-        [ProtoMember(5)]
+        [ProtoMember(4)]
         public string skillTwo;
-        [ProtoMember(6)]
+        [ProtoMember(5)]
         public string skillThree;
     }
 }

@@ -63,7 +63,7 @@ namespace VelteLix
         /// Zero volume is treated as full volume (1). Returns the clip length in seconds, or 0 when
         /// the path is blank or no clip loads.
         /// </summary>
-        public float play(String path, float volume) //播放声音
+        public float play(String path, float volume = 1) //播放声音
         {
             float time = 0;
 

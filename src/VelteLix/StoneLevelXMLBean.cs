@@ -4,7 +4,6 @@ namespace VelteLix
     // <kind>Stone field by name, so these stay floats.
     public class StoneLevelXMLBean
     {
-        public int level;
         public float timeStone;
         public float hurtStone;
         public float speedStone;

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace VelteLix
 {
-	public class StringUtil
+	public static class StringUtil
 	{
 		/// <summary>
 		/// getCountDownTime formats: hours, minutes and seconds ("hh:mm:ss"), or minutes,
@@ -21,14 +21,10 @@ namespace VelteLix
 
 		private static Random _random = new Random();
 
-		public StringUtil()
-		{
-		}
-
 		/// <summary>
 		/// The value as text without leading and trailing blanks; null gives string.Empty.
 		/// </summary>
-		public static string chgSpace(object obj)
+		public static string chgSpace(this object obj)
 		{
 			if(obj == null)
 			{

@@ -3,7 +3,7 @@ using ProtoBuf;
 namespace VelteLix
 {
     // opration names the method that syncFields invokes, with this bean, on the main role or on
-    // the pet petId (objType "pet"); field and value carry what that method sets.
+    // the pet petId (objType "pet").
     [ProtoContract]
     public class SyncFieldsRecvBean : OrderBeanInterface
     {
@@ -15,9 +15,5 @@ namespace VelteLix
         public string objType;
         [ProtoMember(4)]
         public string petId;
-        [ProtoMember(5)]
-        public string field;
-        [ProtoMember(6)]
-        public string value;
     }
 }

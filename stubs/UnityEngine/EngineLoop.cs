@@ -435,7 +435,9 @@ namespace UnityEngine
 
         // Messages, called by reflection like Unity does, private ones too.
 
-        internal static MethodInfo FindMethod(Type type, string name, bool hasValue)
+        // The message method: with a value, the one-parameter overload that takes it (else any
+        // one-parameter one, else the parameterless one); without, the parameterless one first.
+        internal static MethodInfo FindMethod(Type type, string name, bool hasValue, object value = null)
         {
             Dictionary<string, MethodInfo[]> byName;
             if (!methods.TryGetValue(type, out byName))
@@ -446,31 +448,30 @@ namespace UnityEngine
             MethodInfo[] found;
             if (!byName.TryGetValue(name, out found))
             {
-                found = new MethodInfo[2];
+                List<MethodInfo> list = new List<MethodInfo>();
                 for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 {
                     foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (m.Name != name || m.IsGenericMethodDefinition)
+                        if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length < 2)
                         {
-                            continue;
-                        }
-                        int count = m.GetParameters().Length;
-                        if (count < 2 && found[count] == null)
-                        {
-                            found[count] = m;
+                            list.Add(m);
                         }
                     }
                 }
+                found = list.ToArray();
                 byName[name] = found;
             }
-            return hasValue ? found[1] ?? found[0] : found[0] ?? found[1];
+            MethodInfo none = Array.Find(found, m => m.GetParameters().Length == 0);
+            MethodInfo one = Array.Find(found, m => m.GetParameters().Length == 1 && (value == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(value)))
+                ?? Array.Find(found, m => m.GetParameters().Length == 1);
+            return hasValue ? one ?? none : none ?? one;
         }
 
         // Calls a message on a script; false if it has no such method.
         internal static bool Send(MonoBehaviour b, string name, object value, bool hasValue)
         {
-            MethodInfo method = FindMethod(b.GetType(), name, hasValue);
+            MethodInfo method = FindMethod(b.GetType(), name, hasValue, value);
             if (method == null)
             {
                 return false;

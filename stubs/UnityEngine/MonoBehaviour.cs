@@ -76,7 +76,7 @@ namespace UnityEngine
 
         Coroutine StartCoroutine(string methodName, object value, bool hasValue)
         {
-            MethodInfo method = EngineLoop.FindMethod(GetType(), methodName, hasValue);
+            MethodInfo method = EngineLoop.FindMethod(GetType(), methodName, hasValue, value);
             if (method == null || !typeof(IEnumerator).IsAssignableFrom(method.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
