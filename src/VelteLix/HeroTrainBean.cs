@@ -8,16 +8,12 @@ namespace VelteLix
     public class HeroTrainBean
     {
         [ProtoMember(1)]
-        public string status;
-        [ProtoMember(2)]
         public int timeSpace;
-        [ProtoMember(3)]
+        [ProtoMember(2)]
         public int needDiamond;
-        [ProtoMember(4)]
+        [ProtoMember(3)]
         public int gainExp;
-        [ProtoMember(5)]
+        [ProtoMember(4)]
         public long systemTime;
-        [ProtoMember(6)]
-        public int exp;
     }
 }

@@ -2,7 +2,7 @@ using ProtoBuf;
 
 namespace VelteLix
 {
-    // Reply to pvp_status: the same kind/uid/gun/item fields as PVPStatusSendBean.
+    // Reply to pvp_status.
     [ProtoContract]
     public class PVPStatusRecvBean : OrderBeanInterface
     {
@@ -12,13 +12,5 @@ namespace VelteLix
         public string success;
         [ProtoMember(3)]
         public string msg;
-        [ProtoMember(4)]
-        public string kind = string.Empty;
-        [ProtoMember(5)]
-        public string uid = string.Empty;
-        [ProtoMember(6)]
-        public string selectGun = string.Empty;
-        [ProtoMember(7)]
-        public string selectUseItem = string.Empty;
     }
 }

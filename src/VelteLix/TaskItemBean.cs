@@ -6,11 +6,5 @@ namespace VelteLix
     [ProtoContract]
     public class TaskItemBean
     {
-        [ProtoMember(1)]
-        public int taskId;
-        [ProtoMember(2)]
-        public string taskTarget;
-        [ProtoMember(3)]
-        public int status;
     }
 }
