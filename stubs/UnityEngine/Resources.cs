@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Resources: data files from the Resources folder, blank placeholders for art, sound and prefabs.
+// Stands in for UnityEngine.Resources: data files and prefab files from the Resources folder, blank placeholders for art, sound and other prefabs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +8,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly string[] extensions = { ".xml", ".txt", ".bytes", ".json", ".csv" };
+        static readonly string[] prefabExtensions = { ".prefab" };
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
         // Stand-in only: the folder the data files are read from (the program's Resources folder).
@@ -26,6 +27,7 @@ namespace UnityEngine
         // A data file gives a TextAsset. Without one: a GameObject, texture or other asset type
         // asked for by type gets a blank placeholder; an untyped request gets a texture under
         // Texture/, nothing under config/ or at the top level (those are data), else a prefab.
+        // A prefab with a path.prefab file is the object tree that file describes (PrefabAsset).
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (string.IsNullOrEmpty(path))
@@ -41,7 +43,7 @@ namespace UnityEngine
                 {
                     return asset;
                 }
-                string file = FindFile(path);
+                string file = FindFile(path, extensions);
                 if (file != null)
                 {
                     asset = new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
@@ -73,7 +75,16 @@ namespace UnityEngine
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(GameObject))
             {
-                placeholder = new GameObject(name, false);
+                string prefabFile = FindFile(path, prefabExtensions);
+                if (prefabFile != null)
+                {
+                    name = Path.GetFileNameWithoutExtension(prefabFile);
+                    placeholder = PrefabAsset.Build(prefabFile);
+                }
+                else
+                {
+                    placeholder = new GameObject(name, false);
+                }
             }
             else if (type == typeof(Texture) || type == typeof(Texture2D))
             {
@@ -105,8 +116,9 @@ namespace UnityEngine
             return loaded.TryGetValue(lower + "|" + type.Name, out asset) && asset != null ? asset : null;
         }
 
-        // Finds root/path.ext, matching folder and file names without regard to case as Unity does.
-        static string FindFile(string path)
+        // Finds root/path.ext for one of the extensions, matching folder and file names without
+        // regard to case as Unity does.
+        static string FindFile(string path, string[] extensions)
         {
             string[] parts = path.Replace('\\', '/').Split('/');
             string folder = root;
