@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.Physics: rays and overlap tests against the colliders the code placed, and the
-// physics step (bodies move by their velocity; OnTriggerEnter when a trigger starts to overlap).
+// physics step (bodies move by their velocity). Trigger and collision messages reach the scripts only when
+// the code itself, or a test, sends them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,14 +10,6 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = -1;
-
-        // Collider pairs that overlapped at the last step, so that OnTriggerEnter is sent once per meeting.
-        static readonly HashSet<long> touching = new HashSet<long>();
-
-        static Physics()
-        {
-            EngineLoop.ResetHandlers += touching.Clear;
-        }
 
         public static bool Raycast(Vector3 origin, Vector3 direction)
         {
@@ -172,30 +165,7 @@ namespace UnityEngine
             return found;
         }
 
-        // Two shapes meet when their cores come within the sum of their radii. The cores are convex,
-        // so projecting back and forth between them closes in on their nearest points.
-        static bool Overlap(Collider a, Collider b)
-        {
-            Vector3 onA = a.ClosestOnCore(b.ClosestOnCore(a.bounds.center));
-            Vector3 onB = b.ClosestOnCore(onA);
-            for (int i = 0; i < 32; i++)
-            {
-                Vector3 next = a.ClosestOnCore(onB);
-                onB = b.ClosestOnCore(next);
-                bool settled = (next - onA).sqrMagnitude < 1E-10f;
-                onA = next;
-                if (settled)
-                {
-                    break;
-                }
-            }
-            float reach = a.CoreRadius() + b.CoreRadius() + 1E-4f;
-            return (onA - onB).sqrMagnitude <= reach * reach;
-        }
-
-        // One physics step, after the scripts' FixedUpdate: bodies move, then a trigger and a collider
-        // that have begun to overlap each get OnTriggerEnter. As in Unity, one of the two must be a
-        // trigger and one must move (a Rigidbody or a CharacterController).
+        // One physics step, after the scripts' FixedUpdate: bodies move by their velocity.
         internal static void Simulate(float deltaTime)
         {
             foreach (GameObject go in EngineLoop.objects.ToArray())
@@ -211,87 +181,6 @@ namespace UnityEngine
                     {
                         body.Step(deltaTime);
                     }
-                }
-            }
-
-            List<Collider> all = Colliders(AllLayers);
-            Bounds[] boxes = new Bounds[all.Count];
-            Rigidbody[] bodies = new Rigidbody[all.Count];
-            for (int i = 0; i < all.Count; i++)
-            {
-                boxes[i] = all[i].bounds;
-                bodies[i] = all[i].attachedRigidbody;
-            }
-            HashSet<long> now = new HashSet<long>();
-            List<Collider[]> entered = new List<Collider[]>();
-            for (int i = 0; i < all.Count; i++)
-            {
-                Collider a = all[i];
-                bool movesA = bodies[i] != null || a is CharacterController;
-                for (int j = i + 1; j < all.Count; j++)
-                {
-                    Collider b = all[j];
-                    if (!a.isTrigger && !b.isTrigger)
-                    {
-                        continue;
-                    }
-                    if (!movesA && bodies[j] == null && !(b is CharacterController))
-                    {
-                        continue;
-                    }
-                    if ((bodies[i] != null && bodies[i] == bodies[j]) || !boxes[i].Intersects(boxes[j]) || !Overlap(a, b))
-                    {
-                        continue;
-                    }
-                    long key = PairKey(a, b);
-                    now.Add(key);
-                    if (!touching.Contains(key))
-                    {
-                        entered.Add(new Collider[] { a, b });
-                    }
-                }
-            }
-            touching.Clear();
-            touching.UnionWith(now);
-            foreach (Collider[] pair in entered)
-            {
-                SendTriggerEnter(pair[0], pair[1]);
-                SendTriggerEnter(pair[1], pair[0]);
-            }
-        }
-
-        static long PairKey(Collider a, Collider b)
-        {
-            long x = (uint)a.GetInstanceID();
-            long y = (uint)b.GetInstanceID();
-            return x < y ? (x << 32) | y : (y << 32) | x;
-        }
-
-        // To the collider's object and, when the collider is a part of a body on a parent, to the body's.
-        static void SendTriggerEnter(Collider self, Collider other)
-        {
-            if (!self.Live || !other.Live)
-            {
-                return;
-            }
-            Rigidbody body = self.attachedRigidbody;
-            GameObject bodyObject = body == null ? null : body.gameObject;
-            Receive(self.gameObject, other);
-            if (bodyObject != null && bodyObject != self.gameObject && !bodyObject.destroyed)
-            {
-                Receive(bodyObject, other);
-            }
-        }
-
-        // Trigger messages reach disabled scripts too, as in Unity.
-        static void Receive(GameObject go, Collider other)
-        {
-            foreach (Component c in go.components.ToArray())
-            {
-                MonoBehaviour b = c as MonoBehaviour;
-                if (b != null && !b.destroyed && b.awoken)
-                {
-                    EngineLoop.Send(b, "OnTriggerEnter", other, true);
                 }
             }
         }
