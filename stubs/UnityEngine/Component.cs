@@ -29,6 +29,10 @@ namespace UnityEngine
                 }
             }
             c.owner = go;
+            if (c is MonoBehaviour)
+            {
+                Object.FillSerializedFields(c, 0);
+            }
             return c;
         }
 

@@ -290,6 +290,37 @@ namespace UnityEngine
             return result;
         }
 
+        // As Unity's serializer does for a new script: serialized fields that are null get an empty
+        // array or list, or a new instance of their [Serializable] class (whose own fields get the same).
+        internal static void FillSerializedFields(object target, int depth)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(object) && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type type = f.FieldType;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))
+                        || f.GetValue(target) != null || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || !IsSerializable(type))
+                    {
+                        continue;
+                    }
+                    if (type.IsArray)
+                    {
+                        f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+                    }
+                    else if (!type.IsValueType && depth < 7)
+                    {
+                        object value = Activator.CreateInstance(type);
+                        if (!type.IsGenericType)
+                        {
+                            FillSerializedFields(value, depth + 1);
+                        }
+                        f.SetValue(target, value);
+                    }
+                }
+            }
+        }
+
         static bool IsSerializable(Type type)
         {
             if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type.IsValueType)
