@@ -1,6 +1,8 @@
 // The start: does Unity's part (the scenes' start objects and the player loop) and no more.
 // dotnet run --project host -- [Scene] [steps...]
-//   a number runs that many frames; click:NAME clicks the IMGUI button NAME.
+//   a number runs that many frames; click:NAME clicks the NGUI object NAME, else the IMGUI
+//   button NAME. Prints the log lines, each scene change, and what NGUI and IMGUI show when it
+//   changes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,11 +10,8 @@ using UnityEngine;
 
 public static class Program
 {
-    // The scenes, in build order; the first one starts by default.
-    static readonly string[] SceneNames = { "Story", "MainMenu", "SelectHero", "SelectLevel", "Shop", "LuckyWheel", "LoadingPage" };
-
-    // For each scene, the objects that the code finds by name and the scripts that start it.
-    static readonly Dictionary<string, Action> SceneObjects = new Dictionary<string, Action>();
+    static string shownGui = string.Empty;
+    static string shownNgui = string.Empty;
 
     public static int Main(string[] args)
     {
@@ -20,38 +19,40 @@ public static class Program
         Directory.CreateDirectory(work);
         Application.persistentDataPath = work;
         Application.dataPath = work;
+        Debug.toConsole = false;
 
-        EngineLoop.Scenes = new List<string>(SceneNames);
+        SceneTable.Install();
         EngineLoop.SceneLoadRequested += delegate(string scene)
         {
+            PrintLog();
             Console.WriteLine("== scene " + scene);
-            Action create;
-            if (SceneObjects.TryGetValue(scene, out create))
-            {
-                create();
-            }
         };
 
         int next = 0;
-        string first = SceneNames[0];
+        string first = SceneTable.Names[0];
         if (args.Length > 0 && !char.IsDigit(args[0][0]) && !args[0].StartsWith("click:"))
         {
             first = args[0];
             next = 1;
         }
         EngineLoop.StartScene(first);
+        PrintLog();
         List<string> steps = new List<string>(args).GetRange(next, args.Length - next);
         if (steps.Count == 0)
         {
             steps.Add("300");
         }
-        string drawn = string.Empty;
         foreach (string step in steps)
         {
             int frames;
             if (step.StartsWith("click:"))
             {
-                GUI.Click(step.Substring(6));
+                string name = step.Substring(6);
+                Console.WriteLine("-> click " + name);
+                if (!UICamera.Click(name))
+                {
+                    GUI.Click(name);
+                }
                 frames = 1;
             }
             else if (!int.TryParse(step, out frames))
@@ -59,17 +60,42 @@ public static class Program
                 Console.Error.WriteLine("unknown step: " + step);
                 return 2;
             }
+            PrintLog();
             for (int i = 0; i < frames; i++)
             {
                 EngineLoop.Frame();
-                string now = string.Join(" | ", GUI.drawn);
-                if (now != drawn && now.Length > 0)
-                {
-                    Console.WriteLine("[gui] " + now);
-                }
-                drawn = now;
+                PrintLog();
+                PrintShown();
             }
         }
         return 0;
+    }
+
+    static void PrintLog()
+    {
+        lock (Debug.lines)
+        {
+            foreach (string line in Debug.lines)
+            {
+                Console.WriteLine(line);
+            }
+            Debug.lines.Clear();
+        }
+    }
+
+    static void PrintShown()
+    {
+        string ngui = string.Join(" | ", UILabel.VisibleTexts());
+        if (ngui != shownNgui && ngui.Length > 0)
+        {
+            Console.WriteLine("[ngui] " + ngui.Replace("\n", " / "));
+        }
+        shownNgui = ngui;
+        string gui = string.Join(" | ", GUI.drawn);
+        if (gui != shownGui && gui.Length > 0)
+        {
+            Console.WriteLine("[gui] " + gui);
+        }
+        shownGui = gui;
     }
 }

@@ -173,8 +173,10 @@ public class CharacterStatus : DamagableObject
 			atk = levelData.ATK + InnateBonus(CharAttr.ATT);
 			def = levelData.DEF + InnateBonus(CharAttr.DEFENSE);
 			mSpeed = levelData.MSpeed + InnateBonus(CharAttr.MSPEED);
-			critRate = levelData.Crit;
-			critProb = levelData.CritRate + InnateBonus(CharAttr.CRITODDS);
+			// As InnateManager shows it: Crit is the chance, plus the crit-odds innate; CritRate
+			// is what a crit multiplies the damage by.
+			critProb = levelData.Crit + InnateBonus(CharAttr.CRITODDS);
+			critRate = levelData.CritRate;
 		}
 		else if (gamingCharData.hp > 0)
 		{

@@ -5,18 +5,30 @@ using UnityEngine;
 public class UICamera : MonoBehaviour
 {
     // Stand-in only: clicks go as NGUI raises them: OnPress(true), OnPress(false), then OnClick,
-    // sent to every script on the object. False when go cannot take a click: missing, inactive,
-    // a disabled UIImageButton, or a collider that is off or has no size (NGUI's touches hit
-    // colliders).
+    // sent to every script on the object; meanwhile Input reports the one finger that taps it.
+    // False when go cannot take a click: missing, inactive, a disabled UIImageButton, under a
+    // panel that is off, or a collider that is off or has no size (NGUI's touches hit colliders).
     public static bool Click(GameObject go)
     {
         if (!CanClick(go))
         {
             return false;
         }
-        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Touch[] before = Input.touches;
+        Touch tap = new Touch();
+        tap.phase = TouchPhase.Ended;
+        tap.tapCount = 1;
+        Input.SetTouches(tap);
+        try
+        {
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+        finally
+        {
+            Input.SetTouches(before);
+        }
         return true;
     }
 
@@ -76,7 +88,20 @@ public class UICamera : MonoBehaviour
             return false;
         }
         UIImageButton button = go.GetComponent<UIImageButton>();
-        return button == null || button.isEnabled;
+        if (button != null && !button.isEnabled)
+        {
+            return false;
+        }
+        // A panel that is switched off draws nothing of its widgets, so there is nothing to tap.
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            UIPanel panel = t.GetComponent<UIPanel>();
+            if (panel != null)
+            {
+                return panel.enabled;
+            }
+        }
+        return true;
     }
 
     static bool Reacts(GameObject go)
