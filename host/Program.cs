@@ -1,8 +1,8 @@
 // The start: does Unity's part (the scenes' start objects and the player loop) and no more.
 // dotnet run --project host -- [Scene] [steps...]
-//   a number runs that many frames; click:NAME clicks the NGUI object NAME, else the IMGUI
-//   button NAME. Prints the log lines, each scene change, and what NGUI and IMGUI show when it
-//   changes.
+//   a number runs that many frames; click:NAME clicks the NGUI object NAME (a path like
+//   Scene_1/Maps/Map_2 picks one of several), else the IMGUI button NAME. Prints the log lines,
+//   each scene change, and what NGUI and IMGUI show when it changes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +35,7 @@ public static class Program
             first = args[0];
             next = 1;
         }
-        EngineLoop.StartScene(first);
+        SceneTable.Start(first);
         PrintLog();
         List<string> steps = new List<string>(args).GetRange(next, args.Length - next);
         if (steps.Count == 0)
@@ -49,7 +49,8 @@ public static class Program
             {
                 string name = step.Substring(6);
                 Console.WriteLine("-> click " + name);
-                if (!UICamera.Click(name))
+                bool clicked = name.Contains("/") ? UICamera.Click(GameObject.Find(name)) : UICamera.Click(name);
+                if (!clicked)
                 {
                     GUI.Click(name);
                 }

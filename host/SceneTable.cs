@@ -1,22 +1,23 @@
 // The scenes of the build and what each scene file held: only the objects that the code finds
 // by name and the scripts that start the scene. Each root object is a prefab file under
-// Resources/scene/<Scene>/; GlobalData (Resources/scene/GlobalData) comes from the first scene
-// and is kept from then on, so a run that starts in a later scene makes it there.
+// Resources/scene/<Scene>/. The first scene also holds GlobalData (Resources/scene/GlobalData),
+// with the camera shake root (Resources/scene/ShakeCamera) under it, kept from then on; a run
+// that starts in a later scene makes them and lets them start before that scene loads.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class SceneTable
 {
     // The scenes, in build order; the first one starts by default.
-    public static readonly string[] Names = { "Story", "MainMenu", "SelectHero", "SelectLevel", "Shop", "LuckyWheel", "LoadingPage" };
+    public static readonly string[] Names = { "Story", "MainMenu", "SelectHero", "SelectLevel", "Shop", "LuckyWheel", "loadingPage" };
 
     static readonly Dictionary<string, string[]> roots = new Dictionary<string, string[]>
     {
-        { "Story", new[] { "MainCamera", "UnicomPayAgent" } },
-        { "MainMenu", new[] { "MainCamera", "UI Root" } },
-        { "SelectHero", new[] { "MainCamera", "UI Root" } },
-        { "SelectLevel", new[] { "UI Root" } },
-        { "LoadingPage", new[] { "Loading" } },
+        { "Story", new[] { "Main Camera", "UnicomPayAgent" } },
+        { "MainMenu", new[] { "Main Camera", "UI Root" } },
+        { "SelectHero", new[] { "Main Camera", "RoleRotationContainer", "UI Root" } },
+        { "SelectLevel", new[] { "Main Camera", "UI Root" } },
+        { "loadingPage", new[] { "Loading" } },
     };
 
     // Points the engine at the scene list and makes each loaded scene's objects.
@@ -26,11 +27,29 @@ public static class SceneTable
         EngineLoop.SceneLoadRequested += Create;
     }
 
-    public static void Create(string scene)
+    // Starts the named scene; a later one starts behind the first scene's kept objects, which
+    // run a frame (their Awake and Start) before it loads.
+    public static void Start(string scene)
     {
+        if (scene == Names[0])
+        {
+            EngineLoop.StartScene(scene);
+            return;
+        }
         if (GlobalPlayerInfo.Instance == null)
         {
-            Spawn("scene/GlobalData");
+            SpawnKept();
+            EngineLoop.Frame();
+        }
+        Application.LoadLevel(scene);
+        EngineLoop.Frame();
+    }
+
+    public static void Create(string scene)
+    {
+        if (scene == Names[0])
+        {
+            SpawnKept();
         }
         string[] names;
         if (roots.TryGetValue(scene, out names))
@@ -42,8 +61,14 @@ public static class SceneTable
         }
     }
 
+    static void SpawnKept()
+    {
+        GameObject global = Spawn("scene/GlobalData");
+        Spawn("scene/ShakeCamera").transform.parent = global.transform;
+    }
+
     // A scene object keeps its name, and wakes once the whole scene is made, as in Unity.
-    static void Spawn(string path)
+    static GameObject Spawn(string path)
     {
         GameObject prefab = Resources.Load(path, typeof(GameObject)) as GameObject;
         bool active = prefab.activeSelf;
@@ -52,5 +77,6 @@ public static class SceneTable
         prefab.SetActive(active);
         go.name = prefab.name;
         go.SetActive(active);
+        return go;
     }
 }

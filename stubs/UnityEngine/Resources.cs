@@ -90,6 +90,10 @@ namespace UnityEngine
             {
                 placeholder = new Texture2D(64, 64);
             }
+            else if (type == typeof(Material))
+            {
+                placeholder = new Material((Shader)null);
+            }
             else if (!type.IsAbstract && typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type))
             {
                 try

@@ -31,6 +31,9 @@ namespace Game.Tests
             ClearStatic(typeof(RoleTalkManager), "_instance");
             ClearStatic(typeof(GuideManager), "_instance");
             ClearStatic(typeof(TaskModule), "m_TaskModule");
+            ClearStatic(typeof(AchieveModule), "m_AchieveModule");
+            ClearStatic(typeof(DailyTaskModule), "m_DailyTaskModule");
+            ClearStatic(typeof(Counter), "iSceneId");
             ClearStatic(typeof(DamageManager), "_instance");
             ClearStatic(typeof(BulletCombineManager), "_instance");
             ClearStatic(typeof(TouchControl), "_instance");
@@ -55,8 +58,8 @@ namespace Game.Tests
             return go;
         }
 
-        // The start objects kept from the first scene on (GlobalData with the frame tick, and the
-        // camera shake root that the battle camera hangs on), then the level's scene with the
+        // The start objects kept from the first scene on (GlobalData with the frame tick, the
+        // camera shake root that the battle camera hangs on, the holder of floating texts), then the level's scene with the
         // objects that the battle's scripts find by name or tag. Runs until the level's setup is
         // done and the mode's controller is on.
         private BattleSceneManager StartBattle(int mapID)
@@ -68,9 +71,12 @@ namespace Game.Tests
                 if (scene == "SelectLevel")
                 {
                     GameObject global = Spawn("scene/GlobalData");
-                    GameObject shake = Spawn("scene/ShakeCamera");
-                    shake.transform.parent = global.transform;
-                    roots.Add(shake);
+                    foreach (string name in new string[] { "ShakeCamera", "Anchor3D" })
+                    {
+                        GameObject kept = Spawn("scene/" + name);
+                        kept.transform.parent = global.transform;
+                        roots.Add(kept);
+                    }
                     roots.Add(global);
                 }
                 else if (scene == sceneName)
@@ -154,6 +160,185 @@ namespace Game.Tests
             // A level-1 zombie has less life than one shot takes: it dies and counts as a kill.
             Assert.False(status.alive);
             Assert.Equal(kills + 1, TaskModule.Instance.SceneKills);
+        }
+
+        [Fact]
+        public void PickingUpGoldOrAHealPackAddsIt()
+        {
+            BattleSceneManager battle = StartBattle(101);
+            GameObject player = battle.player;
+            CharacterStatus hero = player.GetComponent<CharacterStatus>();
+
+            // Gold as a dead zombie or a kill streak drops it: coins of 10 out of the pool.
+            int gold = PlayerStoreData.Instance.Gold;
+            CommonFunction.DropGold("gold_1", player.transform.position + new Vector3(2, 0, 0), 30, 10);
+            GameObject[] coins = FindTag.instance.finds("Gold", false);
+            Assert.Equal(3, coins.Length);
+            coins[0].SendMessage("OnTriggerEnter", player.collider);
+            Assert.Equal(gold + 10, PlayerStoreData.Instance.Gold);
+            Assert.Equal(10, hero.CollectedGold);
+            Assert.False(coins[0].activeSelf);
+
+            // A zombie's blow, as its attack sends it, then a heal pack as a dead zombie drops it.
+            GameObject zombie = null;
+            Assert.True(RunUntil(() => (zombie = HuntingZombie(battle)) != null));
+            player.SendMessage("ApplyDamage", new BuffDmgInfo(150, 0, zombie, DamageType.Other, 0));
+            int hurt = hero.CurrentHp;
+            Assert.True(hurt < hero.MaxHp - 100);
+            GameObject pack = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Item/DropItem_2102"), player.transform.position + new Vector3(0, 0.2f, 2), Quaternion.identity);
+            pack.SendMessage("OnTriggerEnter", player.collider);
+            Assert.Equal(hurt + pack.GetComponent<HealPackItem>().addHp, hero.CurrentHp);
+            EngineLoop.Frame();
+            Assert.True(pack == null);
+        }
+
+        [Fact]
+        public void SpecialSkillCostsItsItemAndEndsAfterItsDuration()
+        {
+            PlayerStoreData.Instance.BuyItem(PlayerItemSkill.RagePotionID, 1);
+            PlayerStoreData.Instance.itemPackage[0] = PlayerItemSkill.RagePotionID;
+            BattleSceneManager battle = StartBattle(101);
+            Weapon weapon = battle.player.GetComponent<Weapon>();
+            ItemButton button = null;
+            foreach (ItemButton b in Camera.mainCamera.GetComponent<BattleSceneNGUI>().mainPanel.GetComponentsInChildren<ItemButton>())
+            {
+                if (b.itemSkillID == PlayerItemSkill.RagePotionID)
+                {
+                    button = b;
+                }
+            }
+            Assert.Equal(1, button.Number);
+
+            Assert.True(UICamera.Click(button.gameObject));
+            ItemSkillBase skill = battle.player.GetComponent<SpecialSkillsController>().GetItemSkill(PlayerItemSkill.RagePotionID);
+            Assert.True(skill.Active);
+            Assert.Equal(0, PlayerStoreData.Instance.GetItemNum(PlayerItemSkill.RagePotionID));
+            Assert.Equal(0, button.Number);
+            Assert.Equal(PlayerItemSkill.DmgUpPer, weapon.buffAttribute.dmgPerBulletPer, 3);
+
+            // Ends after the item's duration (15 s of play), taking its damage bonus with it.
+            float duration = StaticGameData.GetItem(PlayerItemSkill.RagePotionID).Duration;
+            EngineLoop.Run((int)((duration - 1) / EngineLoop.TimeStep));
+            Assert.True(skill.Active);
+            Assert.True(RunUntil(() => !skill.Active, (int)(2 / EngineLoop.TimeStep)));
+            Assert.Equal(0, weapon.buffAttribute.dmgPerBulletPer, 3);
+            Assert.True(skill.Avaliable);
+        }
+
+        // Kills the player with a blow from a zombie, and waits for the death panel.
+        private static OverlayPanelGUI KillPlayer(BattleSceneManager battle)
+        {
+            GameObject zombie = null;
+            Assert.True(RunUntil(() => (zombie = HuntingZombie(battle)) != null));
+            battle.player.SendMessage("ApplyDamage", new BuffDmgInfo(10000, 0, zombie, DamageType.Other, 0));
+            OverlayPanelGUI overlay = Camera.mainCamera.GetComponent<OverlayPanelGUI>();
+            Assert.True(RunUntil(() => overlay.enabled && overlay.CurrentPanel == PanelType.Dead, 120));
+            Assert.Equal(0f, Time.timeScale);
+            return overlay;
+        }
+
+        [Fact]
+        public void DeathRevivesWithEnoughDiamondsAndOffersThePurchaseWithTooFew()
+        {
+            BattleSceneManager battle = StartBattle(101);
+            CharacterStatus hero = battle.player.GetComponent<CharacterStatus>();
+            OverlayPanelGUI overlay = KillPlayer(battle);
+            string again = StaticGameScripts.GetSceneScript("Balance").GetScript("Again");
+
+            // Too few diamonds: the diamond shop opens, the player stays dead.
+            PlayerStoreData.Instance.Diamond = CsConst.ResurrectionDiamond - 1;
+            GUI.Click(again);
+            EngineLoop.Frame();
+            MoneyPurchasePanel purchase = Camera.mainCamera.GetComponent<MoneyPurchasePanel>();
+            Assert.True(purchase.enabled);
+            Assert.False(hero.alive);
+            Assert.Equal(CsConst.ResurrectionDiamond - 1, PlayerStoreData.Instance.Diamond);
+
+            // Enough diamonds: they are paid and the player lives again with full life.
+            purchase.enabled = false;
+            PlayerStoreData.Instance.Diamond = 100;
+            GUI.Click(again);
+            EngineLoop.Frame();
+            Assert.False(overlay.enabled);
+            Assert.True(hero.alive);
+            Assert.Equal(hero.MaxHp, hero.CurrentHp);
+            Assert.Equal(100 - CsConst.ResurrectionDiamond, PlayerStoreData.Instance.Diamond);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        // All the experience earned so far: the levels passed and the experience into this one.
+        private static int TotalExp()
+        {
+            int total = PlayerStoreData.Instance.Exp;
+            for (int level = 1; level < PlayerStoreData.Instance.Level; level++)
+            {
+                total += StaticGameData.GetLevelExp(level);
+            }
+            return total;
+        }
+
+        [Fact]
+        public void WonLevelAddsTheMapsGoldAndExperienceUnlocksTheNextMapAndSaves()
+        {
+            BattleSceneManager battle = StartBattle(101);
+            MapData map = StaticGameData.GetMapData(101);
+            int gold = PlayerStoreData.Instance.Gold;
+            int exp = TotalExp();
+            Assert.False(PlayerStoreData.Instance.IsMapAccessable(102));
+
+            // Every zombie of every wave is shot down once out of the ground, as the damage manager
+            // hands on the hits; the tips that the first waves of the first map show are read and
+            // closed.
+            BulletInfo shot = new BulletInfo();
+            shot.dmg = 1000;
+            shot.shooter = battle.player;
+            shot.direction = Vector3.forward;
+            int killExp = 0;
+            Assert.True(RunUntil(delegate
+            {
+                foreach (GameObject zombie in battle.spawnManager.aliveZombies.ToArray())
+                {
+                    EnemyStatus status = zombie.GetComponent<EnemyStatus>();
+                    if (status.currentHealth > 0 && zombie.GetComponent<ZombieAIStateController>().CurrentState != ZombieState.Birthing)
+                    {
+                        killExp += status.Exp;
+                        zombie.SendMessage("ApplyDamage", shot);
+                    }
+                }
+                if (GuideUI.Instance.IsShowingBoard && Time.timeScale == 0)
+                {
+                    GUI.Click(GuideUI.Instance.continueText);
+                }
+                return PlayerStoreData.Instance.maxFinishedMapID == 101;
+            }, 3000), string.Join("\n", Debug.lines.FindAll(l => !l.StartsWith("OnCreateZombie"))));
+
+            // The balance: the map's reward, on top of what the kills, the map's challenges met
+            // and the gold picked up brought.
+            OverlayPanelGUI overlay = Camera.mainCamera.GetComponent<OverlayPanelGUI>();
+            Assert.Equal(PanelType.Balance, overlay.CurrentPanel);
+            int taskGold = 0;
+            int taskExp = 0;
+            for (int i = 0; i < overlay.playertaskData.Count; i++)
+            {
+                if (overlay.playertaskData[i].State == TaskState.Finished)
+                {
+                    taskGold += overlay.missionData[i].GainGold;
+                    taskExp += overlay.missionData[i].GainExp;
+                }
+            }
+            int pickedUp = battle.player.GetComponent<CharacterStatus>().CollectedGold;
+            Assert.Equal(gold + pickedUp + taskGold + map.GainMoney, PlayerStoreData.Instance.Gold);
+            Assert.Equal(exp + killExp + taskExp + map.GainExp, TotalExp());
+            Assert.True(PlayerStoreData.Instance.IsMapAccessable(102));
+
+            // The save holds it all after a new start of the app.
+            int savedGold = PlayerStoreData.Instance.Gold;
+            int savedExp = TotalExp();
+            ClearStatic(typeof(PlayerStoreData), "m_StoredData");
+            Assert.Equal(savedGold, PlayerStoreData.Instance.Gold);
+            Assert.Equal(savedExp, TotalExp());
+            Assert.Equal(101, PlayerStoreData.Instance.maxFinishedMapID);
+            Assert.True(PlayerStoreData.Instance.IsMapAccessable(102));
         }
     }
 }
