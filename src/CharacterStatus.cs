@@ -45,7 +45,6 @@ public class CharacterStatus : DamagableObject
 	private int gainedExp;
 	private float lastMSpeed;
 	private InstructedHealthObject healthInstructor;
-	private SoundFXController soundFX;
 
 	void Awake()
 	{
@@ -244,19 +243,7 @@ public class CharacterStatus : DamagableObject
 
 	public void PlayCharSoundFX(AudioClip clip)
 	{
-		if (clip == null)
-		{
-			return;
-		}
-		if (soundFX == null)
-		{
-			soundFX = GetComponent<SoundFXController>();
-			if (soundFX == null)
-			{
-				soundFX = gameObject.AddComponent<SoundFXController>();
-			}
-		}
-		soundFX.PlayOneShot(clip);
+		SoundFXController.PlayOneShotOn(gameObject, clip);
 	}
 
 	/// <summary>

@@ -10,23 +10,10 @@ public class ClientEnemyController : EnemyController
 {
 	private ZombieAIStateController aiController;
 	private EnemyStatus status;
-	private NetView netView;
 
 	public NetView NetView
 	{
-		get
-		{
-			if (netView == null)
-			{
-				netView = GetComponent<NetView>();
-				if (netView == null)
-				{
-					netView = gameObject.AddComponent<NetView>();
-					netView.ViewID = NetView.NextZombieID();
-				}
-			}
-			return netView;
-		}
+		get { return NetView.OfZombie(gameObject); }
 	}
 
 	void Awake()
@@ -35,7 +22,7 @@ public class ClientEnemyController : EnemyController
 		status = GetComponent<EnemyStatus>();
 		// The view is taken now, so the zombies are numbered in the order they are made, as on
 		// the host.
-		netView = NetView;
+		NetView.OfZombie(gameObject);
 	}
 
 	public override void ApplyDamage(BulletInfo bullet)
@@ -89,15 +76,9 @@ public class ClientEnemyController : EnemyController
 	public override void OnNetAddBuff(ZombieBuff buffType, float buffValue)
 	{
 		ZombieBuffManager buffManager = GetComponent<ZombieBuffManager>();
-		if (buffManager == null)
+		if (buffManager != null)
 		{
-			return;
-		}
-		ZombieBuffBase buff = ZombieBuffBase.GetBuffInstance(buffType, buffManager);
-		if (buff != null)
-		{
-			buff.buffValue = buffValue;
-			buffManager.AddBuff(buff);
+			buffManager.AddBuff(buffType, buffValue);
 		}
 	}
 

@@ -27,16 +27,26 @@ public class HealthBar : MonoBehaviour
 	public void SetHealth(float percentage)
 	{
 		health = Mathf.Clamp01(percentage);
-		if (bar != null)
+		ScaleBar(bar, ref fullWidth, health);
+	}
+
+	/// <summary>
+	/// Scales bar along x to health (0 to 1) of its full width, which is taken the first time
+	/// (while fullWidth is below 0).
+	/// </summary>
+	public static void ScaleBar(Transform bar, ref float fullWidth, float health)
+	{
+		if (bar == null)
 		{
-			if (fullWidth < 0)
-			{
-				fullWidth = bar.localScale.x;
-			}
-			Vector3 scale = bar.localScale;
-			scale.x = fullWidth * health;
-			bar.localScale = scale;
+			return;
 		}
+		if (fullWidth < 0)
+		{
+			fullWidth = bar.localScale.x;
+		}
+		Vector3 scale = bar.localScale;
+		scale.x = fullWidth * health;
+		bar.localScale = scale;
 	}
 
 	void LateUpdate()

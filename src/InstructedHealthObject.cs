@@ -28,33 +28,12 @@ public class InstructedHealthObject : InstructedObject
 	public void SetHealth(float percentage)
 	{
 		health = Mathf.Clamp01(percentage);
-		if (healthBar != null)
-		{
-			if (fullWidth < 0)
-			{
-				fullWidth = healthBar.localScale.x;
-			}
-			Vector3 scale = healthBar.localScale;
-			scale.x = fullWidth * health;
-			healthBar.localScale = scale;
-		}
+		HealthBar.ScaleBar(healthBar, ref fullWidth, health);
 	}
 
-	public override void Update()
+	protected override void Place(Vector3 vp, bool inView)
 	{
-		if (instructUI == null)
-		{
-			return;
-		}
-		Camera cam = Camera.mainCamera;
-		if (target == null || cam == null)
-		{
-			instructUI.SetActive(false);
-			return;
-		}
 		instructUI.SetActive(true);
-		Vector3 vp = cam.WorldToViewportPoint(target.position);
-		bool inView = vp.z > 0 && vp.x > 0 && vp.x < 1 && vp.y > 0 && vp.y < 1;
 		if (inView)
 		{
 			SetScreenPosition(new Vector2(vp.x, vp.y));

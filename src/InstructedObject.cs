@@ -42,6 +42,12 @@ public class InstructedObject
 		}
 		Vector3 vp = cam.WorldToViewportPoint(target.position);
 		bool inView = vp.z > 0 && vp.x > 0 && vp.x < 1 && vp.y > 0 && vp.y < 1;
+		Place(vp, inView);
+	}
+
+	// Shows the pointer at the edge while the target (at viewport point vp) is out of view.
+	protected virtual void Place(Vector3 vp, bool inView)
+	{
 		instructUI.SetActive(!inView);
 		if (!inView)
 		{

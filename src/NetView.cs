@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The network view put on networked players and zombies. Zombies get their ids from NextZombieID
 /// in the order they are made, which is the same on every client.
@@ -11,6 +13,20 @@ public class NetView : WNetworkViewBase
 	public static uint NextZombieID()
 	{
 		return nextZombieID++;
+	}
+
+	/// <summary>
+	/// The zombie's view; one with the next zombie id is added when it has none.
+	/// </summary>
+	public static NetView OfZombie(GameObject zombie)
+	{
+		NetView view = zombie.GetComponent<NetView>();
+		if (view == null)
+		{
+			view = zombie.AddComponent<NetView>();
+			view.ViewID = NextZombieID();
+		}
+		return view;
 	}
 
 	/// <summary>

@@ -11,32 +11,19 @@ public class ServerEnemyController : LocalEnemyController
 	// Seconds between two place messages.
 	public float syncInterval = 0.2f;
 
-	private NetView netView;
 	private AvaliableTarget sentTarget;
 	private float syncTimer;
 
 	public NetView NetView
 	{
-		get
-		{
-			if (netView == null)
-			{
-				netView = GetComponent<NetView>();
-				if (netView == null)
-				{
-					netView = gameObject.AddComponent<NetView>();
-					netView.ViewID = NetView.NextZombieID();
-				}
-			}
-			return netView;
-		}
+		get { return NetView.OfZombie(gameObject); }
 	}
 
 	void OnEnable()
 	{
 		// The view is taken when the zombie is made, so the zombies are numbered in that order on
 		// every side.
-		netView = NetView;
+		NetView.OfZombie(gameObject);
 	}
 
 	public override void SetState(ZombieState state)
@@ -58,12 +45,7 @@ public class ServerEnemyController : LocalEnemyController
 		ZombieBuffManager buffManager = GetComponent<ZombieBuffManager>();
 		if (buffManager != null)
 		{
-			ZombieBuffBase buff = ZombieBuffBase.GetBuffInstance(buffType, buffManager);
-			if (buff != null)
-			{
-				buff.buffValue = buffValue;
-				buffManager.AddBuff(buff);
-			}
+			buffManager.AddBuff(buffType, buffValue);
 		}
 		NetworkManager.Instance.SendProtocol(new ZombieAddBuff(NetView.ViewID, 0, (byte)buffType, buffValue));
 	}

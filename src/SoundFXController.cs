@@ -69,6 +69,23 @@ public class SoundFXController : MonoBehaviour
 		AdSource.Stop();
 	}
 
+	/// <summary>
+	/// Plays a normal one-shot through go's controller, adding one when go has none.
+	/// </summary>
+	public static void PlayOneShotOn(GameObject go, AudioClip audioClip)
+	{
+		if (audioClip == null)
+		{
+			return;
+		}
+		SoundFXController controller = go.GetComponent<SoundFXController>();
+		if (controller == null)
+		{
+			controller = go.AddComponent<SoundFXController>();
+		}
+		controller.PlayOneShot(audioClip);
+	}
+
 	public void PlayOneShot(AudioClip audioClip, SoundFXType type = SoundFXType.NORMAL)
 	{
 		if (audioClip == null)

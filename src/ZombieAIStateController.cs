@@ -37,7 +37,6 @@ public class ZombieAIStateController : MonoBehaviour
 	private bool paused;
 	private float wonderTimer;
 	private EnemyController controller;
-	private SoundFXController soundFX;
 
 	public ZombieState CurrentState
 	{
@@ -149,19 +148,7 @@ public class ZombieAIStateController : MonoBehaviour
 
 	public void PlayZombieSound(AudioClip clip)
 	{
-		if (clip == null)
-		{
-			return;
-		}
-		if (soundFX == null)
-		{
-			soundFX = GetComponent<SoundFXController>();
-			if (soundFX == null)
-			{
-				soundFX = gameObject.AddComponent<SoundFXController>();
-			}
-		}
-		soundFX.PlayOneShot(clip);
+		SoundFXController.PlayOneShotOn(gameObject, clip);
 	}
 
 	void Update()

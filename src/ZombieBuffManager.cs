@@ -58,6 +58,19 @@ public class ZombieBuffManager : MonoBehaviour
 		AddBuff(ZombieBuffBase.GetBuffInstance(buffType, this));
 	}
 
+	/// <summary>
+	/// A buff of this kind with its value set (how long, how strong: each buff reads it its way).
+	/// </summary>
+	public void AddBuff(ZombieBuff buffType, float buffValue)
+	{
+		ZombieBuffBase buff = ZombieBuffBase.GetBuffInstance(buffType, this);
+		if (buff != null)
+		{
+			buff.buffValue = buffValue;
+			AddBuff(buff);
+		}
+	}
+
 	public void AddBuff(ZombieBuffBase buff)
 	{
 		if (buff == null || (Status != null && !Status.alive))

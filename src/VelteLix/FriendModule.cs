@@ -20,10 +20,6 @@ namespace VelteLix
 
 		private NGUIScrollView _scrollView;
 
-		private List<FriendItemBean> _itemList = new List<FriendItemBean>();
-
-		private List<GameObject> _looseRows = new List<GameObject>();
-
 		private string _kind = string.Empty;
 
 		private int _page = 1;
@@ -125,7 +121,8 @@ namespace VelteLix
 				return;
 			}
 			_page = page;
-			clearList();
+			// Rows go back to the pool; a row taken again gets its click handler only once.
+			_scrollView.clear();
 			hideButtonPanels();
 			List<OtherUserBean> list = getList(kind);
 			if(list == null)
@@ -210,76 +207,24 @@ namespace VelteLix
 
 		private void createItem(OtherUserBean user)
 		{
-			FriendItemBean bean = new FriendItemBean();
-			bean.user = user;
-			bean.go = createRow("FriendListItem");
-			bean.nameLabel = itemWidget<UILabel>(bean.go, "NameLabel");
-			bean.levelLabel = itemWidget<UILabel>(bean.go, "LevelLabel");
-			bean.signLabel = itemWidget<UILabel>(bean.go, "SignLabel");
-			bean.nameLabel.text = StringUtil.chgSpace(user.screenName);
-			bean.levelLabel.text = (user.level <= 0 ? 1 : user.level) + string.Empty;
-			bean.signLabel.text = StringUtil.chgSpace(user.sign);
-			_root.addGoEvent(bean.go, Events.MOUSE_CLICK, itemClick);
-			_itemList.Add(bean);
-		}
-
-		private GameObject createRow(string libName)
-		{
-			GameObject go = GamePool.instance.createGameObject(libName);
+			GameObject go = _scrollView.addElement("FriendListItem");
 			if(go == null)
 			{
-				go = new GameObject(libName);
+				Debug.Log("FriendListItem is null");
+				return;
 			}
-			if(_scrollView.addElement(go) == null)
-			{
-				// With no scroll list to hold it, the row goes straight under the grid.
-				go.transform.parent = _root.Grid.transform;
-				GameObjectUtil.show(go);
-				_looseRows.Add(go);
-			}
-			return go;
-		}
-
-		// A row from a blank pool object has no children, so the named one is made here.
-		private static T itemWidget<T>(GameObject go, string name) where T : Component
-		{
-			GameObject child = GameObjectUtil.findChild(go, name);
-			if(child == null)
-			{
-				child = new GameObject(name);
-				child.transform.parent = go.transform;
-			}
-			T widget = child.GetComponent<T>();
-			return widget != null ? widget : child.AddComponent<T>();
-		}
-
-		private void clearList()
-		{
-			for(int i = 0; i < _itemList.Count; i++)
-			{
-				_root.removeGoEvent(_itemList[i].go, Events.MOUSE_CLICK, itemClick);
-			}
-			_itemList.Clear();
-			_scrollView.clear();
-			for(int i = 0; i < _looseRows.Count; i++)
-			{
-				UnityEngine.Object.Destroy(_looseRows[i]);
-			}
-			_looseRows.Clear();
+			GameObjectUtil.findChild(go, "NameLabel").GetComponent<UILabel>().text = StringUtil.chgSpace(user.screenName);
+			GameObjectUtil.findChild(go, "LevelLabel").GetComponent<UILabel>().text = (user.level <= 0 ? 1 : user.level) + string.Empty;
+			GameObjectUtil.findChild(go, "SignLabel").GetComponent<UILabel>().text = StringUtil.chgSpace(user.sign);
+			// Stored on the row, so a click finds its player from the GameObject alone.
+			go.GetComponent<SaveData>().data.put("OtherUserBean", user);
+			_root.addGoEvent(go, Events.MOUSE_CLICK, itemClick);
 		}
 
 		private void itemClick(Events evt)
 		{
 			GameObject go = (GameObject)evt.data.get("go");
-			_selectUser = null;
-			for(int i = 0; i < _itemList.Count; i++)
-			{
-				if(_itemList[i].go == go)
-				{
-					_selectUser = _itemList[i].user;
-					break;
-				}
-			}
+			_selectUser = (OtherUserBean)go.GetComponent<SaveData>().data.get("OtherUserBean");
 			if(_selectUser == null)
 			{
 				return;
@@ -421,15 +366,5 @@ namespace VelteLix
 		{
 			hide();
 		}
-	}
-
-	// One row of the friend list.
-	public class FriendItemBean
-	{
-		public GameObject go;
-		public UILabel nameLabel;
-		public UILabel levelLabel;
-		public UILabel signLabel;
-		public OtherUserBean user;
 	}
 }

@@ -20,10 +20,6 @@ namespace VelteLix
 
 		private NGUIScrollView _scrollView;
 
-		private List<MailItemBean> _itemList = new List<MailItemBean>();
-
-		private List<GameObject> _looseRows = new List<GameObject>();
-
 		private HashMap _mailListMap = new HashMap();
 
 		private string _kind = string.Empty;
@@ -193,7 +189,8 @@ namespace VelteLix
 
 		private void showMailList()
 		{
-			clearList();
+			// Rows go back to the pool; a row taken again gets its click handler only once.
+			_scrollView.clear();
 			List<string[]> rows = StringUtil.listStringTolistArray((List<string>)_mailListMap.get(_kind));
 			if(rows == null)
 			{
@@ -219,72 +216,25 @@ namespace VelteLix
 			bean.content = row[4];
 			bean.time = row.Length > 5 ? row[5] : string.Empty;
 			bean.read = row.Length > 6 && row[6] == "Y";
-			bean.go = createRow("MailListItem");
-			itemWidget<UILabel>(bean.go, "TitleLabel").text = bean.title;
-			itemWidget<UILabel>(bean.go, "NameLabel").text = bean.fromName;
-			itemWidget<UILabel>(bean.go, "TimeLabel").text = bean.time;
-			itemWidget<UISprite>(bean.go, "NewIcon").alpha = bean.read ? 0f : 1f;
-			_root.addGoEvent(bean.go, Events.MOUSE_CLICK, itemClick);
-			_itemList.Add(bean);
-		}
-
-		private GameObject createRow(string libName)
-		{
-			GameObject go = GamePool.instance.createGameObject(libName);
+			GameObject go = _scrollView.addElement("MailListItem");
 			if(go == null)
 			{
-				go = new GameObject(libName);
+				Debug.Log("MailListItem is null");
+				return;
 			}
-			if(_scrollView.addElement(go) == null)
-			{
-				// With no scroll list to hold it, the row goes straight under the grid.
-				go.transform.parent = _root.Grid.transform;
-				GameObjectUtil.show(go);
-				_looseRows.Add(go);
-			}
-			return go;
-		}
-
-		// A row from a blank pool object has no children, so the named one is made here.
-		private static T itemWidget<T>(GameObject go, string name) where T : Component
-		{
-			GameObject child = GameObjectUtil.findChild(go, name);
-			if(child == null)
-			{
-				child = new GameObject(name);
-				child.transform.parent = go.transform;
-			}
-			T widget = child.GetComponent<T>();
-			return widget != null ? widget : child.AddComponent<T>();
-		}
-
-		private void clearList()
-		{
-			for(int i = 0; i < _itemList.Count; i++)
-			{
-				_root.removeGoEvent(_itemList[i].go, Events.MOUSE_CLICK, itemClick);
-			}
-			_itemList.Clear();
-			_scrollView.clear();
-			for(int i = 0; i < _looseRows.Count; i++)
-			{
-				UnityEngine.Object.Destroy(_looseRows[i]);
-			}
-			_looseRows.Clear();
+			GameObjectUtil.findChild(go, "TitleLabel").GetComponent<UILabel>().text = bean.title;
+			GameObjectUtil.findChild(go, "NameLabel").GetComponent<UILabel>().text = bean.fromName;
+			GameObjectUtil.findChild(go, "TimeLabel").GetComponent<UILabel>().text = bean.time;
+			GameObjectUtil.findChild(go, "NewIcon").GetComponent<UISprite>().alpha = bean.read ? 0f : 1f;
+			// Stored on the row, so a click finds its mail from the GameObject alone.
+			go.GetComponent<SaveData>().data.put("MailItemBean", bean);
+			_root.addGoEvent(go, Events.MOUSE_CLICK, itemClick);
 		}
 
 		private void itemClick(Events evt)
 		{
 			GameObject go = (GameObject)evt.data.get("go");
-			_selectMail = null;
-			for(int i = 0; i < _itemList.Count; i++)
-			{
-				if(_itemList[i].go == go)
-				{
-					_selectMail = _itemList[i];
-					break;
-				}
-			}
+			_selectMail = (MailItemBean)go.GetComponent<SaveData>().data.get("MailItemBean");
 			if(_selectMail == null)
 			{
 				return;
@@ -292,26 +242,28 @@ namespace VelteLix
 			if(_kind == ReportMail)
 			{
 				showPanel(_root.MailFightPanel);
-				GameObjectUtil.show(_root.FightDataPanel.gameObject);
-				_root.FightDataTitle.text = _selectMail.title;
-				_root.FightDataSendName.text = _selectMail.fromName;
-				_root.FightDataMessage.text = _selectMail.content;
-				_root.FightDataLabel.text = _selectMail.time;
+				showMailData(_root.FightDataPanel, _root.FightDataTitle, _root.FightDataSendName, _root.FightDataMessage, _root.FightDataLabel);
 			}
 			else
 			{
 				showPanel(_root.MailRecvPanel);
-				GameObjectUtil.show(_root.MailDataPanel.gameObject);
-				_root.MailDataTitle.text = _selectMail.title;
-				_root.MailDataSendName.text = _selectMail.fromName;
-				_root.MailDataMessage.text = _selectMail.content;
-				_root.MailDataLabel.text = _selectMail.time;
+				showMailData(_root.MailDataPanel, _root.MailDataTitle, _root.MailDataSendName, _root.MailDataMessage, _root.MailDataLabel);
 			}
 			if(!_selectMail.read)
 			{
 				_selectMail.read = true;
 				mailAction(InterfaceConstant.ACTION_MAIL_READ, _selectMail.mailId);
 			}
+		}
+
+		// The selected mail in the read panel or the fight report panel.
+		private void showMailData(UIPanel panel, UILabel title, UILabel sendName, UILabel message, UILabel time)
+		{
+			GameObjectUtil.show(panel.gameObject);
+			title.text = _selectMail.title;
+			sendName.text = _selectMail.fromName;
+			message.text = _selectMail.content;
+			time.text = _selectMail.time;
 		}
 
 		private void mailAction(string action, string mailId)
@@ -447,7 +399,6 @@ namespace VelteLix
 	// One mail of the list.
 	public class MailItemBean
 	{
-		public GameObject go;
 		public string mailId;
 		public string fromUid;
 		public string fromName;

@@ -19,10 +19,6 @@ namespace VelteLix
 
 		private NGUIScrollView _scrollView;
 
-		private List<PhotoItemBean> _itemList = new List<PhotoItemBean>();
-
-		private List<GameObject> _looseRows = new List<GameObject>();
-
 		private bool _isHead;
 
 		private string _uid = string.Empty;
@@ -95,7 +91,8 @@ namespace VelteLix
 
 		private void showAlbum()
 		{
-			clearList();
+			// Rows go back to the pool; a row taken again gets its click handler only once.
+			_scrollView.clear();
 			if(!Directory.Exists(albumPath))
 			{
 				PushMessageModule.instance.alert("相册中没有图片");
@@ -110,7 +107,7 @@ namespace VelteLix
 					createItem("file://" + file, Path.GetFileName(file));
 				}
 			}
-			if(_itemList.Count == 0)
+			if(_scrollView.getCount() == 0)
 			{
 				PushMessageModule.instance.alert("相册中没有图片");
 			}
@@ -121,11 +118,17 @@ namespace VelteLix
 		{
 			PhotoItemBean bean = new PhotoItemBean();
 			bean.url = url;
-			bean.go = createRow("PhotoListItem");
-			itemWidget<UILabel>(bean.go, "NameLabel").text = name;
-			bean.photo = itemWidget<UITexture>(bean.go, "PhotoBG");
-			_root.addGoEvent(bean.go, Events.MOUSE_CLICK, itemClick);
-			_itemList.Add(bean);
+			GameObject go = _scrollView.addElement("PhotoListItem");
+			if(go == null)
+			{
+				Debug.Log("PhotoListItem is null");
+				return;
+			}
+			GameObjectUtil.findChild(go, "NameLabel").GetComponent<UILabel>().text = name;
+			bean.photo = GameObjectUtil.findChild(go, "PhotoBG").GetComponent<UITexture>();
+			// Stored on the row, so a click finds its picture from the GameObject alone.
+			go.GetComponent<SaveData>().data.put("PhotoItemBean", bean);
+			_root.addGoEvent(go, Events.MOUSE_CLICK, itemClick);
 
 			WebLoader loader = new WebLoader();
 			loader.addEventListener(Events.COMPLETE, thumbnailLoaded);
@@ -136,70 +139,27 @@ namespace VelteLix
 		{
 			WWW web = (WWW)evt.data.get("web");
 			string url = (string)evt.data.get("url");
-			for(int i = 0; i < _itemList.Count; i++)
+			if(web == null || web.texture == null)
 			{
-				if(_itemList[i].url == url && web != null && web.texture != null)
+				return;
+			}
+			foreach(GameObject go in _scrollView.getItemList())
+			{
+				PhotoItemBean bean = (PhotoItemBean)go.GetComponent<SaveData>().data.get("PhotoItemBean");
+				if(bean != null && bean.url == url)
 				{
-					_itemList[i].photo.mainTexture = web.texture;
+					bean.photo.mainTexture = web.texture;
 				}
 			}
-		}
-
-		private GameObject createRow(string libName)
-		{
-			GameObject go = GamePool.instance.createGameObject(libName);
-			if(go == null)
-			{
-				go = new GameObject(libName);
-			}
-			if(_scrollView.addElement(go) == null)
-			{
-				// With no scroll list to hold it, the row goes straight under the grid.
-				go.transform.parent = _root.Grid.transform;
-				GameObjectUtil.show(go);
-				_looseRows.Add(go);
-			}
-			return go;
-		}
-
-		// A row from a blank pool object has no children, so the named one is made here.
-		private static T itemWidget<T>(GameObject go, string name) where T : Component
-		{
-			GameObject child = GameObjectUtil.findChild(go, name);
-			if(child == null)
-			{
-				child = new GameObject(name);
-				child.transform.parent = go.transform;
-			}
-			T widget = child.GetComponent<T>();
-			return widget != null ? widget : child.AddComponent<T>();
-		}
-
-		private void clearList()
-		{
-			for(int i = 0; i < _itemList.Count; i++)
-			{
-				_root.removeGoEvent(_itemList[i].go, Events.MOUSE_CLICK, itemClick);
-			}
-			_itemList.Clear();
-			_scrollView.clear();
-			for(int i = 0; i < _looseRows.Count; i++)
-			{
-				UnityEngine.Object.Destroy(_looseRows[i]);
-			}
-			_looseRows.Clear();
 		}
 
 		private void itemClick(Events evt)
 		{
 			GameObject go = (GameObject)evt.data.get("go");
-			for(int i = 0; i < _itemList.Count; i++)
+			PhotoItemBean bean = (PhotoItemBean)go.GetComponent<SaveData>().data.get("PhotoItemBean");
+			if(bean != null)
 			{
-				if(_itemList[i].go == go)
-				{
-					loadPicture(_itemList[i].url);
-					return;
-				}
+				loadPicture(bean.url);
 			}
 		}
 
@@ -243,7 +203,6 @@ namespace VelteLix
 	// One picture of the album.
 	public class PhotoItemBean
 	{
-		public GameObject go;
 		public UITexture photo;
 		public string url;
 	}

@@ -23,10 +23,6 @@ namespace VelteLix
 
 		private NGUIScrollView _scrollView;
 
-		private List<PursueItemBean> _itemList = new List<PursueItemBean>();
-
-		private List<GameObject> _looseRows = new List<GameObject>();
-
 		private string _kind = string.Empty;
 
 		private PursueItemBean _selectEntrust;
@@ -94,7 +90,8 @@ namespace VelteLix
 			{
 				return;
 			}
-			clearList();
+			// Rows go back to the pool; a row taken again gets its click handler only once.
+			_scrollView.clear();
 			List<string[]> rows = StringUtil.listStringTolistArray(getList(kind));
 			if(rows != null)
 			{
@@ -179,15 +176,32 @@ namespace VelteLix
 			bean.pursueTime = StringUtil.chgInt(row[7]);
 			bean.entrustTime = row.Length > 8 ? StringUtil.chgLong(row[8]) : 0L;
 			bean.receiveCount = row.Length > 9 ? StringUtil.chgInt(row[9]) : 0;
-			bean.go = createRow("PursueListItem");
-			itemWidget<UILabel>(bean.go, "TitleLabel").text = bean.pursueTitle;
-			itemWidget<UILabel>(bean.go, "NameLabel").text = bean.pursueName;
-			itemWidget<UILabel>(bean.go, "MoneyLabel").text = bean.pursueMoney + string.Empty;
-			itemWidget<UILabel>(bean.go, "TimeLabel").text = leaveTime(bean);
-			itemWidget<UILabel>(bean.go, "ActionLabel").text = _kind == PursueEntrust ? "追杀" : (_kind == MyEntrust ? "查看" : "领取");
-			bean.actionButton = itemWidget<UIImageButton>(bean.go, "ActionButton");
-			_root.addGoEvent(bean.actionButton.gameObject, Events.MOUSE_CLICK, itemActionClick);
-			_itemList.Add(bean);
+			GameObject go = _scrollView.addElement("PursueListItem");
+			if(go == null)
+			{
+				Debug.Log("PursueListItem is null");
+				return;
+			}
+			setRowLabels(go, bean);
+			setLabel(go, "ActionLabel", _kind == PursueEntrust ? "追杀" : (_kind == MyEntrust ? "查看" : "领取"));
+			// The button carries the bounty, so its click finds it from the GameObject alone.
+			GameObject button = GameObjectUtil.findChild(go, "ActionButton");
+			GameObjectUtil.getSaveDataComponent(button).data.put("PursueItemBean", bean);
+			_root.addGoEvent(button, Events.MOUSE_CLICK, itemActionClick);
+		}
+
+		// The labels that a list row and the entrust view's row share.
+		private static void setRowLabels(GameObject row, PursueItemBean item)
+		{
+			setLabel(row, "TitleLabel", item.pursueTitle);
+			setLabel(row, "NameLabel", item.pursueName);
+			setLabel(row, "MoneyLabel", item.pursueMoney + string.Empty);
+			setLabel(row, "TimeLabel", leaveTime(item));
+		}
+
+		private static void setLabel(GameObject row, string name, string text)
+		{
+			GameObjectUtil.findChild(row, name).GetComponent<UILabel>().text = text;
 		}
 
 		// Time left of a bounty: pursueTime hours from entrustTime.
@@ -200,63 +214,10 @@ namespace VelteLix
 			return TimeUtil.compareTimeTwo(bean.entrustTime, bean.pursueTime * 3600000L);
 		}
 
-		private GameObject createRow(string libName)
-		{
-			GameObject go = GamePool.instance.createGameObject(libName);
-			if(go == null)
-			{
-				go = new GameObject(libName);
-			}
-			if(_scrollView.addElement(go) == null)
-			{
-				// With no scroll list to hold it, the row goes straight under the grid.
-				go.transform.parent = _root.Grid.transform;
-				GameObjectUtil.show(go);
-				_looseRows.Add(go);
-			}
-			return go;
-		}
-
-		// A row from a blank pool object has no children, so the named one is made here.
-		private static T itemWidget<T>(GameObject go, string name) where T : Component
-		{
-			GameObject child = GameObjectUtil.findChild(go, name);
-			if(child == null)
-			{
-				child = new GameObject(name);
-				child.transform.parent = go.transform;
-			}
-			T widget = child.GetComponent<T>();
-			return widget != null ? widget : child.AddComponent<T>();
-		}
-
-		private void clearList()
-		{
-			for(int i = 0; i < _itemList.Count; i++)
-			{
-				_root.removeGoEvent(_itemList[i].actionButton.gameObject, Events.MOUSE_CLICK, itemActionClick);
-			}
-			_itemList.Clear();
-			_scrollView.clear();
-			for(int i = 0; i < _looseRows.Count; i++)
-			{
-				UnityEngine.Object.Destroy(_looseRows[i]);
-			}
-			_looseRows.Clear();
-		}
-
 		private void itemActionClick(Events evt)
 		{
 			GameObject go = (GameObject)evt.data.get("go");
-			PursueItemBean item = null;
-			for(int i = 0; i < _itemList.Count; i++)
-			{
-				if(_itemList[i].actionButton.gameObject == go)
-				{
-					item = _itemList[i];
-					break;
-				}
-			}
+			PursueItemBean item = (PursueItemBean)GameObjectUtil.getSaveDataComponent(go).data.get("PursueItemBean");
 			if(item == null)
 			{
 				return;
@@ -291,11 +252,8 @@ namespace VelteLix
 			_selectEntrust = item;
 			GameObjectUtil.show(_entrustView.gameObject);
 			GameObject row = _entrustView.PursueListItem;
-			itemWidget<UILabel>(row, "TitleLabel").text = item.pursueTitle;
-			itemWidget<UILabel>(row, "NameLabel").text = item.pursueName;
-			itemWidget<UILabel>(row, "MoneyLabel").text = item.pursueMoney + string.Empty;
-			itemWidget<UILabel>(row, "TimeLabel").text = leaveTime(item);
-			itemWidget<UILabel>(row, "CountLabel").text = item.receiveCount + string.Empty;
+			setRowLabels(row, item);
+			setLabel(row, "CountLabel", item.receiveCount + string.Empty);
 		}
 
 		private void hideEntrust()
@@ -370,8 +328,6 @@ namespace VelteLix
 	// One bounty of the board.
 	public class PursueItemBean
 	{
-		public GameObject go;
-		public UIImageButton actionButton;
 		public string pursueId;
 		public string uid;
 		public string nickName;

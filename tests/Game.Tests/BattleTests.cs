@@ -120,6 +120,40 @@ namespace Game.Tests
             return null;
         }
 
+        // Runs the battle as a player who reads each tip board the tutorials show (the game is
+        // paused for it) and closes it.
+        private static bool Play(Func<bool> done, int maxFrames = 300)
+        {
+            return RunUntil(delegate
+            {
+                if (GuideUI.Instance != null && GuideUI.Instance.IsShowingBoard && Time.timeScale == 0)
+                {
+                    GUI.Click(GuideUI.Instance.continueText);
+                }
+                return done();
+            }, maxFrames);
+        }
+
+        // Shoots a zombie as the damage manager hands on a bullet's hit.
+        private static void Shoot(GameObject zombie, GameObject shooter, float dmg)
+        {
+            BulletInfo shot = new BulletInfo();
+            shot.dmg = dmg;
+            shot.shooter = shooter;
+            shot.direction = -zombie.transform.forward;
+            zombie.SendMessage("ApplyDamage", shot);
+        }
+
+        private static int Count(WaveInfo wave)
+        {
+            int count = 0;
+            foreach (WaveZombie zombie in wave.zombieList)
+            {
+                count += zombie.num;
+            }
+            return count;
+        }
+
         private static Bullet FlyingBullet(GameObject player)
         {
             foreach (GameObject bullet in player.GetComponent<Weapon>().handGun.bulletInstanceList)
@@ -287,14 +321,13 @@ namespace Game.Tests
             Assert.False(PlayerStoreData.Instance.IsMapAccessable(102));
 
             // Every zombie of every wave is shot down once out of the ground, as the damage manager
-            // hands on the hits; the tips that the first waves of the first map show are read and
-            // closed.
+            // hands on the hits.
             BulletInfo shot = new BulletInfo();
             shot.dmg = 1000;
             shot.shooter = battle.player;
             shot.direction = Vector3.forward;
             int killExp = 0;
-            Assert.True(RunUntil(delegate
+            Assert.True(Play(delegate
             {
                 foreach (GameObject zombie in battle.spawnManager.aliveZombies.ToArray())
                 {
@@ -305,16 +338,13 @@ namespace Game.Tests
                         zombie.SendMessage("ApplyDamage", shot);
                     }
                 }
-                if (GuideUI.Instance.IsShowingBoard && Time.timeScale == 0)
-                {
-                    GUI.Click(GuideUI.Instance.continueText);
-                }
                 return PlayerStoreData.Instance.maxFinishedMapID == 101;
             }, 3000), string.Join("\n", Debug.lines.FindAll(l => !l.StartsWith("OnCreateZombie"))));
 
             // The balance: the map's reward, on top of what the kills, the map's challenges met
             // and the gold picked up brought.
             OverlayPanelGUI overlay = Camera.mainCamera.GetComponent<OverlayPanelGUI>();
+            Assert.True(overlay.enabled);
             Assert.Equal(PanelType.Balance, overlay.CurrentPanel);
             int taskGold = 0;
             int taskExp = 0;
@@ -339,6 +369,101 @@ namespace Game.Tests
             Assert.Equal(savedExp, TotalExp());
             Assert.Equal(101, PlayerStoreData.Instance.maxFinishedMapID);
             Assert.True(PlayerStoreData.Instance.IsMapAccessable(102));
+        }
+
+        [Fact]
+        public void WaveSpawnsItsZombiesFromTheTableAndTheNextStartsWhenItIsKilled()
+        {
+            BattleSceneManager battle = StartBattle(101);
+            ZombieWaveSpawn waves = battle.waveSpawner;
+            ZombieSpawnManager spawnManager = battle.spawnManager;
+            List<WaveInfo> table = spawnManager.waveData.zombieWaves;
+            Assert.Equal(0, waves.currentWaveIndex);
+            Assert.True(Play(() => !waves.spawning));
+            Assert.Equal(Count(table[0]), spawnManager.aliveZombies.Count);
+            foreach (GameObject zombie in spawnManager.aliveZombies)
+            {
+                Assert.Contains(table[0].zombieList, z => z.zombieID == zombie.GetComponent<EnemyStatus>().data.MonsterID);
+            }
+
+            // The next wave waits until the first is shot down to the spawner's minimum.
+            int toKill = Count(table[0]) - waves.minExistZombieNum;
+            for (int i = 0; i < toKill; i++)
+            {
+                Assert.Equal(0, waves.currentWaveIndex);
+                GameObject zombie = null;
+                Assert.True(Play(() => (zombie = HuntingZombie(battle)) != null));
+                Shoot(zombie, battle.player, 1000);
+            }
+            // (a dead zombie leaves the living once it has sunk into the ground)
+            Assert.True(Play(() => waves.currentWaveIndex == 1, 300));
+            // The second wave comes out as the map has room for it (one is shot whenever the map is
+            // full, never so many that a third wave could start).
+            Assert.True(Play(delegate
+            {
+                if (battle.spawnManager.CurrentAliveZombieNum >= waves.maxExistZombieNum && HuntingZombie(battle) != null)
+                {
+                    Shoot(HuntingZombie(battle), battle.player, 1000);
+                }
+                return !waves.spawning;
+            }, 900));
+            int living = spawnManager.aliveZombies.FindAll(z => z.GetComponent<EnemyStatus>().alive).Count;
+            Assert.Equal(Count(table[0]) + Count(table[1]), TaskModule.Instance.SceneKills + living);
+        }
+
+        [Fact]
+        public void ZombieIsBornChasesAttacksInRangeAndDiesAtZeroLife()
+        {
+            BattleSceneManager battle = StartBattle(101);
+            GameObject player = battle.player;
+            CharacterStatus hero = player.GetComponent<CharacterStatus>();
+            GameObject zombie = battle.spawnManager.aliveZombies[0];
+            ZombieAIStateController ai = zombie.GetComponent<ZombieAIStateController>();
+            EnemyStatus status = zombie.GetComponent<EnemyStatus>();
+
+            // Out of the pool into birth, then after the player until in reach, then the attack.
+            List<ZombieState> states = new List<ZombieState> { ai.CurrentState };
+            Assert.True(Play(delegate
+            {
+                if (states[states.Count - 1] != ai.CurrentState)
+                {
+                    states.Add(ai.CurrentState);
+                }
+                return ai.CurrentState == ZombieState.Attacking;
+            }, 600));
+            Assert.Equal(ZombieState.Birthing, states[0]);
+            Assert.True(states.IndexOf(ZombieState.Chasing) > 0, string.Join(" ", states));
+            Assert.True(Vector3.Distance(zombie.transform.position, player.transform.position) < status.data.AtkRange + 0.5f);
+
+            // The blow: the attack's hit box is on for part of the swing, and what it touches
+            // (sent as its trigger would) takes the zombie's attack.
+            ZombieAttackFX blow = zombie.GetComponentInChildren<ZombieAttackFX>();
+            Assert.True(Play(() => blow.enabled, 90));
+            int hp = hero.CurrentHp;
+            blow.SendMessage("OnTriggerEnter", player.collider);
+            Assert.Equal(hp - (int)Mathf.Ceil(status.AtkDmg * (100 - hero.Def) * 0.01f), hero.CurrentHp);
+
+            // At zero life it dies, sinks and goes back to the pool.
+            Shoot(zombie, player, status.currentHealth);
+            Assert.Equal(0f, status.currentHealth);
+            Assert.True(ai.CurrentState == ZombieState.Dying || ai.CurrentState == ZombieState.DieBlasting);
+            Assert.True(Play(() => ai.CurrentState == ZombieState.UnderGround, 300));
+            Assert.Contains(zombie, battle.spawnManager.deadZombies);
+            Assert.False(zombie.activeSelf);
+        }
+
+        [Fact]
+        public void MapFailsAfterItsMaximumTime()
+        {
+            BattleSceneManager battle = StartBattle(101);
+            OverlayPanelGUI overlay = Camera.mainCamera.GetComponent<OverlayPanelGUI>();
+            EngineLoop.Run((int)((VelteLix.GameConstants.GameMaxTime - 2) / EngineLoop.TimeStep));
+            Assert.False(overlay.enabled);
+            Assert.True(Play(() => overlay.enabled && overlay.CurrentPanel == PanelType.Balance, 300));
+            Assert.False(playerInfo.lastMissionSuccess);
+            Assert.Equal(0, PlayerStoreData.Instance.maxFinishedMapID);
+            Assert.False(PlayerStoreData.Instance.IsMapAccessable(102));
+            Assert.Equal(0f, Time.timeScale);
         }
     }
 }
