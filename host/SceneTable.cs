@@ -17,6 +17,7 @@ public static class SceneTable
         { "MainMenu", new[] { "Main Camera", "UI Root" } },
         { "SelectHero", new[] { "Main Camera", "RoleRotationContainer", "UI Root" } },
         { "SelectLevel", new[] { "Main Camera", "UI Root" } },
+        { "Shop", new[] { "ShopGUI" } },
         { "loadingPage", new[] { "Loading" } },
     };
 

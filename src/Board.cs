@@ -8,7 +8,6 @@ public enum Board
     NEED_GOLD,
     NEED_DIAMOND,
     NEED_DIAMOND_TO_BUY_GOLD,
-    OUT_OF_GOLD,
     INNATE_REQDIAMOND,
     ITEM_RECOMMENDCHEESS,
     SWITCH_CHARACTER,
@@ -18,4 +17,7 @@ public enum Board
     ENDLESS_GAME_MODE_CONDITION,
     DOWNLOAD_EXTERN_PACKAGE,
     DOWNLOAD_ERROR,
+    // The shop's not-enough-gold board asks whether to buy gold; its Yes comes back as
+    // OUT_OF_GOLD, which opens the gold packs.
+    OUT_OF_GOLD = NEED_GOLD,
 }

@@ -29,9 +29,12 @@ public static class CommonFunction
     }
 
     // The player this device controls: a Player-tagged object whose controller is the main one.
-    // A LAN game marks the local player the same way.
+    // A LAN game marks the local player the same way. With isLan, a Player-tagged hero that has
+    // no main controller also counts when none has one: the hero that the menus build for show
+    // (createMainRole) and then look up this way.
     public static GameObject getMainPlayer(bool isLan = false)
     {
+        GameObject shown = null;
         foreach (GameObject go in FindTag.instance.finds("Player", false))
         {
             PlayerController controller = go.GetComponent<PlayerController>();
@@ -39,8 +42,12 @@ public static class CommonFunction
             {
                 return go;
             }
+            if (isLan && shown == null)
+            {
+                shown = go;
+            }
         }
-        return null;
+        return shown;
     }
 
     public static List<PlayerController> getDeadPlayer()

@@ -42,6 +42,15 @@ namespace Game.Tests
             GameData.zombieBattleCamera = null;
         }
 
+        // Another player on this device: a new start of the app with a save folder of its own.
+        private void NewPlayer()
+        {
+            Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+            Relaunch();
+            initialized = false;
+        }
+
         private static void ClearStatic(Type type, string field)
         {
             type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -464,6 +473,156 @@ namespace Game.Tests
             Assert.Equal(0, PlayerStoreData.Instance.maxFinishedMapID);
             Assert.False(PlayerStoreData.Instance.IsMapAccessable(102));
             Assert.Equal(0f, Time.timeScale);
+        }
+
+        private static bool Finished()
+        {
+            OverlayPanelGUI overlay = Camera.mainCamera.GetComponent<OverlayPanelGUI>();
+            return overlay.enabled && overlay.CurrentPanel == PanelType.Balance;
+        }
+
+        // The level's balance shows a win: the map is done and the next one open.
+        private void AssertWon(int mapID)
+        {
+            Assert.True(Finished());
+            Assert.True(playerInfo.lastMissionSuccess);
+            Assert.Equal(mapID, PlayerStoreData.Instance.maxFinishedMapID);
+            if (mapID % 100 < StaticGameData.SceneDatas[mapID / 100 - 1].maps.Count)
+            {
+                Assert.True(PlayerStoreData.Instance.IsMapAccessable(mapID + 1));
+            }
+        }
+
+        // The level ended as lost: no win is recorded and the next map stays shut.
+        private void AssertLost(int mapID)
+        {
+            Assert.False(playerInfo.lastMissionSuccess);
+            Assert.True(PlayerStoreData.Instance.maxFinishedMapID < mapID);
+            if (mapID % 100 < StaticGameData.SceneDatas[mapID / 100 - 1].maps.Count)
+            {
+                Assert.False(PlayerStoreData.Instance.IsMapAccessable(mapID + 1));
+            }
+        }
+
+        private static int Frames(float seconds)
+        {
+            return (int)(seconds / EngineLoop.TimeStep);
+        }
+
+        // The player dies and gives up: the level is left without a result.
+        private void DieAndGiveUp(BattleSceneManager battle, int mapID)
+        {
+            KillPlayer(battle);
+            GUI.Click(StaticGameScripts.GetSceneScript("Balance").GetScript("Giveup"));
+            EngineLoop.Frame();
+            Assert.False(Camera.mainCamera.GetComponent<OverlayPanelGUI>().enabled);
+            Assert.False(battle.player.GetComponent<PadInput>().enabled);
+            AssertLost(mapID);
+        }
+
+        [Fact]
+        public void SurvivalModeIsWonByLastingItsTimeAndLostByDeath()
+        {
+            BattleSceneManager battle = StartBattle(102);
+            SurvivalModeController survival = battle.GetComponent<SurvivalModeController>();
+            Assert.True(survival.enabled);
+            // Zombies keep coming, and turn mad late in the time.
+            EngineLoop.Run(Frames(survival.madTimeInSec + 1));
+            Assert.True(battle.spawnManager.spawnMadZombie);
+            Assert.True(battle.spawnManager.CurrentAliveZombieNum > 0);
+            Assert.False(Finished());
+            Assert.True(Play(Finished, Frames(survival.timeInSec - survival.madTimeInSec + 8)));
+            AssertWon(102);
+
+            NewPlayer();
+            DieAndGiveUp(StartBattle(102), 102);
+        }
+
+        [Fact]
+        public void EscapeModeIsWonAtTheWayOutAndLostAtTheTimeOut()
+        {
+            BattleSceneManager battle = StartBattle(103);
+            EscapeModeController escape = battle.GetComponent<EscapeModeController>();
+            Assert.True(escape.enabled);
+            GameObject way = GameObject.Find("WayPoint1");
+            GameObject exit = GameObject.Find("Destination");
+            // The player walks to the waypoint and then to the way out; their triggers are sent as
+            // the player's collider would meet them.
+            foreach (GameObject target in new GameObject[] { way, exit })
+            {
+                battle.player.transform.position = target.transform.position;
+                target.SendMessage("OnTriggerEnter", battle.player.collider);
+            }
+            Assert.True(Play(Finished, Frames(10)));
+            AssertWon(103);
+
+            NewPlayer();
+            battle = StartBattle(103);
+            escape = battle.GetComponent<EscapeModeController>();
+            EngineLoop.Run(Frames(escape.timeInSec - 1));
+            Assert.False(Finished());
+            Assert.True(Play(Finished, Frames(6)));
+            AssertLost(103);
+        }
+
+        [Fact]
+        public void DefendModeIsWonByHoldingItsTimeAndLostWithTheTurret()
+        {
+            BattleSceneManager battle = StartBattle(104);
+            DefendModeController defend = battle.GetComponent<DefendModeController>();
+            Assert.True(defend.enabled);
+            Assert.True(Play(Finished, Frames(defend.defendTime + 8)));
+            AssertWon(104);
+
+            NewPlayer();
+            battle = StartBattle(104);
+            DefendTurret turret = GameObject.Find("DefendTurret").GetComponent<DefendTurret>();
+            // The zombies' blows, as their attacks send them, until the turret breaks.
+            GameObject zombie = null;
+            Assert.True(Play(() => (zombie = HuntingZombie(battle)) != null));
+            int atk = zombie.GetComponent<EnemyStatus>().AtkDmg;
+            while (turret.Life > 0)
+            {
+                turret.SendMessage("ApplyDamage", new BuffDmgInfo(atk, 0, zombie, DamageType.Other, 0));
+            }
+            Assert.False(turret.turretCurrState);
+            Assert.True(Play(Finished, Frames(6)));
+            AssertLost(104);
+        }
+
+        [Fact]
+        public void CollectModeIsWonWithTheSuppliesStoredAndLostAtTheTimeOut()
+        {
+            BattleSceneManager battle = StartBattle(105);
+            CollectAreaTrigger area = battle.GetComponent<CollectModeController>().gatherArea;
+            GameObject player = battle.player;
+            CharacterStatus hero = player.GetComponent<CharacterStatus>();
+            float speed = hero.MSpeed;
+            // Each supply: fetched at the lit point (carrying it slows the player down) and brought
+            // to the store area.
+            for (int i = 0; i < area.TotalNeedCollectNum; i++)
+            {
+                CollectPointTrigger point = area.CurrentCollectPoint;
+                Assert.True(point.Activate);
+                player.transform.position = point.transform.position;
+                point.SendMessage("OnTriggerEnter", player.collider);
+                Assert.True(hero.MSpeed < speed);
+                Assert.Equal(i, area.CurrentCollectNum);
+                player.transform.position = area.transform.position;
+                area.SendMessage("OnTriggerEnter", player.collider);
+                Assert.Equal(speed, hero.MSpeed, 3);
+                Assert.Equal(i + 1, area.CurrentCollectNum);
+                EngineLoop.Frame();
+            }
+            Assert.True(Play(Finished, Frames(10)));
+            AssertWon(105);
+
+            NewPlayer();
+            StartBattle(105);
+            EngineLoop.Run(Frames(VelteLix.GameConstants.GameMaxTime - 1));
+            Assert.False(Finished());
+            Assert.True(Play(Finished, Frames(8)));
+            AssertLost(105);
         }
     }
 }

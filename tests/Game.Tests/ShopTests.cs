@@ -1,0 +1,295 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using VelteLix;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ShopTests : Engine
+    {
+        // What the UnicomPay channel calls the first diamond pack (20 diamonds), from ChargeItem.xml.
+        private const string DiamondPack0 = "001";
+
+        private ShopGUI shop;
+
+        public ShopTests()
+        {
+            Relaunch();
+        }
+
+        // What a new start of the app clears: the save, the texts, the game's singletons, a
+        // purchase under way and the purchase panel that listened to the pay agent.
+        private static void Relaunch()
+        {
+            ForgetSave();
+            ClearStatic(typeof(StaticGameScripts), "allSceneScripts");
+            ClearStatic(typeof(Tick), "_instance");
+            ClearStatic(typeof(EventDispatcher), "_needDispatchEvent");
+            ClearStatic(typeof(SceneTalkManager), "_instance");
+            ClearStatic(typeof(GuideManager), "_instance");
+            ClearStatic(typeof(TaskModule), "m_TaskModule");
+            ClearStatic(typeof(DailyTaskModule), "m_DailyTaskModule");
+            GameData.moneyPurchasePanel = null;
+            GameData.payFlag = false;
+            UnicomPayAgent.OnUnicomSuccess = null;
+            UnicomPayAgent.OnUnicomFaild = null;
+            UnicomPayAgent.OnUnicomCancel = null;
+        }
+
+        private static void ForgetSave()
+        {
+            ClearStatic(typeof(PlayerStoreData), "m_StoredData");
+        }
+
+        private static void ClearStatic(System.Type type, string field)
+        {
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        // A scene object as the scene file holds it, awake: it keeps its name.
+        private static GameObject Spawn(string path, bool kept)
+        {
+            GameObject prefab = Resources.Load(path, typeof(GameObject)) as GameObject;
+            prefab.SetActive(false);
+            GameObject go = (GameObject)Object.Instantiate(prefab);
+            prefab.SetActive(true);
+            go.name = prefab.name;
+            if (kept)
+            {
+                Object.DontDestroyOnLoad(go);
+            }
+            go.SetActive(true);
+            return go;
+        }
+
+        // The Shop scene as the host builds it, with the save as the test left it. Besides
+        // GlobalData, the first scene leaves the pay agent of the host's channel, which asks its
+        // SDK; the agent's Start ran there (it kept the object and began the story), so it is not
+        // run again. With no hero kept, the shop builds the selected one.
+        private void OpenShop()
+        {
+            PlayerStoreData.Instance.SaveData();
+            Spawn("scene/Story/UnicomPayAgent", true).GetComponent<UnicomPayAgent>().enabled = false;
+            SceneTable.Install();
+            SceneTable.Start("Shop");
+            EngineLoop.Run(2);
+            shop = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
+        }
+
+        // The shop's NGUI version, in place of the IMGUI one.
+        private void OpenNguiShop()
+        {
+            PlayerStoreData.Instance.SaveData();
+            EngineLoop.SceneLoadRequested += delegate(string scene)
+            {
+                Spawn("scene/Shop/UI Root", false);
+            };
+            Spawn("scene/GlobalData", false);
+            EngineLoop.Frame();
+            Application.LoadLevel("Shop");
+            EngineLoop.Run(3);
+        }
+
+        // Clicks a button or toggle by what it shows, then lets the frame that handles it end.
+        private static void Click(string key)
+        {
+            Assert.Contains("[" + key + "]", GUI.drawn);
+            GUI.Click(key);
+            EngineLoop.Run(2);
+        }
+
+        // The category tabs are toggles drawn from the last category down to the first.
+        private void OpenCategory(ShopCategory category)
+        {
+            Click(category == ShopCategory.Innate ? "noneToggle" : "noneToggle#" + (5 - (int)category));
+            Assert.Equal(category, shop.category);
+        }
+
+        // The diamond shortcut beside the tabs opens the purchase panel on the diamond packs; its
+        // "购 买" buttons are the packs in order.
+        private void BuyFirstDiamondPack()
+        {
+            Click("Label");
+            Assert.True(RunUntil(() => GUI.drawn.Contains("[购 买]"), 30));
+            Click("购 买");
+        }
+
+        private static string Text(string scene, string key)
+        {
+            return StaticGameScripts.GetSceneScript(scene).GetScript(key);
+        }
+
+        [Fact]
+        public void GunBoughtWithGoldTakesThePriceAndIsEquipped()
+        {
+            PlayerStoreData data = PlayerStoreData.Instance;
+            data.Level = 3;
+            data.MaxLevel = 3;
+            data.Gold = 3500;
+            OpenShop();
+
+            // The first gun card to offer a purchase is gun 72 (3000 gold); gun 71 is owned.
+            Click(Text("Shop", "Buy"));
+
+            Assert.Equal(500, data.Gold);
+            Assert.NotNull(data.GetGun(72));
+            Assert.Equal(72, data.SelectedChar.outfit.currentGunID);
+            Assert.Equal(72, shop.selectedGunID);
+        }
+
+        [Fact]
+        public void ItemBoughtWithDiamondsTakesThemAndFillsAnEmptySlot()
+        {
+            PlayerStoreData data = PlayerStoreData.Instance;
+            data.Gold = 0;
+            data.Diamond = 30;
+            OpenShop();
+            OpenCategory(ShopCategory.Package);
+
+            // The fifth card is item 2005, a magnet for 10 diamonds.
+            Click(Text("Shop", "Buy") + "#5");
+
+            Assert.Equal(20, data.Diamond);
+            Assert.Equal(1, data.GetItemNum(2005));
+            Assert.Contains(2005, data.itemPackage);
+        }
+
+        [Fact]
+        public void TalentUpgradeTakesItsPriceAndStartsTheCooldown()
+        {
+            PlayerStoreData data = PlayerStoreData.Instance;
+            data.Gold = 2500;
+            OpenShop();
+            OpenCategory(ShopCategory.Innate);
+
+            Click(Text("Shop", "Buy"));
+
+            Assert.Equal(1500, data.Gold);
+            Assert.Equal(1, data.GetInnateLvl(6000));
+            Assert.InRange(InnateManager.GetLeftCDTime(), 55, 60);
+
+            // While the cooldown runs, the next talent's button offers to end it for diamonds and
+            // takes no gold.
+            Click(CsUtil.GetFullStrBySeconds(InnateManager.GetLeftCDTime()));
+            Assert.Equal(1500, data.Gold);
+            Assert.Equal(0, data.GetInnateLvl(6001));
+            Assert.Equal(Board.INNATE_REQDIAMOND, shop.GetComponent<CommonInfoBroad>().BoardID);
+        }
+
+        [Fact]
+        public void SkillUpgradeTakesTheNextLevelsPrice()
+        {
+            PlayerStoreData data = PlayerStoreData.Instance;
+            data.Level = 5;
+            data.Gold = 2500;
+            data.SelectedChar.UpgradeSkill(5001, 1);
+            OpenShop();
+            OpenCategory(ShopCategory.Skill);
+
+            Click(Text("Shop", "Upgrade"));
+
+            Assert.Equal(500, data.Gold);
+            Assert.Equal(2, data.SelectedChar.GetSkill(5001).skillLevel);
+        }
+
+        [Fact]
+        public void DiamondPackThroughThePayAgentStaysUnpaid()
+        {
+            OpenShop();
+            int diamonds = PlayerStoreData.Instance.Diamond;
+
+            BuyFirstDiamondPack();
+            EngineLoop.Run(30);
+
+            Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.payment(" + DiamondPack0 + ", " + Text("Shop", "Buy") + "20" + Text("SignPanel", "Diamonds") + ")", AndroidJavaObject.calls);
+            Assert.Equal(diamonds, PlayerStoreData.Instance.Diamond);
+            Assert.True(GameData.payFlag);
+        }
+
+        [Fact]
+        public void PaidAnswerCreditsThePackOnce()
+        {
+            OpenShop();
+            int diamonds = PlayerStoreData.Instance.Diamond;
+            // The SDK reports the payment to the agent's object, as UnitySendMessage does, and
+            // reports it twice.
+            AndroidJavaObject.answer = delegate(string javaClass, string member, object[] args)
+            {
+                if (member == "payment")
+                {
+                    GameObject agent = GameObject.Find("UnicomPayAgent");
+                    agent.SendMessage("PayResult", "2000&" + args[0]);
+                    agent.SendMessage("PayResult", "2000&" + args[0]);
+                }
+                return null;
+            };
+
+            BuyFirstDiamondPack();
+
+            Assert.Equal(diamonds + 20, PlayerStoreData.Instance.Diamond);
+            Assert.False(GameData.payFlag);
+            Assert.True(Logged("已经支付过商品给玩家了~"));
+            // The credit is saved: a new start loads it.
+            ForgetSave();
+            Assert.Equal(diamonds + 20, PlayerStoreData.Instance.Diamond);
+        }
+
+        [Fact]
+        public void GunRefusedForTooLittleGoldLeavesTheSaveUnchanged()
+        {
+            PlayerStoreData data = PlayerStoreData.Instance;
+            data.Level = 3;
+            data.MaxLevel = 3;
+            data.Gold = 2999;
+            OpenShop();
+            string saved = File.ReadAllText(PlayerStoreData.FilePath);
+
+            Click(Text("Shop", "Buy"));
+            EngineLoop.Run(5);
+
+            Assert.Contains(Text("Shop", "NoGold"), GUI.drawn);
+            Assert.Equal(2999, data.Gold);
+            Assert.Null(data.GetGun(72));
+            Assert.Equal(71, data.SelectedChar.outfit.currentGunID);
+            Assert.Equal(saved, File.ReadAllText(PlayerStoreData.FilePath));
+        }
+
+        [Fact]
+        public void NotEnoughGoldNoticeOffersTheGoldPacks()
+        {
+            PlayerStoreData.Instance.Gold = 100;
+            OpenShop();
+            MoneyPurchasePanel money = shop.GetComponent<MoneyPurchasePanel>();
+
+            // Upgrading gun 71 costs 500 gold.
+            Click(Text("Shop", "Upgrade"));
+            Assert.Contains(Text("Shop", "NoGold"), GUI.drawn);
+            Click(Text("Shop", "Buy"));
+
+            Assert.True(money.enabled);
+            Assert.True(RunUntil(() => GUI.drawn.Contains("2,000"), 30));
+            Assert.Equal(100, PlayerStoreData.Instance.Gold);
+        }
+
+        [Fact]
+        public void NguiShopSellsAGunForGold()
+        {
+            PlayerStoreData data = PlayerStoreData.Instance;
+            data.Level = 3;
+            data.MaxLevel = 3;
+            data.Gold = 3500;
+            OpenNguiShop();
+
+            // The cards are the guns the hero can use, in table order: 71 (owned), then 72.
+            GameObject card = GameObject.Find("ShopUIGrid").transform.GetChild(1).gameObject;
+            Assert.Equal(72, card.GetComponent<ShopTaskItemCenter>().wdata.id);
+            Assert.True(UICamera.Click(GameObjectUtil.findChild(card, "Buttonweapon1")));
+
+            Assert.Equal(500, data.Gold);
+            Assert.NotNull(data.GetGun(72));
+            Assert.Equal(72, data.SelectedChar.outfit.currentGunID);
+            Assert.Equal("500", GameObject.Find("Money_NUM").GetComponent<UILabel>().text);
+        }
+    }
+}
