@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Xml;
 using UnityEngine;
 
 namespace VelteLix
@@ -11,6 +13,8 @@ namespace VelteLix
 	{
 		public static string headLabelPath = "config/headLabel/headLabel";
 		public static string aiSchemePath = "config/ai/aiScheme";
+		public static string towerPath = "config/tower/tower";
+		public static string tablePath = "config/table/";
 
 		public BeanParser()
 		{
@@ -24,6 +28,19 @@ namespace VelteLix
 				GameData.stuffXMLMap = new ItemXMLBeanParser().parser();
 				GameData.killZombieXMLLMap = new KillZombieXMLBeanParser().parser();
 
+				// Row tables: <table><row KEY="..." field="value" .../></table>, one row per key.
+				GameData.roleXMLMap = parserTable("role", "libName", typeof(RoleXMLBean));
+				GameData.skillXMLMap = parserTable("skill", "skillName", typeof(SkillXMLBean));
+				GameData.baseSkillXMLMap = parserTable("baseSkill", "name", typeof(BaseSkillXMLBean));
+				GameData.skillLevelUpXMLMap = parserTable("skillLevelUp", "level", typeof(SkillLevelUpXMLBean));
+				GameData.mainRoleLevelUpXMLMap = parserTable("mainRoleLevelUp", "level", typeof(MainRoleLevelUpXMLBean));
+				GameData.armyLevelUpXMLMap = parserTable("armyLevelUp", "level", typeof(ArmyLevelUpXMLBean));
+				GameData.buildingLevelUpXMLMap = parserTable("buildingLevelUp", "level", typeof(BuildingLevelUpXMLBean));
+				GameData.shopGoodsKindXMLMap = parserTable("shopGoodsKind", "goodsKind", typeof(ShopGoodsKindBean));
+				GameData.shopGoodsListXMLMap = parserTable("shopGoodsList", "goodsID", typeof(ShopGoodsListBean));
+				GameData.attackAniXMLMap = parserTable("attackAni", "aniName", typeof(AttackAniXMLBean));
+				GameData.aniSoundXMLMap = parserTable("aniSound", "aniName", typeof(AniSoundXMLBean));
+
 				string xml = load(headLabelPath);
 				if(xml != null)
 				{
@@ -34,11 +51,74 @@ namespace VelteLix
 				{
 					new AIParser().parser(xml);
 				}
+				xml = load(towerPath);
+				if(xml != null)
+				{
+					new TowerParser().parserTower(xml);
+				}
 			}
 			catch(Exception e)
 			{
 				Debug.Log(e.Message + "\n" + e.StackTrace);
 			}
+		}
+
+		/// <summary>
+		/// Reads config/table/name: each row becomes a bean of beanType, keyed by its keyAttribute;
+		/// every attribute sets the public field of the same name (string, int, long, float or
+		/// bool), and attributes without a field are skipped.
+		/// </summary>
+		public static HashMap parserTable(string name, string keyAttribute, Type beanType)
+		{
+			HashMap map = new HashMap();
+			string xml = load(tablePath + name);
+			if(xml == null)
+			{
+				return map;
+			}
+			XmlDocument document = new XmlDocument();
+			document.XmlResolver = null;
+			document.LoadXml(xml);
+			foreach(XmlNode node in document.DocumentElement.ChildNodes)
+			{
+				XmlElement row = node as XmlElement;
+				if(row == null)
+				{
+					continue;
+				}
+				object bean = Activator.CreateInstance(beanType);
+				foreach(XmlAttribute attribute in row.Attributes)
+				{
+					FieldInfo field = beanType.GetField(attribute.Name);
+					if(field != null)
+					{
+						ClassUtil.setFieldValue(bean, attribute.Name, chgValue(attribute.Value, field.FieldType));
+					}
+				}
+				map.put(StringUtil.chgSpace(row.GetAttribute(keyAttribute)), bean);
+			}
+			return map;
+		}
+
+		private static object chgValue(string value, Type type)
+		{
+			if(type == typeof(int))
+			{
+				return StringUtil.chgInt(value);
+			}
+			if(type == typeof(long))
+			{
+				return StringUtil.chgLong(value);
+			}
+			if(type == typeof(float))
+			{
+				return StringUtil.chgFloat(value);
+			}
+			if(type == typeof(bool))
+			{
+				return StringUtil.chgBool(value);
+			}
+			return StringUtil.chgSpace(value);
 		}
 
 		private static string load(string path)

@@ -13,6 +13,7 @@ namespace VelteLix
         [ProtoMember(3)]
         public string msg;
         [ProtoMember(4)]
-        public List<FightRankBean> fightRankList;
+        // Empty, not null, when the reply carries none: protobuf sends no empty list.
+        public List<FightRankBean> fightRankList = new List<FightRankBean>();
     }
 }

@@ -23,8 +23,9 @@ namespace VelteLix
         [ProtoMember(8)]
         public int gloryMoney;
         [ProtoMember(9)]
-        public List<FightSkillBean> fightSkillList;
+        // Empty, not null, when the reply carries none: protobuf sends no empty list.
+        public List<FightSkillBean> fightSkillList = new List<FightSkillBean>();
         [ProtoMember(10)]
-        public List<HeroBean> heroList;
+        public List<HeroBean> heroList = new List<HeroBean>();
     }
 }

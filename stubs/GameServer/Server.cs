@@ -31,6 +31,7 @@ namespace GameServer
         readonly Assembly beans = typeof(Sockets).Assembly;
         readonly List<TcpClient> clients = new List<TcpClient>();
         readonly List<string> received = new List<string>();
+        readonly List<object> orders = new List<object>();
         readonly object sync = new object();
         readonly int requestedPort;
         TcpListener listener;
@@ -53,6 +54,13 @@ namespace GameServer
         public List<string> Received
         {
             get { lock (sync) { return new List<string>(received); } }
+        }
+
+        // Every order read so far as its decoded bean (null where ClientSend names no bean class), in order of
+        // arrival, so that a caller can see what each order carried.
+        public List<object> Orders
+        {
+            get { lock (sync) { return new List<object>(orders); } }
         }
 
         // Clients connected now.
@@ -221,9 +229,23 @@ namespace GameServer
                 Console.WriteLine("GameServer: unknown order id " + id);
                 return null;
             }
+            object order = null;
+            Type orderType = sendRow.bean == string.Empty ? null : beans.GetType("VelteLix." + sendRow.bean);
+            if (orderType != null)
+            {
+                try
+                {
+                    order = payload.Length == 0 ? Activator.CreateInstance(orderType) : ProtoBufUtil.toObject(payload, orderType);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("GameServer: cannot read " + sendRow.name + " as " + sendRow.bean + ": " + e.Message);
+                }
+            }
             lock (sync)
             {
                 received.Add(sendRow.name);
+                orders.Add(order);
             }
             OrderRow recvRow;
             if (!recvByName.TryGetValue(sendRow.name, out recvRow))
@@ -235,12 +257,6 @@ namespace GameServer
             {
                 Console.WriteLine("GameServer: no bean class " + recvRow.bean);
                 return null;
-            }
-            object order = null;
-            Type orderType = sendRow.bean == string.Empty ? null : beans.GetType("VelteLix." + sendRow.bean);
-            if (orderType != null)
-            {
-                order = payload.Length == 0 ? Activator.CreateInstance(orderType) : ProtoBufUtil.toObject(payload, orderType);
             }
             object reply = Activator.CreateInstance(replyType);
             foreach (FieldInfo field in replyType.GetFields(BindingFlags.Public | BindingFlags.Instance))
