@@ -18,7 +18,8 @@ namespace Game.Tests
         }
 
         // What a new start of the app clears: the save, the texts and the game's singletons (the
-        // frame tick with its timers, the pools, the talk, guide, task and damage managers).
+        // frame tick with its timers and batches, the pools, the talk, guide, task, damage and
+        // path managers, the floating texts).
         private static void Relaunch()
         {
             EngineLoop.Reset();
@@ -34,6 +35,10 @@ namespace Game.Tests
             ClearStatic(typeof(AchieveModule), "m_AchieveModule");
             ClearStatic(typeof(DailyTaskModule), "m_DailyTaskModule");
             ClearStatic(typeof(Counter), "iSceneId");
+            ClearStatic(typeof(BatchManager), "_instance");
+            ClearStatic(typeof(AStarManager), "_instance");
+            UITextEffectPlayer.playerList.Clear();
+            ChatCloud2DEffectPlayer.playerList.Clear();
             ClearStatic(typeof(DamageManager), "_instance");
             ClearStatic(typeof(BulletCombineManager), "_instance");
             ClearStatic(typeof(TouchControl), "_instance");
@@ -71,9 +76,9 @@ namespace Game.Tests
         // camera shake root that the battle camera hangs on, the holder of floating texts), then the level's scene with the
         // objects that the battle's scripts find by name or tag. Runs until the level's setup is
         // done and the mode's controller is on.
-        private BattleSceneManager StartBattle(int mapID)
+        private BattleSceneManager StartBattle(int mapID, GameMode mode = GameMode.SingleMission)
         {
-            string sceneName = StaticGameData.SceneDatas[mapID / 100 - 1].sceneName;
+            string sceneName = StaticGameData.SceneDatas[Math.Min(mapID / 100, StaticGameData.SceneDatas.Count) - 1].sceneName;
             EngineLoop.SceneLoadRequested += delegate(string scene)
             {
                 List<GameObject> roots = new List<GameObject>();
@@ -106,13 +111,17 @@ namespace Game.Tests
             EngineLoop.Frame();
             playerInfo = GlobalPlayerInfo.Instance;
             playerInfo.currentMapID = mapID;
+            playerInfo.currentGameMode = mode;
             PlayerStoreData.Instance.UnlockMap(mapID);
             // The battle tutorial (guide 0) was played in an earlier battle.
             PlayerStoreData.Instance.RunGuide((int)GuideIdentifier.BattlePlayOperation);
             Application.LoadLevel(sceneName);
             Assert.True(RunUntil(() => initialized, 300), string.Join("\n", Debug.lines));
-            Assert.True(RunUntil(() => Logged("OnBeforeStartGame End"), 900), string.Join("\n", Debug.lines));
-            return GameObject.Find("BattleSceneManager").GetComponent<BattleSceneManager>();
+            BattleSceneManager battle = GameObject.Find("BattleSceneManager").GetComponent<BattleSceneManager>();
+            // After the intro the mode's spawner starts.
+            Assert.True(RunUntil(() => battle.waveSpawner != null || battle.endlessSpawner != null || battle.continuousSpawner != null
+                || battle.attackSpawner != null || battle.bossSpawner != null, 900), string.Join("\n", Debug.lines));
+            return battle;
         }
 
         // A zombie out of the ground and after the player.
@@ -133,14 +142,15 @@ namespace Game.Tests
         // paused for it) and closes it.
         private static bool Play(Func<bool> done, int maxFrames = 300)
         {
-            return RunUntil(delegate
+            for (int i = 0; i < maxFrames && !done(); i++)
             {
                 if (GuideUI.Instance != null && GuideUI.Instance.IsShowingBoard && Time.timeScale == 0)
                 {
                     GUI.Click(GuideUI.Instance.continueText);
                 }
-                return done();
-            }, maxFrames);
+                EngineLoop.Frame();
+            }
+            return done();
         }
 
         // Shoots a zombie as the damage manager hands on a bullet's hit.
@@ -268,12 +278,18 @@ namespace Game.Tests
             Assert.True(skill.Avaliable);
         }
 
-        // Kills the player with a blow from a zombie, and waits for the death panel.
-        private static OverlayPanelGUI KillPlayer(BattleSceneManager battle)
+        // A zombie's blow that kills the player.
+        private static void KillPlayerOutright(BattleSceneManager battle)
         {
             GameObject zombie = null;
             Assert.True(RunUntil(() => (zombie = HuntingZombie(battle)) != null));
             battle.player.SendMessage("ApplyDamage", new BuffDmgInfo(10000, 0, zombie, DamageType.Other, 0));
+        }
+
+        // Kills the player with a blow from a zombie, and waits for the death panel.
+        private static OverlayPanelGUI KillPlayer(BattleSceneManager battle)
+        {
+            KillPlayerOutright(battle);
             OverlayPanelGUI overlay = Camera.mainCamera.GetComponent<OverlayPanelGUI>();
             Assert.True(RunUntil(() => overlay.enabled && overlay.CurrentPanel == PanelType.Dead, 120));
             Assert.Equal(0f, Time.timeScale);
@@ -335,13 +351,19 @@ namespace Game.Tests
             shot.dmg = 1000;
             shot.shooter = battle.player;
             shot.direction = Vector3.forward;
+            // The last one is shot once the spawner has seen its last wave through (shot sooner,
+            // the level may end twice: see the report).
             int killExp = 0;
+            int total = battle.waveSpawner.totalZombieNum;
+            int waveCount = battle.spawnManager.waveData.zombieWaves.Count;
             Assert.True(Play(delegate
             {
                 foreach (GameObject zombie in battle.spawnManager.aliveZombies.ToArray())
                 {
                     EnemyStatus status = zombie.GetComponent<EnemyStatus>();
-                    if (status.currentHealth > 0 && zombie.GetComponent<ZombieAIStateController>().CurrentState != ZombieState.Birthing)
+                    bool last = TaskModule.Instance.SceneKills == total - 1;
+                    if (status.currentHealth > 0 && zombie.GetComponent<ZombieAIStateController>().CurrentState != ZombieState.Birthing
+                        && (!last || battle.waveSpawner.currentWaveIndex >= waveCount))
                     {
                         killExp += status.Exp;
                         zombie.SendMessage("ApplyDamage", shot);
@@ -623,6 +645,171 @@ namespace Game.Tests
             Assert.False(Finished());
             Assert.True(Play(Finished, Frames(8)));
             AssertLost(105);
+        }
+
+        [Fact]
+        public void ZombieBuffActsForItsTimeAndEnds()
+        {
+            // Map 102's zombies (level 2) outlast a few burns.
+            BattleSceneManager battle = StartBattle(102);
+            GameObject zombie = null;
+            Assert.True(Play(() => (zombie = HuntingZombie(battle)) != null, 600));
+            ZombieBuffManager buffs = zombie.GetComponent<ZombieBuffManager>();
+            ZombieAIStateController ai = zombie.GetComponent<ZombieAIStateController>();
+            EnemyStatus status = zombie.GetComponent<EnemyStatus>();
+
+            // Stun, as the player's revival blast gives it (3 s): the zombie stands still.
+            StunBuff stun = new StunBuff(buffs);
+            stun.buffValue = 3;
+            buffs.AddBuff(stun);
+            Assert.True(ai.Paused);
+            Vector3 at = zombie.transform.position;
+            EngineLoop.Run(Frames(2.5f));
+            Assert.True(ai.Paused);
+            Assert.Equal(at, zombie.transform.position);
+            Assert.True(RunUntil(() => !ai.Paused, Frames(1)));
+            Assert.False(buffs.HasBuff(ZombieBuff.Stun));
+
+            // Slow: half the speed for the slow's time, then the full speed again.
+            float speed = status.RunSpeed;
+            buffs.AddBuff(ZombieBuff.Slowdown, -0.5f);
+            Assert.Equal(speed * 0.5f, status.RunSpeed, 3);
+            Assert.True(RunUntil(() => !buffs.HasBuff(ZombieBuff.Mad), Frames(4)));
+            Assert.Equal(speed, status.RunSpeed, 3);
+
+            // Burning from a fire hit: the life goes on dropping while it burns, then stops.
+            float life = status.currentHealth;
+            zombie.SendMessage("ApplyDamage", new BuffDmgInfo(1, 2, battle.player, DamageType.Weapon, 0));
+            Assert.True(buffs.HasBuff(ZombieBuff.Burning));
+            float hit = status.currentHealth;
+            Assert.Equal(life - 1, hit, 3);
+            EngineLoop.Run(Frames(1.2f));
+            Assert.True(status.currentHealth < hit);
+            Assert.True(RunUntil(() => !buffs.HasBuff(ZombieBuff.Burning), Frames(3)));
+            float burnt = status.currentHealth;
+            Assert.True(status.alive);
+            EngineLoop.Run(Frames(2));
+            Assert.Equal(burnt, status.currentHealth);
+        }
+
+        // The map fails at the time-out of a non-endless map.
+        private void TimeOut(int mapID)
+        {
+            EngineLoop.Run(Frames(VelteLix.GameConstants.GameMaxTime - 1));
+            Assert.False(Finished());
+            Assert.True(Play(Finished, Frames(8)));
+            AssertLost(mapID);
+        }
+
+        [Fact]
+        public void DestroyModeIsWonWithTheBurrowsBrokenAndLostAtTheTimeOut()
+        {
+            BattleSceneManager battle = StartBattle(201);
+            Assert.True(battle.GetComponent<DestroyModeController>().enabled);
+            // Zombies crawl out of the burrows until they are shot to pieces.
+            DamagableItem[] burrows = GameObject.Find("Burrow1").transform.parent.GetComponentsInChildren<DamagableItem>();
+            Assert.Equal(2, burrows.Length);
+            BulletInfo shot = new BulletInfo();
+            shot.dmg = 50;
+            shot.shooter = battle.player;
+            foreach (DamagableItem burrow in burrows)
+            {
+                Assert.True(burrow.GetComponent<DamagableBurrow>().enabled);
+                while (burrow.Life > 0)
+                {
+                    Assert.False(Finished());
+                    burrow.SendMessage("ApplyDamage", shot);
+                    EngineLoop.Frame();
+                }
+                Assert.False(burrow.GetComponent<DamagableBurrow>().enabled);
+            }
+            Assert.True(Play(Finished, Frames(10)));
+            AssertWon(201);
+
+            NewPlayer();
+            StartBattle(201);
+            TimeOut(201);
+        }
+
+        [Fact]
+        public void GatherModeIsWonWithTheSuppliesPickedUpAndLostAtTheTimeOut()
+        {
+            BattleSceneManager battle = StartBattle(202);
+            GatherAreaTrigger area = battle.GetComponent<GatherModeController>().gatherArea;
+            GameObject player = battle.player;
+            // The player goes to each lit point in turn; its trigger is sent as the player's
+            // collider would meet it.
+            for (int i = 0; i < area.TotalNeedCollectNum; i++)
+            {
+                Assert.False(Finished());
+                GatherPointTrigger point = area.CurrentCollectPoint;
+                Assert.True(point.Activate);
+                player.transform.position = point.transform.position;
+                point.SendMessage("OnTriggerEnter", player.collider);
+                Assert.Equal(i + 1, area.CurrentCollectNum);
+                EngineLoop.Frame();
+            }
+            Assert.True(Play(Finished, Frames(10)));
+            AssertWon(202);
+
+            NewPlayer();
+            StartBattle(202);
+            TimeOut(202);
+        }
+
+        [Fact]
+        public void BossModeIsWonWithTheBossesDeadAndLostByDeath()
+        {
+            BattleSceneManager battle = StartBattle(204);
+            ZombieBossSpawn bossSpawner = battle.bossSpawner;
+            WaveInfo bossWave = battle.spawnManager.waveData.zombieWaves[battle.spawnManager.waveData.zombieWaves.Count - 1];
+            Assert.Equal(Count(bossWave), bossSpawner.Bosses.Count);
+            // The bosses are shot down one by one; minions keep coming meanwhile.
+            foreach (EnemyStatus boss in bossSpawner.Bosses.ToArray())
+            {
+                Assert.False(Finished());
+                Assert.True(Play(() => boss.GetComponent<ZombieAIStateController>().CurrentState != ZombieState.Birthing));
+                Shoot(boss.gameObject, battle.player, 1000000);
+                Assert.False(boss.alive);
+            }
+            Assert.True(Play(Finished, Frames(10)));
+            AssertWon(204);
+
+            NewPlayer();
+            DieAndGiveUp(StartBattle(204), 204);
+        }
+
+        [Fact]
+        public void EndlessModeRepeatsItsWavesStrongerNeverTimesOutAndEndsAtDeath()
+        {
+            BattleSceneManager battle = StartBattle(CsConst.EndlessModeMapiD, GameMode.EndlessChallenge);
+            ZombieEndlessWaveSpawn waves = battle.endlessSpawner;
+            Assert.NotNull(waves);
+            int waveCount = battle.spawnManager.waveData.zombieWaves.Count;
+            int level = battle.spawnManager.zombieLevel;
+            // Every zombie is shot down as it comes; after the last wave the first comes again, one
+            // level up.
+            Assert.True(Play(delegate
+            {
+                GameObject zombie = HuntingZombie(battle);
+                if (zombie != null)
+                {
+                    Shoot(zombie, battle.player, 1000000);
+                }
+                return waves.playedWaveCount > waveCount;
+            }, Frames(600)));
+            Assert.Equal(level + 1, battle.spawnManager.zombieLevel);
+
+            // No time-out: past the maximum time of the other maps it still goes on.
+            EngineLoop.Run(Frames(VelteLix.GameConstants.GameMaxTime + 10));
+            Assert.False(Finished());
+
+            // Death ends it with the balance of the points scored.
+            int points = TaskModule.Instance.ScenePoints;
+            Assert.True(points > 0);
+            KillPlayerOutright(battle);
+            Assert.True(RunUntil(Finished, Frames(5)));
+            Assert.Equal(0f, Time.timeScale);
         }
     }
 }

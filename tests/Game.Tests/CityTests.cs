@@ -1,0 +1,361 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using VelteLix;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The VelteLix city: its building list from the game server stand-in, its edits, its defence
+    // battle, and the skills of its roles.
+    public class CityTests : Engine
+    {
+        private GameServer.Server server;
+
+        // As the city starts: the cameras, "Anchor" for the windows and "CameraTarget" that the
+        // city camera moves, kept across scene loads, and MainTick with FollowTarget on
+        // "GlobalData", whose Start runs Main.init (the tables among it); the client talks to the
+        // server stand-in.
+        public CityTests()
+        {
+            ForgetSingletons();
+            server = new GameServer.Server(0);
+            server.Start();
+            Sockets.serverPort = server.Port;
+            GameObject mainCamera = new GameObject("Main Camera", typeof(Camera));
+            mainCamera.tag = "MainCamera";
+            GameData.ngui2DCamera = new GameObject("Camera", typeof(Camera));
+            GameObject cameraTarget = new GameObject("CameraTarget");
+            // The city loads its scenes (Country) under the objects kept from the start.
+            foreach (GameObject kept in new GameObject[] { GameData.ngui2DCamera, new GameObject("Anchor"), cameraTarget })
+            {
+                UnityEngine.Object.DontDestroyOnLoad(kept);
+            }
+            // GlobalData carries the main camera, which FollowTarget keeps behind the camera
+            // target, and the finger scripts that hand the touches to TouchControl.
+            GameObject global = new GameObject("GlobalData");
+            mainCamera.transform.parent = global.transform;
+            global.AddComponent<FollowTarget>().target = cameraTarget.transform;
+            foreach (Type finger in new Type[] { typeof(TapRecognizer), typeof(FingerDownDetector), typeof(FingerUpDetector), typeof(FingerMotionDetector), typeof(GameFingerEvent) })
+            {
+                global.AddComponent(finger);
+            }
+            global.AddComponent<MainTick>();
+            EngineLoop.SceneLoadRequested += delegate(string scene)
+            {
+                if (scene == GameConstants.citySceneName)
+                {
+                    Spawn("scene/Country/StartPoint");
+                    Spawn("scene/Country/DoorPoint");
+                }
+            };
+            EngineLoop.Frame();
+            // What the Country scene gives the city: the ground that its grid covers.
+            GameData.sceneWalkableRange = new Rect(20f, 40f, 60f, 60f);
+            GameData.mainRole = new GameUserBean();
+            GameData.mainRole.uid = "u1";
+            GameData.mainRole.screenName = "city owner";
+        }
+
+        public override void Dispose()
+        {
+            GameData.serverTimeDelay = 0L;
+            if (GameData.socket != null)
+            {
+                GameData.socket.close();
+            }
+            server.Dispose();
+            ForgetSingletons();
+            base.Dispose();
+        }
+
+        // The game's singletons (modules, scene managers, the frame tick with its timers) hold
+        // objects that die with the engine; each test starts without them, as a fresh program does.
+        private static void ForgetSingletons()
+        {
+            AiInterface.FightRoleAIStart = false;
+            foreach (Type type in typeof(Main).Assembly.GetTypes())
+            {
+                FieldInfo field = type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+                if (field != null && field.FieldType == type && !type.ContainsGenericParameters)
+                {
+                    field.SetValue(null, null);
+                }
+            }
+            typeof(EventDispatcher).GetField("_needDispatchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        // A scene object as the scene file holds it: it keeps its name and wakes once made.
+        private static GameObject Spawn(string path)
+        {
+            GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path, typeof(GameObject)));
+            go.name = path.Substring(path.LastIndexOf('/') + 1);
+            return go;
+        }
+
+        // A row of the building list as the server sends it:
+        // mapID#goodsID#level#x#y#moneyCount#fullHPPercent#goodsStatus.
+        private static string Building(string mapID, string goodsID, float x, float y)
+        {
+            return mapID + "#" + goodsID + "#1#" + x + "#" + y + "#0#1#";
+        }
+
+        // The home city as the server describes it: showCity, then the building_list reply.
+        private void ShowHomeCity(params string[] buildings)
+        {
+            CityModule.instance.showCity("u1", "city owner", null, null, GameConstants.citySceneName);
+            Assert.True(RunUntil(() => server.Received.Contains("building_list")));
+            BuildingListRecvBean reply = new BuildingListRecvBean();
+            reply.cmd = "building_list";
+            reply.uid = "u1";
+            reply.level = 1;
+            reply.sceneList = new List<string>(buildings);
+            reply.roadList = new List<string> { "0#0" };
+            server.Push("building_list", reply);
+            Assert.True(RunUntil(() => CitySceneManager.instance.getGoodsKindList(CitySceneManager.JingJi).Count + CitySceneManager.instance.getGoodsKindList(CitySceneManager.JunShi).Count == buildings.Length));
+        }
+
+        // A finger that touches the screen over that ground point and lifts in the next frame.
+        private static void Tap(Vector3 ground)
+        {
+            Vector3 screen = Camera.main.WorldToScreenPoint(ground);
+            Touch touch = new Touch();
+            touch.position = new Vector2(screen.x, screen.y);
+            touch.phase = TouchPhase.Began;
+            Input.SetTouches(touch);
+            EngineLoop.Frame();
+            Input.SetTouches();
+            EngineLoop.Frame();
+        }
+
+        // The label shown now that reads that text.
+        private static UILabel Label(string text)
+        {
+            foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
+            {
+                if (label.text == text && label.gameObject.activeInHierarchy)
+                {
+                    return label;
+                }
+            }
+            return null;
+        }
+
+        // The item of the build menu whose name label reads that text.
+        private static GameObject MenuItem(string text)
+        {
+            return Label(text).transform.parent.gameObject;
+        }
+
+        // The build menu's house, placed on that ground point and confirmed.
+        private void PlaceHouse(Vector3 ground)
+        {
+            Assert.True(UICamera.Click(MenuItem("民居")));
+            Tap(ground);
+            Assert.True(UICamera.Click("OkButton"));
+            EngineLoop.Frame();
+        }
+
+        // The up_scene_status orders that the server has read, in order.
+        private List<UpSceneStatusSendBean> SceneStatusOrders()
+        {
+            List<UpSceneStatusSendBean> orders = new List<UpSceneStatusSendBean>();
+            foreach (object order in server.Orders)
+            {
+                if (order is UpSceneStatusSendBean)
+                {
+                    orders.Add((UpSceneStatusSendBean)order);
+                }
+            }
+            return orders;
+        }
+
+        // The rows of an up_scene_status (kind#mapID#goodsID#x#z#data#level) as "kind goodsID x z",
+        // sorted, after checking that each mapID is one the client made ("C" and a number).
+        private static List<string> Rows(UpSceneStatusSendBean order)
+        {
+            List<string> rows = new List<string>();
+            foreach (string row in order.list)
+            {
+                string[] cells = row.Split('#');
+                Assert.Matches("^C[0-9]+$", cells[1]);
+                rows.Add(cells[0] + " " + cells[2] + " " + cells[3] + " " + cells[4]);
+            }
+            rows.Sort(StringComparer.Ordinal);
+            return rows;
+        }
+        // The role library names of those roles.
+        private static List<string> Roles(List<Role> roles)
+        {
+            List<string> names = new List<string>();
+            foreach (Role role in roles)
+            {
+                names.Add(role.libraryName);
+            }
+            return names;
+        }
+
+        // A soldier of the goods table put in the city as CitySceneManager places one.
+        private static Role Soldier(string goodsID, string group, float x, float z)
+        {
+            ShiBingBean bean = new ShiBingBean();
+            bean.gunGoodsID = goodsID;
+            bean.level = 1;
+            bean.groupName = group;
+            bean.x = x;
+            bean.y = z;
+            return CitySceneManager.instance.putSoldier(bean);
+        }
+
+        [Fact]
+        public void ShowCitySendsBuildingListAndTheReplysBuildingsStandInTheCity()
+        {
+            CityModule.instance.showCity("u1", "city owner", null, null, GameConstants.citySceneName);
+
+            Assert.True(RunUntil(() => server.Received.Contains("building_list")));
+            BuildingListRecvBean reply = new BuildingListRecvBean();
+            reply.cmd = "building_list";
+            reply.uid = "u1";
+            reply.screenName = "city owner";
+            reply.level = 1;
+            reply.sceneList = new List<string> { Building("M1", "S1003", 41, 71) };
+            server.Push("building_list", reply);
+
+            Assert.True(RunUntil(() => CitySceneManager.instance.findGo("M1") != null));
+            GameObject building = CitySceneManager.instance.findGo("M1");
+            Assert.Equal("S1003", GameUtil.getBuildBean(building).goodsID);
+            Assert.Same(CitySceneManager.instance.getCitySceneGo().transform, building.transform.parent);
+            Assert.True(building.activeInHierarchy);
+            Assert.Equal(41f, building.transform.position.x);
+            Assert.Equal(71f, building.transform.position.z);
+            Assert.Equal("M1", GameData.mainRole.buildingList[0][0]);
+        }
+
+        [Fact]
+        public void PlacedBuildingsAreSentAsAddsBatchedOncePerSecondInUpSceneStatus()
+        {
+            GameData.mainRole.goldMoney = 1000;
+            ShowHomeCity(Building("M1", "S1003", 41, 71));
+            CityBuildingManager.instance.showBuidling();
+            Assert.True(UICamera.Click(MenuItem("经济")));
+            EngineLoop.Frame();
+
+            PlaceHouse(new Vector3(51f, 0f, 81f));
+            Assert.True(RunUntil(() => SceneStatusOrders().Count == 1, 60));
+            PlaceHouse(new Vector3(61f, 0f, 81f));
+            PlaceHouse(new Vector3(51f, 0f, 91f));
+            Assert.True(RunUntil(() => SceneStatusOrders().Count == 2, 60));
+            EngineLoop.Run(60);
+
+            List<UpSceneStatusSendBean> orders = SceneStatusOrders();
+            Assert.Equal(2, orders.Count);
+            Assert.Equal(new string[] { "add S1003 51 81" }, Rows(orders[0]));
+            Assert.Equal(new string[] { "add S1003 51 91", "add S1003 61 81" }, Rows(orders[1]));
+            Assert.Equal(GameConstants.citySceneKind, orders[1].sceneKind);
+        }
+
+        [Fact]
+        public void CityBattleRunsTheBarrierWavesAndItsEndSendsFightResult()
+        {
+            GameData.mainRole.gun = "WQ1001";
+            GameData.mainRole.level = 1;
+            ShowHomeCity(Building("M1", "S1003", 41, 71));
+            AttackCityRecvBean city = new AttackCityRecvBean();
+            city.cmd = "attack_city";
+            city.success = "Y";
+            city.uid = "u2";
+            city.screenName = "enemy";
+            city.level = 1;
+            city.fightID = "F1";
+            city.sceneList = new List<string> { Building("E1", "S1001", 41, 81) };
+            city.roadList = new List<string> { "0#0" };
+            server.Push("attack_city", city);
+
+            Assert.True(RunUntil(() => CitySceneManager.instance.isAttackCity(), 200));
+            Assert.Equal("u2", CitySceneManager.instance.fightUid);
+            Role attacker = CitySceneManager.instance.mainAttacker;
+            Assert.Equal(GameConstants.mainRoleLibrary, attacker.libraryName);
+            EngineLoop.Run(60);
+            Assert.Empty(CitySceneManager.instance.getArmyList());
+            // The ten seconds before the defenders come out pass on the server's clock.
+            GameData.serverTimeDelay += 10000L;
+
+            // The barrier's groups come out of the door: two bears and one heavy soldier, and no
+            // more; they kill the attacker, which ends the attack.
+            Assert.True(RunUntil(() => CitySceneManager.instance.getArmyList().Count == 3, 300));
+            Assert.Equal(GameData.fightRoleDoorPosition.x, CitySceneManager.instance.getArmyList()[0].sprite.position.x);
+            Assert.True(RunUntil(() => !CitySceneManager.instance.isAttackCity(), 1500));
+            Assert.True(attacker.isDead);
+            List<string> defenders = Roles(CitySceneManager.instance.getArmyList());
+            defenders.Sort(StringComparer.Ordinal);
+            Assert.Equal(new List<string> { "R_XueYuXiongRen", "R_XueYuXiongRen", "R_ZhongJiShiBing" }, defenders);
+
+            // The defeat is told, and the player's click on it ends the battle.
+            AlertMovieChatView alert = (AlertMovieChatView)AlertMovieChatModule.instance.view;
+            Assert.True(RunUntil(() => alert.AlertText.text == "您阵亡了陛下，我们会为你祈祷!!", 100));
+            Assert.True(RunUntil(() => AlertMovieChatModule.instance.clickEnabled, 200));
+            Assert.False(server.Received.Contains("fight_result"));
+            Assert.True(UICamera.Click(alert.BG.gameObject));
+            Assert.True(RunUntil(() => server.Received.Contains("fight_result")));
+            FightResultSendBean result = (FightResultSendBean)server.Orders[server.Received.IndexOf("fight_result")];
+            Assert.Equal("u2", result.fightUid);
+            Assert.Equal("N", result.isWin);
+            Assert.True(RunUntil(() => server.Received.Contains("add_enemy")));
+            Assert.Equal(string.Empty, CitySceneManager.instance.fightUid);
+            Assert.True(BarrierResultModule.instance.isShow);
+        }
+
+        [Fact]
+        public void SkillModuleOfTheSkillTablesClassHitsTheRoleInItsRange()
+        {
+            Role caster = Soldier("SB1002", GameConstants.attack, 50f, 50f);
+            Role near = Soldier("SB1001", GameConstants.defence, 50f, 54f);
+            Role far = Soldier("SB1001", GameConstants.defence, 50f, 60f);
+            Assert.Equal(100f, near.hp);
+
+            SkillModule skill = caster.playSkill("连击闪电");
+
+            Assert.IsType<SkillModuleLianJiShanDian>(skill);
+            Assert.Equal("SkillModuleLianJiShanDian", skill.className);
+            Assert.Equal(6f, skill.skillBean.armsRange);
+            Assert.True(skill.readySkill());
+            Assert.Equal(100f - skill.skillBean.skill_hurt, near.hp);
+            Assert.Equal(69f, near.hp);
+            Assert.Equal(100f, far.hp);
+            Assert.Equal(100f, caster.hp);
+        }
+
+        [Fact]
+        public void MagicSkillPassesOverAMagicImmuneRoleInItsRange()
+        {
+            Role caster = Soldier("SB1002", GameConstants.attack, 50f, 50f);
+            Role golem = Soldier("SB1003", GameConstants.defence, 52f, 50f);
+            Role bear = Soldier("SB1001", GameConstants.defence, 50f, 54f);
+
+            Assert.True(caster.playSkill("连击闪电").readySkill());
+
+            Assert.Equal(100f, golem.hp);
+            Assert.Equal(69f, bear.hp);
+        }
+
+        [Fact]
+        public void BuildingPastTheLevelsLimitIsRefusedAndNothingIsSent()
+        {
+            GameData.mainRole.goldMoney = 1000;
+            ShowHomeCity(Building("M1", "S1003", 41, 71), Building("M2", "S1003", 51, 71), Building("M3", "S1002", 61, 71));
+            CityBuildingManager.instance.showBuidling();
+            Assert.True(UICamera.Click(MenuItem("经济")));
+            EngineLoop.Frame();
+
+            Assert.True(UICamera.Click(MenuItem("民居")));
+            Tap(new Vector3(51f, 0f, 81f));
+
+            Assert.True(RunUntil(() => Label("提升等级可以建设更多") != null, 30));
+            Assert.False(PushConfirmModule.instance.isShow);
+            EngineLoop.Run(90);
+            Assert.Empty(SceneStatusOrders());
+        }
+
+    }
+}
