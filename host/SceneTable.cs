@@ -9,7 +9,7 @@ using UnityEngine;
 public static class SceneTable
 {
     // The scenes, in build order; the first one starts by default.
-    public static readonly string[] Names = { "Story", "MainMenu", "SelectHero", "SelectLevel", "Shop", "LuckyWheel", "loadingPage" };
+    public static readonly string[] Names = { "Story", "MainMenu", "SelectHero", "SelectLevel", "Shop", "LuckyWheel", "loadingPage", "scene_1", "scene_2", "scene_11" };
 
     static readonly Dictionary<string, string[]> roots = new Dictionary<string, string[]>
     {
@@ -19,6 +19,9 @@ public static class SceneTable
         { "SelectLevel", new[] { "Main Camera", "UI Root" } },
         { "Shop", new[] { "ShopGUI" } },
         { "loadingPage", new[] { "Loading" } },
+        { "scene_1", new[] { "Ground", "ZombieSpawner", "BattleSceneManager" } },
+        { "scene_2", new[] { "Ground", "ZombieSpawner", "BattleSceneManager" } },
+        { "scene_11", new[] { "Ground", "ZombieSpawner", "BattleSceneManager" } },
     };
 
     // Points the engine at the scene list and makes each loaded scene's objects.
@@ -66,6 +69,7 @@ public static class SceneTable
     {
         GameObject global = Spawn("scene/GlobalData");
         Spawn("scene/ShakeCamera").transform.parent = global.transform;
+        Spawn("scene/Anchor3D").transform.parent = global.transform;
     }
 
     // A scene object keeps its name, and wakes once the whole scene is made, as in Unity.

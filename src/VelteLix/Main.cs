@@ -64,6 +64,7 @@ namespace VelteLix
 				if(GameData.cameraShakeRoot != null)
 				{
 					GameData.pathSmoothModifier = GameData.cameraShakeRoot.GetComponent<Pathfinding.SimpleSmoothModifier>();
+					GameData.cameraShake = GameData.cameraShakeRoot.GetComponent<Thinksquirrel.Utilities.CameraShake>();
 				}
 
 				// Touch control starts with moving and zooming turned off.
