@@ -36,10 +36,11 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        // The modules are singletons whose windows die with the engine; each test starts without
-        // them, as a fresh program does.
+        // The modules are singletons whose windows die with the engine, and the window layer lists
+        // every module it opened; each test starts without them, as a fresh program does.
         private static void ForgetSingletons()
         {
+            typeof(ModuleInterfaceNGUI).GetField("windowMap", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new HashMap(null));
             foreach (Type type in typeof(Main).Assembly.GetTypes())
             {
                 FieldInfo field = type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
@@ -452,6 +453,43 @@ namespace Game.Tests
 
             Answered("sell_goods");
             Assert.Contains("Y ", Debug.lines);
+        }
+
+        [Fact]
+        public void FightChoiceGoesOutAndComesBackOnTheRole()
+        {
+            SignIn();
+            GameData.mainRole.level = 1;
+            GameData.mainRole.soldierTrough = new List<string> { "SB1001" };
+            PPChooseModule choose = PPChooseModule.instance;
+            choose.show();
+
+            Click(((FightBeforeChooseView)choose.view).FightingButton.gameObject);
+
+            Answered("fightChoose");
+            Assert.Contains("success", Debug.lines);
+            Assert.Equal(new List<string> { "SB1001" }, GameData.mainRole.soldierTrough);
+            Assert.True(RunUntil(() => !choose.isShow, 60));
+        }
+
+        [Fact]
+        public void BarracksLevelUpReplyRaisesTheSoldier()
+        {
+            SignIn();
+            GameData.mainRole.bingYingLevel = 1;
+            GameData.mainRole.shiBingList.Add(new ShiBingBean { id = 1, gunGoodsID = "SB1001", level = 1, count = 3 });
+            RoleHeroModule barracks = RoleHeroModule.instance;
+            barracks.show();
+
+            Click(((RoleHeroView)barracks.view).LevelUpButton.gameObject);
+            Answered("update_shibing_status");
+            UpdateShiBingStatusRecvBean raised = new UpdateShiBingStatusRecvBean { cmd = "update_shibing_status", success = "Y", msg = string.Empty, kind = "levelup", goldMoney = 40 };
+            raised.shiBingBean = new ShiBingBean { id = 1, gunGoodsID = "SB1001", level = 2, count = 3 };
+            server.Push("update_shibing_status", raised);
+
+            Assert.True(RunUntil(() => Pushed("成功提升雪域熊人到2级")));
+            Assert.Equal(2, GameData.mainRole.shiBingList[0].level);
+            Assert.Equal(40, GameData.mainRole.goldMoney);
         }
 
         // A PNG of the given size: the signature and the IHDR header, which is all a reader of
