@@ -18,6 +18,7 @@ public static class SceneTable
         { "SelectHero", new[] { "Main Camera", "RoleRotationContainer", "UI Root" } },
         { "SelectLevel", new[] { "Main Camera", "UI Root" } },
         { "Shop", new[] { "ShopGUI" } },
+        { "LuckyWheel", new[] { "UI Root" } },
         { "loadingPage", new[] { "Loading" } },
         { "scene_1", new[] { "Ground", "ZombieSpawner", "BattleSceneManager" } },
         { "scene_2", new[] { "Ground", "ZombieSpawner", "BattleSceneManager" } },

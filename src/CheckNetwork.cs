@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Tells whether the device is online. Check is a coroutine: it waits up to CsConst.CHECK_TIMEOUT
-/// seconds for the device to report a connection, then sets Available.
+/// Tells whether the device is online. Check is a coroutine: it sets Available at once, and while
+/// offline keeps watching for up to CsConst.CHECK_TIMEOUT seconds for the device to report a connection.
 /// </summary>
 public class CheckNetwork
 {
@@ -24,7 +24,7 @@ public class CheckNetwork
         }
     }
 
-    // The result of the last finished check; false until one has finished.
+    // The result of the last check; false until one has started.
     public bool Available
     {
         get { return available; }
@@ -38,13 +38,15 @@ public class CheckNetwork
     public IEnumerator Check()
     {
         checking = true;
+        // Set at once, so a caller that starts the check and reads Available in the same step
+        // (LoginGiftManager.CilckGetGain) sees the device as it is now.
+        available = Application.internetReachability != NetworkReachability.NotReachable;
         float start = Time.realtimeSinceStartup;
-        while (Application.internetReachability == NetworkReachability.NotReachable
-            && Time.realtimeSinceStartup - start < CsConst.CHECK_TIMEOUT)
+        while (!available && Time.realtimeSinceStartup - start < CsConst.CHECK_TIMEOUT)
         {
             yield return null;
+            available = Application.internetReachability != NetworkReachability.NotReachable;
         }
-        available = Application.internetReachability != NetworkReachability.NotReachable;
         checking = false;
         Debug.Log("CheckNetwork available:" + available);
     }

@@ -260,6 +260,8 @@ public class DailyTaskModule
         data.State = TaskState.Finished;
         data.FinishTime = DateTime.Now.ToString();
         data.receiveGift = 1;
+        // Lights the daily task button's hint in the menu until the panel is opened.
+        PlayerStoreData.Instance.isNewTask = true;
         Debug.Log("每日任务完成：ID-" + task.Index + ";" + task.Des);
         CommonFunction.gamePointHandle(GamePointState.FINISH_DAILY_COUNT, task.Index + "#" + task.Name);
 

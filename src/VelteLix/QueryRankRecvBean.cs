@@ -19,6 +19,6 @@ namespace VelteLix
         [ProtoMember(6)]
         public int rank;
         [ProtoMember(7)]
-        public List<ScoreRankBean> scoreRankList;
+        public List<ScoreRankBean> scoreRankList = new List<ScoreRankBean>();
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the game server: listens on 127.0.0.1 and answers each order with the reply that ClientRecv names for its cmd.
+// Stands in for the game server: listens on 127.0.0.1 and answers each order with the reply that ClientRecv names for its cmd; keeps the uploaded scores for the rank query.
 // Built by GameServer.csproj; stubs/Stubs.csproj leaves this folder out.
 using System;
 using System.Collections.Generic;
@@ -17,6 +17,7 @@ namespace GameServer
     // decoded; when ClientRecv has a row for the same cmd, the reply bean of that row is sent back under its id,
     // with cmd set, success "Y" (true where success is a bool), every field that the order carries under the same
     // name and type copied over, and other text fields empty. Orders without a ClientRecv row get no reply.
+    // Scores are the one thing kept: see Rank.
     public class Server : IDisposable
     {
         class OrderRow
@@ -32,6 +33,7 @@ namespace GameServer
         readonly List<TcpClient> clients = new List<TcpClient>();
         readonly List<string> received = new List<string>();
         readonly List<object> orders = new List<object>();
+        readonly Dictionary<string, int> scores = new Dictionary<string, int>();
         readonly object sync = new object();
         readonly int requestedPort;
         TcpListener listener;
@@ -288,8 +290,60 @@ namespace GameServer
                     field.SetValue(reply, string.Empty);
                 }
             }
+            Rank(order, reply);
             byte[] bytes = ProtoBufUtil.toBytes(reply);
             return Sockets.pack(recvRow.id, bytes);
         }
+
+        // The score ranking: uploadScore keeps each name's best score, and qureyRank answers with
+        // every kept score, highest first, and the asking name's score and place ("N" when it has none).
+        void Rank(object order, object reply)
+        {
+            UploadScoreSendBean upload = order as UploadScoreSendBean;
+            UploadScoreRecvBean uploaded = reply as UploadScoreRecvBean;
+            if (upload != null && uploaded != null)
+            {
+                string name = upload.name ?? string.Empty;
+                lock (sync)
+                {
+                    int best;
+                    bool record = !scores.TryGetValue(name, out best) || upload.score > best;
+                    if (record)
+                    {
+                        scores[name] = upload.score;
+                    }
+                    uploaded.isRecord = record ? "Y" : "N";
+                    uploaded.highScore = scores[name];
+                }
+                return;
+            }
+            QueryRankSendBean query = order as QueryRankSendBean;
+            QueryRankRecvBean ranking = reply as QueryRankRecvBean;
+            if (query == null || ranking == null)
+            {
+                return;
+            }
+            List<ScoreRankBean> list = new List<ScoreRankBean>();
+            lock (sync)
+            {
+                foreach (KeyValuePair<string, int> score in scores)
+                {
+                    list.Add(new ScoreRankBean { nickName = score.Key, score = score.Value });
+                }
+            }
+            list.Sort((a, b) => b.score.CompareTo(a.score));
+            ranking.scoreRankList = list;
+            ranking.isRankUp = "N";
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (list[i].nickName == query.nickName)
+                {
+                    ranking.isRankUp = "Y";
+                    ranking.score = list[i].score;
+                    ranking.rank = i + 1;
+                }
+            }
+        }
+
     }
 }

@@ -57,12 +57,20 @@ namespace UnityEngine
         {
             Time.Advance(TimeStep);
             Input.BeginFrame();
-            foreach (MonoBehaviour b in behaviours.ToArray())
+            // A script enabled during this pass (made by another's Start) starts in the same frame,
+            // before any Update, as Unity starts a script on the frame it is enabled.
+            bool startedOne = true;
+            while (startedOne)
             {
-                if (!b.destroyed && b.onEnabled && !b.started)
+                startedOne = false;
+                foreach (MonoBehaviour b in behaviours.ToArray())
                 {
-                    b.started = true;
-                    Send(b, "Start", null, false);
+                    if (!b.destroyed && b.onEnabled && !b.started)
+                    {
+                        b.started = true;
+                        startedOne = true;
+                        Send(b, "Start", null, false);
+                    }
                 }
             }
             fixedTime += Time.deltaTime;

@@ -32,6 +32,7 @@ namespace Game.Tests
         {
             GameData.socket.close();
             server.Dispose();
+            Sockets.serverPort = 0;
             ForgetSingletons();
             base.Dispose();
         }
@@ -282,6 +283,29 @@ namespace Game.Tests
             Assert.True(RunUntil(() => server.Received.Contains("login")));
             Assert.Equal("登录中...", view.AlertLabel.text);
             Assert.True(WaitingModule.instance.isShow);
+        }
+
+        [Fact]
+        public void NewDeviceMakesAnAccountAndItsRole()
+        {
+            LoginModule login = LoginModule.instance;
+            login.show();
+            GameObject noID = GameObject.Find("LoginNoIDView");
+            Assert.True(noID.activeSelf);
+
+            Click(GameObjectUtil.findChild(noID, "LoginButton"));
+
+            Assert.True(RunUntil(() => server.Received.Contains("createUid")));
+            GameObject selectRole = GameObject.Find("SelectRoleView");
+            Assert.True(selectRole.activeSelf);
+            Assert.NotEqual(string.Empty, PlayerPrefs.GetString("velteLixPassword"));
+            Click(GameObjectUtil.findChild(selectRole, "Role2Head"));
+            GameObjectUtil.findChild(selectRole, "Input").GetComponent<UIInput>().label.text = "Lily";
+            Click(GameObjectUtil.findChild(selectRole, "OkButton"));
+            Assert.True(RunUntil(() => server.Received.Contains("createRole")));
+            CreateRoleSendBean role = (CreateRoleSendBean)server.Orders[server.Received.IndexOf("createRole")];
+            Assert.Equal("Female", role.roleKind);
+            Assert.Equal("Lily", role.nickName);
         }
 
         [Fact]

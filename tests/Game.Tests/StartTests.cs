@@ -84,8 +84,8 @@ namespace Game.Tests
             PlayerStoreData.Instance.Gold = 1234;
             EngineLoop.Run(2);
 
-            Assert.Equal("1234", Text("goldNum"));
-            Assert.Equal("200", Text("diamondNum"));
+            Assert.Equal("1234", Text("Money_NUM"));
+            Assert.Equal("200", Text("DFI_NUM"));
             Assert.Equal(4, GameObject.FindGameObjectsWithTag("Player").Length);
             Assert.Equal("Lv1 科恩", Text("heroName"));
 

@@ -1,0 +1,280 @@
+using System;
+using System.Reflection;
+using System.Xml;
+using UnityEngine;
+using VelteLix;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Sign-in gifts, daily tasks, the lucky wheel and the ranking, in the scenes as the host builds
+    // them (host/SceneTable).
+    public class ProgressTests : Engine
+    {
+        private GameServer.Server server;
+
+        public ProgressTests()
+        {
+            Relaunch();
+        }
+
+        // What a new start of the app clears: the save (loaded again from the save folder), the
+        // frame tick with the delayed calls that it runs, the task modules, the battle under way
+        // and the session's flags (sign-in shown, back from endless mode).
+        private static void Relaunch()
+        {
+            EngineLoop.Reset();
+            SetStatic(typeof(PlayerStoreData), "m_StoredData", null);
+            SetStatic(typeof(Tick), "_instance", null);
+            SetStatic(typeof(BatchManager), "_instance", null);
+            SetStatic(typeof(EventDispatcher), "_needDispatchEvent", null);
+            SetStatic(typeof(TaskModule), "m_TaskModule", null);
+            SetStatic(typeof(DailyTaskModule), "m_DailyTaskModule", null);
+            SetStatic(typeof(Counter), "iSceneId", 0);
+            GameData.recvGiftWin = false;
+            GameData.isEndLessBack = false;
+            SceneTable.Install();
+        }
+
+        private static void SetStatic(Type type, string field, object value)
+        {
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+        }
+
+        public override void Dispose()
+        {
+            if (GameData.socket != null)
+            {
+                GameData.socket.close();
+            }
+            if (server != null)
+            {
+                server.Dispose();
+            }
+            base.Dispose();
+        }
+
+        private void StartServer()
+        {
+            server = new GameServer.Server(0);
+            server.Start();
+            Sockets.serverPort = server.Port;
+        }
+
+        // A tap on the NGUI object of that name, then a frame.
+        private static void Click(string name)
+        {
+            Assert.True(UICamera.Click(name), "cannot click " + name);
+            EngineLoop.Frame();
+        }
+
+        private static T Panel<T>() where T : Component
+        {
+            return GameObject.Find("FunctionPanelParent").GetComponentInChildren<T>();
+        }
+
+        // The sign-in panel that the hero select pops up while today's gift is not taken.
+        private static LoginGiftManager SignInPanel()
+        {
+            Assert.True(RunUntil(() => GameObject.Find("EveryDayGain_old") != null));
+            EngineLoop.Frame();
+            return GameObject.Find("EveryDayGain_old").GetComponent<LoginGiftManager>();
+        }
+
+        // What the endless result screen does (OverlayPanelGUI.DrawEndlessAward): the score goes up
+        // under the name, and the reply fills the screen's best score.
+        private static void UploadScore(OverlayPanelGUI result, string name, int score)
+        {
+            RankListManager.instance.setView(result);
+            RankListManager.instance.score = score;
+            RankListManager.instance.playerName = name;
+            RankListManager.instance.uploadScoreToServer();
+            Assert.True(RunUntil(() => result.HighestScore == score.ToString()));
+        }
+
+        [Fact]
+        public void SigningInOnANewDayGivesThatDaysGiftOnce()
+        {
+            SceneTable.Start("SelectHero");
+            LoginGiftManager gift = SignInPanel();
+            int gold = PlayerStoreData.Instance.Gold;
+            int diamond = PlayerStoreData.Instance.Diamond;
+
+            Click("btnGet");
+
+            DailyGainS day1 = StaticGameData.SignRewardS.DailyGainS[0];
+            Assert.Equal(gold + day1.GainGold, PlayerStoreData.Instance.Gold);
+            Assert.Equal(diamond + day1.GainMoney, PlayerStoreData.Instance.Diamond);
+            Assert.Equal(1, PlayerStoreData.Instance.specSignCount);
+            Assert.Equal(PlayerStoreData.Instance.Gold.ToString(), GameObject.Find("Money_NUM").GetComponent<UILabel>().text);
+            Assert.False(gift.btnGet.activeSelf);
+            Click("btnClose");
+
+            // The app again, the same day: no pop-up, and the panel opened by hand has no get button.
+            Relaunch();
+            SceneTable.Start("SelectHero");
+            EngineLoop.Run(60);
+            Assert.Null(GameObject.Find("EveryDayGain_old"));
+            Click("GiftBack");
+            Assert.NotNull(GameObject.Find("EveryDayGain_old"));
+            Assert.False(UICamera.Click("btnGet"));
+            Assert.Equal(gold + day1.GainGold, PlayerStoreData.Instance.Gold);
+        }
+
+        [Fact]
+        public void SigningInWithoutNetworkShowsTheNoticeAndGivesNothing()
+        {
+            SceneTable.Start("SelectHero");
+            SignInPanel();
+            int gold = PlayerStoreData.Instance.Gold;
+            Application.internetReachability = NetworkReachability.NotReachable;
+
+            Click("btnGet");
+
+            Assert.Equal(gold, PlayerStoreData.Instance.Gold);
+            Assert.Equal(0, PlayerStoreData.Instance.specSignCount);
+            Assert.Null(GameObject.Find("EveryDayGain_old"));
+            Assert.Equal(StaticGameScripts.GetSceneScript("SignPanel").GetScript("warnNotLine"), Panel<TishiPanelCenter>().content.text);
+        }
+
+        [Fact]
+        public void KillsReachingADailyTargetFinishTheTaskAndItsRewardIsClaimedOnce()
+        {
+            SceneTable.Start("SelectHero");
+            DailyTaskStoreData daily = PlayerStoreData.Instance.dailyTaskData;
+            DailyTask kills = StaticGameData.GetDailyTask(11);
+            Assert.Equal(TaskState.Running, daily.GetDailyTaskData(11).State);
+
+            // A battle counts each kill as LocalEnemyController does.
+            Assert.True(Counter.OnEnterScene(101));
+            for (int i = 1; i < kills.Value2; i++)
+            {
+                Counter.OnKillMonster(1, DamageType.Weapon);
+            }
+            Assert.Equal(TaskState.Running, daily.GetDailyTaskData(11).State);
+            Counter.OnKillMonster(1, DamageType.Weapon);
+            Counter.OnExitScene(60f);
+            Assert.Equal(TaskState.Finished, daily.GetDailyTaskData(11).State);
+
+            // Back in the hero select, the daily task button shows its hint; the panel has the claim.
+            Application.LoadLevel("SelectHero");
+            EngineLoop.Run(2);
+            Assert.True(GameObject.Find("pointOutIcon").activeSelf);
+            Click("btnDailyTask");
+            DailyTaskItemCenter row = Array.Find(Panel<DailyTaskPanelCenter>().GetComponentsInChildren<DailyTaskItemCenter>(), item => item.data.AchieveId == 11);
+            int gold = PlayerStoreData.Instance.Gold;
+
+            Assert.True(UICamera.Click(row.ButtonGetAhReward.gameObject));
+            EngineLoop.Frame();
+
+            Assert.Equal(gold + kills.GainMoney, PlayerStoreData.Instance.Gold);
+            Assert.Null(daily.GetDailyTaskData(11));
+            Assert.Equal(4, daily.dailyTaskData.Count);
+            Assert.False(UICamera.Click(row.ButtonGetAhReward.gameObject));
+            foreach (DailyTaskItemCenter item in Panel<DailyTaskPanelCenter>().GetComponentsInChildren<DailyTaskItemCenter>())
+            {
+                Assert.False(item.ButtonGetAhReward.gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void ASpinTakesItsPriceAndGivesOnePrizeOfTheTable()
+        {
+            SceneTable.Start("LuckyWheel");
+            BoutiqueSettlement settlement = GameObject.Find("LuckWheel").GetComponent<BoutiqueSettlement>();
+            // Today's free spin is used.
+            settlement.settlement.FreeLotteryNumber = 0;
+            PlayerStoreData data = PlayerStoreData.Instance;
+            int gold = data.Gold;
+            int diamond = data.Diamond - settlement.chouJiangDiamond;
+
+            Click("btnPlay");
+
+            Assert.Equal(diamond, data.Diamond);
+            Transform list = GameObject.Find("UIGrid").transform;
+            Assert.True(RunUntil(() => list.childCount > 0, 600));
+            // The prize listed: its picture names the table's Image, its label the Num.
+            string image = list.GetChild(0).GetComponentInChildren<UITexture>().mainTexture.name;
+            string num = list.GetChild(0).GetComponentInChildren<UILabel>().text.Substring(1);
+            XmlDocument table = new XmlDocument();
+            table.LoadXml(((TextAsset)Resources.Load("LuckyWheel")).text);
+            XmlElement row = (XmlElement)table.SelectSingleNode("BoutiqueRoot/Boutique[@Image='" + image + "' and @Num='" + num + "']");
+            int type = int.Parse(row.GetAttribute("Type"));
+            switch (row.GetAttribute("MainType"))
+            {
+                case "1":
+                    Assert.Equal(type == 1 ? gold + int.Parse(num) : gold, data.Gold);
+                    Assert.Equal(type == 2 ? diamond + int.Parse(num) : diamond, data.Diamond);
+                    break;
+                case "2":
+                    Assert.Equal(int.Parse(num), data.GetItemNum(type));
+                    break;
+                case "3":
+                    Assert.True(data.HasGun(type));
+                    break;
+                case "4":
+                    Assert.False(data.getCharData(type).isLocked);
+                    break;
+            }
+            Assert.True(RunUntil(() => GameObject.Find("btnPlay").GetComponent<BoxCollider>().enabled, 100));
+            Assert.Equal(1, list.childCount);
+        }
+
+        [Fact]
+        public void NicknameAndScoresGoToTheServerAndTheRankQueryShowsThemInOrder()
+        {
+            StartServer();
+            SceneTable.Start("SelectHero");
+            // The endless result screen, not shown yet.
+            GameObject screen = new GameObject("OverlayPanel");
+            screen.SetActive(false);
+            OverlayPanelGUI result = screen.AddComponent<OverlayPanelGUI>();
+            UnityEngine.Object.DontDestroyOnLoad(screen);
+            // Two other players' scores are on the server.
+            UploadScore(result, "Bob", 2000);
+            UploadScore(result, "Carl", 300);
+
+            // Endless mode asks the player for a name; once the server has it, the mode starts ...
+            Click("btnEndLess");
+            GameObject.Find("NameInput").GetComponent<UIInput>().text = "Alice";
+            Click("ImgSure");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "loadingPage"));
+            Assert.Equal("Alice", PlayerStoreData.Instance.nickName);
+
+            // ... his score goes up under that name ...
+            UploadScore(result, PlayerStoreData.Instance.nickName, 1200);
+            Assert.True(result.IsRecord);
+
+            // ... and back from endless mode, the hero select opens the ranking: all three, best first.
+            Application.LoadLevel("SelectHero");
+            Assert.True(RunUntil(() => GameObject.Find("RankingItem2") != null));
+
+            string[] names = { "Bob", "Alice", "Carl" };
+            string[] scores = { "2000", "1200", "300" };
+            for (int i = 0; i < 3; i++)
+            {
+                RankingItemCenter item = GameObject.Find("RankingItem" + i).GetComponent<RankingItemCenter>();
+                Assert.Equal(names[i], item.PlayerName.text);
+                Assert.Equal(scores[i], item.KillPoint.text);
+            }
+            Assert.Equal("2", Panel<RankingPanelCenter>().MyRankStr.text);
+            Assert.Equal("1200", Panel<RankingPanelCenter>().WeekScoreStr.text);
+            Assert.Equal(new[] { "uploadScore", "uploadScore", "setNickName", "uploadScore", "qureyRank" }, server.Received.FindAll(cmd => cmd != "keep_active").ToArray());
+        }
+
+        [Fact]
+        public void WithoutNetworkTheRankingShowsTheNoticeInsteadOfTheList()
+        {
+            StartServer();
+            SceneTable.Start("SelectHero");
+            Application.internetReachability = NetworkReachability.NotReachable;
+
+            Click("btnRank");
+            EngineLoop.Run(5);
+
+            Assert.Equal(StaticGameScripts.GetSceneScript("RankingPanel").GetScript("NetTishi"), Panel<NetTishiPanel>().content.text);
+            Assert.Null(Panel<RankingPanelCenter>());
+            Assert.DoesNotContain("qureyRank", server.Received);
+        }
+    }
+}
