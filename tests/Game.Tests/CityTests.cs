@@ -27,8 +27,9 @@ namespace Game.Tests
             mainCamera.tag = "MainCamera";
             GameData.ngui2DCamera = new GameObject("Camera", typeof(Camera));
             GameObject cameraTarget = new GameObject("CameraTarget");
-            // The city loads its scenes (Country) under the objects kept from the start.
-            foreach (GameObject kept in new GameObject[] { GameData.ngui2DCamera, new GameObject("Anchor"), cameraTarget })
+            // The city loads its scenes (Country) under the objects kept from the start; "Anchor3D"
+            // holds the texts that float over the scene.
+            foreach (GameObject kept in new GameObject[] { GameData.ngui2DCamera, new GameObject("Anchor"), new GameObject("Anchor3D"), cameraTarget })
             {
                 UnityEngine.Object.DontDestroyOnLoad(kept);
             }
@@ -355,6 +356,83 @@ namespace Game.Tests
             Assert.False(PushConfirmModule.instance.isShow);
             EngineLoop.Run(90);
             Assert.Empty(SceneStatusOrders());
+        }
+
+        [Fact]
+        public void RoadPaintedInTheRoadEditorIsSentInSaveRoadWithTheServersRoad()
+        {
+            ShowHomeCity(Building("M1", "S1003", 41, 71));
+            CityTouchRoadManager.instance.startEditor();
+            CityTouchRoadManager.instance.addRoad();
+
+            // A road cell is two grid cells wide: (51, 81) lies in road cell (7, 10), that is
+            // grid cells 14..15 by 20..21 of the ground from (20, 40).
+            Tap(new Vector3(51f, 0f, 81f));
+            Assert.DoesNotContain("save_road", server.Received);
+            CityTouchRoadManager.instance.stopEditor();
+
+            Assert.True(RunUntil(() => server.Received.Contains("save_road")));
+            SaveRoadSendBean order = (SaveRoadSendBean)server.Orders[server.Received.IndexOf("save_road")];
+            Assert.Equal(new string[] { "0#0", "14#20", "15#20", "14#21", "15#21" }, order.list);
+        }
+
+        [Fact]
+        public void DefenderPlacedFromTheSoldierMenuIsSentInSaveDefenceSolider()
+        {
+            ShiBingBean bears = new ShiBingBean();
+            bears.gunGoodsID = "SB1001";
+            bears.level = 1;
+            bears.count = 2;
+            GameData.mainRole.shiBingList = new List<ShiBingBean> { bears };
+            ShowHomeCity(Building("M1", "S1003", 41, 71));
+            // The Country scene's floor, which the taps hit.
+            GameObject floor = new GameObject("Floor", typeof(BoxCollider));
+            floor.transform.position = new Vector3(50f, -0.5f, 70f);
+            floor.transform.localScale = new Vector3(60f, 1f, 60f);
+            CityBuildingManager.instance.showBuidling();
+            Assert.True(UICamera.Click(MenuItem("士兵")));
+            EngineLoop.Frame();
+
+            Assert.True(UICamera.Click(MenuItem("雪域熊人")));
+            Tap(new Vector3(51f, 0f, 81f));
+            Assert.Equal(1, bears.defenceCount);
+            Assert.DoesNotContain("save_defence_solider", server.Received);
+            Assert.False(CityBuildingManager.instance.buildingBackButtonClick());
+
+            Assert.True(RunUntil(() => server.Received.Contains("save_defence_solider")));
+            SaveDefenceSoliderSendBean order = (SaveDefenceSoliderSendBean)server.Orders[server.Received.IndexOf("save_defence_solider")];
+            Assert.Single(order.defenceShiBingList);
+            string[] cells = order.defenceShiBingList[0].Split('#');
+            Assert.Equal("1", cells[2]);
+            Assert.Equal(51.0, double.Parse(cells[3]), 0);
+            Assert.Equal(81.0, double.Parse(cells[4]), 0);
+            Assert.Equal("SB1001", cells[5]);
+            Assert.Equal(1, GameData.mainRole.defenceShiBingList.Count);
+        }
+
+        [Fact]
+        public void TaxButtonCollectsTheBuildingsMoneyWithGcTaxAndChangeTaxSetsTheTax()
+        {
+            // A house holding 30 gold not yet collected.
+            ShowHomeCity("M1#S1003#1#41#71#30#1#");
+            CityView view = (CityView)CityModule.instance.view;
+
+            Assert.True(UICamera.Click(view.TaxButton.gameObject));
+
+            Assert.True(RunUntil(() => server.Received.Contains("gc_tax")));
+            GcTaxSendBean order = (GcTaxSendBean)server.Orders[server.Received.IndexOf("gc_tax")];
+            Assert.Equal(string.Empty, order.mapID ?? string.Empty);
+            Assert.Equal(0, GameUtil.getBuildBean(CitySceneManager.instance.findGo("M1")).moneyCount);
+            ChangeTaxRecvBean reply = new ChangeTaxRecvBean();
+            reply.cmd = "changeTax";
+            reply.success = "Y";
+            reply.msg = string.Empty;
+            reply.tax = 40;
+            reply.happy = 20;
+            reply.happyInfo = "taxed";
+            server.Push("changeTax", reply);
+            Assert.True(RunUntil(() => GameData.mainRole.tax == 40));
+            Assert.Equal(20, GameData.mainRole.happy);
         }
 
     }

@@ -291,5 +291,52 @@ namespace Game.Tests
             Assert.Equal(72, data.SelectedChar.outfit.currentGunID);
             Assert.Equal("500", GameObject.Find("Money_NUM").GetComponent<UILabel>().text);
         }
+
+        [Fact]
+        public void EndlessUnlockPanelAsksFiveDiamonds()
+        {
+            GameObject parent = new GameObject("FunctionPanelParent");
+
+            new GameObject("SelectLevel").AddComponent<EndlessUnlock>().ShowNeedPayPanel(UnlockType.Endless);
+
+            PayForUnlockBasis panel = parent.GetComponentInChildren<PayForUnlockBasis>();
+            Assert.Equal("X5", panel.priceLabel.text);
+            Assert.Equal(Text("SelectLevel", "UnlockEndlessGameMode"), panel.describeLabel.text);
+        }
+
+        [Fact]
+        public void GoldBoughtWithDiamondsIsRefusedWhenTooFewAreLeft()
+        {
+            PlayerStoreData data = PlayerStoreData.Instance;
+            data.Gold = 0;
+            data.Diamond = 3;
+            new GameObject("Money_NUM").AddComponent<UILabel>();
+            new GameObject("DFI_NUM").AddComponent<UILabel>();
+            ConversionManager panel = Spawn("FunctionPanel/ConversionPanel", false).GetComponent<ConversionManager>();
+            EngineLoop.Run(2);
+            NotEnoughWarn warn = panel.DiamondNotEnought.GetComponent<NotEnoughWarn>();
+
+            // The tiles are the five diamond packs, then the five gold packs; the first gold pack
+            // is 2000 gold for 2 diamonds. Its tile asks first, and Sure buys it.
+            GameObject goldPack = GameObject.Find("ConverItem5");
+            Assert.True(UICamera.Click(goldPack));
+            EngineLoop.Run(1);
+            Assert.True(warn.BuyMode.activeSelf);
+            Assert.Equal("X2000", warn.BuyMode.GetComponentInChildren<UILabel>().text);
+            Assert.True(UICamera.Click(warn.btnSure));
+            Assert.Equal(2000, data.Gold);
+            Assert.Equal(1, data.Diamond);
+            Assert.Equal("2000", GameObject.Find("Money_NUM").GetComponent<UILabel>().text);
+
+            // With one diamond left, the same tile warns instead, and Sure buys nothing.
+            Assert.True(UICamera.Click(goldPack));
+            EngineLoop.Run(1);
+            Assert.False(warn.BuyMode.activeSelf);
+            Assert.Equal(Text("SelectCharacter", "WranBuyToken"), warn.WarnMode.GetComponentInChildren<UILabel>().text);
+            Assert.True(UICamera.Click(warn.btnSure));
+            Assert.False(warn.gameObject.activeSelf);
+            Assert.Equal(2000, data.Gold);
+            Assert.Equal(1, data.Diamond);
+        }
     }
 }
