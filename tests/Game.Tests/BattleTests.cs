@@ -23,25 +23,25 @@ namespace Game.Tests
         private static void Relaunch()
         {
             EngineLoop.Reset();
-            ClearStatic(typeof(PlayerStoreData), "m_StoredData");
-            ClearStatic(typeof(StaticGameScripts), "allSceneScripts");
-            ClearStatic(typeof(Tick), "_instance");
-            ClearStatic(typeof(EventDispatcher), "_needDispatchEvent");
-            ClearStatic(typeof(GamePool), "_instance");
-            ClearStatic(typeof(SceneTalkManager), "_instance");
-            ClearStatic(typeof(RoleTalkManager), "_instance");
-            ClearStatic(typeof(GuideManager), "_instance");
-            ClearStatic(typeof(TaskModule), "m_TaskModule");
-            ClearStatic(typeof(AchieveModule), "m_AchieveModule");
-            ClearStatic(typeof(DailyTaskModule), "m_DailyTaskModule");
-            ClearStatic(typeof(Counter), "iSceneId");
-            ClearStatic(typeof(BatchManager), "_instance");
-            ClearStatic(typeof(AStarManager), "_instance");
+            SetStatic(typeof(PlayerStoreData), "m_StoredData");
+            SetStatic(typeof(StaticGameScripts), "allSceneScripts");
+            SetStatic(typeof(Tick), "_instance");
+            SetStatic(typeof(EventDispatcher), "_needDispatchEvent");
+            SetStatic(typeof(GamePool), "_instance");
+            SetStatic(typeof(SceneTalkManager), "_instance");
+            SetStatic(typeof(RoleTalkManager), "_instance");
+            SetStatic(typeof(GuideManager), "_instance");
+            SetStatic(typeof(TaskModule), "m_TaskModule");
+            SetStatic(typeof(AchieveModule), "m_AchieveModule");
+            SetStatic(typeof(DailyTaskModule), "m_DailyTaskModule");
+            SetStatic(typeof(Counter), "iSceneId");
+            SetStatic(typeof(BatchManager), "_instance");
+            SetStatic(typeof(AStarManager), "_instance");
             UITextEffectPlayer.playerList.Clear();
             ChatCloud2DEffectPlayer.playerList.Clear();
-            ClearStatic(typeof(DamageManager), "_instance");
-            ClearStatic(typeof(BulletCombineManager), "_instance");
-            ClearStatic(typeof(TouchControl), "_instance");
+            SetStatic(typeof(DamageManager), "_instance");
+            SetStatic(typeof(BulletCombineManager), "_instance");
+            SetStatic(typeof(TouchControl), "_instance");
             GameData.overlayPanelGUI = null;
             GameData.moneyPurchasePanel = null;
             GameData.zombieBattleCamera = null;
@@ -54,11 +54,6 @@ namespace Game.Tests
             System.IO.Directory.CreateDirectory(Application.persistentDataPath);
             Relaunch();
             initialized = false;
-        }
-
-        private static void ClearStatic(Type type, string field)
-        {
-            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         // A scene object as the scene file holds it: it keeps its name and wakes once made.
@@ -395,7 +390,7 @@ namespace Game.Tests
             // The save holds it all after a new start of the app.
             int savedGold = PlayerStoreData.Instance.Gold;
             int savedExp = TotalExp();
-            ClearStatic(typeof(PlayerStoreData), "m_StoredData");
+            SetStatic(typeof(PlayerStoreData), "m_StoredData");
             Assert.Equal(savedGold, PlayerStoreData.Instance.Gold);
             Assert.Equal(savedExp, TotalExp());
             Assert.Equal(101, PlayerStoreData.Instance.maxFinishedMapID);

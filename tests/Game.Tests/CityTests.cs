@@ -19,6 +19,7 @@ namespace Game.Tests
         // server stand-in.
         public CityTests()
         {
+            AiInterface.FightRoleAIStart = false;
             ForgetSingletons();
             server = new GameServer.Server(0);
             server.Start();
@@ -67,24 +68,9 @@ namespace Game.Tests
                 GameData.socket.close();
             }
             server.Dispose();
+            AiInterface.FightRoleAIStart = false;
             ForgetSingletons();
             base.Dispose();
-        }
-
-        // The game's singletons (modules, scene managers, the frame tick with its timers) hold
-        // objects that die with the engine; each test starts without them, as a fresh program does.
-        private static void ForgetSingletons()
-        {
-            AiInterface.FightRoleAIStart = false;
-            foreach (Type type in typeof(Main).Assembly.GetTypes())
-            {
-                FieldInfo field = type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
-                if (field != null && field.FieldType == type && !type.ContainsGenericParameters)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-            typeof(EventDispatcher).GetField("_needDispatchEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         // A scene object as the scene file holds it: it keeps its name and wakes once made.

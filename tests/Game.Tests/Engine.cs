@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -34,6 +35,28 @@ namespace Game.Tests
                 System.Threading.Thread.Sleep(1);
             }
             return done();
+        }
+
+        protected static void SetStatic(Type type, string field, object value = null)
+        {
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+        }
+
+        // The game's singletons (modules, scene managers, the frame tick with its timers), the
+        // window layer's list of modules and the dispatch queue hold objects that die with the
+        // engine; a test starts without them, as a fresh program does.
+        protected static void ForgetSingletons()
+        {
+            foreach (Type type in typeof(VelteLix.Main).Assembly.GetTypes())
+            {
+                FieldInfo field = type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+                if (field != null && field.FieldType == type && !type.ContainsGenericParameters)
+                {
+                    field.SetValue(null, null);
+                }
+            }
+            SetStatic(typeof(VelteLix.ModuleInterfaceNGUI), "windowMap", new VelteLix.HashMap(null));
+            SetStatic(typeof(VelteLix.EventDispatcher), "_needDispatchEvent");
         }
 
         protected static bool Logged(string text)

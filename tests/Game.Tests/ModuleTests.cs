@@ -37,21 +37,6 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        // The modules are singletons whose windows die with the engine, and the window layer lists
-        // every module it opened; each test starts without them, as a fresh program does.
-        private static void ForgetSingletons()
-        {
-            typeof(ModuleInterfaceNGUI).GetField("windowMap", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new HashMap(null));
-            foreach (Type type in typeof(Main).Assembly.GetTypes())
-            {
-                FieldInfo field = type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
-                if (field != null && !type.ContainsGenericParameters && field.FieldType == type)
-                {
-                    field.SetValue(null, null);
-                }
-            }
-        }
-
         // The player as the sign-in leaves it.
         private static void SignIn()
         {

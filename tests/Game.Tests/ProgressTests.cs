@@ -36,11 +36,6 @@ namespace Game.Tests
             SceneTable.Install();
         }
 
-        private static void SetStatic(Type type, string field, object value)
-        {
-            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-        }
-
         public override void Dispose()
         {
             if (GameData.socket != null)

@@ -23,13 +23,13 @@ namespace Game.Tests
         private static void Relaunch()
         {
             ForgetSave();
-            ClearStatic(typeof(StaticGameScripts), "allSceneScripts");
-            ClearStatic(typeof(Tick), "_instance");
-            ClearStatic(typeof(EventDispatcher), "_needDispatchEvent");
-            ClearStatic(typeof(SceneTalkManager), "_instance");
-            ClearStatic(typeof(GuideManager), "_instance");
-            ClearStatic(typeof(TaskModule), "m_TaskModule");
-            ClearStatic(typeof(DailyTaskModule), "m_DailyTaskModule");
+            SetStatic(typeof(StaticGameScripts), "allSceneScripts");
+            SetStatic(typeof(Tick), "_instance");
+            SetStatic(typeof(EventDispatcher), "_needDispatchEvent");
+            SetStatic(typeof(SceneTalkManager), "_instance");
+            SetStatic(typeof(GuideManager), "_instance");
+            SetStatic(typeof(TaskModule), "m_TaskModule");
+            SetStatic(typeof(DailyTaskModule), "m_DailyTaskModule");
             GameData.moneyPurchasePanel = null;
             GameData.payFlag = false;
             UnicomPayAgent.OnUnicomSuccess = null;
@@ -39,12 +39,7 @@ namespace Game.Tests
 
         private static void ForgetSave()
         {
-            ClearStatic(typeof(PlayerStoreData), "m_StoredData");
-        }
-
-        private static void ClearStatic(System.Type type, string field)
-        {
-            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            SetStatic(typeof(PlayerStoreData), "m_StoredData");
         }
 
         // A scene object as the scene file holds it, awake: it keeps its name.

@@ -21,18 +21,13 @@ namespace Game.Tests
         private static void Relaunch()
         {
             EngineLoop.Reset();
-            ClearStatic(typeof(PlayerStoreData), "m_StoredData");
-            ClearStatic(typeof(StaticGameScripts), "allSceneScripts");
-            ClearStatic(typeof(Tick), "_instance");
-            ClearStatic(typeof(EventDispatcher), "_needDispatchEvent");
-            ClearStatic(typeof(TaskModule), "m_TaskModule");
-            ClearStatic(typeof(DailyTaskModule), "m_DailyTaskModule");
+            SetStatic(typeof(PlayerStoreData), "m_StoredData");
+            SetStatic(typeof(StaticGameScripts), "allSceneScripts");
+            SetStatic(typeof(Tick), "_instance");
+            SetStatic(typeof(EventDispatcher), "_needDispatchEvent");
+            SetStatic(typeof(TaskModule), "m_TaskModule");
+            SetStatic(typeof(DailyTaskModule), "m_DailyTaskModule");
             GameData.moneyPurchasePanel = null;
-        }
-
-        private static void ClearStatic(Type type, string field)
-        {
-            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         // A tap on the NGUI object at that path, then a frame.

@@ -14,7 +14,7 @@ namespace Game.Tests
         // MainTick on "GlobalData", whose Start runs Main.init (the library map among it).
         public WindowTests()
         {
-            ForgetWindows();
+            ForgetSingletons();
             GameObject mainCamera = new GameObject("Main Camera", typeof(Camera));
             mainCamera.tag = "MainCamera";
             GameData.ngui2DCamera = new GameObject("Camera", typeof(Camera));
@@ -25,18 +25,8 @@ namespace Game.Tests
 
         public override void Dispose()
         {
-            ForgetWindows();
+            ForgetSingletons();
             base.Dispose();
-        }
-
-        // The windows are singletons whose objects die with the engine; each test starts without
-        // them, as a fresh program does.
-        private static void ForgetWindows()
-        {
-            foreach (System.Type type in new System.Type[] { typeof(CangKuModule), typeof(AlertModule), typeof(WaitingModule), typeof(WinBGModule), typeof(GamePool) })
-            {
-                type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
         }
 
         [Fact]
