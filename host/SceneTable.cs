@@ -13,7 +13,7 @@ public static class SceneTable
 
     static readonly Dictionary<string, string[]> roots = new Dictionary<string, string[]>
     {
-        { "Story", new[] { "Main Camera", "UnicomPayAgent" } },
+        { "Story", new[] { "Main Camera", "UnicomPayAgent", "FPS" } },
         { "MainMenu", new[] { "Main Camera", "UI Root" } },
         { "SelectHero", new[] { "Main Camera", "RoleRotationContainer", "UI Root" } },
         { "SelectLevel", new[] { "Main Camera", "UI Root" } },

@@ -46,6 +46,7 @@ public class DownloadExternPackage : MonoBehaviour
     /// </summary>
     void OnDownloadError()
     {
+        SendMessage("DownloadExternPackageError");
     }
     /// <summary>
     /// 下载成功回调方法

@@ -90,6 +90,11 @@ public class EventHandleFunction : MonoBehaviour {
         yield return null;
     }
 
+    // A hero button names its hero.
+    void SelectHero(GameObject button) {
+        SelectHero(button.name);
+    }
+
     public void SelectHero(string name) {
         EnableSelectHero enableSelectHero = GameObject.Find("InPanel").GetComponent<EnableSelectHero>();
         // Kept so the role voice plays only when the selection actually changes.

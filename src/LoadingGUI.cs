@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The loading page: loads GlobalPlayerInfo.nextLevelName, the level chosen before it, and shows
-/// the progress. When the scene package had to be downloaded first, DownloadScene calls
-/// OnFinishDownloadAsset to go on. The page is kept through the load (LoadNoDestory) and closes
+/// the progress. A level whose scene is not in the build is in the scene package: DownloadScene
+/// fetches it first and calls OnFinishDownloadAsset to go on, or goes back to SelectLevel. The page is kept through the load (LoadNoDestory) and closes
 /// when a battle scene reports that it has finished initializing, or at once in another scene.
 /// </summary>
 public class LoadingGUI : MonoBehaviour
@@ -12,7 +12,12 @@ public class LoadingGUI : MonoBehaviour
 
     void Start()
     {
-        if (GetComponent<DownloadScene>() == null || !GetComponent<DownloadScene>().enabled)
+        string level = GlobalPlayerInfo.Instance.nextLevelName;
+        if (GetComponent<DownloadScene>() != null && !Application.CanStreamedLevelBeLoaded(level))
+        {
+            GetComponent<DownloadScene>().LoadSceneAsset(level, false);
+        }
+        else if (GetComponent<DownloadScene>() == null || !GetComponent<DownloadScene>().enabled)
         {
             OnFinishDownloadAsset();
         }
@@ -28,12 +33,12 @@ public class LoadingGUI : MonoBehaviour
 
     void OnLevelWasLoaded(int level)
     {
-        if (loading == null)
+        if (Application.loadedLevelName == "loadingPage")
         {
             return;
         }
         GameObject manager = GameObject.Find("BattleSceneManager");
-        if (manager == null)
+        if (manager == null || loading == null)
         {
             Destroy(gameObject);
             return;

@@ -56,6 +56,11 @@ namespace UnityEngine
             openedURLs.Add(url);
         }
 
+        public static bool CanStreamedLevelBeLoaded(string levelName)
+        {
+            return EngineLoop.SceneIndex(levelName) >= 0;
+        }
+
         public static void LoadLevel(string name)
         {
             EngineLoop.RequestLoad(name, -1, false);

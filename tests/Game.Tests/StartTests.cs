@@ -92,6 +92,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AHeroButtonSelectsItsHero()
+        {
+            SceneTable.Start("SelectHero");
+            EngineLoop.Frame();
+
+            Click("Ruby4");
+
+            Assert.Equal(4, PlayerStoreData.Instance.selectedCharID);
+            Assert.Equal("Lv1 温妮", Text("heroName"));
+            Assert.NotNull(GameObject.Find("Ruby-doublegun"));
+        }
+
+        [Fact]
         public void PickingAnOpenMapAndPressingStartLoadsTheLoadingPageWithThatMap()
         {
             SceneTable.Start("SelectLevel");
@@ -187,6 +200,41 @@ namespace Game.Tests
             EngineLoop.Frame();
             Assert.False(data.charData[2].isLocked);
             Assert.True(data.charData[3].isLocked);
+        }
+
+        // The extra scene package's web server is outside this machine: the download fails and
+        // the panel says so, and nothing is marked downloaded.
+        [Fact]
+        public void DownloadingTheScenePackageFailsCleanlyWithItsErrorPanel()
+        {
+            SceneTable.Start("SelectLevel");
+            EngineLoop.Frame();
+
+            Click("btnDownLoad");
+            Click("DownLoadStartPanel/btnSure");
+
+            Assert.True(RunUntil(() => GameObject.Find("DownLoadEorrorPanel") != null, 100));
+            Assert.Equal("下载失败，请检查网络后重试。", Text("DownLoadEorrorPanel/Label"));
+            Assert.False(PlayerStoreData.Instance.HasDownloadExtendPackage);
+            Click("DownLoadEorrorPanel/btnClose");
+            Assert.Null(GameObject.Find("DownLoadEorrorPanel"));
+        }
+
+        // A level whose scene is not in the build comes from the scene package; when it cannot be
+        // fetched, the loading page goes back to the level select and closes.
+        [Fact]
+        public void ALevelOutsideTheBuildIsFetchedFirstAndAFailureGoesBackToLevelSelect()
+        {
+            SceneTable.Start("SelectLevel");
+            GlobalPlayerInfo.Instance.nextLevelName = "scene_5";
+
+            Application.LoadLevel("loadingPage");
+            EngineLoop.Frame();
+            Assert.True(InScene("loadingPage"));
+
+            Assert.True(RunUntil(() => InScene("SelectLevel"), 100));
+            EngineLoop.Frame();
+            Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(LoadingGUI)));
         }
     }
 }
