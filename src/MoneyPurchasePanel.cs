@@ -788,7 +788,7 @@ public class MoneyPurchasePanel : MonoBehaviour
 	private void MmSdkAgent_onMmSuccess()
 	{
 		this.OnTransactionComplete();
-		this.GainDiamondByPay(this.commodityIndex);
+		this.DepositDiamond(GameData.currentCode);
 	}
 
 	private void MmSdkAgent_onMmPayCancel()

@@ -152,6 +152,7 @@ public class NbSdkPayAgent : MonoBehaviour
             itemCode = data[1];
         }
         Debug.Log("PayResult: code:" + code + " itemCode:" + itemCode);
+        VelteLix.GameData.currentCode = itemCode;
         if (code.Equals(PHONE_PAYMENT_SUCCESS))
         {
             Debug.Log("PayResult=Pay Success");

@@ -333,5 +333,145 @@ namespace Game.Tests
             Assert.Equal(2000, data.Gold);
             Assert.Equal(1, data.Diamond);
         }
+
+        // Hero select, with the pay agent that the first scene left.
+        private void OpenSelectHero()
+        {
+            ForgetSingletons();
+            PlayerStoreData.Instance.SaveData();
+            Spawn("scene/Story/UnicomPayAgent", true).GetComponent<UnicomPayAgent>().enabled = false;
+            SceneTable.Install();
+            SceneTable.Start("SelectHero");
+            EngineLoop.Run(2);
+        }
+
+        // The SDK reports every payment as paid to the agent's object, as UnitySendMessage does.
+        private static void PayEveryPayment(string agent, string payMethod)
+        {
+            AndroidJavaObject.answer = delegate(string javaClass, string member, object[] args)
+            {
+                if (member == payMethod)
+                {
+                    GameObject.Find(agent).SendMessage("PayResult", "2000&" + args[0]);
+                }
+                return null;
+            };
+        }
+
+        private static void Tap(string path)
+        {
+            Assert.True(RunUntil(() => GameObject.Find(path) != null, 60), "no " + path);
+            Assert.True(UICamera.Click(GameObject.Find(path)), "cannot click " + path);
+            EngineLoop.Run(2);
+        }
+
+        [Fact]
+        public void TopUpRewardsShowATiersGiftsAndTheGetButtonAsksForATopUp()
+        {
+            OpenSelectHero();
+            int diamonds = PlayerStoreData.Instance.Diamond;
+
+            Tap("btnBuyDiamond");
+            Tap("AddUp");
+            Tap("AddUpItem2");
+
+            // The second tier: the fourth hero, two of item 2003, 48 diamonds and 4000 gold.
+            Assert.Equal("2", GameObject.Find("Prize2/Num").GetComponent<UILabel>().text);
+            Assert.Equal("48", GameObject.Find("Prize3/Num").GetComponent<UILabel>().text);
+            Assert.Equal("4000", GameObject.Find("Prize4/Num").GetComponent<UILabel>().text);
+            Assert.Null(GameObject.Find("Prize5"));
+            Tap("btnGetGift");
+            EngineLoop.Run(10);
+
+            Assert.Contains(AndroidJavaObject.calls, call => call.Contains(".payment(002, "));
+            Assert.Equal(diamonds, PlayerStoreData.Instance.Diamond);
+        }
+
+        [Fact]
+        public void GiftPackOfTheSignInPanelPaidThroughThePayAgentGivesItsItems()
+        {
+            OpenSelectHero();
+            PayEveryPayment("UnicomPayAgent", "payment");
+
+            Tap("GiftBack");
+            Tap("Tabs/GiftButton");
+            Tap("GiftItem(Clone)/ItemBuy");
+
+            // Pack 2101: three of item 2001 and two of item 2002.
+            Assert.Equal(3, PlayerStoreData.Instance.GetItem(2001).number);
+            Assert.Equal(2, PlayerStoreData.Instance.GetItem(2002).number);
+        }
+
+        [Fact]
+        public void NewPlayersPackOfferedAtHeroSelectGivesItsItemsOncePaid()
+        {
+            PlayerStoreData.Instance.isYiJiaoRecharge = false;
+            OpenSelectHero();
+            PayEveryPayment("UnicomPayAgent", "payment");
+
+            Assert.True(RunUntil(() => GameObject.Find("OneJiaoGiftPack(Clone)") != null, 100));
+            Assert.Equal("0.1", GameObject.Find("OneJiaoGiftPack(Clone)/Money").GetComponent<UILabel>().text);
+            Tap("OneJiaoGiftPack(Clone)/btnBuy");
+
+            Assert.Equal(5, PlayerStoreData.Instance.GetItem(2003).number);
+            Assert.True(PlayerStoreData.Instance.isYiJiaoRecharge);
+            Assert.Null(GameObject.Find("OneJiaoGiftPack(Clone)"));
+        }
+
+        [Fact]
+        public void NbSdkPaymentCreditsThePackItReports()
+        {
+            OpenShop();
+            GlobalPlayerInfo.Instance.payChannel = IAPPlugin.NbPay;
+            NbSdkPayAgent.OnNbPaySuccess = null;
+            NbSdkPayAgent.OnNbPayFaild = null;
+            NbSdkPayAgent.OnNbPayCancel = null;
+            new GameObject("I91MobileAgent").AddComponent<NbSdkPayAgent>().enabled = false;
+            int diamonds = PlayerStoreData.Instance.Diamond;
+            // The SDK signs in first, then pays.
+            AndroidJavaObject.answer = delegate(string javaClass, string member, object[] args)
+            {
+                GameObject agent = GameObject.Find("I91MobileAgent");
+                if (member == "ndLogin")
+                {
+                    agent.SendMessage("PayResult", "3001");
+                }
+                else if (member == "payment")
+                {
+                    agent.SendMessage("PayResult", "2000&" + args[0]);
+                }
+                return null;
+            };
+
+            BuyFirstDiamondPack();
+
+            Assert.Equal(diamonds + 20, PlayerStoreData.Instance.Diamond);
+        }
+
+        [Fact]
+        public void MmSdkPaymentReportedTwiceCreditsThePackOnce()
+        {
+            OpenShop();
+            GlobalPlayerInfo.Instance.payChannel = IAPPlugin.AndriodAppPay;
+            MmSdkAgent.onMmSuccess = null;
+            MmSdkAgent.onMmFailure = null;
+            MmSdkAgent.onMmPayCancel = null;
+            new GameObject("IMmAppPayAgent").AddComponent<MmSdkAgent>().enabled = false;
+            int diamonds = PlayerStoreData.Instance.Diamond;
+            AndroidJavaObject.answer = delegate(string javaClass, string member, object[] args)
+            {
+                if (member == "phonemePayment")
+                {
+                    GameObject agent = GameObject.Find("IMmAppPayAgent");
+                    agent.SendMessage("PayResult", "2000&" + args[0]);
+                    agent.SendMessage("PayResult", "2000&" + args[0]);
+                }
+                return null;
+            };
+
+            BuyFirstDiamondPack();
+
+            Assert.Equal(diamonds + 20, PlayerStoreData.Instance.Diamond);
+        }
     }
 }
