@@ -6,7 +6,8 @@ namespace VelteLix
 	// again with that (login2); otherwise with the account typed in LoginView (login). A device
 	// with no account yet gets LoginNoIDView, whose button makes one with a generated password
 	// (createUid) and meanwhile picks its role and nick name in SelectRoleView (createRole, with
-	// the uid that the createUid reply gave). The account is kept in PlayerPrefs.
+	// the uid that the createUid reply gave). The account is kept in PlayerPrefs; the replies come
+	// back through the Login handler to loginResult.
 	public class LoginModule : ModuleInterfaceNGUI
 	{
 		private static LoginModule _instance;
@@ -100,6 +101,45 @@ namespace VelteLix
 				return;
 			}
 			login(PlayerPrefs.GetString(_userNameKey), PlayerPrefs.GetString(_passwordKey));
+		}
+
+		// The server's answer to login, login2, createUid or createRole. The uid and session it
+		// gives are the main role's from now on; the createUid answer leaves the role choice open,
+		// the others close the window and keep the session alive.
+		public bool loginResult(LoginRecvBean bean)
+		{
+			if(bean.success != "Y")
+			{
+				_root.AlertLabel.text = StringUtil.chgSpace(bean.msg) == string.Empty ? "登录失败" : bean.msg;
+				return false;
+			}
+			if(StringUtil.chgSpace(bean.uid) != string.Empty)
+			{
+				GameData.mainRole.uid = bean.uid;
+			}
+			if(StringUtil.chgSpace(bean.sessionID) != string.Empty)
+			{
+				GameData.mainRole.sessionID = bean.sessionID;
+			}
+			if(bean.cmd == "createUid")
+			{
+				return true;
+			}
+			if(StringUtil.chgSpace(bean.nickName) != string.Empty)
+			{
+				GameData.mainRole.screenName = bean.nickName;
+			}
+			if(StringUtil.chgSpace(bean.roleKind) != string.Empty)
+			{
+				GameData.mainRole.roleKind = bean.roleKind;
+			}
+			if(bean.level > 0)
+			{
+				GameData.mainRole.level = bean.level;
+			}
+			hide();
+			GameData.socket.startKeepActive();
+			return true;
 		}
 
 		// The new account picks its role and nick name while the server makes it.

@@ -150,8 +150,8 @@ namespace VelteLix{
 		/// </summary>
 		public void removeElement(GameObject go)
 		{
-			if(go == null) return;
 			_list.Remove(go);
+			if(go == null) return;
 			// The object goes back to the pool once it is out of the list.
 			GamePool.instance.gcGameObject(go);
 			resetDisplayList();

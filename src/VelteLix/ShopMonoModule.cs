@@ -3,7 +3,7 @@ using UnityEngine;
 namespace VelteLix{
 	public class ShopMonoModule:MonoModuleInterface {  
 
-		private Events _event;
+		private Events _event = new Events();
 		private AlertView _root;
 		public UILabel label;
 
@@ -11,14 +11,14 @@ namespace VelteLix{
 		}
 		
 		/// <summary>
-		/// Unity calls Start before the first frame, which builds the ShopView window.
+		/// Unity calls Start before the first frame, which builds the ShopMonoView window.
 		/// </summary>
 		private void Start() {
 			init();
 		}
 		
 		private void init () {
-			initWindow("ShopView");
+			initWindow("ShopMonoView");
 		}
 
 		public override void show()

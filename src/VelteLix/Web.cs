@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 namespace VelteLix
@@ -135,8 +136,13 @@ namespace VelteLix
 			dispatchUrl(Events.WEB_VIEW_LOAD_ERROR, url);
 		}
 
+		/// <summary>
+		/// A response that is a JSON order whose cmd WebOrderRecv names is first handed to that
+		/// order's handler, as ClientRecv's handlers get the socket's orders.
+		/// </summary>
 		public void requestUrlComplete(Events e)
 		{
+			webOrder(e.data.get("response") as string);
 			e.type = Events.REQUEST_URL_COMPLETE;
 			e.target = this;
 			dispatch(e);
@@ -147,6 +153,33 @@ namespace VelteLix
 			e.type = Events.REQUEST_URL_ERROR;
 			e.target = this;
 			dispatch(e);
+		}
+
+		private void webOrder(string response)
+		{
+			if(GameData.webOrderRecvMap == null)
+			{
+				return;
+			}
+			Hashtable order;
+			try
+			{
+				order = JsonUtil.toHashtable(response);
+			}
+			catch(Exception)
+			{
+				return;
+			}
+			OrderXMLBean orderXMLBean = order == null ? null : GameData.webOrderRecvMap.get(StringUtil.chgSpace(order["cmd"])) as OrderXMLBean;
+			if(orderXMLBean == null)
+			{
+				return;
+			}
+			WebOrderInterface orderProcess = ClassUtil.getClass(orderXMLBean.process, true) as WebOrderInterface;
+			if(orderProcess != null)
+			{
+				orderProcess.execute(new HashMap(order));
+			}
 		}
 
 		private void viewLoaded(Events evt)

@@ -267,7 +267,27 @@ namespace Game.Tests
             Click(view.LoginButton.gameObject);
             Assert.True(RunUntil(() => server.Received.Contains("login")));
             Assert.Equal("登录中...", view.AlertLabel.text);
-            Assert.True(WaitingModule.instance.isShow);
+            LoginSendBean order = (LoginSendBean)server.Orders[server.Received.IndexOf("login")];
+            Assert.Equal("secret", order.password);
+            Answered("login");
+            Assert.False(login.isShow);
+            Assert.False(WaitingModule.instance.isShow);
+        }
+
+        [Fact]
+        public void RefusedLoginKeepsTheWindowWithTheServersWord()
+        {
+            LoginModule login = LoginModule.instance;
+            login.show();
+            GameData.socket.send(new KeepActiveSendBean { cmd = "keep_active" });
+            Assert.True(RunUntil(() => server.ClientCount == 1));
+
+            server.Push("login", new LoginRecvBean { cmd = "login", success = "N", msg = "密码错误", uid = "u1", sessionID = "s1" });
+
+            LoginView view = (LoginView)login.view;
+            Assert.True(RunUntil(() => view.AlertLabel.text == "密码错误"));
+            Assert.True(login.isShow);
+            Assert.Equal(string.Empty, GameData.mainRole.sessionID);
         }
 
         [Fact]
@@ -284,6 +304,10 @@ namespace Game.Tests
             GameObject selectRole = GameObject.Find("SelectRoleView");
             Assert.True(selectRole.activeSelf);
             Assert.NotEqual(string.Empty, PlayerPrefs.GetString("velteLixPassword"));
+            Answered("createUid");
+            server.Push("createUid", new LoginRecvBean { cmd = "createUid", success = "Y", msg = string.Empty, uid = "u5", sessionID = "s5" });
+            Assert.True(RunUntil(() => GameData.mainRole.uid == "u5"));
+            Assert.True(selectRole.activeSelf);
             Click(GameObjectUtil.findChild(selectRole, "Role2Head"));
             GameObjectUtil.findChild(selectRole, "Input").GetComponent<UIInput>().label.text = "Lily";
             Click(GameObjectUtil.findChild(selectRole, "OkButton"));
@@ -291,6 +315,12 @@ namespace Game.Tests
             CreateRoleSendBean role = (CreateRoleSendBean)server.Orders[server.Received.IndexOf("createRole")];
             Assert.Equal("Female", role.roleKind);
             Assert.Equal("Lily", role.nickName);
+            Assert.Equal("u5", role.uid);
+            Answered("createRole");
+            Assert.Equal("Lily", GameData.mainRole.screenName);
+            Assert.Equal("Female", GameData.mainRole.roleKind);
+            Assert.Equal("s5", GameData.mainRole.sessionID);
+            Assert.False(login.isShow);
         }
 
         [Fact]
@@ -318,8 +348,11 @@ namespace Game.Tests
 
             server.Push("reConnect", new ReConnectRecvBean { cmd = "reConnect", success = "N", kind = "relogin", msg = string.Empty });
 
-            Assert.True(RunUntil(() => server.Received.Contains("login2")));
-            Assert.True(LoginModule.instance.isShow);
+            Answered("login2");
+            Login2SendBean again = (Login2SendBean)server.Orders[server.Received.IndexOf("login2")];
+            Assert.Equal("s1", again.sessionID);
+            Assert.Equal("s1", GameData.mainRole.sessionID);
+            Assert.False(LoginModule.instance.isShow);
             Assert.False(Pushed("重新连接服务器..."));
         }
 
@@ -499,6 +532,330 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Pushed("成功提升雪域熊人到2级")));
             Assert.Equal(2, GameData.mainRole.shiBingList[0].level);
             Assert.Equal(40, GameData.mainRole.goldMoney);
+        }
+
+        [Fact]
+        public void WebReplyThatIsALoginOrderGoesToWLogin()
+        {
+            string order = "{\"cmd\":\"wLogin\",\"uid\":\"u7\",\"name\":\"Lily\"}";
+
+            Main.instance.mainTick.requestUrlComplete(WWW.EscapeURL("http://web.example/login") + "&" + WWW.EscapeURL(order));
+
+            Assert.True(Logged("orderMap:wLogin uid:u7 name:Lily"));
+        }
+
+        [Fact]
+        public void MailListReplyShowsTheMailOfItsKind()
+        {
+            SignIn();
+            MailModule mail = MailModule.instance;
+            mail.show();
+            Answered("mailList");
+            MailListRecvBean list = new MailListRecvBean { cmd = "mailList", success = "Y", msg = string.Empty, kind = "personal" };
+            list.mailList = new List<string> { "m1#u2#Friend2#Hello#See you#10:00#N" };
+
+            server.Push("mailList", list);
+
+            MailView view = (MailView)mail.view;
+            Assert.True(RunUntil(() => Rows(view.Grid) == 1));
+            Click(view.Grid.transform.GetChild(0).gameObject);
+            Assert.Equal("Hello", view.MailDataTitle.text);
+            Assert.Equal("See you", view.MailDataMessage.text);
+            Assert.True(RunUntil(() => server.Received.Contains("mailAction")));
+        }
+
+        [Fact]
+        public void TaskReplyKeepsTheTaskStateAndATakenTaskIsFlagged()
+        {
+            SignIn();
+            VelteLix.TaskModule task = VelteLix.TaskModule.instance;
+            task.show();
+            task.checkTaskHandler();
+            Answered("taskHandler");
+            TaskView view = (TaskView)task.view;
+            Assert.Equal("Player1", view.NickName.text);
+            TaskRecvBean open = new TaskRecvBean { cmd = "taskHandler", success = "Y", msg = string.Empty, handler = "queryTask" };
+            open.taskUpdateList = new List<TaskUpdateBean> { new TaskUpdateBean { getFlag = 0, updateTime = 1000L } };
+            server.Push("taskHandler", open);
+            Assert.True(RunUntil(() => GameData.mainRole.taskUpdateList.Count == 1));
+
+            Click(view.ConfirmButton.gameObject);
+
+            Assert.False(task.isShow);
+            Assert.True(RunUntil(() => server.Received.FindAll(cmd => cmd == "taskHandler").Count == 2));
+            Assert.Equal("recvTask", ((RecvTaskSendBean)server.Orders[server.Received.LastIndexOf("taskHandler")]).handler);
+            TaskRecvBean taken = new TaskRecvBean { cmd = "taskHandler", success = "Y", msg = string.Empty, handler = "recvTask" };
+            taken.taskUpdateList = new List<TaskUpdateBean> { new TaskUpdateBean { getFlag = 1, updateTime = 1000L } };
+            server.Push("taskHandler", taken);
+            Assert.True(RunUntil(() => GameData.mainRole.taskUpdateList[0].getFlag == 1));
+            server.Push("taskHandler", new TaskRecvBean { cmd = "taskHandler", success = "N", msg = "没有新任务", handler = "recvTask" });
+            Assert.True(RunUntil(() => Pushed("没有新任务")));
+            Assert.Equal(1, GameData.mainRole.taskUpdateList[0].getFlag);
+        }
+
+        [Fact]
+        public void LevelUpReplyRaisesTheRole()
+        {
+            SignIn();
+            GameData.socket.send(new KeepActiveSendBean { cmd = "keep_active" });
+            Assert.True(RunUntil(() => server.ClientCount == 1));
+
+            server.Push("levelUp", new LevelUpRecvBean { cmd = "levelUp", success = "Y", msg = string.Empty, level = 4, expPool = 30 });
+
+            Assert.True(RunUntil(() => Pushed("恭喜你升级了")));
+            Assert.Equal(4, GameData.mainRole.level);
+            Assert.Equal(30, GameData.mainRole.expPool);
+        }
+
+        [Fact]
+        public void PetListAndPetInfoRepliesFillTheRolesPets()
+        {
+            SignIn();
+            GameData.socket.send(new KeepActiveSendBean { cmd = "keep_active" });
+            Assert.True(RunUntil(() => server.ClientCount == 1));
+
+            server.Push("petList", new PetListRecvBean { cmd = "petList", success = "Y", msg = string.Empty, petList = new List<string> { "p1#HeroA#Anna#idle#3#4", "p2#HeroB#Bob#idle#0#0" } });
+            Assert.True(RunUntil(() => GameData.mainRole.petList.Count == 2));
+            PetBean anna = GameData.mainRole.petList[0];
+            Assert.Equal("Anna", anna.tempName);
+            Assert.Equal(4, anna.pvpFloorCellY);
+            server.Push("requestPetInfo", new RecvPetInfoRecvBean { cmd = "requestPetInfo", success = "Y", msg = string.Empty, id = "p1", name = "Anna", libName = "HeroA", level = 0, hp = 120, hurt = 15, leaveLevelUpPoint = 5 });
+
+            Assert.True(RunUntil(() => anna.hp == 120));
+            Assert.Equal(1, anna.level);
+            Assert.Equal(120, anna.tempHP);
+            Assert.Equal(5, anna.tempLeaveLevelUpPoint);
+        }
+
+        [Fact]
+        public void PetOrdersAreConfirmedByTheServer()
+        {
+            SignIn();
+            GameData.mainRole.petList.Add(new PetBean { id = "p1", name = "Anna", tempName = "Annie", hp = 100, tempHP = 110, leaveLevelUpPoint = 5, tempLeaveLevelUpPoint = 4, level = 1 });
+            PetBean anna = GameData.mainRole.petList[0];
+
+            GameData.socket.send(new SavePetInfoSendBean { cmd = "savePetInfo", petID = "p1", hp = 110, name = "Annie" });
+
+            Answered("savePetInfo");
+            Assert.Equal("成功保存英雄信息", Alerted());
+            Assert.Equal(110, anna.hp);
+            Assert.Equal("Annie", anna.name);
+            server.Push("savePetLevelUp", new SavePetLevelUpRecvBean { cmd = "savePetLevelUp", success = "Y", msg = string.Empty, petID = "p1", level = 2, leaveLevelUpPoint = 8, expPool = 40 });
+            Assert.True(RunUntil(() => anna.level == 2));
+            Assert.Equal(8, anna.tempLeaveLevelUpPoint);
+            Assert.Equal(40, GameData.mainRole.expPool);
+            GameData.socket.send(new SaveFormationHeroSendBean { cmd = "saveFormationHero", isAttack = true });
+            Answered("saveFormationHero");
+            Assert.Equal("成功保存阵型", Alerted());
+            GameData.socket.send(new DeletePetSendBean { cmd = "deletePet", petID = 1 });
+            Answered("deletePet");
+            Assert.Equal("成功解雇英雄", Alerted());
+            GameData.socket.send(new CultivatePetSendBean { cmd = "cultivatePet", petId = "p1", chargeMode = 1 });
+            Answered("cultivatePet");
+        }
+
+        [Fact]
+        public void RefusedPetSaveKeepsTheEdit()
+        {
+            SignIn();
+            GameData.mainRole.petList.Add(new PetBean { id = "p1", hp = 100, tempHP = 110 });
+            GameData.socket.send(new KeepActiveSendBean { cmd = "keep_active" });
+            Assert.True(RunUntil(() => server.ClientCount == 1));
+
+            server.Push("savePetInfo", new SavePetInfoRecvBean { cmd = "savePetInfo", success = "N", msg = string.Empty, petID = "p1" });
+
+            Assert.True(RunUntil(() => Alerted() == "保存英雄信息失败"));
+            Assert.Equal(100, GameData.mainRole.petList[0].hp);
+            Assert.Equal(110, GameData.mainRole.petList[0].tempHP);
+        }
+
+        // The lab with the gun list of the wonderLab_upload reply.
+        private WonderLabView LabWithGun(string gunId, int openUpGrid)
+        {
+            WonderLabModule lab = WonderLabModule.instance;
+            lab.show();
+            Answered("wonderLab_upload");
+            WonderLabRecvBean guns = new WonderLabRecvBean { cmd = "wonderLab_upload", success = "Y", msg = string.Empty, openUpGrid = openUpGrid };
+            guns.gunList = new List<GunListBean> { new GunListBean { gunId = gunId, attack = 30, speed = 5, volume = 12, accurate = 80, effect = string.Empty } };
+            server.Push("wonderLab_upload", guns);
+            WonderLabView view = (WonderLabView)lab.view;
+            Assert.True(RunUntil(() => Rows(view.Grid) == 1));
+            return view;
+        }
+
+        [Fact]
+        public void LabStrengthenListsTheGunsPartsWithTheirElements()
+        {
+            SignIn();
+            WonderLabView view = LabWithGun("WQ1001", 0);
+
+            Click(view.StrengthenButton.gameObject);
+
+            Answered("gunParts_query");
+            Assert.Equal("strengthen", ((WonderLabSendBean)server.Orders[server.Received.IndexOf("gunParts_query")]).type);
+            GunPartsRecvBean parts = new GunPartsRecvBean { cmd = "gunParts_query", success = "Y", msg = string.Empty, type = "strengthen" };
+            parts.gunPartsList = new List<GunPartsBean> { new GunPartsBean { gunPartName = "火", gunPartType = 1, gunPartLevel = 2, currentExp = 30, nextExp = 100, effect = string.Empty }, new GunPartsBean { gunPartName = "枪管", gunPartType = 2, gunPartLevel = 1, effect = string.Empty } };
+            parts.fireEleList = new List<GunEleListBean> { new GunEleListBean { gunEleType = "Fire", gunEleLevel = 1, gunEleCount = 4 } };
+            server.Push("gunParts_query", parts);
+            Assert.True(RunUntil(() => Rows(view.Grid) == 2));
+            Assert.Equal("2", view.PartLevel.text);
+            Assert.Equal("4", view.PartOneCount.text);
+            Assert.True(view.GunStrengthenPanel.gameObject.activeSelf);
+
+            // The strengthened pipe comes back selected, and the advancement opens.
+            PartStreRecvBean strengthened = new PartStreRecvBean { cmd = "gunParts_Stre", success = "Y", msg = string.Empty, gunPartType = 2, openUpGride = 1 };
+            strengthened.gunPartsList = new List<GunPartsBean> { parts.gunPartsList[0], new GunPartsBean { gunPartName = "枪管", gunPartType = 2, gunPartLevel = 3, effect = string.Empty } };
+            strengthened.gunPipeEleList = new List<GunEleListBean> { new GunEleListBean { gunEleType = "GunPipe", gunEleLevel = 2, gunEleCount = 6 } };
+            server.Push("gunParts_Stre", strengthened);
+            Assert.True(RunUntil(() => view.PartLevel.text == "3"));
+            Assert.Equal("6", view.PartTwoCount.text);
+            Assert.True(view.EvolutionButton.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void LabEvolutionListsTheCellsAndAdvancesTheGun()
+        {
+            SignIn();
+            WonderLabView view = LabWithGun("WQ1002", 1);
+
+            Click(view.EvolutionButton.gameObject);
+
+            Answered("gunParts_query");
+            GunPartsRecvBean cells = new GunPartsRecvBean { cmd = "gunParts_query", success = "Y", msg = string.Empty, type = "upGrid" };
+            cells.gunUpGridList = new List<GunUpGridBean> { new GunUpGridBean { ID = "WQ1002", gunUpGrideName = "机枪", attackPropety = 50, effect = string.Empty } };
+            server.Push("gunParts_query", cells);
+            Assert.True(RunUntil(() => view.UpAttack.text == "50"));
+            Assert.True(view.GunUpGridPanel.gameObject.activeSelf);
+            Click(view.UpEvolutionButton.gameObject);
+            Answered("gunUpGrid");
+            GunUpGridSendBean order = (GunUpGridSendBean)server.Orders[server.Received.IndexOf("gunUpGrid")];
+            Assert.Equal(1, order.gunStart);
+            GunUpGridRecvBean advanced = new GunUpGridRecvBean { cmd = "gunUpGrid", success = "Y", msg = string.Empty };
+            advanced.gunUpGridList = new List<GunUpGridBean> { new GunUpGridBean { ID = "WQ100211", gunUpGrideType = 1, gunStart = 1, gunUpGrideName = "机枪", attackPropety = 60, effect = string.Empty } };
+            advanced.gunList = new List<GunListBean> { new GunListBean { gunId = "WQ1002", attack = 80, effect = string.Empty } };
+
+            server.Push("gunUpGrid", advanced);
+
+            Assert.True(RunUntil(() => view.UpAttack.text == "60"));
+            Assert.Equal(80, GameData.mainRole.gunsList[0].attack);
+        }
+
+        [Fact]
+        public void LabDefenceRepliesShowItsElementsAndItsNewList()
+        {
+            SignIn();
+            WonderLabModule lab = WonderLabModule.instance;
+            lab.show();
+            Answered("wonderLab_upload");
+            DefenseRecvBean elements = new DefenseRecvBean { cmd = "defenseHandle", success = "Y", msg = string.Empty, type = "defQuery", queryEleListType = "Life" };
+            elements.defenseEleList = new List<GunEleListBean> { new GunEleListBean { gunEleType = "Defense", gunEleLevel = 1, gunEleCount = 9 } };
+            elements.lifeEleList = new List<GunEleListBean> { new GunEleListBean { gunEleType = "Life", gunEleLevel = 3, gunEleCount = 2 } };
+
+            server.Push("defenseHandle", elements);
+
+            WonderLabView view = (WonderLabView)lab.view;
+            Assert.True(RunUntil(() => view.DefenseStrePanel.gameObject.activeSelf));
+            Assert.Equal("2", view.PartThreeCount.text);
+            Assert.Equal("0", view.PartOneCount.text);
+            DefStreRecvBean strengthened = new DefStreRecvBean { cmd = "defense_stre", success = "Y", msg = string.Empty };
+            strengthened.defenseList = new List<DefenseListBean> { new DefenseListBean { ID = "D1", defName = "铠甲", defLevel = 2 }, new DefenseListBean { ID = "D2", defName = "头盔", defLevel = 1 } };
+            server.Push("defense_stre", strengthened);
+            Assert.True(RunUntil(() => Rows(view.Grid) == 2));
+            Assert.Equal(2, GameData.mainRole.defenseList[0].defLevel);
+        }
+
+        [Fact]
+        public void ShopMonoModuleOpensItsWindow()
+        {
+            ShopMonoModule shop = new GameObject("ShopMonoModule").AddComponent<ShopMonoModule>();
+            EngineLoop.Frame();
+
+            shop.show();
+
+            Assert.True(shop.isShow);
+            Assert.True(((ShopMonoView)shop.view).XueYun.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void ExchangeOpensWithItsRowsAndTheWoodTab()
+        {
+            ExchangeModule exchange = ExchangeModule.instance;
+
+            exchange.show();
+
+            ExchangeView view = (ExchangeView)exchange.view;
+            Assert.True(view.gameObject.activeSelf);
+            Assert.Equal(20, Rows(view.Grid));
+            Assert.True(view.GoodsMuCaiButton.selected);
+        }
+
+        [Fact]
+        public void LookMoreInfoShowsTheTextUntilClicked()
+        {
+            LookMoreInfoModule info = LookMoreInfoModule.instance;
+
+            info.alert("民居 等级:1");
+
+            ChaKanView view = (ChaKanView)info.view;
+            Assert.True(info.isShow);
+            Assert.Equal("民居 等级:1", view.MessageText.text);
+            Click(view.BG.gameObject);
+            Assert.False(info.isShow);
+        }
+
+        [Fact]
+        public void BuildingMenuOffersItsButtonsAndTellsTheChoice()
+        {
+            GameObject building = new GameObject("M1");
+            object chosen = null;
+            PushLevelUpModule menu = PushLevelUpModule.instance;
+            menu.addEventListener(Events.SELECT, delegate(Events evt) { chosen = evt.data.get("button") + " " + ((GameObject)evt.data.get("data")).name; });
+
+            menu.openWindow("S1003", "1级民居", building, string.Empty, true);
+
+            PushLevelUpView view = (PushLevelUpView)menu.view;
+            Assert.Equal("1级民居", view.AlertLabel.text);
+            Assert.Equal("信息", view.MoreInfoLabel.text);
+            Assert.True(view.DeleteButton.gameObject.activeSelf);
+            Click(view.MoreInfoButton.gameObject);
+            Assert.Equal("more_info M1", chosen);
+        }
+
+        [Fact]
+        public void HitHazeFadesOutAfterTheLastHit()
+        {
+            XueYunModule haze = XueYunModule.instance;
+
+            haze.play();
+
+            XueYunView view = (XueYunView)haze.view;
+            Assert.True(haze.isShow);
+            Assert.Equal(1f, view.XueYun.alpha);
+            EngineLoop.Run(9);
+            haze.play();
+            Assert.Equal(1f, view.XueYun.alpha);
+            // The first hit's fade ends here, but the second hit keeps the haze up.
+            EngineLoop.Run(9);
+            Assert.True(haze.isShow);
+            Assert.True(view.XueYun.alpha < 1f);
+            Assert.True(RunUntil(() => !haze.isShow, 100));
+        }
+
+        [Fact]
+        public void ClearedListDropsARowThatWasDestroyed()
+        {
+            GameObject list = new GameObject("GridList", typeof(UIDraggablePanel));
+            GameObject grid = new GameObject("Grid", typeof(UIGrid));
+            grid.transform.parent = list.transform;
+            NGUIScrollView scroll = new NGUIScrollView(grid.GetComponent<UIGrid>(), false);
+            GameObject row = scroll.addElement("MailListItem");
+            scroll.addElement("MailListItem");
+            UnityEngine.Object.Destroy(row);
+            EngineLoop.Frame();
+
+            Assert.True(System.Threading.Tasks.Task.Run(() => scroll.clear()).Wait(5000), "clear did not end");
+
+            Assert.Equal(0, scroll.getCount());
         }
 
         // A PNG of the given size: the signature and the IHDR header, which is all a reader of

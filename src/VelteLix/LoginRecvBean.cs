@@ -1,0 +1,27 @@
+using ProtoBuf;
+
+namespace VelteLix
+{
+    // The reply to login, login2, createUid and createRole: the account's uid and session, and
+    // its role once it has one.
+    [ProtoContract]
+    public class LoginRecvBean : OrderBeanInterface
+    {
+        [ProtoMember(1)]
+        public string cmd;
+        [ProtoMember(2)]
+        public string success;
+        [ProtoMember(3)]
+        public string msg;
+        [ProtoMember(4)]
+        public string uid;
+        [ProtoMember(5)]
+        public string sessionID;
+        [ProtoMember(6)]
+        public string nickName;
+        [ProtoMember(7)]
+        public string roleKind;
+        [ProtoMember(8)]
+        public int level;
+    }
+}

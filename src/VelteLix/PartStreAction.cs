@@ -1,0 +1,55 @@
+using System;
+using UnityEngine;
+
+namespace VelteLix
+{
+    // The gunParts_Stre reply: the role's guns and elements after the strengthening, the parts
+    // again with the strengthened one selected, and whether the advancement is open now.
+    public class PartStreAction : ServerOrderProcess
+    {
+        public PartStreAction()
+        {
+        }
+
+        public override bool execute(OrderBeanInterface orderBean)
+        {
+            try
+            {
+                PartStreRecvBean bean = orderBean as PartStreRecvBean;
+                if (bean.success != "Y")
+                {
+                    PushMessageModule.instance.alert(bean.msg);
+                    return false;
+                }
+                if (bean.gunList != null)
+                {
+                    GameData.mainRole.gunsList = bean.gunList;
+                }
+                if (bean.fireEleList != null)
+                {
+                    GameData.mainRole.fireEleList = bean.fireEleList;
+                }
+                if (bean.cartridgeEleList != null)
+                {
+                    GameData.mainRole.cartridgeEleList = bean.cartridgeEleList;
+                }
+                if (bean.shotCameraEleList != null)
+                {
+                    GameData.mainRole.shotCameraEleList = bean.shotCameraEleList;
+                }
+                if (bean.gunPipeEleList != null)
+                {
+                    GameData.mainRole.gunPipeEleList = bean.gunPipeEleList;
+                }
+                WonderLabModule.instance.refreshItems(bean.gunPartsList, bean.gunPartType);
+                WonderLabModule.instance.refreshGunItemList(bean.openUpGride);
+            }
+            catch (Exception e)
+            {
+                Debug.Log(e.Message + "\n" + e.StackTrace);
+                return false;
+            }
+            return true;
+        }
+    }
+}
