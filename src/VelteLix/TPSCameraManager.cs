@@ -188,8 +188,7 @@ namespace VelteLix
             VCManager.instance.start();
         }
 
-        // Stopping also lets go of the followed role; setFollowCameraRole comes again before the
-        // next start that needs one.
+        // Stopping keeps the followed role, so the next start follows it again.
         public void stop()
         {
             removeEventListener(Events.ENTER_FRAME, enterFrame);
@@ -215,9 +214,6 @@ namespace VelteLix
                 followTarget.stop = true;
                 followTarget.target = null;
             }
-
-            _followCameraRole = null;
-            _followCameraUserBean = null;
 
             VCManager.instance.stop();
         }

@@ -148,7 +148,6 @@ namespace VelteLix
 		/// </summary>
 		public void setCameraToPosition()
 		{
-			clampTarget();
 			applyZoom();
 			if(GameData.followTarget != null)
 			{
@@ -157,14 +156,13 @@ namespace VelteLix
 		}
 
 		/// <summary>
-		/// Where the camera target may go: x from range.xMin to xMax, and depth (z in 3D, y in
-		/// 2D) from range.yMin to yMax.
+		/// Where a drag may take the camera target: x from range.xMin to xMax, and depth (z in 3D,
+		/// y in 2D) from range.yMin to yMax. A target placed outside it stays until dragged.
 		/// </summary>
 		public void setMoveRange(Rect range)
 		{
 			_moveRange = range;
 			_hasMoveRange = true;
-			clampTarget();
 		}
 
 		/// <summary>

@@ -42,6 +42,8 @@ namespace VelteLix
 
 		private void init()
 		{
+			// The floor pattern that WorldMapManager lays its tiles from.
+			WorldMapFloorData.createData();
 			initWindow("WorldMapView");
 			_root = (WorldMapView)view;
 			_root.layer = NUIInterface.BottomLayer;
