@@ -1,10 +1,13 @@
 // The start: does Unity's part (the scenes' start objects and the player loop) and no more.
 // dotnet run --project host -- [Scene] [steps...]
 //   a number runs that many frames; click:NAME clicks the NGUI object NAME (a path like
-//   Scene_1/Maps/Map_2 picks one of several), else the IMGUI button NAME. Prints the log lines,
-//   each scene change, and what NGUI and IMGUI show when it changes.
+//   Scene_1/Maps/Map_2 picks one of several), else the IMGUI button NAME; touch:X,Y puts a finger
+//   on the screen at X,Y (pixels from the bottom left; touch:X,Y/X,Y two fingers, touch: lifts
+//   them), where it stays until the next touch step. Prints the log lines, each scene change,
+//   and what NGUI and IMGUI show when it changes.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -30,7 +33,7 @@ public static class Program
 
         int next = 0;
         string first = SceneTable.Names[0];
-        if (args.Length > 0 && !char.IsDigit(args[0][0]) && !args[0].StartsWith("click:"))
+        if (args.Length > 0 && !char.IsDigit(args[0][0]) && !args[0].Contains(":"))
         {
             first = args[0];
             next = 1;
@@ -56,6 +59,12 @@ public static class Program
                 }
                 frames = 1;
             }
+            else if (step.StartsWith("touch:"))
+            {
+                Console.WriteLine("-> touch " + step.Substring(6));
+                Input.SetTouches(Touches(step.Substring(6)));
+                frames = 1;
+            }
             else if (!int.TryParse(step, out frames))
             {
                 Console.Error.WriteLine("unknown step: " + step);
@@ -70,6 +79,21 @@ public static class Program
             }
         }
         return 0;
+    }
+
+    // The fingers of a touch step, numbered in order: "X,Y/X,Y".
+    static Touch[] Touches(string places)
+    {
+        List<Touch> touches = new List<Touch>();
+        foreach (string place in places.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            string[] xy = place.Split(',');
+            Touch touch = new Touch();
+            touch.fingerId = touches.Count;
+            touch.position = new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+            touches.Add(touch);
+        }
+        return touches.ToArray();
     }
 
     static void PrintLog()

@@ -403,7 +403,7 @@ public class OverlayPanelGUI : MonoBehaviour
             // Time is unpaused before the scene changes, so the loaded scene does not start
             // frozen.
             Time.timeScale = 1;
-            if (playerInfo.currentGameMode == GameMode.MainMap)
+            if (playerInfo.currentGameMode == GameMode.SingleMission)
             {
                 SceneManager.OnExitBattleScene(false);
                 SceneTools.LoadLevel("SelectLevel");
@@ -774,7 +774,7 @@ public class OverlayPanelGUI : MonoBehaviour
         textStyle.fontStyle = FontStyle.Bold;
         textStyle.normal.textColor = Color.white;
         GUILayout.BeginArea(allAwardCountingArea);
-        if (playerInfo.currentGameMode == GameMode.MainMap)
+        if (playerInfo.currentGameMode == GameMode.SingleMission)
         {
             if (SceneManager.mapType == GamePlayMode.Survival || SceneManager.mapType == GamePlayMode.Defend)
             {

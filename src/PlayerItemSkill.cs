@@ -1,10 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// The battle items that act on the player (as the Item table describes them): the medical kit
-/// heals 30% of the HP at once, adrenaline and the shield give their buff for the item's
-/// duration, the rage potion raises the gun's damage for it, and the cheese bait draws the zombies
-/// for it. Effects on the player go through its PlayerController, as a pickup's do.
+/// The battle items that act on the player (as the Item table describes them): the medical kit and
+/// the health potion (the battle screen's fixed health button) heal 30% of the HP at once,
+/// adrenaline and the shield give their buff for the item's duration, the rage potion raises the
+/// gun's damage for it, and the cheese bait draws the zombies for it. Effects on the player go
+/// through its PlayerController, as a pickup's do.
 /// </summary>
 public class PlayerItemSkill : ItemSkillBase
 {
@@ -12,6 +13,7 @@ public class PlayerItemSkill : ItemSkillBase
 	public const int AdrenalineID = 2002;
 	public const int RagePotionID = 2003;
 	public const int DecoyID = 2006;
+	public const int HealthPotionID = 2007;
 	public const int ShieldID = 2008;
 
 	public const float HealPer = 0.3f;
@@ -28,7 +30,7 @@ public class PlayerItemSkill : ItemSkillBase
 
 	public static bool Handles(int itemID)
 	{
-		return itemID == MedicalKitID || itemID == AdrenalineID || itemID == RagePotionID
+		return itemID == MedicalKitID || itemID == HealthPotionID || itemID == AdrenalineID || itemID == RagePotionID
 			|| itemID == DecoyID || itemID == ShieldID;
 	}
 
@@ -39,6 +41,7 @@ public class PlayerItemSkill : ItemSkillBase
 		switch (itemData.ItemID)
 		{
 		case MedicalKitID:
+		case HealthPotionID:
 			CharacterStatus status = controller.GetComponent<CharacterStatus>();
 			if (player != null && status != null)
 			{

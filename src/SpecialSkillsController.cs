@@ -202,13 +202,14 @@ public class SpecialSkillsController : MonoBehaviour
 
 	public bool CanUseItem(int itemID)
 	{
+		// Also while the battle is paused: a tutorial pauses it on the button to press.
 		ItemSkillBase itemSkill = GetItemSkill(itemID);
 		if (itemSkill == null)
 		{
 			// An item not loaded yet can be used once it is known.
-			return enabled && StaticGameData.GetItem(itemID) != null;
+			return StaticGameData.GetItem(itemID) != null;
 		}
-		return enabled && itemSkill.Avaliable;
+		return itemSkill.Avaliable;
 	}
 
 	/// <summary>

@@ -118,7 +118,6 @@ public class ZombieWaveSpawn : MonoBehaviour {
     protected virtual bool CheckNewWaveInfo () {
         if (isKillZombieMode) {
             if (TaskModule.Instance.SceneKills >= totalZombieNum) {
-                StartCoroutine(WaitForFinishScene());
                 return true;
             }
             // In kill mode, running past the last wave ends nothing here;

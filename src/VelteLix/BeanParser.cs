@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Xml;
 using UnityEngine;
@@ -40,6 +41,7 @@ namespace VelteLix
 				GameData.shopGoodsListXMLMap = parserTable("shopGoodsList", "goodsID", typeof(ShopGoodsListBean));
 				GameData.attackAniXMLMap = parserTable("attackAni", "aniName", typeof(AttackAniXMLBean));
 				GameData.aniSoundXMLMap = parserTable("aniSound", "aniName", typeof(AniSoundXMLBean));
+				GameData.sceneTalkXMLMap = parserSceneTalk("sceneTalk");
 
 				string xml = load(headLabelPath);
 				if(xml != null)
@@ -71,10 +73,42 @@ namespace VelteLix
 		public static HashMap parserTable(string name, string keyAttribute, Type beanType)
 		{
 			HashMap map = new HashMap();
+			foreach(XmlElement row in tableRows(name))
+			{
+				map.put(StringUtil.chgSpace(row.GetAttribute(keyAttribute)), parserRow(row, beanType));
+			}
+			return map;
+		}
+
+		/// <summary>
+		/// Reads config/table/name, the scenes' talk scripts: each row is one step (a
+		/// SceneTalkXMLBean, set as in parserTable), listed under its sceneID in file order.
+		/// </summary>
+		public static HashMap parserSceneTalk(string name)
+		{
+			HashMap map = new HashMap();
+			foreach(XmlElement row in tableRows(name))
+			{
+				string sceneID = StringUtil.chgSpace(row.GetAttribute("sceneID"));
+				List<SceneTalkXMLBean> list = map.get(sceneID) as List<SceneTalkXMLBean>;
+				if(list == null)
+				{
+					list = new List<SceneTalkXMLBean>();
+					map.put(sceneID, list);
+				}
+				list.Add((SceneTalkXMLBean)parserRow(row, typeof(SceneTalkXMLBean)));
+			}
+			return map;
+		}
+
+		// The rows of config/table/name; none when the file is not shipped.
+		private static List<XmlElement> tableRows(string name)
+		{
+			List<XmlElement> rows = new List<XmlElement>();
 			string xml = load(tablePath + name);
 			if(xml == null)
 			{
-				return map;
+				return rows;
 			}
 			XmlDocument document = new XmlDocument();
 			document.XmlResolver = null;
@@ -82,22 +116,26 @@ namespace VelteLix
 			foreach(XmlNode node in document.DocumentElement.ChildNodes)
 			{
 				XmlElement row = node as XmlElement;
-				if(row == null)
+				if(row != null)
 				{
-					continue;
+					rows.Add(row);
 				}
-				object bean = Activator.CreateInstance(beanType);
-				foreach(XmlAttribute attribute in row.Attributes)
-				{
-					FieldInfo field = beanType.GetField(attribute.Name);
-					if(field != null)
-					{
-						ClassUtil.setFieldValue(bean, attribute.Name, chgValue(attribute.Value, field.FieldType));
-					}
-				}
-				map.put(StringUtil.chgSpace(row.GetAttribute(keyAttribute)), bean);
 			}
-			return map;
+			return rows;
+		}
+
+		private static object parserRow(XmlElement row, Type beanType)
+		{
+			object bean = Activator.CreateInstance(beanType);
+			foreach(XmlAttribute attribute in row.Attributes)
+			{
+				FieldInfo field = beanType.GetField(attribute.Name);
+				if(field != null)
+				{
+					ClassUtil.setFieldValue(bean, attribute.Name, chgValue(attribute.Value, field.FieldType));
+				}
+			}
+			return bean;
 		}
 
 		private static object chgValue(string value, Type type)

@@ -3,7 +3,13 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static readonly System.Random rng = new System.Random();
+        private static System.Random rng = new System.Random();
+
+        // Starts the sequence again from a seed, as Unity's Random.seed does.
+        public static int seed
+        {
+            set { rng = new System.Random(value); }
+        }
 
         // Integer range: the maximum is excluded; equal bounds give min.
         public static int Range(int min, int max)

@@ -70,14 +70,14 @@ namespace Game.Tests
         // The start objects kept from the first scene on (GlobalData with the frame tick, the
         // camera shake root that the battle camera hangs on, the holder of floating texts), then the level's scene with the
         // objects that the battle's scripts find by name or tag. Runs until the level's setup is
-        // done and the mode's controller is on.
-        private BattleSceneManager StartBattle(int mapID, GameMode mode = GameMode.SingleMission)
+        // done.
+        private BattleSceneManager EnterBattle(int mapID, GameMode mode = GameMode.SingleMission)
         {
             string sceneName = StaticGameData.SceneDatas[Math.Min(mapID / 100, StaticGameData.SceneDatas.Count) - 1].sceneName;
             EngineLoop.SceneLoadRequested += delegate(string scene)
             {
                 List<GameObject> roots = new List<GameObject>();
-                if (scene == "SelectLevel")
+                if (scene == "SelectLevel" && GlobalPlayerInfo.Instance == null)
                 {
                     GameObject global = Spawn("scene/GlobalData");
                     foreach (string name in new string[] { "ShakeCamera", "Anchor3D" })
@@ -108,11 +108,17 @@ namespace Game.Tests
             playerInfo.currentMapID = mapID;
             playerInfo.currentGameMode = mode;
             PlayerStoreData.Instance.UnlockMap(mapID);
-            // The battle tutorial (guide 0) was played in an earlier battle.
-            PlayerStoreData.Instance.RunGuide((int)GuideIdentifier.BattlePlayOperation);
             Application.LoadLevel(sceneName);
             Assert.True(RunUntil(() => initialized, 300), string.Join("\n", Debug.lines));
-            BattleSceneManager battle = GameObject.Find("BattleSceneManager").GetComponent<BattleSceneManager>();
+            return GameObject.Find("BattleSceneManager").GetComponent<BattleSceneManager>();
+        }
+
+        // The level started, as a player who played the battle tutorial (guide 0) in an earlier
+        // battle: runs until the mode's spawner is on.
+        private BattleSceneManager StartBattle(int mapID, GameMode mode = GameMode.SingleMission)
+        {
+            BattleSceneManager battle = EnterBattle(mapID, mode);
+            PlayerStoreData.Instance.RunGuide((int)GuideIdentifier.BattlePlayOperation);
             // After the intro the mode's spawner starts.
             Assert.True(RunUntil(() => battle.waveSpawner != null || battle.endlessSpawner != null || battle.continuousSpawner != null
                 || battle.attackSpawner != null || battle.bossSpawner != null, 900), string.Join("\n", Debug.lines));
@@ -346,19 +352,13 @@ namespace Game.Tests
             shot.dmg = 1000;
             shot.shooter = battle.player;
             shot.direction = Vector3.forward;
-            // The last one is shot once the spawner has seen its last wave through (shot sooner,
-            // the level may end twice: see the report).
             int killExp = 0;
-            int total = battle.waveSpawner.totalZombieNum;
-            int waveCount = battle.spawnManager.waveData.zombieWaves.Count;
             Assert.True(Play(delegate
             {
                 foreach (GameObject zombie in battle.spawnManager.aliveZombies.ToArray())
                 {
                     EnemyStatus status = zombie.GetComponent<EnemyStatus>();
-                    bool last = TaskModule.Instance.SceneKills == total - 1;
-                    if (status.currentHealth > 0 && zombie.GetComponent<ZombieAIStateController>().CurrentState != ZombieState.Birthing
-                        && (!last || battle.waveSpawner.currentWaveIndex >= waveCount))
+                    if (status.currentHealth > 0 && zombie.GetComponent<ZombieAIStateController>().CurrentState != ZombieState.Birthing)
                     {
                         killExp += status.Exp;
                         zombie.SendMessage("ApplyDamage", shot);
@@ -382,6 +382,8 @@ namespace Game.Tests
                     taskExp += overlay.missionData[i].GainExp;
                 }
             }
+            // The win gathered the coins still on the ground.
+            Assert.Empty(FindTag.instance.finds("Gold", false));
             int pickedUp = battle.player.GetComponent<CharacterStatus>().CollectedGold;
             Assert.Equal(gold + pickedUp + taskGold + map.GainMoney, PlayerStoreData.Instance.Gold);
             Assert.Equal(exp + killExp + taskExp + map.GainExp, TotalExp());
@@ -805,6 +807,183 @@ namespace Game.Tests
             KillPlayerOutright(battle);
             Assert.True(RunUntil(Finished, Frames(5)));
             Assert.Equal(0f, Time.timeScale);
+        }
+
+        // A finger held on the battle screen at a point of its 1024 x 768 layout (from the top
+        // left, as PadInput places its sticks: the left one at 113,633, the right at 906,656).
+        private static void Finger(float x, float y)
+        {
+            Touch touch = new Touch();
+            touch.position = new Vector2(x * CsGUI.XRate, Screen.height - y * CsGUI.YRate);
+            Input.SetTouches(touch);
+        }
+
+        [Fact]
+        public void FirstBattleTeachesTheSticksAndThePlayerMovesAndFiresFromThem()
+        {
+            BattleSceneManager battle = EnterBattle(101);
+            GameObject player = battle.player;
+            // The first battle waits for its lesson: a finger points at the left stick.
+            Assert.True(RunUntil(() => GuideManager.Instance.GetGuide(GuideIdentifier.BattlePlayOperation) != null, 900));
+            Assert.True(GuideUI.Instance.IsShowingFinger);
+            EngineLoop.Run(Frames(3));
+            Assert.Null(battle.waveSpawner);
+
+            // A finger on the left stick, pushed right: the player walks to the screen's right,
+            // the lesson ends and the battle starts.
+            Vector3 at = player.transform.position;
+            Finger(113 + 60, 633);
+            Assert.True(RunUntil(() => GuideManager.Instance.GetGuide(GuideIdentifier.BattlePlayOperation) == null, Frames(2)));
+            Input.SetTouches();
+            Vector3 moved = player.transform.position - at;
+            Assert.True(moved.magnitude > 0.5f && Vector3.Angle(moved, Camera.mainCamera.transform.right) < 10f, moved.ToString());
+            Assert.False(PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.BattlePlayOperation));
+            Assert.True(RunUntil(() => battle.waveSpawner != null, Frames(2)));
+
+            // A finger on the right stick fires the pistol, a round a touch.
+            Weapon weapon = player.GetComponent<Weapon>();
+            int rounds = weapon.CurrentLoaderSize;
+            for (int shot = 1; shot <= 2; shot++)
+            {
+                Finger(906, 656 - 60);
+                Assert.True(RunUntil(() => weapon.CurrentLoaderSize == rounds - shot, Frames(1)));
+                Assert.NotNull(FlyingBullet(player));
+                Input.SetTouches();
+                EngineLoop.Run(Frames(1));
+            }
+        }
+
+        [Fact]
+        public void PauseButtonStopsTheBattleUntilContinuedAndExitGoesBackToTheLevelSelect()
+        {
+            BattleSceneManager battle = StartBattle(101);
+            OverlayPanelGUI overlay = Camera.mainCamera.GetComponent<OverlayPanelGUI>();
+            TextScript task = StaticGameScripts.GetSceneScript("Task");
+            Assert.True(UICamera.Click("btnPause"));
+            Assert.True(overlay.enabled);
+            Assert.Equal(PanelType.Pause, overlay.CurrentPanel);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(battle.player.GetComponent<PadInput>().enabled);
+            // The battle's buttons take no taps meanwhile, and its clock stands.
+            Assert.False(UICamera.Click("btnPause"));
+            int played = battle.PlayedTimeInSec;
+            EngineLoop.Run(Frames(3));
+            Assert.Equal(played, battle.PlayedTimeInSec);
+
+            GUI.Click(task.GetScript("Continue"));
+            EngineLoop.Frame();
+            Assert.False(overlay.enabled);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(battle.player.GetComponent<PadInput>().enabled);
+
+            // The device's back key pauses too; leaving goes back to the level select, the map
+            // not won.
+            Input.SetKey(KeyCode.Escape, true);
+            EngineLoop.Frame();
+            Input.SetKey(KeyCode.Escape, false);
+            EngineLoop.Frame();
+            Assert.True(overlay.enabled);
+            Assert.Equal(PanelType.Pause, overlay.CurrentPanel);
+            GUI.Click(task.GetScript("Exit"));
+            Assert.True(RunUntil(() => Application.loadedLevelName == "SelectLevel", 5));
+            Assert.Equal(1f, Time.timeScale);
+            AssertLost(101);
+        }
+
+        [Fact]
+        public void BattleShopSellsAnItemForGoldEquipsItAndOffersGoldWhenShort()
+        {
+            BattleSceneManager battle = StartBattle(101);
+            OverlayPanelGUI overlay = Camera.mainCamera.GetComponent<OverlayPanelGUI>();
+            TextScript text = StaticGameScripts.GetSceneScript("BattleScene");
+            ItemData item = StaticGameData.ItemList[0];
+            Assert.Equal(0, item.BuyType);
+            PlayerStoreData.Instance.Gold = item.Price;
+            Assert.True(UICamera.Click("btnShop"));
+            Assert.True(overlay.enabled);
+            Assert.Equal(PanelType.Shop, overlay.CurrentPanel);
+            Assert.Equal(0f, Time.timeScale);
+
+            // The first card: bought for its price, then equipped into the battle's item buttons.
+            int had = PlayerStoreData.Instance.GetItemNum(item.ItemID);
+            GUI.Click(text.GetScript("BuyItem"));
+            EngineLoop.Frame();
+            Assert.Equal(had + 1, PlayerStoreData.Instance.GetItemNum(item.ItemID));
+            Assert.Equal(0, PlayerStoreData.Instance.Gold);
+            GUI.Click(text.GetScript("EquipItem"));
+            EngineLoop.Frame();
+            Assert.Contains(item.ItemID, PlayerStoreData.Instance.itemPackage);
+            Assert.Contains(Camera.mainCamera.GetComponent<BattleSceneNGUI>().mainPanel.GetComponentsInChildren<ItemButton>(), b => b.itemSkillID == item.ItemID);
+
+            // With the gold gone, buying again offers gold for sale instead.
+            GUI.Click(text.GetScript("BuyItem"));
+            EngineLoop.Frame();
+            Assert.True(Camera.mainCamera.GetComponent<MoneyPurchasePanel>().enabled);
+            Assert.Equal(had + 1, PlayerStoreData.Instance.GetItemNum(item.ItemID));
+        }
+
+        [Fact]
+        public void LevelsStoryTalksAsTheLevelWakesHoldingThePlayerUntilTheTalkCloses()
+        {
+            BattleSceneManager battle = EnterBattle(101);
+            BattleSceneNGUI ngui = Camera.mainCamera.GetComponent<BattleSceneNGUI>();
+            SceneTalkXMLBean line = ((List<SceneTalkXMLBean>)GameData.sceneTalkXMLMap.get("101"))[0];
+            Assert.True(RunUntil(() => SceneTalkManager.instance.isTalking, 30));
+            Assert.True(ngui.talkPanel.gameObject.activeSelf);
+            Assert.Equal(line.chatMessage, ngui.rightTalkLabel.text);
+            Assert.False(battle.player.GetComponent<PadInput>().enabled);
+            // The talk closes after its time, and the intro goes on to the battle.
+            EngineLoop.Run(Frames(line.waitTime - 0.5f));
+            Assert.True(ngui.talkPanel.gameObject.activeSelf);
+            Assert.True(RunUntil(() => !ngui.talkPanel.gameObject.activeSelf, Frames(1)));
+            Assert.True(RunUntil(() => !SceneTalkManager.instance.isTalking, 10));
+            PlayerStoreData.Instance.RunGuide((int)GuideIdentifier.BattlePlayOperation);
+            Assert.True(RunUntil(() => battle.waveSpawner != null, 900));
+        }
+
+        [Fact]
+        public void LowLifeTutorialStopsTheBattleOnTheHealthButtonUntilItHeals()
+        {
+            BattleSceneManager battle = StartBattle(101);
+            CharacterStatus hero = battle.player.GetComponent<CharacterStatus>();
+            GameObject zombie = null;
+            Assert.True(Play(() => (zombie = HuntingZombie(battle)) != null));
+            // Blows, as a zombie's attack sends them, until the life is low: the battle stops with
+            // a health potion given and a finger on its button.
+            while (GuideManager.Instance.GetGuide(GuideIdentifier.UseHealthBag) == null)
+            {
+                battle.player.SendMessage("ApplyDamage", new BuffDmgInfo(20, 0, zombie, DamageType.Other, 0));
+            }
+            Assert.True(hero.alive);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(GuideUI.Instance.IsShowingFinger);
+            Assert.Equal(1, PlayerStoreData.Instance.GetItemNum(PlayerItemSkill.HealthPotionID));
+            ItemButton button = battle.player.GetComponent<SpecialSkillGUI>().GetItemButtonUI(2);
+            Assert.Equal(PlayerItemSkill.HealthPotionID, button.itemSkillID);
+
+            int hp = hero.CurrentHp;
+            Assert.True(UICamera.Click(button.gameObject));
+            Assert.Equal(hp + Mathf.RoundToInt(hero.MaxHp * PlayerItemSkill.HealPer), hero.CurrentHp);
+            Assert.Equal(0, PlayerStoreData.Instance.GetItemNum(PlayerItemSkill.HealthPotionID));
+            Assert.Null(GuideManager.Instance.GetGuide(GuideIdentifier.UseHealthBag));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.UseHealthBag));
+        }
+
+        [Fact]
+        public void TargetMarkerPingsAtTheStartAndEveryTenSecondsOfPlay()
+        {
+            BattleSceneManager battle = StartBattle(103);
+            // The way out's marker carries the radar ping of the modes with a place to reach.
+            ParticleSystem ping = GameObject.Find("PlayTeXiao").GetComponent<ParticleSystem>();
+            Assert.True(RunUntil(() => ping.isPlaying, 30));
+            Assert.True(RunUntil(() => !ping.isPlaying, Frames(4)));
+            Assert.True(battle.PlayedTimeInSec < 10);
+            Assert.True(RunUntil(() => ping.isPlaying, Frames(12)));
+            Assert.Equal(10, battle.PlayedTimeInSec);
+            Assert.True(RunUntil(() => !ping.isPlaying, Frames(4)));
+            Assert.True(RunUntil(() => ping.isPlaying, Frames(12)));
+            Assert.Equal(20, battle.PlayedTimeInSec);
         }
     }
 }

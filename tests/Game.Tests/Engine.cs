@@ -17,6 +17,7 @@ namespace Game.Tests
         protected Engine()
         {
             EngineLoop.Reset();
+            UnityEngine.Random.seed = 1;
             Debug.toConsole = false;
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Application.persistentDataPath);
