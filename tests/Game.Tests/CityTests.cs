@@ -9,41 +9,13 @@ namespace Game.Tests
 {
     // The VelteLix city: its building list from the game server stand-in, its edits, its defence
     // battle, and the skills of its roles.
-    public class CityTests : Engine
+    public class CityTests : ServerEngine
     {
-        private GameServer.Server server;
-
-        // As the city starts: the cameras, "Anchor" for the windows and "CameraTarget" that the
-        // city camera moves, kept across scene loads, and MainTick with FollowTarget on
-        // "GlobalData", whose Start runs Main.init (the tables among it); the client talks to the
-        // server stand-in.
+        // As the city starts (ServerEngine.StartCity); the city loads its scenes (Country) under
+        // the objects kept from the start.
         public CityTests()
         {
-            AiInterface.FightRoleAIStart = false;
-            ForgetSingletons();
-            server = new GameServer.Server(0);
-            server.Start();
-            Sockets.serverPort = server.Port;
-            GameObject mainCamera = new GameObject("Main Camera", typeof(Camera));
-            mainCamera.tag = "MainCamera";
-            GameData.ngui2DCamera = new GameObject("Camera", typeof(Camera));
-            GameObject cameraTarget = new GameObject("CameraTarget");
-            // The city loads its scenes (Country) under the objects kept from the start; "Anchor3D"
-            // holds the texts that float over the scene.
-            foreach (GameObject kept in new GameObject[] { GameData.ngui2DCamera, new GameObject("Anchor"), new GameObject("Anchor3D"), cameraTarget })
-            {
-                UnityEngine.Object.DontDestroyOnLoad(kept);
-            }
-            // GlobalData carries the main camera, which FollowTarget keeps behind the camera
-            // target, and the finger scripts that hand the touches to TouchControl.
-            GameObject global = new GameObject("GlobalData");
-            mainCamera.transform.parent = global.transform;
-            global.AddComponent<FollowTarget>().target = cameraTarget.transform;
-            foreach (Type finger in new Type[] { typeof(TapRecognizer), typeof(FingerDownDetector), typeof(FingerUpDetector), typeof(FingerMotionDetector), typeof(GameFingerEvent) })
-            {
-                global.AddComponent(finger);
-            }
-            global.AddComponent<MainTick>();
+            StartCity();
             EngineLoop.SceneLoadRequested += delegate(string scene)
             {
                 if (scene == GameConstants.citySceneName)
@@ -63,13 +35,6 @@ namespace Game.Tests
         public override void Dispose()
         {
             GameData.serverTimeDelay = 0L;
-            if (GameData.socket != null)
-            {
-                GameData.socket.close();
-            }
-            server.Dispose();
-            AiInterface.FightRoleAIStart = false;
-            ForgetSingletons();
             base.Dispose();
         }
 
@@ -103,19 +68,6 @@ namespace Game.Tests
             Assert.True(RunUntil(() => CitySceneManager.instance.getGoodsKindList(CitySceneManager.JingJi).Count + CitySceneManager.instance.getGoodsKindList(CitySceneManager.JunShi).Count == buildings.Length));
         }
 
-        // A finger that touches the screen over that ground point and lifts in the next frame.
-        private static void Tap(Vector3 ground)
-        {
-            Vector3 screen = Camera.main.WorldToScreenPoint(ground);
-            Touch touch = new Touch();
-            touch.position = new Vector2(screen.x, screen.y);
-            touch.phase = TouchPhase.Began;
-            Input.SetTouches(touch);
-            EngineLoop.Frame();
-            Input.SetTouches();
-            EngineLoop.Frame();
-        }
-
         // The label shown now that reads that text.
         private static UILabel Label(string text)
         {
@@ -142,20 +94,6 @@ namespace Game.Tests
             Tap(ground);
             Assert.True(UICamera.Click("OkButton"));
             EngineLoop.Frame();
-        }
-
-        // The up_scene_status orders that the server has read, in order.
-        private List<UpSceneStatusSendBean> SceneStatusOrders()
-        {
-            List<UpSceneStatusSendBean> orders = new List<UpSceneStatusSendBean>();
-            foreach (object order in server.Orders)
-            {
-                if (order is UpSceneStatusSendBean)
-                {
-                    orders.Add((UpSceneStatusSendBean)order);
-                }
-            }
-            return orders;
         }
 
         // The rows of an up_scene_status (kind#mapID#goodsID#x#z#data#level) as "kind goodsID x z",
@@ -229,13 +167,13 @@ namespace Game.Tests
             EngineLoop.Frame();
 
             PlaceHouse(new Vector3(51f, 0f, 81f));
-            Assert.True(RunUntil(() => SceneStatusOrders().Count == 1, 60));
+            Assert.True(RunUntil(() => Orders<UpSceneStatusSendBean>().Count == 1, 60));
             PlaceHouse(new Vector3(61f, 0f, 81f));
             PlaceHouse(new Vector3(51f, 0f, 91f));
-            Assert.True(RunUntil(() => SceneStatusOrders().Count == 2, 60));
+            Assert.True(RunUntil(() => Orders<UpSceneStatusSendBean>().Count == 2, 60));
             EngineLoop.Run(60);
 
-            List<UpSceneStatusSendBean> orders = SceneStatusOrders();
+            List<UpSceneStatusSendBean> orders = Orders<UpSceneStatusSendBean>();
             Assert.Equal(2, orders.Count);
             Assert.Equal(new string[] { "add S1003 51 81" }, Rows(orders[0]));
             Assert.Equal(new string[] { "add S1003 51 91", "add S1003 61 81" }, Rows(orders[1]));
@@ -341,7 +279,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Label("提升等级可以建设更多") != null, 30));
             Assert.False(PushConfirmModule.instance.isShow);
             EngineLoop.Run(90);
-            Assert.Empty(SceneStatusOrders());
+            Assert.Empty(Orders<UpSceneStatusSendBean>());
         }
 
         [Fact]

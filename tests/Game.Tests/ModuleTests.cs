@@ -9,32 +9,14 @@ namespace Game.Tests
 {
     // The city's modules as the program starts them: the cameras, "Anchor" for the windows, and
     // MainTick on "GlobalData", whose socket reaches the game server stand-in on 127.0.0.1.
-    public class ModuleTests : Engine
+    public class ModuleTests : ServerEngine
     {
-        private GameServer.Server server;
-
         public ModuleTests()
         {
-            ForgetSingletons();
             GameData.mainRole = new GameUserBean();
-            server = new GameServer.Server(0);
-            server.Start();
-            Sockets.serverPort = server.Port;
-            GameObject mainCamera = new GameObject("Main Camera", typeof(Camera));
-            mainCamera.tag = "MainCamera";
-            GameData.ngui2DCamera = new GameObject("Camera", typeof(Camera));
             new GameObject("Anchor");
             new GameObject("GlobalData").AddComponent<MainTick>();
             EngineLoop.Frame();
-        }
-
-        public override void Dispose()
-        {
-            GameData.socket.close();
-            server.Dispose();
-            Sockets.serverPort = 0;
-            ForgetSingletons();
-            base.Dispose();
         }
 
         // The player as the sign-in leaves it.
@@ -60,43 +42,15 @@ namespace Game.Tests
             return count;
         }
 
-        // A line that PushMessageModule pops up.
-        private static bool Pushed(string text)
-        {
-            Transform container = ((PushMessageView)PushMessageModule.instance.view).PopUpContainer.transform;
-            for (int i = 0; i < container.childCount; i++)
-            {
-                if (container.GetChild(i).GetComponent<UILabel>().text == text)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         // The text of the open alert box.
         private static string Alerted()
         {
             return AlertModule.instance.isShow ? ((AlertView)AlertModule.instance.view).AlertText.text : null;
         }
 
-        // A click, and the frames that its queued event needs to reach the handler.
-        private static void Click(GameObject button)
-        {
-            Assert.True(UICamera.Click(button), button.name + " not clickable");
-            EngineLoop.Run(2);
-        }
-
         private static void Click(string name)
         {
             Assert.True(UICamera.Click(name), name + " not clickable");
-            EngineLoop.Run(2);
-        }
-
-        // Runs frames until the server has read cmd and the client has handled its reply.
-        private void Answered(string cmd)
-        {
-            Assert.True(RunUntil(() => server.Received.Contains(cmd) && Logged("cmd:" + cmd)), cmd + " not answered");
             EngineLoop.Run(2);
         }
 

@@ -8,110 +8,18 @@ namespace Game.Tests
 {
     // The plaza, PvP, the world map and the towers: the city's other scenes, as the city starts
     // them, with the client talking to the game server stand-in.
-    public class PvpTests : Engine
+    public class PvpTests : ServerEngine
     {
-        private GameServer.Server server;
-
-        // As CityTests: the cameras, "Anchor" for the windows, "Anchor3D" for what stands in the
-        // scene and "CameraTarget", kept across scene loads; MainTick with FollowTarget and the
-        // finger scripts on "GlobalData".
+        // As the city starts (ServerEngine.StartCity).
         public PvpTests()
         {
-            AiInterface.FightRoleAIStart = false;
-            ForgetSingletons();
-            server = new GameServer.Server(0);
-            server.Start();
-            Sockets.serverPort = server.Port;
-            GameObject mainCamera = new GameObject("Main Camera", typeof(Camera));
-            mainCamera.tag = "MainCamera";
-            GameData.ngui2DCamera = new GameObject("Camera", typeof(Camera));
-            GameObject cameraTarget = new GameObject("CameraTarget");
-            foreach (GameObject kept in new GameObject[] { GameData.ngui2DCamera, new GameObject("Anchor"), new GameObject("Anchor3D"), cameraTarget })
-            {
-                UnityEngine.Object.DontDestroyOnLoad(kept);
-            }
-            GameObject global = new GameObject("GlobalData");
-            mainCamera.transform.parent = global.transform;
-            global.AddComponent<FollowTarget>().target = cameraTarget.transform;
-            foreach (Type finger in new Type[] { typeof(TapRecognizer), typeof(FingerDownDetector), typeof(FingerUpDetector), typeof(FingerMotionDetector), typeof(GameFingerEvent) })
-            {
-                global.AddComponent(finger);
-            }
-            global.AddComponent<MainTick>();
+            StartCity();
             EngineLoop.Frame();
             GameData.mainRole = new GameUserBean();
             GameData.mainRole.uid = "u1";
             GameData.mainRole.screenName = "Player1";
             GameData.mainRole.roleKind = "Male";
             GameData.mainRole.level = 3;
-        }
-
-        public override void Dispose()
-        {
-            if (GameData.socket != null)
-            {
-                GameData.socket.close();
-            }
-            server.Dispose();
-            Sockets.serverPort = 0;
-            AiInterface.FightRoleAIStart = false;
-            ForgetSingletons();
-            base.Dispose();
-        }
-
-        // A finger that touches the screen over that point and lifts in the next frame.
-        private static void Tap(Vector3 world)
-        {
-            Vector3 screen = Camera.main.WorldToScreenPoint(world);
-            Touch touch = new Touch();
-            touch.position = new Vector2(screen.x, screen.y);
-            touch.phase = TouchPhase.Began;
-            Input.SetTouches(touch);
-            EngineLoop.Frame();
-            Input.SetTouches();
-            EngineLoop.Frame();
-        }
-
-        // The orders of that bean class that the server has read, in order.
-        private List<T> Orders<T>()
-        {
-            List<T> orders = new List<T>();
-            foreach (object order in server.Orders)
-            {
-                if (order is T)
-                {
-                    orders.Add((T)order);
-                }
-            }
-            return orders;
-        }
-
-        // A click, and the frames that its queued event needs to reach the handler.
-        private static void Click(GameObject button)
-        {
-            Assert.True(UICamera.Click(button), button.name + " not clickable");
-            EngineLoop.Run(2);
-        }
-
-        // Runs frames until the server has read cmd and the client has handled its reply.
-        private void Answered(string cmd)
-        {
-            Assert.True(RunUntil(() => server.Received.Contains(cmd) && Logged("cmd:" + cmd)), cmd + " not answered");
-            EngineLoop.Run(2);
-        }
-
-        // A line that PushMessageModule pops up.
-        private static bool Pushed(string text)
-        {
-            Transform container = ((PushMessageView)PushMessageModule.instance.view).PopUpContainer.transform;
-            for (int i = 0; i < container.childCount; i++)
-            {
-                if (container.GetChild(i).GetComponent<UILabel>().text == text)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         // The duel's state as the server sends it.

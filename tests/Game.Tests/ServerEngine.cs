@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using VelteLix;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Test helper for the VelteLix city and its modules: the game server stand-in on 127.0.0.1,
+    /// which the client's socket reaches, the cameras, and the clicks, taps and answers that the
+    /// tests wait for.
+    /// </summary>
+    public abstract class ServerEngine : Engine
+    {
+        protected GameServer.Server server;
+
+        protected ServerEngine()
+        {
+            AiInterface.FightRoleAIStart = false;
+            ForgetSingletons();
+            server = new GameServer.Server(0);
+            server.Start();
+            Sockets.serverPort = server.Port;
+            GameObject mainCamera = new GameObject("Main Camera", typeof(Camera));
+            mainCamera.tag = "MainCamera";
+            GameData.ngui2DCamera = new GameObject("Camera", typeof(Camera));
+        }
+
+        public override void Dispose()
+        {
+            if (GameData.socket != null)
+            {
+                GameData.socket.close();
+            }
+            server.Dispose();
+            Sockets.serverPort = 0;
+            AiInterface.FightRoleAIStart = false;
+            ForgetSingletons();
+            base.Dispose();
+        }
+
+        // As the city starts: "Anchor" for the windows, "Anchor3D" for the texts that float over
+        // the scene and "CameraTarget" that the city camera moves, kept across scene loads;
+        // "GlobalData" carries the main camera, which FollowTarget keeps behind the camera target,
+        // the finger scripts that hand the touches to TouchControl, and MainTick, whose Start runs
+        // Main.init (the tables among it).
+        protected static void StartCity()
+        {
+            GameObject cameraTarget = new GameObject("CameraTarget");
+            foreach (GameObject kept in new GameObject[] { GameData.ngui2DCamera, new GameObject("Anchor"), new GameObject("Anchor3D"), cameraTarget })
+            {
+                UnityEngine.Object.DontDestroyOnLoad(kept);
+            }
+            GameObject global = new GameObject("GlobalData");
+            Camera.main.transform.parent = global.transform;
+            global.AddComponent<FollowTarget>().target = cameraTarget.transform;
+            foreach (Type finger in new Type[] { typeof(TapRecognizer), typeof(FingerDownDetector), typeof(FingerUpDetector), typeof(FingerMotionDetector), typeof(GameFingerEvent) })
+            {
+                global.AddComponent(finger);
+            }
+            global.AddComponent<MainTick>();
+        }
+
+        // A click, and the frames that its queued event needs to reach the handler.
+        protected static void Click(GameObject button)
+        {
+            Assert.True(UICamera.Click(button), button.name + " not clickable");
+            EngineLoop.Run(2);
+        }
+
+        // Runs frames until the server has read cmd and the client has handled its reply.
+        protected void Answered(string cmd)
+        {
+            Assert.True(RunUntil(() => server.Received.Contains(cmd) && Logged("cmd:" + cmd)), cmd + " not answered");
+            EngineLoop.Run(2);
+        }
+
+        // The orders of that bean class that the server has read, in order.
+        protected List<T> Orders<T>()
+        {
+            List<T> orders = new List<T>();
+            foreach (object order in server.Orders)
+            {
+                if (order is T)
+                {
+                    orders.Add((T)order);
+                }
+            }
+            return orders;
+        }
+
+        // A line that PushMessageModule pops up.
+        protected static bool Pushed(string text)
+        {
+            Transform container = ((PushMessageView)PushMessageModule.instance.view).PopUpContainer.transform;
+            for (int i = 0; i < container.childCount; i++)
+            {
+                if (container.GetChild(i).GetComponent<UILabel>().text == text)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // A finger that touches the screen over that point and lifts in the next frame.
+        protected static void Tap(Vector3 world)
+        {
+            Vector3 screen = Camera.main.WorldToScreenPoint(world);
+            Touch touch = new Touch();
+            touch.position = new Vector2(screen.x, screen.y);
+            touch.phase = TouchPhase.Began;
+            Input.SetTouches(touch);
+            EngineLoop.Frame();
+            Input.SetTouches();
+            EngineLoop.Frame();
+        }
+    }
+}
