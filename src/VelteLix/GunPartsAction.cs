@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace VelteLix
@@ -22,22 +23,7 @@ namespace VelteLix
                     return false;
                 }
                 // The part list shows the elements of its selected part, so they come first.
-                if (bean.fireEleList != null)
-                {
-                    GameData.mainRole.fireEleList = bean.fireEleList;
-                }
-                if (bean.cartridgeEleList != null)
-                {
-                    GameData.mainRole.cartridgeEleList = bean.cartridgeEleList;
-                }
-                if (bean.shotCameraEleList != null)
-                {
-                    GameData.mainRole.shotCameraEleList = bean.shotCameraEleList;
-                }
-                if (bean.gunPipeEleList != null)
-                {
-                    GameData.mainRole.gunPipeEleList = bean.gunPipeEleList;
-                }
+                keepElements(bean.fireEleList, bean.cartridgeEleList, bean.shotCameraEleList, bean.gunPipeEleList);
                 if (bean.type == "upGrid")
                 {
                     WonderLabModule.instance.refreshGunUpGridItemList(bean.gunUpGridList);
@@ -53,6 +39,28 @@ namespace VelteLix
                 return false;
             }
             return true;
+        }
+
+        // Keeps the element lists that a lab reply carries as the role's; a list left out stays.
+        internal static void keepElements(List<GunEleListBean> fire, List<GunEleListBean> cartridge,
+            List<GunEleListBean> shotCamera, List<GunEleListBean> gunPipe)
+        {
+            if (fire != null)
+            {
+                GameData.mainRole.fireEleList = fire;
+            }
+            if (cartridge != null)
+            {
+                GameData.mainRole.cartridgeEleList = cartridge;
+            }
+            if (shotCamera != null)
+            {
+                GameData.mainRole.shotCameraEleList = shotCamera;
+            }
+            if (gunPipe != null)
+            {
+                GameData.mainRole.gunPipeEleList = gunPipe;
+            }
         }
     }
 }

@@ -25,22 +25,7 @@ namespace VelteLix
                 {
                     GameData.mainRole.gunsList = bean.gunList;
                 }
-                if (bean.fireEleList != null)
-                {
-                    GameData.mainRole.fireEleList = bean.fireEleList;
-                }
-                if (bean.cartridgeEleList != null)
-                {
-                    GameData.mainRole.cartridgeEleList = bean.cartridgeEleList;
-                }
-                if (bean.shotCameraEleList != null)
-                {
-                    GameData.mainRole.shotCameraEleList = bean.shotCameraEleList;
-                }
-                if (bean.gunPipeEleList != null)
-                {
-                    GameData.mainRole.gunPipeEleList = bean.gunPipeEleList;
-                }
+                GunPartsAction.keepElements(bean.fireEleList, bean.cartridgeEleList, bean.shotCameraEleList, bean.gunPipeEleList);
                 WonderLabModule.instance.refreshItems(bean.gunPartsList, bean.gunPartType);
                 WonderLabModule.instance.refreshGunItemList(bean.openUpGride);
             }
