@@ -64,12 +64,18 @@ namespace Game.Tests
         // run again. With no hero kept, the shop builds the selected one.
         private void OpenShop()
         {
+            OpenScene("Shop");
+            shop = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
+        }
+
+        // A scene as the host builds it, behind the first scene's kept objects.
+        private static void OpenScene(string scene)
+        {
             PlayerStoreData.Instance.SaveData();
             Spawn("scene/Story/UnicomPayAgent", true).GetComponent<UnicomPayAgent>().enabled = false;
             SceneTable.Install();
-            SceneTable.Start("Shop");
+            SceneTable.Start(scene);
             EngineLoop.Run(2);
-            shop = GameObject.Find("ShopGUI").GetComponent<ShopGUI>();
         }
 
         // The shop's NGUI version, in place of the IMGUI one.
@@ -113,6 +119,23 @@ namespace Game.Tests
         private static string Text(string scene, string key)
         {
             return StaticGameScripts.GetSceneScript(scene).GetScript(key);
+        }
+
+        // The SDK reports every payment as paid to the agent's object, as UnitySendMessage does,
+        // as many times as it is told.
+        private static void PayEveryPayment(string agent, string payMethod, int reports = 1)
+        {
+            AndroidJavaObject.answer = delegate(string javaClass, string member, object[] args)
+            {
+                if (member == payMethod)
+                {
+                    for (int i = 0; i < reports; i++)
+                    {
+                        GameObject.Find(agent).SendMessage("PayResult", "2000&" + args[0]);
+                    }
+                }
+                return null;
+            };
         }
 
         [Fact]
@@ -207,18 +230,8 @@ namespace Game.Tests
         {
             OpenShop();
             int diamonds = PlayerStoreData.Instance.Diamond;
-            // The SDK reports the payment to the agent's object, as UnitySendMessage does, and
-            // reports it twice.
-            AndroidJavaObject.answer = delegate(string javaClass, string member, object[] args)
-            {
-                if (member == "payment")
-                {
-                    GameObject agent = GameObject.Find("UnicomPayAgent");
-                    agent.SendMessage("PayResult", "2000&" + args[0]);
-                    agent.SendMessage("PayResult", "2000&" + args[0]);
-                }
-                return null;
-            };
+            // The SDK reports the payment twice.
+            PayEveryPayment("UnicomPayAgent", "payment", 2);
 
             BuyFirstDiamondPack();
 
@@ -338,24 +351,7 @@ namespace Game.Tests
         private void OpenSelectHero()
         {
             ForgetSingletons();
-            PlayerStoreData.Instance.SaveData();
-            Spawn("scene/Story/UnicomPayAgent", true).GetComponent<UnicomPayAgent>().enabled = false;
-            SceneTable.Install();
-            SceneTable.Start("SelectHero");
-            EngineLoop.Run(2);
-        }
-
-        // The SDK reports every payment as paid to the agent's object, as UnitySendMessage does.
-        private static void PayEveryPayment(string agent, string payMethod)
-        {
-            AndroidJavaObject.answer = delegate(string javaClass, string member, object[] args)
-            {
-                if (member == payMethod)
-                {
-                    GameObject.Find(agent).SendMessage("PayResult", "2000&" + args[0]);
-                }
-                return null;
-            };
+            OpenScene("SelectHero");
         }
 
         private static void Tap(string path)
@@ -458,16 +454,7 @@ namespace Game.Tests
             MmSdkAgent.onMmPayCancel = null;
             new GameObject("IMmAppPayAgent").AddComponent<MmSdkAgent>().enabled = false;
             int diamonds = PlayerStoreData.Instance.Diamond;
-            AndroidJavaObject.answer = delegate(string javaClass, string member, object[] args)
-            {
-                if (member == "phonemePayment")
-                {
-                    GameObject agent = GameObject.Find("IMmAppPayAgent");
-                    agent.SendMessage("PayResult", "2000&" + args[0]);
-                    agent.SendMessage("PayResult", "2000&" + args[0]);
-                }
-                return null;
-            };
+            PayEveryPayment("IMmAppPayAgent", "phonemePayment", 2);
 
             BuyFirstDiamondPack();
 
