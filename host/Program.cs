@@ -3,8 +3,9 @@
 //   a number runs that many frames; click:NAME clicks the NGUI object NAME (a path like
 //   Scene_1/Maps/Map_2 picks one of several), else the IMGUI button NAME; touch:X,Y puts a finger
 //   on the screen at X,Y (pixels from the bottom left; touch:X,Y/X,Y two fingers, touch: lifts
-//   them), where it stays until the next touch step. Prints the log lines, each scene change,
-//   and what NGUI and IMGUI show when it changes.
+//   them), where it stays until the next touch step; type:NAME=TEXT sets the text of the UIInput
+//   named NAME. Prints the log lines, each scene change, and what NGUI, IMGUI and the TextMesh
+//   texts show when it changes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,6 +16,7 @@ public static class Program
 {
     static string shownGui = string.Empty;
     static string shownNgui = string.Empty;
+    static string shownText = string.Empty;
 
     public static int Main(string[] args)
     {
@@ -63,6 +65,13 @@ public static class Program
             {
                 Console.WriteLine("-> touch " + step.Substring(6));
                 Input.SetTouches(Touches(step.Substring(6)));
+                frames = 1;
+            }
+            else if (step.StartsWith("type:"))
+            {
+                string[] field = step.Substring(5).Split(new[] { '=' }, 2);
+                Console.WriteLine("-> type " + field[0]);
+                GameObject.Find(field[0]).GetComponent<UIInput>().text = field[1];
                 frames = 1;
             }
             else if (!int.TryParse(step, out frames))
@@ -122,5 +131,19 @@ public static class Program
             Console.WriteLine("[gui] " + gui);
         }
         shownGui = gui;
+        List<string> meshes = new List<string>();
+        foreach (TextMesh mesh in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
+        {
+            if (mesh.text.Length > 0)
+            {
+                meshes.Add(mesh.text);
+            }
+        }
+        string text = string.Join(" | ", meshes);
+        if (text != shownText && text.Length > 0)
+        {
+            Console.WriteLine("[text] " + text.Replace("\n", " / "));
+        }
+        shownText = text;
     }
 }
