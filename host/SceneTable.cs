@@ -2,7 +2,8 @@
 // by name and the scripts that start the scene. Each root object is a prefab file under
 // Resources/scene/<Scene>/. The first scene also holds GlobalData (Resources/scene/GlobalData),
 // with the camera shake root (Resources/scene/ShakeCamera) under it, kept from then on; a run
-// that starts in a later scene makes them and lets them start before that scene loads.
+// that starts in a later scene makes them and the first scene's other kept objects (the pay agent
+// and FPS) and lets them start before that scene loads.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -44,6 +45,12 @@ public static class SceneTable
         if (GlobalPlayerInfo.Instance == null)
         {
             SpawnKept();
+            // The first scene's pay agent and frame counters, which it keeps: the agent's Start,
+            // which kept it and began the story there, has run.
+            GameObject agent = Spawn("scene/Story/UnicomPayAgent");
+            agent.GetComponent<UnicomPayAgent>().enabled = false;
+            Object.DontDestroyOnLoad(agent);
+            Spawn("scene/Story/FPS");
             EngineLoop.Frame();
         }
         Application.LoadLevel(scene);

@@ -72,7 +72,6 @@ namespace Game.Tests
         private static void OpenScene(string scene)
         {
             PlayerStoreData.Instance.SaveData();
-            Spawn("scene/Story/UnicomPayAgent", true).GetComponent<UnicomPayAgent>().enabled = false;
             SceneTable.Install();
             SceneTable.Start(scene);
             EngineLoop.Run(2);
