@@ -254,7 +254,7 @@ namespace Game.Tests
             }
             Assert.Equal("2", Panel<RankingPanelCenter>().MyRankStr.text);
             Assert.Equal("1200", Panel<RankingPanelCenter>().WeekScoreStr.text);
-            Assert.Equal(new[] { "uploadScore", "uploadScore", "setNickName", "uploadScore", "qureyRank" }, server.Received.FindAll(cmd => cmd != "keep_active").ToArray());
+            Assert.Equal(new[] { "uploadScore", "getNickName", "uploadScore", "getNickName", "setNickName", "uploadScore", "qureyRank" }, server.Received.FindAll(cmd => cmd != "keep_active" && cmd != "gamePoint").ToArray());
         }
 
         [Fact]
