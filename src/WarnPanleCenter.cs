@@ -3,7 +3,8 @@ using VelteLix;
 
 /// <summary>
 /// The select-hero panel that offers a locked hero for its unlock price: UnLockWho shows it with
-/// the price, GetHeroModelByPay pays gold or diamonds and unlocks the hero when there is enough.
+/// the price, GetHeroModelByPay pays gold or diamonds and unlocks the hero when there is enough,
+/// else opens the purchase panel for what is missing.
 /// </summary>
 public class WarnPanleCenter : MonoBehaviour
 {
@@ -30,6 +31,7 @@ public class WarnPanleCenter : MonoBehaviour
         {
             if (data.Diamond < charData.unlockMoney)
             {
+                GameData.eventHandleFunction.SendMessage("NoDFIToPay");
                 return;
             }
             data.Diamond -= charData.unlockMoney;
@@ -38,6 +40,7 @@ public class WarnPanleCenter : MonoBehaviour
         {
             if (data.Gold < charData.unlockMoney)
             {
+                GameData.eventHandleFunction.SendMessage("NoGoldToPay");
                 return;
             }
             data.Gold -= charData.unlockMoney;
@@ -47,7 +50,7 @@ public class WarnPanleCenter : MonoBehaviour
         data.SaveData();
         if (GameData.enableSelectHero != null)
         {
-            GameData.enableSelectHero.UpdateFourHeroButton();
+            GameData.enableSelectHero.HeroBtnOnClick(charID);
             GameData.enableSelectHero.ShowGoldDFILevel();
         }
     }

@@ -105,6 +105,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void UnlockingAHeroWithTooLittleGoldOpensThePurchasePanelAndAnUnlockShowsTheHeroOpen()
+        {
+            SceneTable.Start("SelectHero");
+            EngineLoop.Frame();
+            Click("Roy2");
+
+            Click("btnUnLock");
+            Click("btnSure");
+            EngineLoop.Frame();
+
+            Assert.NotNull(GameObject.Find("ConversionPanel"));
+            Assert.False(GameObject.Find("WarnPanel").GetComponent<UIPanel>().enabled);
+            Assert.True(PlayerStoreData.Instance.charData[1].isLocked);
+
+            PlayerStoreData.Instance.Gold = 20000;
+            Click("btnUnLock");
+            Click("btnSure");
+
+            Assert.False(PlayerStoreData.Instance.charData[1].isLocked);
+            Assert.Null(GameObject.Find("btnUnLock"));
+            Assert.False(GameObject.Find("UnLockCondition/get").GetComponent<UILabel>().enabled);
+        }
+
+        [Fact]
         public void PickingAnOpenMapAndPressingStartLoadsTheLoadingPageWithThatMap()
         {
             SceneTable.Start("SelectLevel");
