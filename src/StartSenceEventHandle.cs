@@ -154,6 +154,7 @@ public class StartSenceEventHandle : MonoBehaviour
 
     public void ShowRankingList()
     {
+        RankListManager.instance.QureyRankToServer();
         GameObject _obj = Resources.Load("FunctionPanel/RankingListPanel") as GameObject;
         GameObject obj = MonoBehaviour.Instantiate(_obj) as GameObject;
         obj.transform.parent = GameObject.Find("FunctionPanelParent").transform;

@@ -258,6 +258,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMainMenuRankingAsksTheServerAndListsItsScores()
+        {
+            StartServer();
+            SceneTable.Start("MainMenu");
+            GameObject screen = new GameObject("OverlayPanel");
+            screen.SetActive(false);
+            UploadScore(screen.AddComponent<OverlayPanelGUI>(), "Bob", 2000);
+
+            Click("btnRanking");
+
+            Assert.True(RunUntil(() => GameObject.Find("RankingItem0") != null));
+            Assert.Equal("Bob", GameObject.Find("RankingItem0").GetComponent<RankingItemCenter>().PlayerName.text);
+        }
+
+        [Fact]
         public void WithoutNetworkTheRankingShowsTheNoticeInsteadOfTheList()
         {
             StartServer();
