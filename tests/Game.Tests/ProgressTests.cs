@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Xml;
 using UnityEngine;
@@ -170,6 +171,44 @@ namespace Game.Tests
             {
                 Assert.False(item.ButtonGetAhReward.gameObject.activeSelf);
             }
+        }
+
+        // A button of the open panel that holds T, by its path under the panel.
+        private static void ClickIn<T>(string path) where T : Component
+        {
+            Assert.True(UICamera.Click(Panel<T>().transform.Find(path).gameObject), "cannot click " + path);
+            EngineLoop.Frame();
+        }
+
+        // The achievements that the open page shows.
+        private static string[] Shown()
+        {
+            return Array.ConvertAll(Panel<AchievePanelCenter>().GetComponentsInChildren<AchieveItemCenter>(), row => row.Context1.text);
+        }
+
+        [Fact]
+        public void TheAchievementPagesShowEachAchievementAndTheAchievementAndDailyPanelsClose()
+        {
+            SceneTable.Start("SelectHero");
+            Click("btnAchieve");
+            HashSet<string> seen = new HashSet<string>();
+            string[] page = null;
+            for (int i = 0; i < 4; i++)
+            {
+                page = Shown();
+                seen.UnionWith(page);
+                ClickIn<AchievePanelCenter>("Bg/btnNextPage");
+            }
+            Assert.Equal(new HashSet<int>(StaticGameData.AchievementList.ConvertAll(a => a.ShowID)).Count, seen.Count);
+            Assert.Equal(page, Shown());
+            ClickIn<AchievePanelCenter>("Bg/btnPrePage");
+            Assert.NotEqual(page, Shown());
+
+            ClickIn<AchievePanelCenter>("Bg/btnClose");
+            Assert.Null(Panel<AchievePanelCenter>());
+            Click("btnDailyTask");
+            ClickIn<DailyTaskPanelCenter>("Bg/btnClose");
+            Assert.Null(Panel<DailyTaskPanelCenter>());
         }
 
         [Fact]
