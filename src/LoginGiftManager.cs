@@ -207,7 +207,7 @@ public class LoginGiftManager :MonoBehaviour{
             for (int i = 0; i < itemIDs.Length; i++)
             {
                 GiftItem NewItem = new GiftItem();
-                NewItem.Id = i + 2;
+                NewItem.Id = int.Parse(itemIDs[i]);
                 NewItem.GiftPic = Resources.Load("Texture/Item/bg_"+ itemIDs[i]) as Texture;
                 NewItem.Count = int.Parse(allNums[i]);
                 allGifts.Add(NewItem);
@@ -534,18 +534,7 @@ public class LoginGiftBag
         Debug.Log("开始同步首冲礼包");
         for (int i = 0; i < GetItemList.Count; i++)
         {
-            for (int j = 0; j < HasItemList.Count; j++)
-            {
-                if (GetItemList[i].itemID == HasItemList[j].itemID)
-                {
-                    Debug.Log("GetItemList[i].itemID=" + i);
-                    HasItemList[j].number += GetItemList[i].number;
-                }
-                else
-                {
-                    PlayerStoreData.Instance.BuyItem(GetItemList[i].itemID, GetItemList[i].number);
-                }
-            }
+            PlayerStoreData.Instance.BuyItem(GetItemList[i].itemID, GetItemList[i].number);
         }
 
         PlayerStoreData.Instance.specSignCount += 1;

@@ -89,18 +89,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SigningInOnANewDayGivesThatDaysGiftOnce()
+        public void SigningInOnANewDayGivesThatDaysGiftAndItemsOnce()
         {
             SceneTable.Start("SelectHero");
             LoginGiftManager gift = SignInPanel();
             int gold = PlayerStoreData.Instance.Gold;
             int diamond = PlayerStoreData.Instance.Diamond;
+            // Adrenaline in the bag; day 1 gives a medkit, under its own id, once.
+            PlayerStoreData.Instance.BuyItem(2002);
 
             Click("btnGet");
 
             DailyGainS day1 = StaticGameData.SignRewardS.DailyGainS[0];
             Assert.Equal(gold + day1.GainGold, PlayerStoreData.Instance.Gold);
             Assert.Equal(diamond + day1.GainMoney, PlayerStoreData.Instance.Diamond);
+            Assert.Equal("2001", day1.GainItemId);
+            Assert.Equal(1, PlayerStoreData.Instance.GetItemNum(2001));
+            Assert.Equal(1, PlayerStoreData.Instance.GetItemNum(2002));
+            Assert.Equal(2, PlayerStoreData.Instance.itemsList.Count);
             Assert.Equal(1, PlayerStoreData.Instance.specSignCount);
             Assert.Equal(PlayerStoreData.Instance.Gold.ToString(), GameObject.Find("Money_NUM").GetComponent<UILabel>().text);
             Assert.False(gift.btnGet.activeSelf);
