@@ -45,8 +45,8 @@ public static class SceneTable
         if (GlobalPlayerInfo.Instance == null)
         {
             SpawnKept();
-            // The first scene's pay agent and frame counters, which it keeps: the agent's Start,
-            // which kept it and began the story there, has run.
+            // The first scene's pay agent and frame counters, which it keeps. The agent's Start kept
+            // it and began the story there; disabled, it does not run again here.
             GameObject agent = Spawn("scene/Story/UnicomPayAgent");
             agent.GetComponent<UnicomPayAgent>().enabled = false;
             Object.DontDestroyOnLoad(agent);
