@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Sign-in gifts, daily tasks, the lucky wheel and the ranking, in the scenes as the host builds
-    // them (host/SceneTable).
+    // Sign-in gifts, daily tasks, achievements, the lucky wheel and the ranking, in the scenes as
+    // the host builds them (host/SceneTable).
     public class ProgressTests : Engine
     {
         private GameServer.Server server;
