@@ -74,7 +74,8 @@ namespace VelteLix
 
 		/// <summary>
 		/// Opens the connection (closing any open one) and raises SOCKET_CONNECT_SUCCESS, or
-		/// SOCKET_ERROR when it cannot. keepActive starts the keep_active orders at once.
+		/// SOCKET_ERROR at the next Tick when it cannot (so that a listener that dials again
+		/// dials once a frame). keepActive starts the keep_active orders at once.
 		/// </summary>
 		public void connect(string host, int port, bool keepActive)
 		{
@@ -92,7 +93,7 @@ namespace VelteLix
 			catch(Exception e)
 			{
 				client.Close();
-				raise(Events.SOCKET_ERROR, "connect " + host + ":" + port + " failed: " + e.Message);
+				post(new Pending(){kind = ERROR, generation = _generation, error = "connect " + host + ":" + port + " failed: " + e.Message});
 				return;
 			}
 			_client = client;
