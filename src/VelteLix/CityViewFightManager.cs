@@ -164,6 +164,7 @@ namespace VelteLix
                 // Wave indexes are 1-based: 1 means only the first entry of _globalWaveList is
                 // active. defenceOutTick and checkNextWave rely on this.
                 _currentWaveIndex = 1;
+                _currentWaveStartTime = getTimer();
                 createWave();
             }
             catch (Exception e)
@@ -520,6 +521,7 @@ namespace VelteLix
                     {
                         attacker.addAnimationTask(AnimationType.XiuXian, 1);
                     }
+                    _isWin = true;
                     AlertMovieChatModule.instance.alert("您胜利了陛下，欢呼吧!!", string.Empty);
                     AlertMovieChatModule.instance.clickEnabled = false;
                     BatchManager.instance.addSystemTimeTask(null, alertMovieDelayEvent, 2f);
