@@ -83,6 +83,8 @@ public static class Program
             for (int i = 0; i < frames; i++)
             {
                 EngineLoop.Frame();
+                // A frame takes at least a millisecond, so that the game server's replies arrive.
+                System.Threading.Thread.Sleep(1);
                 PrintLog();
                 PrintShown();
             }

@@ -9,7 +9,7 @@ using UnityEngine;
 public static class SceneTable
 {
     // The scenes, in build order; the first one starts by default.
-    public static readonly string[] Names = { "Story", "MainMenu", "SelectHero", "SelectLevel", "Shop", "LuckyWheel", "loadingPage", "scene_1", "scene_2", "scene_11" };
+    public static readonly string[] Names = { "Story", "MainMenu", "SelectHero", "SelectLevel", "Shop", "LuckyWheel", "loadingPage", "scene_1", "scene_2", "scene_11", "City", "Country", "Null" };
 
     static readonly Dictionary<string, string[]> roots = new Dictionary<string, string[]>
     {
@@ -23,6 +23,8 @@ public static class SceneTable
         { "scene_1", new[] { "Ground", "ZombieSpawner", "BattleSceneManager" } },
         { "scene_2", new[] { "Ground", "ZombieSpawner", "BattleSceneManager" } },
         { "scene_11", new[] { "Ground", "ZombieSpawner", "BattleSceneManager" } },
+        { "City", new[] { "Anchor", "Anchor3D", "CameraTarget", "GlobalData", "Camera" } },
+        { "Country", new[] { "Floor", "StartPoint", "DoorPoint" } },
     };
 
     // Points the engine at the scene list and makes each loaded scene's objects.
@@ -33,10 +35,10 @@ public static class SceneTable
     }
 
     // Starts the named scene; a later one starts behind the first scene's kept objects, which
-    // run a frame (their Awake and Start) before it loads.
+    // run a frame (their Awake and Start) before it loads. The city's start (City) keeps its own.
     public static void Start(string scene)
     {
-        if (scene == Names[0])
+        if (scene == Names[0] || scene == "City")
         {
             EngineLoop.StartScene(scene);
             return;

@@ -105,7 +105,8 @@ namespace VelteLix
 
 		// The server's answer to login, login2, createUid or createRole. The uid and session it
 		// gives are the main role's from now on; the createUid answer leaves the role choice open,
-		// the others close the window and keep the session alive.
+		// the others close the window, keep the session alive and open the home city unless it is
+		// shown (after a relogin, which hid every window, it opens again).
 		public bool loginResult(LoginRecvBean bean)
 		{
 			if(bean.success != "Y")
@@ -137,8 +138,16 @@ namespace VelteLix
 			{
 				GameData.mainRole.level = bean.level;
 			}
+			if(StringUtil.chgSpace(bean.gun) != string.Empty)
+			{
+				GameData.mainRole.gun = bean.gun;
+			}
 			hide();
 			GameData.socket.startKeepActive();
+			if(!CityModule.instance.isShow)
+			{
+				CityModule.instance.showCity(GameData.mainRole.uid, GameData.mainRole.screenName, null, null, GameConstants.citySceneName);
+			}
 			return true;
 		}
 

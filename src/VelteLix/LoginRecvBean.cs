@@ -3,7 +3,7 @@ using ProtoBuf;
 namespace VelteLix
 {
     // The reply to login, login2, createUid and createRole: the account's uid and session, and
-    // its role once it has one.
+    // its role (kind, nick name, level and gun) once it has one.
     [ProtoContract]
     public class LoginRecvBean : OrderBeanInterface
     {
@@ -23,5 +23,7 @@ namespace VelteLix
         public string roleKind;
         [ProtoMember(8)]
         public int level;
+        [ProtoMember(9)]
+        public string gun;
     }
 }

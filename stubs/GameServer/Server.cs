@@ -1,4 +1,4 @@
-// Stands in for the game server: listens on 127.0.0.1 and answers each order with the reply that ClientRecv names for its cmd; keeps the uploaded scores for the rank query.
+// Stands in for the game server: listens on 127.0.0.1 and answers each order with the reply that ClientRecv names for its cmd; keeps the uploaded scores for the rank query and the accounts for the sign-in.
 // Built by GameServer.csproj; stubs/Stubs.csproj leaves this folder out.
 using System;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ namespace GameServer
     // decoded; when ClientRecv has a row for the same cmd, the reply bean of that row is sent back under its id,
     // with cmd set, success "Y" (true where success is a bool), every field that the order carries under the same
     // name and type copied over, and other text fields empty. Orders without a ClientRecv row get no reply.
-    // Scores are the one thing kept: see Rank.
+    // Scores and accounts are kept: see Rank and Accounts.
     public class Server : IDisposable
     {
         class OrderRow
@@ -27,6 +27,17 @@ namespace GameServer
             public string bean;
         }
 
+        class Account
+        {
+            public string uid;
+            public string password;
+            public string sessionID;
+            public string nickName;
+            public string roleKind;
+            public string gun;
+            public List<string> buildings;
+        }
+
         readonly Dictionary<int, OrderRow> sendById = new Dictionary<int, OrderRow>();
         readonly Dictionary<string, OrderRow> recvByName = new Dictionary<string, OrderRow>();
         readonly Assembly beans = typeof(Sockets).Assembly;
@@ -34,6 +45,10 @@ namespace GameServer
         readonly List<string> received = new List<string>();
         readonly List<object> orders = new List<object>();
         readonly Dictionary<string, int> scores = new Dictionary<string, int>();
+        readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+        readonly Dictionary<string, Account> accountsByUid = new Dictionary<string, Account>();
+        readonly List<string> systemBuildings = new List<string>();
+        readonly string firstGun;
         readonly object sync = new object();
         readonly int requestedPort;
         TcpListener listener;
@@ -48,6 +63,23 @@ namespace GameServer
             string folder = Path.Combine(resourcesFolder ?? Path.Combine(AppContext.BaseDirectory, "Resources"), "config", "socket");
             ReadRows(Path.Combine(folder, "ClientSend.xml"), row => sendById[row.id] = row);
             ReadRows(Path.Combine(folder, "ClientRecv.xml"), row => recvByName[row.name] = row);
+            // The goods table: a new account's city holds its system buildings (XiTong), in a row
+            // across the ground, and a new role carries its first gun (WuQi).
+            XmlDocument goods = new XmlDocument();
+            goods.XmlResolver = null;
+            goods.Load(Path.Combine(folder, "..", "table", "shopGoodsList.xml"));
+            foreach (XmlElement row in goods.DocumentElement.GetElementsByTagName("row"))
+            {
+                string kind = row.GetAttribute("goodsKind");
+                if (kind == "XiTong")
+                {
+                    systemBuildings.Add("M" + (systemBuildings.Count + 1) + "#" + row.GetAttribute("goodsID") + "#1#" + (29 + systemBuildings.Count * 14) + "#85#0#1#");
+                }
+                else if (kind == "WuQi" && firstGun == null)
+                {
+                    firstGun = row.GetAttribute("goodsID");
+                }
+            }
         }
 
         public int Port { get; private set; }
@@ -291,6 +323,7 @@ namespace GameServer
                 }
             }
             Rank(order, reply);
+            Accounts(order, reply);
             byte[] bytes = ProtoBufUtil.toBytes(reply);
             return Sockets.pack(recvRow.id, bytes);
         }
@@ -343,6 +376,72 @@ namespace GameServer
                     ranking.rank = i + 1;
                 }
             }
+        }
+
+        // The accounts: createUid makes one (a uid and a session) with the new account's city;
+        // createRole gives it its role kind, nick name and first gun; login (user name and
+        // password) and login2 (uid and session) answer with the account, and a fresh session for
+        // login; building_list gives the account's city. A wrong password, an unknown account or
+        // an old session is refused ("N" with a message).
+        void Accounts(object order, object reply)
+        {
+            LoginRecvBean signIn = reply as LoginRecvBean;
+            BuildingListRecvBean city = reply as BuildingListRecvBean;
+            Account account = null;
+            lock (sync)
+            {
+                CreateUidSendBean create = order as CreateUidSendBean;
+                CreateRoleSendBean role = order as CreateRoleSendBean;
+                LoginSendBean login = order as LoginSendBean;
+                Login2SendBean login2 = order as Login2SendBean;
+                if (create != null)
+                {
+                    account = new Account { uid = "u" + (accountsByUid.Count + 1), password = create.password, sessionID = Guid.NewGuid().ToString("N"), buildings = new List<string>(systemBuildings) };
+                    accounts[create.userName ?? string.Empty] = account;
+                    accountsByUid[account.uid] = account;
+                }
+                else if (role != null && accountsByUid.TryGetValue(role.uid ?? string.Empty, out account) && account.password == role.password)
+                {
+                    account.roleKind = role.roleKind;
+                    account.nickName = role.nickName;
+                    account.gun = firstGun;
+                }
+                else if (login != null && accounts.TryGetValue(login.userName ?? string.Empty, out account) && account.password == login.password)
+                {
+                    account.sessionID = Guid.NewGuid().ToString("N");
+                }
+                else if (login2 != null && accountsByUid.TryGetValue(login2.uid ?? string.Empty, out account) && account.sessionID == login2.sessionID)
+                {
+                }
+                else if (city != null && accountsByUid.TryGetValue(city.uid ?? string.Empty, out account))
+                {
+                    city.screenName = account.nickName ?? string.Empty;
+                    city.roleKind = account.roleKind ?? string.Empty;
+                    city.level = 1;
+                    city.sceneList = account.buildings;
+                    return;
+                }
+                else
+                {
+                    account = null;
+                }
+            }
+            if (signIn == null)
+            {
+                return;
+            }
+            if (account == null)
+            {
+                signIn.success = "N";
+                signIn.msg = "帐号或密码错误";
+                return;
+            }
+            signIn.uid = account.uid;
+            signIn.sessionID = account.sessionID;
+            signIn.nickName = account.nickName ?? string.Empty;
+            signIn.roleKind = account.roleKind ?? string.Empty;
+            signIn.level = 1;
+            signIn.gun = account.gun ?? string.Empty;
         }
 
     }

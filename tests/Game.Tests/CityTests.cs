@@ -11,22 +11,11 @@ namespace Game.Tests
     // battle, and the skills of its roles.
     public class CityTests : ServerEngine
     {
-        // As the city starts (ServerEngine.StartCity); the city loads its scenes (Country) under
-        // the objects kept from the start.
+        // As the city starts (ServerEngine.StartCity), which loads the city's scenes (Country,
+        // with its ground).
         public CityTests()
         {
             StartCity();
-            EngineLoop.SceneLoadRequested += delegate(string scene)
-            {
-                if (scene == GameConstants.citySceneName)
-                {
-                    Spawn("scene/Country/StartPoint");
-                    Spawn("scene/Country/DoorPoint");
-                }
-            };
-            EngineLoop.Frame();
-            // What the Country scene gives the city: the ground that its grid covers.
-            GameData.sceneWalkableRange = new Rect(20f, 40f, 60f, 60f);
             GameData.mainRole = new GameUserBean();
             GameData.mainRole.uid = "u1";
             GameData.mainRole.screenName = "city owner";
@@ -36,14 +25,6 @@ namespace Game.Tests
         {
             GameData.serverTimeDelay = 0L;
             base.Dispose();
-        }
-
-        // A scene object as the scene file holds it: it keeps its name and wakes once made.
-        private static GameObject Spawn(string path)
-        {
-            GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path, typeof(GameObject)));
-            go.name = path.Substring(path.LastIndexOf('/') + 1);
-            return go;
         }
 
         // A row of the building list as the server sends it:
@@ -180,8 +161,9 @@ namespace Game.Tests
             Assert.Equal(GameConstants.citySceneKind, orders[1].sceneKind);
         }
 
-        [Fact]
-        public void CityBattleRunsTheBarrierWavesAndItsEndSendsFightResult()
+        // The attack on u2's city as the server starts it, up to the end of the countdown: the
+        // ten seconds before the defenders come out pass on the server's clock.
+        private Role Attack()
         {
             GameData.mainRole.gun = "WQ1001";
             GameData.mainRole.level = 1;
@@ -203,8 +185,25 @@ namespace Game.Tests
             Assert.Equal(GameConstants.mainRoleLibrary, attacker.libraryName);
             EngineLoop.Run(60);
             Assert.Empty(CitySceneManager.instance.getArmyList());
-            // The ten seconds before the defenders come out pass on the server's clock.
             GameData.serverTimeDelay += 10000L;
+            return attacker;
+        }
+
+        // The fight_result order that the click on the battle's last word sends.
+        private FightResultSendBean FightResult()
+        {
+            AlertMovieChatView alert = (AlertMovieChatView)AlertMovieChatModule.instance.view;
+            Assert.True(RunUntil(() => AlertMovieChatModule.instance.clickEnabled, 200));
+            Assert.False(server.Received.Contains("fight_result"));
+            Assert.True(UICamera.Click(alert.BG.gameObject));
+            Assert.True(RunUntil(() => server.Received.Contains("fight_result")));
+            return (FightResultSendBean)server.Orders[server.Received.IndexOf("fight_result")];
+        }
+
+        [Fact]
+        public void CityBattleRunsTheBarrierWavesAndItsEndSendsFightResult()
+        {
+            Role attacker = Attack();
 
             // The barrier's groups come out of the door: two bears and one heavy soldier, and no
             // more; they kill the attacker, which ends the attack.
@@ -219,16 +218,30 @@ namespace Game.Tests
             // The defeat is told, and the player's click on it ends the battle.
             AlertMovieChatView alert = (AlertMovieChatView)AlertMovieChatModule.instance.view;
             Assert.True(RunUntil(() => alert.AlertText.text == "您阵亡了陛下，我们会为你祈祷!!", 100));
-            Assert.True(RunUntil(() => AlertMovieChatModule.instance.clickEnabled, 200));
-            Assert.False(server.Received.Contains("fight_result"));
-            Assert.True(UICamera.Click(alert.BG.gameObject));
-            Assert.True(RunUntil(() => server.Received.Contains("fight_result")));
-            FightResultSendBean result = (FightResultSendBean)server.Orders[server.Received.IndexOf("fight_result")];
+            FightResultSendBean result = FightResult();
             Assert.Equal("u2", result.fightUid);
             Assert.Equal("N", result.isWin);
             Assert.True(RunUntil(() => server.Received.Contains("add_enemy")));
             Assert.Equal(string.Empty, CitySceneManager.instance.fightUid);
             Assert.True(BarrierResultModule.instance.isShow);
+        }
+
+        [Fact]
+        public void FirstWaveRunsItsDelayAloneAndOutlastingTheClockIsAWin()
+        {
+            Role attacker = Attack();
+
+            // The first wave's bears come out; the second wave is called when the first wave's
+            // delay has run.
+            Assert.True(RunUntil(() => CitySceneManager.instance.getArmyList().Count > 0, 100));
+            Assert.False(Pushed("一大波敌人即将来袭"));
+            Assert.True(RunUntil(() => Pushed("一大波敌人即将来袭"), 300));
+            GameData.serverTimeDelay += 3 * 60 * 1000L;
+
+            AlertMovieChatView alert = (AlertMovieChatView)AlertMovieChatModule.instance.view;
+            Assert.True(RunUntil(() => alert.AlertText.text == "您胜利了陛下，欢呼吧!!", 100));
+            Assert.False(attacker.isDead);
+            Assert.Equal("Y", FightResult().isWin);
         }
 
         [Fact]
@@ -268,7 +281,7 @@ namespace Game.Tests
         public void BuildingPastTheLevelsLimitIsRefusedAndNothingIsSent()
         {
             GameData.mainRole.goldMoney = 1000;
-            ShowHomeCity(Building("M1", "S1003", 41, 71), Building("M2", "S1003", 51, 71), Building("M3", "S1002", 61, 71));
+            ShowHomeCity(Building("M1", "S1003", 41, 71), Building("M2", "S1003", 51, 71), Building("M3", "S1001", 61, 71));
             CityBuildingManager.instance.showBuidling();
             Assert.True(UICamera.Click(MenuItem("经济")));
             EngineLoop.Frame();
@@ -309,10 +322,6 @@ namespace Game.Tests
             bears.count = 2;
             GameData.mainRole.shiBingList = new List<ShiBingBean> { bears };
             ShowHomeCity(Building("M1", "S1003", 41, 71));
-            // The Country scene's floor, which the taps hit.
-            GameObject floor = new GameObject("Floor", typeof(BoxCollider));
-            floor.transform.position = new Vector3(50f, -0.5f, 70f);
-            floor.transform.localScale = new Vector3(60f, 1f, 60f);
             CityBuildingManager.instance.showBuidling();
             Assert.True(UICamera.Click(MenuItem("士兵")));
             EngineLoop.Frame();

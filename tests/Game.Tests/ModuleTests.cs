@@ -7,16 +7,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The city's modules as the program starts them: the cameras, "Anchor" for the windows, and
-    // MainTick on "GlobalData", whose socket reaches the game server stand-in on 127.0.0.1.
+    // The city's modules as the program starts them (ServerEngine.StartCity), whose socket
+    // reaches the game server stand-in on 127.0.0.1.
     public class ModuleTests : ServerEngine
     {
         public ModuleTests()
         {
             GameData.mainRole = new GameUserBean();
-            new GameObject("Anchor");
-            new GameObject("GlobalData").AddComponent<MainTick>();
-            EngineLoop.Frame();
+            StartCity();
         }
 
         // The player as the sign-in leaves it.
@@ -207,74 +205,73 @@ namespace Game.Tests
             Assert.False(BagModule.instance.contains("g1"));
         }
 
-        [Fact]
-        public void LoginSendsTheKeptAccount()
+        // An account that the server keeps, made as the quick start makes one (createUid); its
+        // reply gives the main role the uid and session.
+        private void NewAccount(string userName, string password)
         {
-            PlayerPrefs.SetString("velteLixUserName", "player1");
-            PlayerPrefs.SetString("velteLixPassword", "secret");
-            LoginModule login = LoginModule.instance;
-
-            login.show();
-
-            LoginView view = (LoginView)login.view;
-            Assert.Equal("player1", view.UserNameInput.label.text);
-            Click(view.LoginButton.gameObject);
-            Assert.True(RunUntil(() => server.Received.Contains("login")));
-            Assert.Equal("登录中...", view.AlertLabel.text);
-            LoginSendBean order = (LoginSendBean)server.Orders[server.Received.IndexOf("login")];
-            Assert.Equal("secret", order.password);
-            Answered("login");
-            Assert.False(login.isShow);
-            Assert.False(WaitingModule.instance.isShow);
+            GameData.socket.send(new CreateUidSendBean { cmd = "createUid", userName = userName, password = password });
+            Answered("createUid");
         }
 
         [Fact]
-        public void RefusedLoginKeepsTheWindowWithTheServersWord()
+        public void NewDeviceSignsUpAndItsHomeCityOpensWithTheSystemBuildings()
         {
             LoginModule login = LoginModule.instance;
-            login.show();
-            GameData.socket.send(new KeepActiveSendBean { cmd = "keep_active" });
-            Assert.True(RunUntil(() => server.ClientCount == 1));
-
-            server.Push("login", new LoginRecvBean { cmd = "login", success = "N", msg = "密码错误", uid = "u1", sessionID = "s1" });
-
-            LoginView view = (LoginView)login.view;
-            Assert.True(RunUntil(() => view.AlertLabel.text == "密码错误"));
             Assert.True(login.isShow);
-            Assert.Equal(string.Empty, GameData.mainRole.sessionID);
-        }
-
-        [Fact]
-        public void NewDeviceMakesAnAccountAndItsRole()
-        {
-            LoginModule login = LoginModule.instance;
-            login.show();
             GameObject noID = GameObject.Find("LoginNoIDView");
             Assert.True(noID.activeSelf);
 
             Click(GameObjectUtil.findChild(noID, "LoginButton"));
 
-            Assert.True(RunUntil(() => server.Received.Contains("createUid")));
             GameObject selectRole = GameObject.Find("SelectRoleView");
             Assert.True(selectRole.activeSelf);
-            Assert.NotEqual(string.Empty, PlayerPrefs.GetString("velteLixPassword"));
             Answered("createUid");
-            server.Push("createUid", new LoginRecvBean { cmd = "createUid", success = "Y", msg = string.Empty, uid = "u5", sessionID = "s5" });
-            Assert.True(RunUntil(() => GameData.mainRole.uid == "u5"));
-            Assert.True(selectRole.activeSelf);
+            CreateUidSendBean account = Orders<CreateUidSendBean>()[0];
+            Assert.Equal(PlayerPrefs.GetString("velteLixPassword"), account.password);
+            Assert.NotEqual(string.Empty, GameData.mainRole.uid);
             Click(GameObjectUtil.findChild(selectRole, "Role2Head"));
             GameObjectUtil.findChild(selectRole, "Input").GetComponent<UIInput>().label.text = "Lily";
             Click(GameObjectUtil.findChild(selectRole, "OkButton"));
-            Assert.True(RunUntil(() => server.Received.Contains("createRole")));
-            CreateRoleSendBean role = (CreateRoleSendBean)server.Orders[server.Received.IndexOf("createRole")];
-            Assert.Equal("Female", role.roleKind);
-            Assert.Equal("Lily", role.nickName);
-            Assert.Equal("u5", role.uid);
             Answered("createRole");
+            Assert.False(login.isShow);
             Assert.Equal("Lily", GameData.mainRole.screenName);
             Assert.Equal("Female", GameData.mainRole.roleKind);
-            Assert.Equal("s5", GameData.mainRole.sessionID);
+            Assert.Equal("WQ1001", GameData.mainRole.gun);
+
+            // The home city opens with the system buildings of a new account.
+            Assert.True(CityModule.instance.isShow);
+            Answered("building_list");
+            Assert.Equal(GameData.mainRole.uid, Orders<BuildingListSendBean>()[0].uid);
+            Assert.True(RunUntil(() => CitySceneManager.instance.getGoodsKindList("XiTong").Count == 4));
+            Assert.Equal(new Rect(20f, 40f, 60f, 60f), GameData.sceneWalkableRange);
+            Assert.False(((CityView)CityModule.instance.view).GoBackComeInButton.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefusedAndTheRightOneOpensTheCity()
+        {
+            NewAccount("player1", "secret");
+            LoginModule login = LoginModule.instance;
+            LoginView view = (LoginView)login.view;
+            PlayerPrefs.SetString("velteLixUserName", "player1");
+            login.show();
+            Assert.Equal("player1", view.UserNameInput.label.text);
+            view.PassWordInput.label.text = "wrong";
+
+            Click(view.LoginButton.gameObject);
+
+            Assert.Equal("登录中...", view.AlertLabel.text);
+            Answered("login");
+            Assert.Equal("帐号或密码错误", view.AlertLabel.text);
+            Assert.True(login.isShow);
+            Assert.Equal(string.Empty, GameData.mainRole.sessionID);
+            Assert.False(CityModule.instance.isShow);
+
+            view.PassWordInput.label.text = "secret";
+            Click(view.LoginButton.gameObject);
+            Assert.True(RunUntil(() => CityModule.instance.isShow));
             Assert.False(login.isShow);
+            Assert.NotEqual(string.Empty, GameData.mainRole.sessionID);
         }
 
         [Fact]
@@ -293,21 +290,43 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RefusedReconnectSignsInAgain()
+        public void RefusedReconnectSignsInAgainAndTheCityOpensAgain()
         {
-            SignIn();
-            GameData.mainRole.sessionID = "s1";
-            GameData.socket.send(new KeepActiveSendBean { cmd = "keep_active" });
-            Assert.True(RunUntil(() => server.ClientCount == 1));
+            NewAccount("player1", "secret");
+            string session = GameData.mainRole.sessionID;
 
             server.Push("reConnect", new ReConnectRecvBean { cmd = "reConnect", success = "N", kind = "relogin", msg = string.Empty });
 
             Answered("login2");
-            Login2SendBean again = (Login2SendBean)server.Orders[server.Received.IndexOf("login2")];
-            Assert.Equal("s1", again.sessionID);
-            Assert.Equal("s1", GameData.mainRole.sessionID);
+            Assert.Equal(session, Orders<Login2SendBean>()[0].sessionID);
+            Assert.Equal(session, GameData.mainRole.sessionID);
             Assert.False(LoginModule.instance.isShow);
             Assert.False(Pushed("重新连接服务器..."));
+            Assert.True(CityModule.instance.isShow);
+        }
+
+        [Fact]
+        public void UnreachableServerIsDialledAgainOnceAFrame()
+        {
+            SignIn();
+            GameData.socket.send(new KeepActiveSendBean { cmd = "keep_active" });
+            Assert.True(RunUntil(() => server.ClientCount == 1));
+            int errors = 0;
+            // The third failed dial ends the dialling: the session counts as lost.
+            GameData.socket.addEventListener(Events.SOCKET_ERROR, delegate(Events evt)
+            {
+                if (++errors == 3)
+                {
+                    GameData.socket.setLastSendMsgTime(0L);
+                }
+            });
+
+            server.Stop();
+
+            Assert.True(RunUntil(() => errors > 0));
+            Assert.Equal(1, errors);
+            EngineLoop.Frame();
+            Assert.Equal(2, errors);
         }
 
         [Fact]

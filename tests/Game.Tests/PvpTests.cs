@@ -14,7 +14,6 @@ namespace Game.Tests
         public PvpTests()
         {
             StartCity();
-            EngineLoop.Frame();
             GameData.mainRole = new GameUserBean();
             GameData.mainRole.uid = "u1";
             GameData.mainRole.screenName = "Player1";

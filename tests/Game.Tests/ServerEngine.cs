@@ -8,7 +8,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Test helper for the VelteLix city and its modules: the game server stand-in on 127.0.0.1,
-    /// which the client's socket reaches, the cameras, and the clicks, taps and answers that the
+    /// which the client's socket reaches, the city's start, and the clicks, taps and answers that the
     /// tests wait for.
     /// </summary>
     public abstract class ServerEngine : Engine
@@ -22,9 +22,6 @@ namespace Game.Tests
             server = new GameServer.Server(0);
             server.Start();
             Sockets.serverPort = server.Port;
-            GameObject mainCamera = new GameObject("Main Camera", typeof(Camera));
-            mainCamera.tag = "MainCamera";
-            GameData.ngui2DCamera = new GameObject("Camera", typeof(Camera));
         }
 
         public override void Dispose()
@@ -40,26 +37,13 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        // As the city starts: "Anchor" for the windows, "Anchor3D" for the texts that float over
-        // the scene and "CameraTarget" that the city camera moves, kept across scene loads;
-        // "GlobalData" carries the main camera, which FollowTarget keeps behind the camera target,
-        // the finger scripts that hand the touches to TouchControl, and MainTick, whose Start runs
-        // Main.init (the tables among it).
+        // The city's start (host/SceneTable's City scene): its kept objects, MainTick's Main.init
+        // and CityStart, which opens the sign-in window; the city's scenes load as in a run.
         protected static void StartCity()
         {
-            GameObject cameraTarget = new GameObject("CameraTarget");
-            foreach (GameObject kept in new GameObject[] { GameData.ngui2DCamera, new GameObject("Anchor"), new GameObject("Anchor3D"), cameraTarget })
-            {
-                UnityEngine.Object.DontDestroyOnLoad(kept);
-            }
-            GameObject global = new GameObject("GlobalData");
-            Camera.main.transform.parent = global.transform;
-            global.AddComponent<FollowTarget>().target = cameraTarget.transform;
-            foreach (Type finger in new Type[] { typeof(TapRecognizer), typeof(FingerDownDetector), typeof(FingerUpDetector), typeof(FingerMotionDetector), typeof(GameFingerEvent) })
-            {
-                global.AddComponent(finger);
-            }
-            global.AddComponent<MainTick>();
+            SceneTable.Install();
+            SceneTable.Start("City");
+            EngineLoop.Frame();
         }
 
         // A click, and the frames that its queued event needs to reach the handler.
