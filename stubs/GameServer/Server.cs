@@ -36,6 +36,8 @@ namespace GameServer
             public string roleKind;
             public string gun;
             public List<string> buildings;
+            public int x;
+            public int y;
         }
 
         readonly Dictionary<int, OrderRow> sendById = new Dictionary<int, OrderRow>();
@@ -73,7 +75,7 @@ namespace GameServer
                 string kind = row.GetAttribute("goodsKind");
                 if (kind == "XiTong")
                 {
-                    systemBuildings.Add("M" + (systemBuildings.Count + 1) + "#" + row.GetAttribute("goodsID") + "#1#" + (29 + systemBuildings.Count * 14) + "#85#0#1#");
+                    systemBuildings.Add("M" + (systemBuildings.Count + 1) + "#" + row.GetAttribute("goodsID") + "#1#" + (38 + systemBuildings.Count * 8) + "#85#0#1#");
                 }
                 else if (kind == "WuQi" && firstGun == null)
                 {
@@ -378,70 +380,111 @@ namespace GameServer
             }
         }
 
-        // The accounts: createUid makes one (a uid and a session) with the new account's city;
-        // createRole gives it its role kind, nick name and first gun; login (user name and
-        // password) and login2 (uid and session) answer with the account, and a fresh session for
-        // login; building_list gives the account's city. A wrong password, an unknown account or
-        // an old session is refused ("N" with a message).
+        // The accounts: createUid makes one (a uid, a session, its city with the system buildings
+        // and a tile of the world map); createRole gives it its role kind, nick name and first
+        // gun; login (user name and password) and login2 (uid and session) answer with the
+        // account, login with a fresh session. A wrong password, an unknown account or an old
+        // session is refused ("N" with a message). An account's city answers building_list and
+        // attack_city, its role req_role_info, and the roles on the asked tiles request_city_list.
         void Accounts(object order, object reply)
         {
-            LoginRecvBean signIn = reply as LoginRecvBean;
-            BuildingListRecvBean city = reply as BuildingListRecvBean;
-            Account account = null;
             lock (sync)
             {
-                CreateUidSendBean create = order as CreateUidSendBean;
-                CreateRoleSendBean role = order as CreateRoleSendBean;
-                LoginSendBean login = order as LoginSendBean;
-                Login2SendBean login2 = order as Login2SendBean;
-                if (create != null)
+                LoginRecvBean signIn = reply as LoginRecvBean;
+                if (signIn != null)
                 {
-                    account = new Account { uid = "u" + (accountsByUid.Count + 1), password = create.password, sessionID = Guid.NewGuid().ToString("N"), buildings = new List<string>(systemBuildings) };
-                    accounts[create.userName ?? string.Empty] = account;
-                    accountsByUid[account.uid] = account;
+                    Account signedIn = SignIn(order);
+                    signIn.success = signedIn == null ? "N" : "Y";
+                    signIn.msg = signedIn == null ? "帐号或密码错误" : string.Empty;
+                    if (signedIn != null)
+                    {
+                        signIn.uid = signedIn.uid;
+                        signIn.sessionID = signedIn.sessionID;
+                        signIn.nickName = signedIn.nickName ?? string.Empty;
+                        signIn.roleKind = signedIn.roleKind ?? string.Empty;
+                        signIn.level = 1;
+                        signIn.gun = signedIn.gun ?? string.Empty;
+                    }
+                    return;
                 }
-                else if (role != null && accountsByUid.TryGetValue(role.uid ?? string.Empty, out account) && account.password == role.password)
-                {
-                    account.roleKind = role.roleKind;
-                    account.nickName = role.nickName;
-                    account.gun = firstGun;
-                }
-                else if (login != null && accounts.TryGetValue(login.userName ?? string.Empty, out account) && account.password == login.password)
-                {
-                    account.sessionID = Guid.NewGuid().ToString("N");
-                }
-                else if (login2 != null && accountsByUid.TryGetValue(login2.uid ?? string.Empty, out account) && account.sessionID == login2.sessionID)
-                {
-                }
-                else if (city != null && accountsByUid.TryGetValue(city.uid ?? string.Empty, out account))
+                BuildingListSendBean cityOf = order as BuildingListSendBean;
+                BuildingListRecvBean city = reply as BuildingListRecvBean;
+                AttackCitySendBean attack = order as AttackCitySendBean;
+                AttackCityRecvBean attacked = reply as AttackCityRecvBean;
+                RequestRoleInfoSendBean roleOf = order as RequestRoleInfoSendBean;
+                RequestRoleInfoRecvBean role = reply as RequestRoleInfoRecvBean;
+                RequestCityListSendBean tiles = order as RequestCityListSendBean;
+                RequestCityListRecvBean map = reply as RequestCityListRecvBean;
+                Account account;
+                if (city != null && accountsByUid.TryGetValue(cityOf.uid ?? string.Empty, out account))
                 {
                     city.screenName = account.nickName ?? string.Empty;
                     city.roleKind = account.roleKind ?? string.Empty;
                     city.level = 1;
                     city.sceneList = account.buildings;
-                    return;
                 }
-                else
+                else if (attacked != null && accountsByUid.TryGetValue(attack.attackedUid ?? string.Empty, out account))
                 {
-                    account = null;
+                    attacked.uid = account.uid;
+                    attacked.screenName = account.nickName ?? string.Empty;
+                    attacked.roleKind = account.roleKind ?? string.Empty;
+                    attacked.level = 1;
+                    attacked.sceneList = account.buildings;
+                }
+                else if (role != null && accountsByUid.TryGetValue(roleOf.uid ?? string.Empty, out account))
+                {
+                    // uid, gold, nick name, role kind, level, vip, reward, the eight clothes, gun,
+                    // the gun fight's name, win, level and uid, head url and head type.
+                    role.array = new List<string> { account.uid, "0", account.nickName ?? string.Empty, account.roleKind ?? string.Empty, "1", "0", "0", "", "", "", "", "", "", "", "", account.gun ?? string.Empty, "", "false", "0", "", "", "" };
+                }
+                else if (map != null && tiles.citys != null)
+                {
+                    map.cityList = new List<CityBean>();
+                    foreach (Account kept in accountsByUid.Values)
+                    {
+                        if (kept.nickName != null && tiles.citys.Contains(kept.x * 1000 + kept.y))
+                        {
+                            map.cityList.Add(new CityBean { uid = kept.uid, x = kept.x, y = kept.y, type = "1", screenName = kept.nickName, level = 1, lastBattleUid = string.Empty, lastBattleScreenName = string.Empty, headPhotoUrl = "null" });
+                        }
+                    }
                 }
             }
-            if (signIn == null)
+        }
+
+        // The account that a sign-in order names, made or changed as the order says; null when
+        // it is refused.
+        Account SignIn(object order)
+        {
+            CreateUidSendBean create = order as CreateUidSendBean;
+            CreateRoleSendBean role = order as CreateRoleSendBean;
+            LoginSendBean login = order as LoginSendBean;
+            Login2SendBean login2 = order as Login2SendBean;
+            Account account;
+            if (create != null)
             {
-                return;
+                int count = accountsByUid.Count;
+                account = new Account { uid = "u" + (count + 1), password = create.password, sessionID = Guid.NewGuid().ToString("N"), buildings = new List<string>(systemBuildings), x = 1 + count % 5, y = 2 + count / 5 };
+                accounts[create.userName ?? string.Empty] = account;
+                accountsByUid[account.uid] = account;
+                return account;
             }
-            if (account == null)
+            if (role != null && accountsByUid.TryGetValue(role.uid ?? string.Empty, out account) && account.password == role.password)
             {
-                signIn.success = "N";
-                signIn.msg = "帐号或密码错误";
-                return;
+                account.roleKind = role.roleKind;
+                account.nickName = role.nickName;
+                account.gun = firstGun;
+                return account;
             }
-            signIn.uid = account.uid;
-            signIn.sessionID = account.sessionID;
-            signIn.nickName = account.nickName ?? string.Empty;
-            signIn.roleKind = account.roleKind ?? string.Empty;
-            signIn.level = 1;
-            signIn.gun = account.gun ?? string.Empty;
+            if (login != null && accounts.TryGetValue(login.userName ?? string.Empty, out account) && account.password == login.password)
+            {
+                account.sessionID = Guid.NewGuid().ToString("N");
+                return account;
+            }
+            if (login2 != null && accountsByUid.TryGetValue(login2.uid ?? string.Empty, out account) && account.sessionID == login2.sessionID)
+            {
+                return account;
+            }
+            return null;
         }
 
     }
