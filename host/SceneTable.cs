@@ -35,7 +35,8 @@ public static class SceneTable
     }
 
     // Starts the named scene; a later one starts behind the first scene's kept objects, which
-    // run a frame (their Awake and Start) before it loads. The city's start (City) keeps its own.
+    // run a frame (their Awake and Start) before it loads. The city (City) makes its own kept
+    // objects instead; its GlobalData is made before its Camera, so that Main.init runs first.
     public static void Start(string scene)
     {
         if (scene == Names[0] || scene == "City")
