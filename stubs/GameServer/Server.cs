@@ -1,4 +1,4 @@
-// Stands in for the game server: listens on 127.0.0.1 and answers each order with the reply that ClientRecv names for its cmd; keeps the uploaded scores for the rank query.
+// Stands in for the game server: listens on 127.0.0.1 and answers each order with the reply that ClientRecv names for its cmd; keeps the uploaded scores for the rank query and the accounts for the sign-in.
 // Built by GameServer.csproj; stubs/Stubs.csproj leaves this folder out.
 using System;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ namespace GameServer
     // decoded; when ClientRecv has a row for the same cmd, the reply bean of that row is sent back under its id,
     // with cmd set, success "Y" (true where success is a bool), every field that the order carries under the same
     // name and type copied over, and other text fields empty. Orders without a ClientRecv row get no reply.
-    // Scores are the one thing kept: see Rank.
+    // Scores and accounts are kept: see Rank and Accounts.
     public class Server : IDisposable
     {
         class OrderRow
@@ -27,6 +27,19 @@ namespace GameServer
             public string bean;
         }
 
+        class Account
+        {
+            public string uid;
+            public string password;
+            public string sessionID;
+            public string nickName;
+            public string roleKind;
+            public string gun;
+            public List<string> buildings;
+            public int x;
+            public int y;
+        }
+
         readonly Dictionary<int, OrderRow> sendById = new Dictionary<int, OrderRow>();
         readonly Dictionary<string, OrderRow> recvByName = new Dictionary<string, OrderRow>();
         readonly Assembly beans = typeof(Sockets).Assembly;
@@ -34,6 +47,10 @@ namespace GameServer
         readonly List<string> received = new List<string>();
         readonly List<object> orders = new List<object>();
         readonly Dictionary<string, int> scores = new Dictionary<string, int>();
+        readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+        readonly Dictionary<string, Account> accountsByUid = new Dictionary<string, Account>();
+        readonly List<string> systemBuildings = new List<string>();
+        readonly string firstGun;
         readonly object sync = new object();
         readonly int requestedPort;
         TcpListener listener;
@@ -48,6 +65,23 @@ namespace GameServer
             string folder = Path.Combine(resourcesFolder ?? Path.Combine(AppContext.BaseDirectory, "Resources"), "config", "socket");
             ReadRows(Path.Combine(folder, "ClientSend.xml"), row => sendById[row.id] = row);
             ReadRows(Path.Combine(folder, "ClientRecv.xml"), row => recvByName[row.name] = row);
+            // The goods table: a new account's city holds its system buildings (XiTong), in a row
+            // across the ground, and a new role carries its first gun (WuQi).
+            XmlDocument goods = new XmlDocument();
+            goods.XmlResolver = null;
+            goods.Load(Path.Combine(folder, "..", "table", "shopGoodsList.xml"));
+            foreach (XmlElement row in goods.DocumentElement.GetElementsByTagName("row"))
+            {
+                string kind = row.GetAttribute("goodsKind");
+                if (kind == "XiTong")
+                {
+                    systemBuildings.Add("M" + (systemBuildings.Count + 1) + "#" + row.GetAttribute("goodsID") + "#1#" + (38 + systemBuildings.Count * 8) + "#85#0#1#");
+                }
+                else if (kind == "WuQi" && firstGun == null)
+                {
+                    firstGun = row.GetAttribute("goodsID");
+                }
+            }
         }
 
         public int Port { get; private set; }
@@ -291,6 +325,7 @@ namespace GameServer
                 }
             }
             Rank(order, reply);
+            Accounts(order, reply);
             byte[] bytes = ProtoBufUtil.toBytes(reply);
             return Sockets.pack(recvRow.id, bytes);
         }
@@ -343,6 +378,113 @@ namespace GameServer
                     ranking.rank = i + 1;
                 }
             }
+        }
+
+        // The accounts: createUid makes one (a uid, a session, its city with the system buildings
+        // and a tile of the world map); createRole gives it its role kind, nick name and first
+        // gun; login (user name and password) and login2 (uid and session) answer with the
+        // account, login with a fresh session. A wrong password, an unknown account or an old
+        // session is refused ("N" with a message). An account's city answers building_list and
+        // attack_city, its role req_role_info, and the roles on the asked tiles request_city_list.
+        void Accounts(object order, object reply)
+        {
+            lock (sync)
+            {
+                LoginRecvBean signIn = reply as LoginRecvBean;
+                if (signIn != null)
+                {
+                    Account signedIn = SignIn(order);
+                    signIn.success = signedIn == null ? "N" : "Y";
+                    signIn.msg = signedIn == null ? "帐号或密码错误" : string.Empty;
+                    if (signedIn != null)
+                    {
+                        signIn.uid = signedIn.uid;
+                        signIn.sessionID = signedIn.sessionID;
+                        signIn.nickName = signedIn.nickName ?? string.Empty;
+                        signIn.roleKind = signedIn.roleKind ?? string.Empty;
+                        signIn.level = 1;
+                        signIn.gun = signedIn.gun ?? string.Empty;
+                    }
+                    return;
+                }
+                BuildingListSendBean cityOf = order as BuildingListSendBean;
+                BuildingListRecvBean city = reply as BuildingListRecvBean;
+                AttackCitySendBean attack = order as AttackCitySendBean;
+                AttackCityRecvBean attacked = reply as AttackCityRecvBean;
+                RequestRoleInfoSendBean roleOf = order as RequestRoleInfoSendBean;
+                RequestRoleInfoRecvBean role = reply as RequestRoleInfoRecvBean;
+                RequestCityListSendBean tiles = order as RequestCityListSendBean;
+                RequestCityListRecvBean map = reply as RequestCityListRecvBean;
+                Account account;
+                if (city != null && accountsByUid.TryGetValue(cityOf.uid ?? string.Empty, out account))
+                {
+                    city.screenName = account.nickName ?? string.Empty;
+                    city.roleKind = account.roleKind ?? string.Empty;
+                    city.level = 1;
+                    city.sceneList = account.buildings;
+                }
+                else if (attacked != null && accountsByUid.TryGetValue(attack.attackedUid ?? string.Empty, out account))
+                {
+                    attacked.uid = account.uid;
+                    attacked.screenName = account.nickName ?? string.Empty;
+                    attacked.roleKind = account.roleKind ?? string.Empty;
+                    attacked.level = 1;
+                    attacked.sceneList = account.buildings;
+                }
+                else if (role != null && accountsByUid.TryGetValue(roleOf.uid ?? string.Empty, out account))
+                {
+                    // uid, gold, nick name, role kind, level, vip, reward, the eight clothes, gun,
+                    // the gun fight's name, win, level and uid, head url and head type.
+                    role.array = new List<string> { account.uid, "0", account.nickName ?? string.Empty, account.roleKind ?? string.Empty, "1", "0", "0", "", "", "", "", "", "", "", "", account.gun ?? string.Empty, "", "false", "0", "", "", "" };
+                }
+                else if (map != null && tiles.citys != null)
+                {
+                    map.cityList = new List<CityBean>();
+                    foreach (Account kept in accountsByUid.Values)
+                    {
+                        if (kept.nickName != null && tiles.citys.Contains(kept.x * 1000 + kept.y))
+                        {
+                            map.cityList.Add(new CityBean { uid = kept.uid, x = kept.x, y = kept.y, type = "1", screenName = kept.nickName, level = 1, lastBattleUid = string.Empty, lastBattleScreenName = string.Empty, headPhotoUrl = "null" });
+                        }
+                    }
+                }
+            }
+        }
+
+        // The account that a sign-in order names, made or changed as the order says; null when
+        // it is refused.
+        Account SignIn(object order)
+        {
+            CreateUidSendBean create = order as CreateUidSendBean;
+            CreateRoleSendBean role = order as CreateRoleSendBean;
+            LoginSendBean login = order as LoginSendBean;
+            Login2SendBean login2 = order as Login2SendBean;
+            Account account;
+            if (create != null)
+            {
+                int count = accountsByUid.Count;
+                account = new Account { uid = "u" + (count + 1), password = create.password, sessionID = Guid.NewGuid().ToString("N"), buildings = new List<string>(systemBuildings), x = 1 + count % 5, y = 2 + count / 5 };
+                accounts[create.userName ?? string.Empty] = account;
+                accountsByUid[account.uid] = account;
+                return account;
+            }
+            if (role != null && accountsByUid.TryGetValue(role.uid ?? string.Empty, out account) && account.password == role.password)
+            {
+                account.roleKind = role.roleKind;
+                account.nickName = role.nickName;
+                account.gun = firstGun;
+                return account;
+            }
+            if (login != null && accounts.TryGetValue(login.userName ?? string.Empty, out account) && account.password == login.password)
+            {
+                account.sessionID = Guid.NewGuid().ToString("N");
+                return account;
+            }
+            if (login2 != null && accountsByUid.TryGetValue(login2.uid ?? string.Empty, out account) && account.sessionID == login2.sessionID)
+            {
+                return account;
+            }
+            return null;
         }
 
     }
