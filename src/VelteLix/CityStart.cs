@@ -5,7 +5,7 @@ namespace VelteLix
 	// The city's start, on the UI camera: the windows take this camera (GameData.ngui2DCamera);
 	// it, the windows' Anchor, the floating texts' Anchor3D and the camera target stay across the
 	// city's scene loads; the main camera's holder (GlobalData, whose MainTick has run Main.init)
-	// follows the camera target; and the sign-in window opens. A scene that loads with the city's
+	// follows the camera target; the head labels take Anchor3D; and the sign-in window opens. A scene that loads with the city's
 	// ground (Floor) gives the range that the city's grids cover.
 	public class CityStart : MonoBehaviour
 	{
@@ -18,6 +18,7 @@ namespace VelteLix
 				DontDestroyOnLoad(kept);
 			}
 			GameObject.Find("GlobalData").GetComponent<FollowTarget>().target = cameraTarget.transform;
+			HeadLabelManager.instance.ui3DAnchorGO = GameData.ui3DAnchorGO;
 			LoginModule.instance.show();
 		}
 

@@ -138,6 +138,7 @@ namespace Game.Tests
             GameObject city = null;
             Assert.True(RunUntil(() => (city = GameObject.Find("SW_MapCity1(Clone)")) != null && city.activeInHierarchy));
             Assert.Equal(new Vector3(105f, 0f, 105f), city.transform.position);
+            Assert.Contains("Enemy2", UILabel.VisibleTexts());
 
             Tap(city.transform.position);
             GameObject alert = GameObject.Find("WorldMapAlertView");
