@@ -138,6 +138,12 @@ public class ZombieAIStateController : MonoBehaviour
 		{
 			wonderTimer = 0;
 		}
+		if (state == ZombieState.Birthing)
+		{
+			// Born again out of the pool: the dead state turned these off.
+			collider.enabled = true;
+			motionController.enabled = true;
+		}
 
 		ZombieAIState next;
 		if (states.TryGetValue(state, out next) && !paused)

@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Physics: rays and overlap tests against the colliders the code placed, and the
-// physics step (bodies move by their velocity). Trigger and collision messages reach the scripts only when
-// the code itself, or a test, sends them.
+// physics step (bodies move by their velocity, then OnTriggerEnter goes to both objects of each pair that
+// starts to overlap). Collision messages and the other trigger messages are not sent: no script uses them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -144,6 +144,14 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        // The pairs that overlapped at the last step, so that each is entered once until it parts.
+        static readonly HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        static Physics()
+        {
+            EngineLoop.ResetHandlers += touching.Clear;
+        }
+
         static List<Collider> Colliders(int layerMask)
         {
             List<Collider> found = new List<Collider>();
@@ -183,6 +191,72 @@ namespace UnityEngine
                     }
                 }
             }
+            SendTriggers();
+        }
+
+        // Unity's rule: a pair of colliders on two bodies enters when one of them is a trigger and one
+        // of them moves as a body (a Rigidbody or a CharacterController).
+        static void SendTriggers()
+        {
+            List<Collider> all = Colliders(AllLayers);
+            List<KeyValuePair<Collider, Collider>> entered = new List<KeyValuePair<Collider, Collider>>();
+            HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < all.Count; i++)
+            {
+                Collider a = all[i];
+                Rigidbody bodyA = a.attachedRigidbody;
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Collider b = all[j];
+                    Rigidbody bodyB = b.attachedRigidbody;
+                    if (!(a.isTrigger || b.isTrigger) || (bodyA == null && bodyB == null && !(a is CharacterController) && !(b is CharacterController))
+                        || (bodyA != null && bodyA == bodyB) || !Overlap(a, b))
+                    {
+                        continue;
+                    }
+                    KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
+                    now.Add(pair);
+                    if (!touching.Contains(pair))
+                    {
+                        entered.Add(pair);
+                    }
+                }
+            }
+            touching.Clear();
+            touching.UnionWith(now);
+            foreach (KeyValuePair<Collider, Collider> pair in entered)
+            {
+                if (pair.Key.Live && pair.Value.Live)
+                {
+                    pair.Key.gameObject.SendMessage("OnTriggerEnter", pair.Value, SendMessageOptions.DontRequireReceiver);
+                }
+                if (pair.Key.Live && pair.Value.Live)
+                {
+                    pair.Value.gameObject.SendMessage("OnTriggerEnter", pair.Key, SendMessageOptions.DontRequireReceiver);
+                }
+            }
+        }
+
+        // Two convex shapes overlap when their cores come within the sum of their radii; the nearest
+        // points of the cores are found by projecting from one core onto the other in turn.
+        static bool Overlap(Collider a, Collider b)
+        {
+            if (!a.bounds.Intersects(b.bounds))
+            {
+                return false;
+            }
+            float reach = a.CoreRadius() + b.CoreRadius();
+            Vector3 p = a.CoreBounds().center;
+            for (int n = 0; n < 16; n++)
+            {
+                Vector3 q = b.ClosestOnCore(p);
+                p = a.ClosestOnCore(q);
+                if ((p - q).sqrMagnitude <= reach * reach + 1E-6f)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }

@@ -9,12 +9,26 @@ namespace UnityEngine
         bool sleeping;
         // Set when a force or a velocity came since the last step; a pushed body does not fall asleep.
         bool pushed;
+        bool kinematic;
 
         public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;
         public bool useGravity = true;
-        public bool isKinematic;
+        // A body made kinematic stops: it keeps no velocity for when it moves on its own again.
+        public bool isKinematic
+        {
+            get { return kinematic; }
+            set
+            {
+                kinematic = value;
+                if (value)
+                {
+                    velocityValue = Vector3.zero;
+                    angularVelocityValue = Vector3.zero;
+                }
+            }
+        }
         public RigidbodyConstraints constraints = RigidbodyConstraints.None;
         public float sleepVelocity = 0.14f;
         public float sleepAngularVelocity = 0.14f;

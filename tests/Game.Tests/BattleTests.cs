@@ -122,6 +122,8 @@ namespace Game.Tests
             // After the intro the mode's spawner starts.
             Assert.True(RunUntil(() => battle.waveSpawner != null || battle.endlessSpawner != null || battle.continuousSpawner != null
                 || battle.attackSpawner != null || battle.bossSpawner != null, 900), string.Join("\n", Debug.lines));
+            // The zombies' blows land: a hero with life enough to wait out any level's time.
+            battle.player.GetComponent<CharacterStatus>().SetMaxHP(1000000);
             return battle;
         }
 
@@ -190,27 +192,30 @@ namespace Game.Tests
         public void BulletHitLowersZombieLifeByTheGunsDamage()
         {
             BattleSceneManager battle = StartBattle(101);
+            // A zombie after the player comes within the pistol's reach.
             GameObject zombie = null;
-            Assert.True(RunUntil(() => (zombie = HuntingZombie(battle)) != null));
-            EnemyStatus status = zombie.GetComponent<EnemyStatus>();
-            float life = status.currentHealth;
-            Assert.Equal(status.MaxHP, life);
+            Assert.True(RunUntil(() => (zombie = HuntingZombie(battle)) != null
+                && Vector3.Distance(zombie.transform.position, battle.player.transform.position) < 8));
+            List<EnemyStatus> zombies = battle.spawnManager.aliveZombies.ConvertAll(z => z.GetComponent<EnemyStatus>());
+            Assert.All(zombies, z => Assert.Equal(z.MaxHP, z.currentHealth));
 
-            // The fire button: the player turns to the nearest zombie and the pistol fires.
-            Camera.mainCamera.GetComponent<BattleSceneNGUI>().OnFirePress();
+            // The fire button: the player turns to the nearest zombie and the pistol fires once.
+            BattleSceneNGUI ui = Camera.mainCamera.GetComponent<BattleSceneNGUI>();
+            ui.OnFirePress();
             Bullet bullet = null;
             Assert.True(RunUntil(() => (bullet = FlyingBullet(battle.player)) != null, 60));
+            ui.OnFireRelease();
             CharacterStatus hero = battle.player.GetComponent<CharacterStatus>();
             WeaponData pistol = StaticGameData.GetWeaponData(71);
             float gunDamage = pistol.dmg[0] + hero.Atk * pistol.atkRate[0];
             float dmg = bullet.bulletInfo.dmg;
             Assert.True(Mathf.Approximately(dmg, gunDamage) || Mathf.Approximately(dmg, gunDamage * hero.CritRate), "bullet damage " + dmg);
 
-            // Physics sends no trigger messages: the hit is sent as the bullet's collider would.
+            // The shot reaches the zombie's body.
             int kills = TaskModule.Instance.SceneKills;
-            bullet.SendMessage("OnTriggerEnter", zombie.collider);
-            Assert.True(RunUntil(() => status.currentHealth < life, 30));
-            Assert.Equal(life - dmg, status.currentHealth, 3);
+            EnemyStatus status = null;
+            Assert.True(RunUntil(() => (status = zombies.Find(z => z.currentHealth < z.MaxHP)) != null, 30));
+            Assert.Equal(status.MaxHP - dmg, status.currentHealth, 3);
             // A level-1 zombie has less life than one shot takes: it dies and counts as a kill.
             Assert.False(status.alive);
             Assert.Equal(kills + 1, TaskModule.Instance.SceneKills);
@@ -223,15 +228,21 @@ namespace Game.Tests
             GameObject player = battle.player;
             CharacterStatus hero = player.GetComponent<CharacterStatus>();
 
-            // Gold as a dead zombie or a kill streak drops it: coins of 10 out of the pool.
+            // Gold as a dead zombie or a kill streak drops it: coins of 10 out of the pool, picked up
+            // as the player walks over them.
             int gold = PlayerStoreData.Instance.Gold;
-            CommonFunction.DropGold("gold_1", player.transform.position + new Vector3(2, 0, 0), 30, 10);
+            int collected = hero.CollectedGold;
+            CommonFunction.DropGold("gold_1", player.transform.position + new Vector3(4, 0, 0), 30, 10);
             GameObject[] coins = FindTag.instance.finds("Gold", false);
             Assert.Equal(3, coins.Length);
-            coins[0].SendMessage("OnTriggerEnter", player.collider);
-            Assert.Equal(gold + 10, PlayerStoreData.Instance.Gold);
-            Assert.Equal(10, hero.CollectedGold);
-            Assert.False(coins[0].activeSelf);
+            foreach (GameObject coin in coins)
+            {
+                player.transform.position = new Vector3(coin.transform.position.x, player.transform.position.y, coin.transform.position.z);
+                EngineLoop.Frame();
+                Assert.False(coin.activeSelf);
+            }
+            Assert.Equal(gold + 30, PlayerStoreData.Instance.Gold);
+            Assert.Equal(collected + 30, hero.CollectedGold);
 
             // A zombie's blow, as its attack sends it, then a heal pack as a dead zombie drops it.
             GameObject zombie = null;
@@ -239,10 +250,13 @@ namespace Game.Tests
             player.SendMessage("ApplyDamage", new BuffDmgInfo(150, 0, zombie, DamageType.Other, 0));
             int hurt = hero.CurrentHp;
             Assert.True(hurt < hero.MaxHp - 100);
-            GameObject pack = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Item/DropItem_2102"), player.transform.position + new Vector3(0, 0.2f, 2), Quaternion.identity);
-            pack.SendMessage("OnTriggerEnter", player.collider);
-            Assert.Equal(hurt + pack.GetComponent<HealPackItem>().addHp, hero.CurrentHp);
+            GameObject pack = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Item/DropItem_2102"), player.transform.position + new Vector3(0, 0.2f, 4), Quaternion.identity);
+            int addHp = pack.GetComponent<HealPackItem>().addHp;
             EngineLoop.Frame();
+            Assert.Equal(hurt, hero.CurrentHp);
+            player.transform.position = pack.transform.position - new Vector3(0, 0.2f, 0);
+            EngineLoop.Frame();
+            Assert.Equal(hurt + addHp, hero.CurrentHp);
             Assert.True(pack == null);
         }
 
@@ -284,7 +298,7 @@ namespace Game.Tests
         {
             GameObject zombie = null;
             Assert.True(RunUntil(() => (zombie = HuntingZombie(battle)) != null));
-            battle.player.SendMessage("ApplyDamage", new BuffDmgInfo(10000, 0, zombie, DamageType.Other, 0));
+            battle.player.SendMessage("ApplyDamage", new BuffDmgInfo(1E9f, 0, zombie, DamageType.Other, 0));
         }
 
         // Kills the player with a blow from a zombie, and waits for the death panel.
@@ -343,6 +357,7 @@ namespace Game.Tests
             BattleSceneManager battle = StartBattle(101);
             MapData map = StaticGameData.GetMapData(101);
             int gold = PlayerStoreData.Instance.Gold;
+            int pickedBefore = battle.player.GetComponent<CharacterStatus>().CollectedGold;
             int exp = TotalExp();
             Assert.False(PlayerStoreData.Instance.IsMapAccessable(102));
 
@@ -384,7 +399,7 @@ namespace Game.Tests
             }
             // The win gathered the coins still on the ground.
             Assert.Empty(FindTag.instance.finds("Gold", false));
-            int pickedUp = battle.player.GetComponent<CharacterStatus>().CollectedGold;
+            int pickedUp = battle.player.GetComponent<CharacterStatus>().CollectedGold - pickedBefore;
             Assert.Equal(gold + pickedUp + taskGold + map.GainMoney, PlayerStoreData.Instance.Gold);
             Assert.Equal(exp + killExp + taskExp + map.GainExp, TotalExp());
             Assert.True(PlayerStoreData.Instance.IsMapAccessable(102));
@@ -463,21 +478,32 @@ namespace Game.Tests
             Assert.True(states.IndexOf(ZombieState.Chasing) > 0, string.Join(" ", states));
             Assert.True(Vector3.Distance(zombie.transform.position, player.transform.position) < status.data.AtkRange + 0.5f);
 
-            // The blow: the attack's hit box is on for part of the swing, and what it touches
-            // (sent as its trigger would) takes the zombie's attack.
+            // The blow: the attack's hit box is on for part of the swing, and the player it touches
+            // takes the zombie's attack (the other zombies shot down first, so that it is the only blow).
+            foreach (GameObject other in battle.spawnManager.aliveZombies.ToArray())
+            {
+                if (other != zombie)
+                {
+                    Shoot(other, player, 1000000);
+                }
+            }
             ZombieAttackFX blow = zombie.GetComponentInChildren<ZombieAttackFX>();
             Assert.True(Play(() => blow.enabled, 90));
             int hp = hero.CurrentHp;
-            blow.SendMessage("OnTriggerEnter", player.collider);
+            EngineLoop.Frame();
             Assert.Equal(hp - (int)Mathf.Ceil(status.AtkDmg * (100 - hero.Def) * 0.01f), hero.CurrentHp);
 
-            // At zero life it dies, sinks and goes back to the pool.
+            // At zero life it dies and sinks; back in the pool, the next wave's spawn takes it at once
+            // and it is born again with its body hittable, still where it was born.
             Shoot(zombie, player, status.currentHealth);
             Assert.Equal(0f, status.currentHealth);
             Assert.True(ai.CurrentState == ZombieState.Dying || ai.CurrentState == ZombieState.DieBlasting);
-            Assert.True(Play(() => ai.CurrentState == ZombieState.UnderGround, 300));
-            Assert.Contains(zombie, battle.spawnManager.deadZombies);
-            Assert.False(zombie.activeSelf);
+            Assert.False(zombie.collider.enabled);
+            Assert.True(Play(() => ai.CurrentState == ZombieState.Birthing, 300));
+            Assert.True(zombie.activeSelf && zombie.collider.enabled && ai.motionController.enabled);
+            Vector3 born = zombie.transform.position;
+            EngineLoop.Frame();
+            Assert.Equal(born, zombie.transform.position);
         }
 
         [Fact]
@@ -565,12 +591,11 @@ namespace Game.Tests
             Assert.True(escape.enabled);
             GameObject way = GameObject.Find("WayPoint1");
             GameObject exit = GameObject.Find("Destination");
-            // The player walks to the waypoint and then to the way out; their triggers are sent as
-            // the player's collider would meet them.
+            // The player walks to the waypoint and then to the way out.
             foreach (GameObject target in new GameObject[] { way, exit })
             {
                 battle.player.transform.position = target.transform.position;
-                target.SendMessage("OnTriggerEnter", battle.player.collider);
+                EngineLoop.Frame();
             }
             Assert.True(Play(Finished, Frames(10)));
             AssertWon(103);
@@ -624,14 +649,13 @@ namespace Game.Tests
                 CollectPointTrigger point = area.CurrentCollectPoint;
                 Assert.True(point.Activate);
                 player.transform.position = point.transform.position;
-                point.SendMessage("OnTriggerEnter", player.collider);
+                EngineLoop.Frame();
                 Assert.True(hero.MSpeed < speed);
                 Assert.Equal(i, area.CurrentCollectNum);
                 player.transform.position = area.transform.position;
-                area.SendMessage("OnTriggerEnter", player.collider);
+                EngineLoop.Frame();
                 Assert.Equal(speed, hero.MSpeed, 3);
                 Assert.Equal(i + 1, area.CurrentCollectNum);
-                EngineLoop.Frame();
             }
             Assert.True(Play(Finished, Frames(10)));
             AssertWon(105);
@@ -734,17 +758,15 @@ namespace Game.Tests
             BattleSceneManager battle = StartBattle(202);
             GatherAreaTrigger area = battle.GetComponent<GatherModeController>().gatherArea;
             GameObject player = battle.player;
-            // The player goes to each lit point in turn; its trigger is sent as the player's
-            // collider would meet it.
+            // The player goes to each lit point in turn.
             for (int i = 0; i < area.TotalNeedCollectNum; i++)
             {
                 Assert.False(Finished());
                 GatherPointTrigger point = area.CurrentCollectPoint;
                 Assert.True(point.Activate);
                 player.transform.position = point.transform.position;
-                point.SendMessage("OnTriggerEnter", player.collider);
-                Assert.Equal(i + 1, area.CurrentCollectNum);
                 EngineLoop.Frame();
+                Assert.Equal(i + 1, area.CurrentCollectNum);
             }
             Assert.True(Play(Finished, Frames(10)));
             AssertWon(202);
@@ -786,7 +808,7 @@ namespace Game.Tests
             int level = battle.spawnManager.zombieLevel;
             // Every zombie is shot down as it comes; after the last wave the first comes again, one
             // level up.
-            Assert.True(Play(delegate
+            Func<bool> shootAll = delegate
             {
                 GameObject zombie = HuntingZombie(battle);
                 if (zombie != null)
@@ -794,11 +816,12 @@ namespace Game.Tests
                     Shoot(zombie, battle.player, 1000000);
                 }
                 return waves.playedWaveCount > waveCount;
-            }, Frames(600)));
+            };
+            Assert.True(Play(shootAll, Frames(600)));
             Assert.Equal(level + 1, battle.spawnManager.zombieLevel);
 
             // No time-out: past the maximum time of the other maps it still goes on.
-            EngineLoop.Run(Frames(VelteLix.GameConstants.GameMaxTime + 10));
+            Play(() => shootAll() && false, Frames(VelteLix.GameConstants.GameMaxTime + 10));
             Assert.False(Finished());
 
             // Death ends it with the balance of the points scored.
