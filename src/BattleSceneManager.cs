@@ -860,7 +860,7 @@ public class BattleSceneManager : MonoBehaviour
 		
 		MapData mapdata = StaticGameData.GetMapData(playerData.currentMapID);
 		
-		Camera.main.GetComponent<OverlayPanelGUI>().OnNofityBalance((int)playTimeLength, bestTime, TaskModule.Instance.SceneKills, 0, mapdata);
+		Camera.main.GetComponent<OverlayPanelGUI>().OnNofityBalance((int)playTimeLength, bestTime, TaskModule.Instance.SceneKills, 0, mapdata, false);
 		
 		PlayerStoreData.Instance.SaveData();
 		GamePool.instance.clearPool();

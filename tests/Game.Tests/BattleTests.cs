@@ -515,6 +515,12 @@ namespace Game.Tests
             Assert.False(overlay.enabled);
             Assert.True(Play(() => overlay.enabled && overlay.CurrentPanel == PanelType.Balance, 300));
             Assert.False(playerInfo.lastMissionSuccess);
+            // The balance tells of the failure, without the map's reward.
+            EngineLoop.Frame();
+            TextScript balance = StaticGameScripts.GetSceneScript("Balance");
+            Assert.Contains(balance.GetScript("Failed"), GUI.drawn);
+            Assert.DoesNotContain(balance.GetScript("Complete"), GUI.drawn);
+            Assert.DoesNotContain(StaticGameData.GetMapData(101).GainMoney.ToString(), GUI.drawn);
             Assert.Equal(0, PlayerStoreData.Instance.maxFinishedMapID);
             Assert.False(PlayerStoreData.Instance.IsMapAccessable(102));
             Assert.Equal(0f, Time.timeScale);
