@@ -666,12 +666,13 @@ namespace Game.Tests
             Assert.True(Play(Finished, Frames(10)));
             AssertWon(105);
 
+            // The second chapter's collect map.
             NewPlayer();
-            StartBattle(105);
+            Assert.True(StartBattle(203).GetComponent<CollectModeController>().enabled);
             EngineLoop.Run(Frames(VelteLix.GameConstants.GameMaxTime - 1));
             Assert.False(Finished());
             Assert.True(Play(Finished, Frames(8)));
-            AssertLost(105);
+            AssertLost(203);
         }
 
         [Fact]
