@@ -157,6 +157,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShotgunBoughtWithDiamondsBelowItsLevelIsEquippedOnItsOwnModel()
+        {
+            PlayerStoreData data = PlayerStoreData.Instance;
+            int diamonds = data.Diamond;
+            OpenShop();
+
+            // The shotgun (gun 11) asks for level 5; its diamond price buys it at level 1.
+            WeaponData shotgun = StaticGameData.GetWeaponData(11);
+            Click("       " + shotgun.ignoreLvPrice);
+
+            Assert.Equal(diamonds - shotgun.ignoreLvPrice, data.Diamond);
+            Assert.Equal(11, data.SelectedChar.outfit.currentGunID);
+            // Another kind of gun: the hero is rebuilt holding it.
+            GameObject hero = GameObject.Find(data.SelectedChar.charName + "-shotgun");
+            Assert.NotNull(hero.GetComponent<ShotGun>());
+            Assert.Equal("shotgun_1", hero.GetComponent<Weapon>().gunName);
+            EngineLoop.Run(2);
+            Assert.False(Logged("Exception"), string.Join("\n", Debug.lines));
+        }
+
+        [Fact]
         public void ItemBoughtWithDiamondsTakesThemAndFillsAnEmptySlot()
         {
             PlayerStoreData data = PlayerStoreData.Instance;
