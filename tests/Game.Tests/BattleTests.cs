@@ -265,14 +265,21 @@ namespace Game.Tests
         {
             PlayerStoreData.Instance.BuyItem(PlayerItemSkill.RagePotionID, 1);
             PlayerStoreData.Instance.itemPackage[0] = PlayerItemSkill.RagePotionID;
+            // The lure, sold for diamonds, none in stock.
+            PlayerStoreData.Instance.itemPackage[1] = 2006;
             BattleSceneManager battle = StartBattle(101);
             Weapon weapon = battle.player.GetComponent<Weapon>();
             ItemButton button = null;
+            ItemButton lure = null;
             foreach (ItemButton b in Camera.mainCamera.GetComponent<BattleSceneNGUI>().mainPanel.GetComponentsInChildren<ItemButton>())
             {
                 if (b.itemSkillID == PlayerItemSkill.RagePotionID)
                 {
                     button = b;
+                }
+                if (b.itemSkillID == 2006)
+                {
+                    lure = b;
                 }
             }
             Assert.Equal(1, button.Number);
@@ -291,6 +298,18 @@ namespace Game.Tests
             Assert.True(RunUntil(() => !skill.Active, (int)(2 / EngineLoop.TimeStep)));
             Assert.Equal(0, weapon.buffAttribute.dmgPerBulletPer, 3);
             Assert.True(skill.Avaliable);
+
+            // An item out of stock with too few diamonds to buy it: the not-enough panel stops the
+            // battle, and closing it goes on with it.
+            PlayerStoreData.Instance.Diamond = 0;
+            Assert.True(UICamera.Click(lure.gameObject));
+            GameObject panel = GameObject.Find("NotEnoughTokenPanel(Clone)");
+            Assert.Equal(StaticGameScripts.GetSceneScript("Shop").GetScript("NoDiamond"), panel.GetComponent<NotEnoughTokenPanel>().NotTokenStr.text);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(UICamera.Click(GameObjectUtil.findChild(panel, "btnClose")));
+            EngineLoop.Frame();
+            Assert.True(panel == null);
+            Assert.Equal(1f, Time.timeScale);
         }
 
         // A zombie's blow that kills the player.
