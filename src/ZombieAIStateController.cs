@@ -140,9 +140,13 @@ public class ZombieAIStateController : MonoBehaviour
 		}
 		if (state == ZombieState.Birthing)
 		{
-			// Born again out of the pool: the dead state turned these off.
+			// Born again out of the pool: the dead states turned these off, and a blast hid the body.
 			collider.enabled = true;
 			motionController.enabled = true;
+			foreach (SkinnedMeshRenderer body in GetComponentsInChildren<SkinnedMeshRenderer>())
+			{
+				body.enabled = true;
+			}
 		}
 
 		ZombieAIState next;

@@ -519,7 +519,7 @@ namespace Game.Tests
             Assert.True(ai.CurrentState == ZombieState.Dying || ai.CurrentState == ZombieState.DieBlasting);
             Assert.False(zombie.collider.enabled);
             Assert.True(Play(() => ai.CurrentState == ZombieState.Birthing, 300));
-            Assert.True(zombie.activeSelf && zombie.collider.enabled && ai.motionController.enabled);
+            Assert.True(zombie.activeSelf && zombie.collider.enabled && ai.motionController.enabled && zombie.GetComponentInChildren<SkinnedMeshRenderer>().enabled);
             Vector3 born = zombie.transform.position;
             EngineLoop.Frame();
             Assert.Equal(born, zombie.transform.position);
