@@ -199,18 +199,18 @@ namespace UnityEngine
         static void SendTriggers()
         {
             List<Collider> all = Colliders(AllLayers);
+            Rigidbody[] bodies = all.ConvertAll(c => c.attachedRigidbody).ToArray();
+            Bounds[] boxes = all.ConvertAll(c => c.bounds).ToArray();
             List<KeyValuePair<Collider, Collider>> entered = new List<KeyValuePair<Collider, Collider>>();
             HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
             for (int i = 0; i < all.Count; i++)
             {
                 Collider a = all[i];
-                Rigidbody bodyA = a.attachedRigidbody;
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider b = all[j];
-                    Rigidbody bodyB = b.attachedRigidbody;
-                    if (!(a.isTrigger || b.isTrigger) || (bodyA == null && bodyB == null && !(a is CharacterController) && !(b is CharacterController))
-                        || (bodyA != null && bodyA == bodyB) || !Overlap(a, b))
+                    if (!(a.isTrigger || b.isTrigger) || (bodies[i] == null && bodies[j] == null && !(a is CharacterController) && !(b is CharacterController))
+                        || (bodies[i] != null && bodies[i] == bodies[j]) || !boxes[i].Intersects(boxes[j]) || !Overlap(a, b))
                     {
                         continue;
                     }
@@ -241,10 +241,6 @@ namespace UnityEngine
         // points of the cores are found by projecting from one core onto the other in turn.
         static bool Overlap(Collider a, Collider b)
         {
-            if (!a.bounds.Intersects(b.bounds))
-            {
-                return false;
-            }
             float reach = a.CoreRadius() + b.CoreRadius();
             Vector3 p = a.CoreBounds().center;
             for (int n = 0; n < 16; n++)

@@ -834,7 +834,7 @@ namespace Game.Tests
             int level = battle.spawnManager.zombieLevel;
             // Every zombie is shot down as it comes; after the last wave the first comes again, one
             // level up.
-            Func<bool> shootAll = delegate
+            Assert.True(Play(delegate
             {
                 GameObject zombie = HuntingZombie(battle);
                 if (zombie != null)
@@ -842,12 +842,13 @@ namespace Game.Tests
                     Shoot(zombie, battle.player, 1000000);
                 }
                 return waves.playedWaveCount > waveCount;
-            };
-            Assert.True(Play(shootAll, Frames(600)));
+            }, Frames(600)));
             Assert.Equal(level + 1, battle.spawnManager.zombieLevel);
 
-            // No time-out: past the maximum time of the other maps it still goes on.
-            Play(() => shootAll() && false, Frames(VelteLix.GameConstants.GameMaxTime + 10));
+            // No time-out: past the maximum time of the other maps it still goes on (the hero,
+            // levelled up by the kills, given life enough again).
+            battle.player.GetComponent<CharacterStatus>().SetMaxHP(1000000);
+            EngineLoop.Run(Frames(VelteLix.GameConstants.GameMaxTime + 10));
             Assert.False(Finished());
 
             // Death ends it with the balance of the points scored.
