@@ -138,6 +138,16 @@ public class ZombieAIStateController : MonoBehaviour
 		{
 			wonderTimer = 0;
 		}
+		if (state == ZombieState.Birthing)
+		{
+			// Born again out of the pool: the dead states turned these off, and a blast hid the body.
+			collider.enabled = true;
+			motionController.enabled = true;
+			foreach (SkinnedMeshRenderer body in GetComponentsInChildren<SkinnedMeshRenderer>())
+			{
+				body.enabled = true;
+			}
+		}
 
 		ZombieAIState next;
 		if (states.TryGetValue(state, out next) && !paused)
