@@ -5,8 +5,8 @@ namespace VelteLix
 	// The city's start, on the UI camera: the windows take this camera (GameData.ngui2DCamera);
 	// it, the windows' Anchor, the floating texts' Anchor3D and the camera target stay across the
 	// city's scene loads; the main camera's holder (GlobalData, whose MainTick has run Main.init)
-	// follows the camera target; the head labels take Anchor3D; and the sign-in window opens. A scene that loads with the city's
-	// ground (Floor) gives the range that the city's grids cover.
+	// follows the camera target; the head labels take Anchor3D; and the sign-in window opens.
+	// A scene that loads with the city's ground (Floor) gives the range that the city's grids cover.
 	public class CityStart : MonoBehaviour
 	{
 		void Start()
