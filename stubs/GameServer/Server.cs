@@ -18,7 +18,7 @@ namespace GameServer
     // with cmd set, success "Y" (true where success is a bool), every field that the order carries under the same
     // name and type copied over, and other text fields empty. Orders without a ClientRecv row get no reply.
     // Scores and accounts are kept: see Rank and Accounts.
-    public class Server : IDisposable
+    public partial class Server : IDisposable
     {
         class OrderRow
         {
@@ -27,7 +27,7 @@ namespace GameServer
             public string bean;
         }
 
-        class Account
+        partial class Account
         {
             public string uid;
             public string password;
@@ -326,6 +326,8 @@ namespace GameServer
             }
             Rank(order, reply);
             Accounts(order, reply);
+            Owned(order, reply);
+            Social(order, reply);
             byte[] bytes = ProtoBufUtil.toBytes(reply);
             return Sockets.pack(recvRow.id, bytes);
         }
@@ -450,6 +452,11 @@ namespace GameServer
                 }
             }
         }
+
+        // What an account owns and spends (Owned.cs), and what passes between accounts (Social.cs).
+        partial void Owned(object order, object reply);
+
+        partial void Social(object order, object reply);
 
         // The account that a sign-in order names, made or changed as the order says; null when
         // it is refused.
