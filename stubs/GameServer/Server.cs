@@ -20,6 +20,10 @@ namespace GameServer
     // Scores and accounts are kept: see Rank and Accounts.
     public partial class Server : IDisposable
     {
+        // A new account's purse.
+        public const int StartGold = 1000;
+        public const int StartDiamonds = 100;
+
         class OrderRow
         {
             public int id;
@@ -38,6 +42,8 @@ namespace GameServer
             public List<string> buildings;
             public int x;
             public int y;
+            public int gold = StartGold;
+            public int diamonds = StartDiamonds;
         }
 
         readonly Dictionary<int, OrderRow> sendById = new Dictionary<int, OrderRow>();
