@@ -333,6 +333,7 @@ namespace GameServer
             Rank(order, reply);
             Accounts(order, reply);
             Owned(order, reply);
+            Arms(order, reply);
             Social(order, reply);
             byte[] bytes = ProtoBufUtil.toBytes(reply);
             return Sockets.pack(recvRow.id, bytes);
@@ -459,8 +460,11 @@ namespace GameServer
             }
         }
 
-        // What an account owns and spends (Owned.cs), and what passes between accounts (Social.cs).
+        // What an account owns and spends (Owned.cs), its towers, guns, skills and training (Arms.cs), and
+        // what passes between accounts (Social.cs).
         partial void Owned(object order, object reply);
+
+        partial void Arms(object order, object reply);
 
         partial void Social(object order, object reply);
 
