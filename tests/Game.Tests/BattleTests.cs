@@ -640,16 +640,41 @@ namespace Game.Tests
             BattleSceneManager battle = StartBattle(104);
             DefendModeController defend = battle.GetComponent<DefendModeController>();
             Assert.True(defend.enabled);
-            Assert.True(Play(Finished, Frames(defend.defendTime + 8)));
+            // The player shoots down each zombie that reaches the turret.
+            Assert.True(Play(delegate
+            {
+                foreach (GameObject zombie in battle.spawnManager.aliveZombies.FindAll(z => z.GetComponent<ZombieAIStateController>().CurrentState == ZombieState.Attacking))
+                {
+                    Shoot(zombie, battle.player, 1000000);
+                }
+                return Finished();
+            }, Frames(defend.defendTime + 8)));
             AssertWon(104);
 
             NewPlayer();
             battle = StartBattle(104);
             DefendTurret turret = GameObject.Find("DefendTurret").GetComponent<DefendTurret>();
-            // The zombies' blows, as their attacks send them, until the turret breaks.
+            // With the player far off, the zombies go for the turret and stop with its base in their
+            // reach (more than 2 from its centre); there a blow's box touches the turret's through the
+            // physics step (the other zombies shot down first, so that it is the only blow).
+            battle.player.transform.position = new Vector3(40, 0, 0);
             GameObject zombie = null;
-            Assert.True(Play(() => (zombie = HuntingZombie(battle)) != null));
+            Assert.True(Play(() => (zombie = battle.spawnManager.aliveZombies.Find(z => z.GetComponent<ZombieAIStateController>().CurrentState == ZombieState.Attacking
+                && Vector3.Distance(z.transform.position, turret.transform.position) > 2)) != null, 900));
+            foreach (GameObject other in battle.spawnManager.aliveZombies.ToArray())
+            {
+                if (other != zombie)
+                {
+                    Shoot(other, battle.player, 1000000);
+                }
+            }
+            ZombieAttackFX blow = zombie.GetComponentInChildren<ZombieAttackFX>();
             int atk = zombie.GetComponent<EnemyStatus>().AtkDmg;
+            Assert.True(Play(() => blow.enabled, 90));
+            float life = turret.Life;
+            EngineLoop.Frame();
+            Assert.Equal(life - atk, turret.Life);
+            // The zombies' blows, as their attacks send them, until the turret breaks.
             while (turret.Life > 0)
             {
                 turret.SendMessage("ApplyDamage", new BuffDmgInfo(atk, 0, zombie, DamageType.Other, 0));
