@@ -55,11 +55,9 @@ public class DailyTaskItemCenter : MonoBehaviour
         MgreenLine.enabled=isDone;
     }
 
-    /// <summary>
-    /// str1 is ignored; the title label is never set here.
-    /// </summary>
     public void SettingShowWord(string str1,string str2)
     {
+        Title.text=str1;
         Context1.lineWidth=280;
         Context1.multiLine=true;
         Context1.text=str2;

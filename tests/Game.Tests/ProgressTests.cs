@@ -179,6 +179,21 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void EachDailyTaskRowShowsTheTasksTitleAndDescription()
+        {
+            SceneTable.Start("SelectHero");
+            Click("btnDailyTask");
+            DailyTaskItemCenter[] rows = Panel<DailyTaskPanelCenter>().GetComponentsInChildren<DailyTaskItemCenter>();
+            Assert.Equal(PlayerStoreData.Instance.dailyTaskData.dailyTaskData.Count, rows.Length);
+            foreach (DailyTaskItemCenter row in rows)
+            {
+                DailyTask task = StaticGameData.GetDailyTask(row.data.AchieveId);
+                Assert.Equal(task.Name, row.Title.text);
+                Assert.Equal(task.Des, row.Context1.text);
+            }
+        }
+
         // A button of the open panel that holds T, by its path under the panel.
         private static void ClickIn<T>(string path) where T : Component
         {
