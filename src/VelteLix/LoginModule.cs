@@ -142,6 +142,8 @@ namespace VelteLix
 			{
 				GameData.mainRole.gun = bean.gun;
 			}
+			GameData.mainRole.goldMoney = bean.goldMoney;
+			GameData.mainRole.diamondMoney = bean.diamondMoney;
 			hide();
 			GameData.socket.startKeepActive();
 			if(!CityModule.instance.isShow)

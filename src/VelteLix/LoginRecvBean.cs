@@ -3,7 +3,7 @@ using ProtoBuf;
 namespace VelteLix
 {
     // The reply to login, login2, createUid and createRole: the account's uid and session, and
-    // its role (kind, nick name, level and gun) once it has one.
+    // its role (kind, nick name, level and gun) once it has one, and its purse.
     [ProtoContract]
     public class LoginRecvBean : OrderBeanInterface
     {
@@ -25,5 +25,9 @@ namespace VelteLix
         public int level;
         [ProtoMember(9)]
         public string gun;
+        [ProtoMember(10)]
+        public int goldMoney;
+        [ProtoMember(11)]
+        public int diamondMoney;
     }
 }
