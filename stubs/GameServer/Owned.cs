@@ -101,6 +101,9 @@ namespace GameServer
                         city.sceneList.Add(string.Join("#", cells));
                     }
                     city.shiBingList = new List<ShiBingBean>(account.soldiers);
+                    // The client lays out its city's grid (where buildings go) only from a road list that has a
+                    // cell (CityTouchRoadManager.setServerRoadList): the city's one road cell, at the grid's corner.
+                    city.roadList = new List<string> { "0#0" };
                 }
                 else if (soldierOrder != null && soldierReply != null)
                 {

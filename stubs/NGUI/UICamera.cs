@@ -34,9 +34,17 @@ public class UICamera : MonoBehaviour
 
     // Stand-in only: clicks the active object of that name that can take a click; of several,
     // the one nearest the camera (lowest world z, as NGUI layers put upper windows nearer), and
-    // of those the latest made. False when there is none.
+    // of those the latest made; NAME#N (when no object is named so) the Nth made of that name,
+    // as the IMGUI's buttons of the same text are told apart. False when there is none.
     public static bool Click(string name)
     {
+        int hash = name.LastIndexOf('#');
+        int nth;
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) && Candidates(name).Count == 0)
+        {
+            List<GameObject> named = Candidates(name.Substring(0, hash));
+            return nth >= 1 && nth <= named.Count && Click(named[nth - 1]);
+        }
         GameObject best = null;
         foreach (GameObject go in Candidates(name))
         {
