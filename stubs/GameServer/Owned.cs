@@ -29,7 +29,8 @@ namespace GameServer
         // connection, and each reply with goldMoney/diamondMoney fields carries its purse. buy takes the goods
         // table's price; up_scene_status keeps the buildings added (their price taken), moved, levelled up (price
         // times 1 + the level's priceAdd) and removed; building_list gives each house the tax due since it last
-        // paid (moneyPerMin times 1 + priceAdd, a minute), which gc_tax puts in the purse; update_shibing_status
+        // paid (moneyPerMin times 1 + priceAdd, a minute) and the city's road cell, and gc_tax puts the tax in the
+        // purse (ClientRecv answers these two orders with a serverReponse); update_shibing_status
         // hires a soldier for its price (employ), adds the hired one (add) and levels one up for the price of the
         // soldier level it reaches (levelup). An order past the purse is refused ("N" and a message).
         partial void Owned(object order, object reply)
