@@ -34,6 +34,8 @@ namespace VelteLix
 				GameData.skillXMLMap = parserTable("skill", "skillName", typeof(SkillXMLBean));
 				GameData.baseSkillXMLMap = parserTable("baseSkill", "name", typeof(BaseSkillXMLBean));
 				GameData.skillLevelUpXMLMap = parserTable("skillLevelUp", "level", typeof(SkillLevelUpXMLBean));
+				GameData.gunLevelUpXMLMap = parserTable("gunLevelUp", "id", typeof(GunLevelUpXMLBean));
+				GameData.gunItemsXMLMap = parserTable("gunItems", "id", typeof(GunItemsXMLBean));
 				GameData.mainRoleLevelUpXMLMap = parserTable("mainRoleLevelUp", "level", typeof(MainRoleLevelUpXMLBean));
 				GameData.armyLevelUpXMLMap = parserTable("armyLevelUp", "level", typeof(ArmyLevelUpXMLBean));
 				GameData.buildingLevelUpXMLMap = parserTable("buildingLevelUp", "level", typeof(BuildingLevelUpXMLBean));

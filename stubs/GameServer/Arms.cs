@@ -1,0 +1,389 @@
+// Stands in for the game server's arms: an account's towers, guns, heroes, skills and training, from the tables that
+// the client reads (config/tower/tower.xml and config/table/*.xml beside this program).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using VelteLix;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        partial class Account
+        {
+            // Levels by towerId; the guns (the first one from gun) with their parts' level and exp by gunId + type;
+            // the elements by type + "#" + level; the heroes and the opened skills' levels; the training.
+            public Dictionary<string, int> towers = new Dictionary<string, int>();
+            public List<string> guns;
+            public Dictionary<string, int[]> parts = new Dictionary<string, int[]>();
+            public Dictionary<string, int> elements = new Dictionary<string, int>();
+            public List<string> heroes;
+            public Dictionary<string, int> skills = new Dictionary<string, int>();
+            public HeroTrainBean training;
+        }
+
+        // The signed-in account of the connection whose order is answered: each client has its own thread.
+        [ThreadStatic]
+        static string armsUid;
+
+        static readonly string[] partNames = { "火控", "枪管", "瞄准镜", "弹夹" };
+        static readonly string[] elementTypes = { "Fire", "GunPipe", "ShotCamera", "Cartridge" };
+
+        // Each order of the arms is answered from the account that signed in on its connection: towerHandler
+        // (the four towers' levels, stats and prices; levelUp takes the next level's money), wonderLab_upload,
+        // gunParts_query and gunParts_Stre (the guns and their parts; strengthening takes the order's money
+        // and elements), skillHandler (the heroes of the hero skills and the opened skills; openSkill,
+        // levelUp and nextStage take the skill tables' price) and train (sartTrain takes the order's
+        // diamonds). A bought element (goods whose kind is an element type) is kept. Past the purse: "N".
+        partial void Arms(object order, object reply)
+        {
+            LoginRecvBean signIn = reply as LoginRecvBean;
+            if (signIn != null && signIn.success == "Y")
+            {
+                armsUid = signIn.uid;
+                return;
+            }
+            lock (sync)
+            {
+                Account account;
+                if (armsUid == null || !accountsByUid.TryGetValue(armsUid, out account))
+                {
+                    return;
+                }
+                if (reply is TowerRecvBean)
+                {
+                    Tower(account, (TowerQuerySendBean)order, (TowerRecvBean)reply);
+                }
+                else if (reply is WonderLabRecvBean || reply is GunPartsRecvBean || reply is PartStreRecvBean)
+                {
+                    Lab(account, order, reply);
+                }
+                else if (reply is SkillRecvBean)
+                {
+                    Skill(account, (SkillSendBean)order, (SkillRecvBean)reply);
+                }
+                else if (reply is TrainRecvBean)
+                {
+                    Train(account, (TrainSendBean)order, (TrainRecvBean)reply);
+                }
+                else if (reply is BuyRecvBean && ((BuyRecvBean)reply).success == "Y")
+                {
+                    XmlElement goods = ArmsRow("table/shopGoodsList", "goodsID", ((BuySendBean)order).goodsID);
+                    if (goods != null && Array.IndexOf(elementTypes, goods.GetAttribute("goodsKind")) >= 0)
+                    {
+                        string element = goods.GetAttribute("goodsKind") + "#" + goods.GetAttribute("level");
+                        account.elements[element] = ArmsCount(account.elements, element, 0) + Math.Max(1, ArmsInt(goods, "partsCount"));
+                    }
+                }
+            }
+        }
+
+        void Tower(Account account, TowerQuerySendBean order, TowerRecvBean reply)
+        {
+            if (order.handler == "levelUp")
+            {
+                XmlElement next = TowerLevel(order.towerId, ArmsCount(account.towers, order.towerId, 1) + 1);
+                int price = next == null ? 0 : ArmsInt(next, "money");
+                reply.success = next != null && order.fatherIndex == 0 && account.gold >= price ? "Y" : "N";
+                reply.msg = next == null || order.fatherIndex != 0 ? "已是最高级" : (reply.success == "N" ? "金币不足" : string.Empty);
+                if (reply.success == "Y")
+                {
+                    account.gold -= price;
+                    account.towers[order.towerId] = ArmsCount(account.towers, order.towerId, 1) + 1;
+                }
+            }
+            // Each tower at its level: the stats of its level's skill (named after the level's roleLibName),
+            // and the money of the next level (0 at the top).
+            reply.towerLevelUpList = new List<TowerLevelUpBean>();
+            foreach (XmlElement tower in ArmsTable("tower/tower").DocumentElement.GetElementsByTagName("tower"))
+            {
+                string towerId = tower.GetAttribute("name");
+                int level = ArmsCount(account.towers, towerId, 1);
+                XmlElement row = TowerLevel(towerId, level);
+                XmlElement next = TowerLevel(towerId, level + 1);
+                XmlElement skill = row == null ? null : ArmsRow("table/skill", "skillName", row.GetAttribute("roleLibName"));
+                if (skill != null)
+                {
+                    reply.towerLevelUpList.Add(new TowerLevelUpBean { towerId = towerId, level = level, hp = ArmsInt(skill, "hpStone"), hurt = ArmsInt(skill, "hurtStone"), range = ArmsInt(skill, "rangeStone"), speed = ArmsInt(skill, "speedStone"), money = next == null ? 0 : ArmsInt(next, "money") });
+                }
+            }
+        }
+
+        // The row of tower.xml for that tower and level (a tower not yet levelled is at 1).
+        XmlElement TowerLevel(string towerId, int level)
+        {
+            foreach (XmlElement tower in ArmsTable("tower/tower").DocumentElement.GetElementsByTagName("tower"))
+            {
+                foreach (XmlElement row in tower.GetElementsByTagName("level"))
+                {
+                    if (tower.GetAttribute("name") == towerId && ArmsInt(row, "level") == level)
+                    {
+                        return row;
+                    }
+                }
+            }
+            return null;
+        }
+
+        void Lab(Account account, object order, object reply)
+        {
+            if (account.guns == null)
+            {
+                account.guns = new List<string>();
+                if (account.gun != null)
+                {
+                    account.guns.Add(account.gun);
+                }
+            }
+            PartStreSendBean strengthen = order as PartStreSendBean;
+            PartStreRecvBean strengthened = reply as PartStreRecvBean;
+            WonderLabSendBean query = order as WonderLabSendBean;
+            string gunId = strengthen != null ? strengthen.gunId : (query == null ? string.Empty : query.gunId);
+            if (strengthened != null)
+            {
+                // The order's money and elements ("level#count"); the part gains the order's exp, and a level
+                // with levelChange (the exp past the need is kept).
+                bool owned = account.guns.Contains(gunId) && strengthen.gunPartType >= 1 && strengthen.gunPartType <= 4;
+                string type = owned ? elementTypes[strengthen.gunPartType - 1] : string.Empty;
+                foreach (string used in strengthen.partsCountList)
+                {
+                    string[] cells = used.Split('#');
+                    owned = owned && cells.Length == 2 && ArmsCount(account.elements, type + "#" + cells[0], 0) >= int.Parse(cells[1]);
+                }
+                strengthened.success = owned && strengthen.money >= 0 && account.gold >= strengthen.money ? "Y" : "N";
+                strengthened.msg = !owned ? "材料不足" : (strengthened.success == "N" ? "金币不足" : string.Empty);
+                if (strengthened.success == "Y")
+                {
+                    account.gold -= strengthen.money;
+                    foreach (string used in strengthen.partsCountList)
+                    {
+                        string[] cells = used.Split('#');
+                        account.elements[type + "#" + cells[0]] -= int.Parse(cells[1]);
+                    }
+                    int[] part = Part(account, gunId, strengthen.gunPartType);
+                    part[1] += strengthen.streExp;
+                    if (strengthen.levelChange == 1)
+                    {
+                        part[1] = Math.Max(0, part[1] - part[0] * 100);
+                        part[0]++;
+                    }
+                }
+                strengthened.gunPartType = strengthen.gunPartType;
+                strengthened.gunPartsList = Parts(account, gunId);
+                strengthened.gunList = Guns(account);
+                strengthened.fireEleList = Elements(account, "Fire");
+                strengthened.gunPipeEleList = Elements(account, "GunPipe");
+                strengthened.shotCameraEleList = Elements(account, "ShotCamera");
+                strengthened.cartridgeEleList = Elements(account, "Cartridge");
+                return;
+            }
+            GunPartsRecvBean parts = reply as GunPartsRecvBean;
+            if (parts != null)
+            {
+                parts.success = account.guns.Contains(gunId) ? "Y" : "N";
+                parts.msg = parts.success == "Y" ? string.Empty : "没有这把枪";
+                parts.type = query.type;
+                parts.gunPartsList = Parts(account, gunId);
+                parts.gunUpGridList = new List<GunUpGridBean>();
+                parts.fireEleList = Elements(account, "Fire");
+                parts.gunPipeEleList = Elements(account, "GunPipe");
+                parts.shotCameraEleList = Elements(account, "ShotCamera");
+                parts.cartridgeEleList = Elements(account, "Cartridge");
+                return;
+            }
+            ((WonderLabRecvBean)reply).gunList = Guns(account);
+        }
+
+        // A part's level and exp (level 1, exp 0 until strengthened); a level takes 100 exp per level.
+        static int[] Part(Account account, string gunId, int type)
+        {
+            int[] part;
+            if (!account.parts.TryGetValue(gunId + type, out part))
+            {
+                part = new int[] { 1, 0 };
+                account.parts[gunId + type] = part;
+            }
+            return part;
+        }
+
+        static List<GunPartsBean> Parts(Account account, string gunId)
+        {
+            List<GunPartsBean> list = new List<GunPartsBean>();
+            for (int type = 1; type <= 4; type++)
+            {
+                int[] part = Part(account, gunId, type);
+                list.Add(new GunPartsBean { gunPartName = partNames[type - 1], gunPartType = type, gunPartLevel = part[0], currentExp = part[1], nextExp = part[0] * 100, currentPro = part[0] * 10, nextLevelPro = part[0] * 10 + 10, effect = string.Empty });
+            }
+            return list;
+        }
+
+        // Each gun with the stats of its goods row's skill (attack hurtStone, speed shots a second, volume
+        // shotCount, accurate armsRange), each part level past 1 adding 10 to its stat.
+        List<GunListBean> Guns(Account account)
+        {
+            List<GunListBean> list = new List<GunListBean>();
+            foreach (string gunId in account.guns)
+            {
+                XmlElement goods = ArmsRow("table/shopGoodsList", "goodsID", gunId);
+                XmlElement skill = goods == null ? null : ArmsRow("table/skill", "skillName", goods.GetAttribute("skillName"));
+                float delay = skill == null ? 0f : ArmsFloat(skill, "delay");
+                list.Add(new GunListBean { gunId = gunId, attack = (skill == null ? 0 : ArmsInt(skill, "hurtStone")) + Part(account, gunId, 1)[0] * 10 - 10, volume = (goods == null ? 0 : ArmsInt(goods, "shotCount")) + Part(account, gunId, 4)[0] * 10 - 10, accurate = (skill == null ? 0 : ArmsInt(skill, "armsRange")) + Part(account, gunId, 3)[0] * 10 - 10, speed = (delay > 0 ? (int)(1 / delay) : 0) + Part(account, gunId, 2)[0] * 10 - 10, effect = string.Empty });
+            }
+            return list;
+        }
+
+        static List<GunEleListBean> Elements(Account account, string type)
+        {
+            List<GunEleListBean> list = new List<GunEleListBean>();
+            foreach (KeyValuePair<string, int> element in account.elements)
+            {
+                string[] cells = element.Key.Split('#');
+                if (cells[0] == type && element.Value > 0)
+                {
+                    list.Add(new GunEleListBean { gunEleType = type, gunEleLevel = int.Parse(cells[1]), gunEleCount = element.Value });
+                }
+            }
+            return list;
+        }
+
+        void Skill(Account account, SkillSendBean order, SkillRecvBean reply)
+        {
+            if (account.heroes == null)
+            {
+                // A new account has the heroes of the hero skills (GameConstants.allSkillArray), none opened.
+                account.heroes = new List<string>();
+                foreach (string name in GameConstants.allSkillArray)
+                {
+                    XmlElement row = ArmsRow("table/skill", "skillName", name);
+                    if (row != null && !account.heroes.Contains(row.GetAttribute("heroKind")))
+                    {
+                        account.heroes.Add(row.GetAttribute("heroKind"));
+                    }
+                }
+            }
+            XmlElement skill = ArmsRow("table/skill", "skillName", order.skillName);
+            int level = ArmsCount(account.skills, order.skillName ?? string.Empty, 0);
+            XmlElement levelRow = ArmsRow("table/skillLevelUp", "level", level.ToString());
+            bool opened = account.skills.ContainsKey(order.skillName ?? string.Empty);
+            if (order.handler == "openSkill")
+            {
+                int price = skill == null ? 0 : ArmsInt(skill, "unlockMoney");
+                reply.success = skill != null && !opened && account.diamonds >= price ? "Y" : "N";
+                reply.msg = skill == null || opened ? "技能已开启" : (reply.success == "N" ? "钻石不足" : string.Empty);
+                if (reply.success == "Y")
+                {
+                    account.diamonds -= price;
+                    account.skills[order.skillName] = 1;
+                }
+            }
+            else if (order.handler == "levelUp" || order.handler == "nextStage")
+            {
+                // levelUp takes the level's gold (levelUpMoney); nextStage its diamonds (type 0) or glory, of
+                // which the stand-in keeps none.
+                bool stage = order.handler == "nextStage";
+                int price = levelRow == null ? 0 : ArmsInt(levelRow, stage ? (order.nextStageMoneyType == 0 ? "evolutionDiamond" : "evolutionGlory") : "levelUpMoney");
+                int purse = !stage ? account.gold : (order.nextStageMoneyType == 0 ? account.diamonds : 0);
+                bool next = opened && ArmsRow("table/skillLevelUp", "level", (level + 1).ToString()) != null;
+                reply.success = next && purse >= price ? "Y" : "N";
+                reply.msg = !next ? "已是最高级" : (reply.success == "Y" ? string.Empty : (!stage ? "金币不足" : (order.nextStageMoneyType == 0 ? "钻石不足" : "荣耀不足")));
+                if (reply.success == "Y")
+                {
+                    if (stage)
+                    {
+                        account.diamonds -= price;
+                    }
+                    else
+                    {
+                        account.gold -= price;
+                    }
+                    account.skills[order.skillName] = level + 1;
+                }
+            }
+            reply.heroList = new List<HeroBean>();
+            foreach (string hero in account.heroes)
+            {
+                reply.heroList.Add(new HeroBean { heroKind = hero });
+            }
+            reply.fightSkillList = new List<FightSkillBean>();
+            foreach (KeyValuePair<string, int> kept in account.skills)
+            {
+                reply.fightSkillList.Add(new FightSkillBean { skillName = kept.Key, level = kept.Value });
+            }
+            reply.goldMoney = account.gold;
+            reply.diamondMoney = account.diamonds;
+        }
+
+        // queryTrain answers the training (a finished one is over); sartTrain starts the order's hours for
+        // its diamonds; stopTrain ends it.
+        void Train(Account account, TrainSendBean order, TrainRecvBean reply)
+        {
+            if (account.training != null && account.training.systemTime + account.training.timeSpace * 3600000L <= order.systemTime)
+            {
+                account.training = null;
+            }
+            if (order.handler == "sartTrain")
+            {
+                reply.success = account.training == null && order.needDiamond > 0 && account.diamonds >= order.needDiamond ? "Y" : "N";
+                reply.msg = account.training != null ? "训练中" : (reply.success == "N" ? "钻石不足" : string.Empty);
+                if (reply.success == "Y")
+                {
+                    account.diamonds -= order.needDiamond;
+                    account.training = new HeroTrainBean { timeSpace = order.timeSpace, needDiamond = order.needDiamond, gainExp = order.gainExp, systemTime = order.systemTime };
+                }
+            }
+            else if (order.handler == "stopTrain")
+            {
+                account.training = null;
+            }
+            reply.heroTrainBean = account.training ?? new HeroTrainBean();
+            reply.diamondMoney = account.diamonds;
+        }
+
+        // The tables, read once each from the Resources folder beside this program.
+        readonly Dictionary<string, XmlDocument> armsTables = new Dictionary<string, XmlDocument>();
+
+        XmlDocument ArmsTable(string name)
+        {
+            XmlDocument document;
+            if (!armsTables.TryGetValue(name, out document))
+            {
+                document = new XmlDocument();
+                document.XmlResolver = null;
+                document.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "config", name + ".xml"));
+                armsTables[name] = document;
+            }
+            return document;
+        }
+
+        XmlElement ArmsRow(string table, string key, string value)
+        {
+            foreach (XmlElement row in ArmsTable(table).DocumentElement.GetElementsByTagName("row"))
+            {
+                if (row.GetAttribute(key) == value)
+                {
+                    return row;
+                }
+            }
+            return null;
+        }
+
+        static int ArmsInt(XmlElement row, string attribute)
+        {
+            return (int)ArmsFloat(row, attribute);
+        }
+
+        static float ArmsFloat(XmlElement row, string attribute)
+        {
+            float value;
+            return float.TryParse(row.GetAttribute(attribute), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0f;
+        }
+
+        // A kept count or level, or none's where nothing is kept.
+        static int ArmsCount(Dictionary<string, int> counts, string key, int none)
+        {
+            int count;
+            return counts.TryGetValue(key, out count) ? count : none;
+        }
+    }
+}
