@@ -233,13 +233,14 @@ namespace GameServer
             return list;
         }
 
+        // Every element kept, a used-up one at 0: the client keeps its old list where a reply leaves one out.
         static List<GunEleListBean> Elements(Account account, string type)
         {
             List<GunEleListBean> list = new List<GunEleListBean>();
             foreach (KeyValuePair<string, int> element in account.elements)
             {
                 string[] cells = element.Key.Split('#');
-                if (cells[0] == type && element.Value > 0)
+                if (cells[0] == type)
                 {
                     list.Add(new GunEleListBean { gunEleType = type, gunEleLevel = int.Parse(cells[1]), gunEleCount = element.Value });
                 }
