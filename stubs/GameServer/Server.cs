@@ -58,6 +58,10 @@ namespace GameServer
         readonly List<string> systemBuildings = new List<string>();
         readonly string firstGun;
         readonly object sync = new object();
+        // The connection whose order is being answered (each has its own thread), and the account signed in on each.
+        [ThreadStatic]
+        static TcpClient connection;
+        readonly Dictionary<TcpClient, Account> sessions = new Dictionary<TcpClient, Account>();
         readonly int requestedPort;
         TcpListener listener;
         Thread acceptThread;
@@ -224,6 +228,7 @@ namespace GameServer
 
         void ClientLoop(TcpClient client)
         {
+            connection = client;
             try
             {
                 NetworkStream stream = client.GetStream();
@@ -244,6 +249,7 @@ namespace GameServer
             lock (sync)
             {
                 clients.Remove(client);
+                sessions.Remove(client);
             }
             client.Close();
         }
@@ -292,6 +298,7 @@ namespace GameServer
             OrderRow recvRow;
             if (!recvByName.TryGetValue(sendRow.name, out recvRow))
             {
+                Social(order, null);
                 return null;
             }
             Type replyType = beans.GetType("VelteLix." + recvRow.bean);
@@ -336,7 +343,8 @@ namespace GameServer
             Arms(order, reply);
             Social(order, reply);
             byte[] bytes = ProtoBufUtil.toBytes(reply);
-            return Sockets.pack(recvRow.id, bytes);
+            // A chat line goes to the others (Social), not back to its sender.
+            return reply is ChatRecvBean ? null : Sockets.pack(recvRow.id, bytes);
         }
 
         // The score ranking: uploadScore keeps each name's best score, and qureyRank answers with
@@ -413,6 +421,7 @@ namespace GameServer
                         signIn.roleKind = signedIn.roleKind ?? string.Empty;
                         signIn.level = 1;
                         signIn.gun = signedIn.gun ?? string.Empty;
+                        sessions[connection] = signedIn;
                     }
                     return;
                 }
