@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net.Sockets;
 using UnityEngine;
 using VelteLix;
 using Xunit;
@@ -99,6 +100,56 @@ namespace Game.Tests
             EngineLoop.Frame();
             Input.SetTouches();
             EngineLoop.Frame();
+        }
+
+        // A second signed-in client on a plain socket (GameData is the first client's), with the client's own
+        // framing: an order goes out under its ClientSend id, and Reply reads up to the frame of a cmd's ClientRecv id.
+        protected sealed class Peer : IDisposable
+        {
+            readonly TcpClient client;
+            public string uid;
+
+            public Peer(int port, string userName, string nickName)
+            {
+                client = new TcpClient("127.0.0.1", port);
+                client.ReceiveTimeout = 5000;
+                Send(new CreateUidSendBean { cmd = "createUid", userName = userName, password = "pw" });
+                uid = Reply<LoginRecvBean>("createUid").uid;
+                Send(new CreateRoleSendBean { cmd = "createRole", uid = uid, password = "pw", roleKind = "Male", nickName = nickName });
+                Reply<LoginRecvBean>("createRole");
+            }
+
+            public void Send(object order)
+            {
+                byte[] frame = Sockets.pack(((OrderXMLBean)GameData.clientSendMap.get(ClassUtil.getFieldValue(order, "cmd"))).id, ProtoBufUtil.toBytes(order));
+                client.GetStream().Write(frame, 0, frame.Length);
+            }
+
+            public T Reply<T>(string cmd)
+            {
+                int want = ((OrderXMLBean)GameData.clientRecvMap.get(cmd)).id;
+                int id;
+                byte[] payload;
+                do
+                {
+                    Assert.True(Sockets.readFrame(client.GetStream(), out id, out payload), cmd + " not answered");
+                }
+                while (id != want);
+                return (T)ProtoBufUtil.toObject(payload, typeof(T));
+            }
+
+            // The server answers a connection's orders in turn: once a rank query is answered, so are the orders
+            // sent before it.
+            public void Answered()
+            {
+                Send(new RankSendBean { cmd = "rankHandler" });
+                Reply<RankRecvBean>("rankHandler");
+            }
+
+            public void Dispose()
+            {
+                client.Close();
+            }
         }
     }
 }
