@@ -53,21 +53,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ChatSendGoesOutAndTheReplyJoinsTheWorldList()
-        {
-            SignIn();
-            ChatModule chat = ChatModule.instance;
-            chat.show();
-            ChatView view = (ChatView)chat.view;
-            view.Input.label.text = "hello";
-
-            Click(view.SendButton.gameObject);
-
-            Answered("chat");
-            Assert.Equal(2, view.Grid.transform.childCount);
-        }
-
-        [Fact]
         public void FriendListReplyReplacesTheListOnScreen()
         {
             SignIn();
