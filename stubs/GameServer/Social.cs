@@ -164,9 +164,10 @@ namespace GameServer
                     foreach (Account kept in accountsByUid.Values)
                     {
                         int levels = 0;
+                        int level;
                         foreach (string building in kept.buildings)
                         {
-                            levels += int.Parse(building.Split('#')[2]);
+                            levels += int.TryParse(building.Split('#')[2], out level) ? level : 0;
                         }
                         if (kept.nickName != null)
                         {
