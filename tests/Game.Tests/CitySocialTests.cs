@@ -143,6 +143,8 @@ namespace Game.Tests
                 view.InputTitle.label.text = "Hi";
                 view.InputData.label.text = "Hello Bob";
                 Click(view.SendMailButton.gameObject);
+                // Lily's orders are answered in turn: her list asked after the mail means the mail is kept.
+                Assert.True(RunUntil(() => server.Received.Contains("sendMail") && server.Received.LastIndexOf("mailList") > server.Received.IndexOf("sendMail")));
                 bob.Send(new MailListSendBean { cmd = "mailList", kind = "personal" });
                 List<string> mail = bob.Reply<MailListRecvBean>("mailList").mailList;
                 Assert.Single(mail);
