@@ -1,5 +1,5 @@
 // Stands in for the game server's arms: an account's towers, guns, heroes, skills and training, from the tables that
-// the client reads (config/tower/tower.xml and config/table/*.xml beside this program).
+// the client reads (config/tower/tower.xml and config/table/*.xml).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,10 +23,6 @@ namespace GameServer
             public HeroTrainBean training;
         }
 
-        // The signed-in account of the connection whose order is answered: each client has its own thread.
-        [ThreadStatic]
-        static string armsUid;
-
         static readonly string[] partNames = { "火控", "枪管", "瞄准镜", "弹夹" };
         static readonly string[] elementTypes = { "Fire", "GunPipe", "ShotCamera", "Cartridge" };
 
@@ -38,16 +34,10 @@ namespace GameServer
         // diamonds). A bought element (goods whose kind is an element type) is kept. Past the purse: "N".
         partial void Arms(object order, object reply)
         {
-            LoginRecvBean signIn = reply as LoginRecvBean;
-            if (signIn != null && signIn.success == "Y")
-            {
-                armsUid = signIn.uid;
-                return;
-            }
             lock (sync)
             {
                 Account account;
-                if (armsUid == null || !accountsByUid.TryGetValue(armsUid, out account))
+                if (!sessions.TryGetValue(connection, out account))
                 {
                     return;
                 }
@@ -69,11 +59,11 @@ namespace GameServer
                 }
                 else if (reply is BuyRecvBean && ((BuyRecvBean)reply).success == "Y")
                 {
-                    XmlElement goods = ArmsRow("table/shopGoodsList", "goodsID", ((BuySendBean)order).goodsID);
+                    XmlElement goods = Row("shopGoodsList", "goodsID", ((BuySendBean)order).goodsID);
                     if (goods != null && Array.IndexOf(elementTypes, goods.GetAttribute("goodsKind")) >= 0)
                     {
                         string element = goods.GetAttribute("goodsKind") + "#" + goods.GetAttribute("level");
-                        account.elements[element] = ArmsCount(account.elements, element, 0) + Math.Max(1, ArmsInt(goods, "partsCount"));
+                        account.elements[element] = ArmsCount(account.elements, element, 0) + Math.Max(1, (int)Number(goods, "partsCount"));
                     }
                 }
             }
@@ -84,7 +74,7 @@ namespace GameServer
             if (order.handler == "levelUp")
             {
                 XmlElement next = TowerLevel(order.towerId, ArmsCount(account.towers, order.towerId, 1) + 1);
-                int price = next == null ? 0 : ArmsInt(next, "money");
+                int price = next == null ? 0 : (int)Number(next, "money");
                 reply.success = next != null && order.fatherIndex == 0 && account.gold >= price ? "Y" : "N";
                 reply.msg = next == null || order.fatherIndex != 0 ? "已是最高级" : (reply.success == "N" ? "金币不足" : string.Empty);
                 if (reply.success == "Y")
@@ -96,16 +86,16 @@ namespace GameServer
             // Each tower at its level: the stats of its level's skill (named after the level's roleLibName),
             // and the money of the next level (0 at the top).
             reply.towerLevelUpList = new List<TowerLevelUpBean>();
-            foreach (XmlElement tower in ArmsTable("tower/tower").DocumentElement.GetElementsByTagName("tower"))
+            foreach (XmlElement tower in Table("tower/tower").DocumentElement.GetElementsByTagName("tower"))
             {
                 string towerId = tower.GetAttribute("name");
                 int level = ArmsCount(account.towers, towerId, 1);
                 XmlElement row = TowerLevel(towerId, level);
                 XmlElement next = TowerLevel(towerId, level + 1);
-                XmlElement skill = row == null ? null : ArmsRow("table/skill", "skillName", row.GetAttribute("roleLibName"));
+                XmlElement skill = row == null ? null : Row("skill", "skillName", row.GetAttribute("roleLibName"));
                 if (skill != null)
                 {
-                    reply.towerLevelUpList.Add(new TowerLevelUpBean { towerId = towerId, level = level, hp = ArmsInt(skill, "hpStone"), hurt = ArmsInt(skill, "hurtStone"), range = ArmsInt(skill, "rangeStone"), speed = ArmsInt(skill, "speedStone"), money = next == null ? 0 : ArmsInt(next, "money") });
+                    reply.towerLevelUpList.Add(new TowerLevelUpBean { towerId = towerId, level = level, hp = (int)Number(skill, "hpStone"), hurt = (int)Number(skill, "hurtStone"), range = (int)Number(skill, "rangeStone"), speed = (int)Number(skill, "speedStone"), money = next == null ? 0 : (int)Number(next, "money") });
                 }
             }
         }
@@ -113,11 +103,11 @@ namespace GameServer
         // The row of tower.xml for that tower and level (a tower not yet levelled is at 1).
         XmlElement TowerLevel(string towerId, int level)
         {
-            foreach (XmlElement tower in ArmsTable("tower/tower").DocumentElement.GetElementsByTagName("tower"))
+            foreach (XmlElement tower in Table("tower/tower").DocumentElement.GetElementsByTagName("tower"))
             {
                 foreach (XmlElement row in tower.GetElementsByTagName("level"))
                 {
-                    if (tower.GetAttribute("name") == towerId && ArmsInt(row, "level") == level)
+                    if (tower.GetAttribute("name") == towerId && (int)Number(row, "level") == level)
                     {
                         return row;
                     }
@@ -225,10 +215,10 @@ namespace GameServer
             List<GunListBean> list = new List<GunListBean>();
             foreach (string gunId in account.guns)
             {
-                XmlElement goods = ArmsRow("table/shopGoodsList", "goodsID", gunId);
-                XmlElement skill = goods == null ? null : ArmsRow("table/skill", "skillName", goods.GetAttribute("skillName"));
-                float delay = skill == null ? 0f : ArmsFloat(skill, "delay");
-                list.Add(new GunListBean { gunId = gunId, attack = (skill == null ? 0 : ArmsInt(skill, "hurtStone")) + Part(account, gunId, 1)[0] * 10 - 10, volume = (goods == null ? 0 : ArmsInt(goods, "shotCount")) + Part(account, gunId, 4)[0] * 10 - 10, accurate = (skill == null ? 0 : ArmsInt(skill, "armsRange")) + Part(account, gunId, 3)[0] * 10 - 10, speed = (delay > 0 ? (int)(1 / delay) : 0) + Part(account, gunId, 2)[0] * 10 - 10, effect = string.Empty });
+                XmlElement goods = Row("shopGoodsList", "goodsID", gunId);
+                XmlElement skill = goods == null ? null : Row("skill", "skillName", goods.GetAttribute("skillName"));
+                float delay = skill == null ? 0f : Number(skill, "delay");
+                list.Add(new GunListBean { gunId = gunId, attack = (skill == null ? 0 : (int)Number(skill, "hurtStone")) + Part(account, gunId, 1)[0] * 10 - 10, volume = (goods == null ? 0 : (int)Number(goods, "shotCount")) + Part(account, gunId, 4)[0] * 10 - 10, accurate = (skill == null ? 0 : (int)Number(skill, "armsRange")) + Part(account, gunId, 3)[0] * 10 - 10, speed = (delay > 0 ? (int)(1 / delay) : 0) + Part(account, gunId, 2)[0] * 10 - 10, effect = string.Empty });
             }
             return list;
         }
@@ -256,20 +246,20 @@ namespace GameServer
                 account.heroes = new List<string>();
                 foreach (string name in GameConstants.allSkillArray)
                 {
-                    XmlElement row = ArmsRow("table/skill", "skillName", name);
+                    XmlElement row = Row("skill", "skillName", name);
                     if (row != null && !account.heroes.Contains(row.GetAttribute("heroKind")))
                     {
                         account.heroes.Add(row.GetAttribute("heroKind"));
                     }
                 }
             }
-            XmlElement skill = ArmsRow("table/skill", "skillName", order.skillName);
+            XmlElement skill = Row("skill", "skillName", order.skillName);
             int level = ArmsCount(account.skills, order.skillName ?? string.Empty, 0);
-            XmlElement levelRow = ArmsRow("table/skillLevelUp", "level", level.ToString());
+            XmlElement levelRow = Row("skillLevelUp", "level", level.ToString());
             bool opened = account.skills.ContainsKey(order.skillName ?? string.Empty);
             if (order.handler == "openSkill")
             {
-                int price = skill == null ? 0 : ArmsInt(skill, "unlockMoney");
+                int price = skill == null ? 0 : (int)Number(skill, "unlockMoney");
                 reply.success = skill != null && !opened && account.diamonds >= price ? "Y" : "N";
                 reply.msg = skill == null || opened ? "技能已开启" : (reply.success == "N" ? "钻石不足" : string.Empty);
                 if (reply.success == "Y")
@@ -283,9 +273,9 @@ namespace GameServer
                 // levelUp takes the level's gold (levelUpMoney); nextStage its diamonds (type 0) or glory, of
                 // which the stand-in keeps none.
                 bool stage = order.handler == "nextStage";
-                int price = levelRow == null ? 0 : ArmsInt(levelRow, stage ? (order.nextStageMoneyType == 0 ? "evolutionDiamond" : "evolutionGlory") : "levelUpMoney");
+                int price = levelRow == null ? 0 : (int)Number(levelRow, stage ? (order.nextStageMoneyType == 0 ? "evolutionDiamond" : "evolutionGlory") : "levelUpMoney");
                 int purse = !stage ? account.gold : (order.nextStageMoneyType == 0 ? account.diamonds : 0);
-                bool next = opened && ArmsRow("table/skillLevelUp", "level", (level + 1).ToString()) != null;
+                bool next = opened && Row("skillLevelUp", "level", (level + 1).ToString()) != null;
                 reply.success = next && purse >= price ? "Y" : "N";
                 reply.msg = !next ? "已是最高级" : (reply.success == "Y" ? string.Empty : (!stage ? "金币不足" : (order.nextStageMoneyType == 0 ? "钻石不足" : "荣耀不足")));
                 if (reply.success == "Y")
@@ -339,45 +329,6 @@ namespace GameServer
             }
             reply.heroTrainBean = account.training ?? new HeroTrainBean();
             reply.diamondMoney = account.diamonds;
-        }
-
-        // The tables, read once each from the Resources folder beside this program.
-        readonly Dictionary<string, XmlDocument> armsTables = new Dictionary<string, XmlDocument>();
-
-        XmlDocument ArmsTable(string name)
-        {
-            XmlDocument document;
-            if (!armsTables.TryGetValue(name, out document))
-            {
-                document = new XmlDocument();
-                document.XmlResolver = null;
-                document.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "config", name + ".xml"));
-                armsTables[name] = document;
-            }
-            return document;
-        }
-
-        XmlElement ArmsRow(string table, string key, string value)
-        {
-            foreach (XmlElement row in ArmsTable(table).DocumentElement.GetElementsByTagName("row"))
-            {
-                if (row.GetAttribute(key) == value)
-                {
-                    return row;
-                }
-            }
-            return null;
-        }
-
-        static int ArmsInt(XmlElement row, string attribute)
-        {
-            return (int)ArmsFloat(row, attribute);
-        }
-
-        static float ArmsFloat(XmlElement row, string attribute)
-        {
-            float value;
-            return float.TryParse(row.GetAttribute(attribute), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0f;
         }
 
         // A kept count or level, or none's where nothing is kept.

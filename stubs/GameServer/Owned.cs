@@ -21,10 +21,6 @@ namespace GameServer
             public Dictionary<string, long> hired = new Dictionary<string, long>();
         }
 
-        // The account signed in on this connection: each connection's orders are answered on its own thread.
-        [ThreadStatic]
-        static Account connected;
-
         // What an account owns and spends. A sign-in (or a redial with its session) ties the account to the
         // connection, and each reply with goldMoney/diamondMoney fields carries its purse. buy takes the goods
         // table's price; up_scene_status keeps the buildings added (their price taken), moved, levelled up (price
@@ -37,16 +33,11 @@ namespace GameServer
         {
             lock (sync)
             {
-                LoginRecvBean signIn = reply as LoginRecvBean;
                 ReConnectSendBean redial = order as ReConnectSendBean;
                 Account account;
-                if (signIn != null && signIn.success == "Y" && accountsByUid.TryGetValue(signIn.uid ?? string.Empty, out account))
+                if (redial != null && accountsByUid.TryGetValue(redial.uid ?? string.Empty, out account) && account.sessionID == redial.sessionID)
                 {
-                    connected = account;
-                }
-                else if (redial != null && accountsByUid.TryGetValue(redial.uid ?? string.Empty, out account) && account.sessionID == redial.sessionID)
-                {
-                    connected = account;
+                    sessions[connection] = account;
                 }
                 account = Owner(order);
                 Purse(account, reply);
@@ -118,12 +109,12 @@ namespace GameServer
         Account Owner(object order)
         {
             FieldInfo uid = order == null ? null : order.GetType().GetField("uid");
-            Account account = null;
-            if (connected == null && uid != null && uid.GetValue(order) is string)
+            Account account;
+            if (!sessions.TryGetValue(connection, out account) && uid != null && uid.GetValue(order) is string)
             {
                 accountsByUid.TryGetValue((string)uid.GetValue(order), out account);
             }
-            return connected ?? account;
+            return account;
         }
 
         // Takes gold and diamonds from the account's purse and puts the purse in the reply (when the reply has
@@ -185,14 +176,26 @@ namespace GameServer
             }
         }
 
-        // The first row of the client's table (config/table/NAME.xml beside this program) whose attribute has that
-        // value, or null.
-        static XmlElement Row(string table, string attribute, string value)
+        // The client's tables (config/NAME.xml in the Resources folder), read once each.
+        readonly Dictionary<string, XmlDocument> tables = new Dictionary<string, XmlDocument>();
+
+        XmlDocument Table(string name)
         {
-            XmlDocument document = new XmlDocument();
-            document.XmlResolver = null;
-            document.Load(Path.Combine(AppContext.BaseDirectory, "Resources", "config", "table", table + ".xml"));
-            foreach (XmlElement row in document.DocumentElement.GetElementsByTagName("row"))
+            XmlDocument document;
+            if (!tables.TryGetValue(name, out document))
+            {
+                document = new XmlDocument();
+                document.XmlResolver = null;
+                document.Load(Path.Combine(resources, "config", name + ".xml"));
+                tables[name] = document;
+            }
+            return document;
+        }
+
+        // The first row of config/table/NAME.xml whose attribute has that value, or null.
+        XmlElement Row(string table, string attribute, string value)
+        {
+            foreach (XmlElement row in Table("table/" + table).DocumentElement.GetElementsByTagName("row"))
             {
                 if (row.GetAttribute(attribute) == value)
                 {

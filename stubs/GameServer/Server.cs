@@ -63,6 +63,7 @@ namespace GameServer
         static TcpClient connection;
         readonly Dictionary<TcpClient, Account> sessions = new Dictionary<TcpClient, Account>();
         readonly int requestedPort;
+        readonly string resources;
         TcpListener listener;
         Thread acceptThread;
         volatile bool running;
@@ -72,7 +73,8 @@ namespace GameServer
         public Server(int port, string resourcesFolder = null)
         {
             requestedPort = port;
-            string folder = Path.Combine(resourcesFolder ?? Path.Combine(AppContext.BaseDirectory, "Resources"), "config", "socket");
+            resources = resourcesFolder ?? Path.Combine(AppContext.BaseDirectory, "Resources");
+            string folder = Path.Combine(resources, "config", "socket");
             ReadRows(Path.Combine(folder, "ClientSend.xml"), row => sendById[row.id] = row);
             ReadRows(Path.Combine(folder, "ClientRecv.xml"), row => recvByName[row.name] = row);
             // The goods table: a new account's city holds its system buildings (XiTong), in a row

@@ -209,9 +209,8 @@ namespace GameServer
                         published.error = "请选择目标";
                         return;
                     }
-                    if (!Charge(me, pursue.pursueMoney))
+                    if (!Pay(me, pursue.pursueMoney, 0, published))
                     {
-                        published.success = "N";
                         published.error = "金币不足";
                         return;
                     }
@@ -264,17 +263,6 @@ namespace GameServer
                 }
             }
             return rows;
-        }
-
-        // Takes gold from the account's purse; false when it holds too little.
-        static bool Charge(Account account, int gold)
-        {
-            if (account.gold < gold)
-            {
-                return false;
-            }
-            account.gold -= gold;
-            return true;
         }
     }
 }
