@@ -23,8 +23,6 @@ namespace Game.Tests
             GameObjectUtil.findChild(selectRole, "Input").GetComponent<UIInput>().label.text = "Lily";
             Click(GameObjectUtil.findChild(selectRole, "OkButton"));
             Answered("createRole");
-            GameData.mainRole.goldMoney = GameServer.Server.StartGold;
-            GameData.mainRole.diamondMoney = GameServer.Server.StartDiamonds;
         }
 
         // The gold that the server keeps for the account.

@@ -219,8 +219,6 @@ namespace Game.Tests
                 bob.Reply<AttackCityRecvBean>("attack_city");
                 bob.Send(new FightResultSendBean { cmd = "fight_result", fightUid = GameData.mainRole.uid, isWin = "Y" });
                 bob.Reply<FightResultRecvBean>("fight_result");
-                // The purse that the sign-in carries.
-                GameData.mainRole.goldMoney = GameServer.Server.StartGold;
                 PursueModule.instance.show();
                 PursueView board = (PursueView)PursueModule.instance.view;
                 Click(board.PublishEntrust.gameObject);
