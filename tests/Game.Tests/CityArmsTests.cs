@@ -11,18 +11,11 @@ namespace Game.Tests
     // lab's gun, the hero skills and the hero training, each spending the account's purse.
     public class CityArmsTests : ServerEngine
     {
-        // A new device's quick start, as the city starts (ServerEngine.StartCity): the account is
-        // made, its role picked, and the home city opens with the purse that the sign-in carries.
+        // A new device's quick start (ServerEngine.SignUp).
         public CityArmsTests()
         {
             GameData.mainRole = new GameUserBean();
-            StartCity();
-            Click(GameObjectUtil.findChild(GameObject.Find("LoginNoIDView"), "LoginButton"));
-            Answered("createUid");
-            GameObject selectRole = GameObject.Find("SelectRoleView");
-            GameObjectUtil.findChild(selectRole, "Input").GetComponent<UIInput>().label.text = "Lily";
-            Click(GameObjectUtil.findChild(selectRole, "OkButton"));
-            Answered("createRole");
+            SignUp();
         }
 
         // The gold that the server keeps for the account.
@@ -71,13 +64,7 @@ namespace Game.Tests
         public void LabListsTheFirstGunAndItsPartIsStrengthenedWithABoughtElementForGold()
         {
             ShopModule.instance.show();
-            ShopView shop = (ShopView)ShopModule.instance.view;
-            Click(shop.LingJianKindItem);
-            Click(shop.GoodsListPanel.transform.GetChild(0).gameObject);
-            Assert.Equal("火焰晶石", shop.ItemName.text);
-            Click(shop.SilverBuyButton.gameObject);
-            Yes();
-            Answered("buy");
+            BuyFirst(((ShopView)ShopModule.instance.view).LingJianKindItem);
             ShopModule.instance.hide();
             int gold = KeptGold();
 

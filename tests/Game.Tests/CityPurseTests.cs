@@ -12,19 +12,7 @@ namespace Game.Tests
         public CityPurseTests()
         {
             GameData.mainRole = new GameUserBean();
-            StartCity();
-        }
-
-        // The quick start of a new device, up to its home city.
-        private void NewAccount()
-        {
-            Click(GameObjectUtil.findChild(GameObject.Find("LoginNoIDView"), "LoginButton"));
-            GameObject selectRole = GameObject.Find("SelectRoleView");
-            Answered("createUid");
-            GameObjectUtil.findChild(selectRole, "Input").GetComponent<UIInput>().label.text = "Lily";
-            Click(GameObjectUtil.findChild(selectRole, "OkButton"));
-            Answered("createRole");
-            Answered("building_list");
+            SignUp();
         }
 
         // The kept account signed in again from the form; true when its purse then holds that gold.
@@ -51,7 +39,6 @@ namespace Game.Tests
         [Fact]
         public void NewAccountsPurseIsInTheTopBar()
         {
-            NewAccount();
 
             CityView view = (CityView)CityModule.instance.view;
             Assert.Equal(GameServer.Server.StartGold + string.Empty, view.CityGoldMoney.text);
@@ -61,16 +48,10 @@ namespace Game.Tests
         [Fact]
         public void ShopBuyTakesThePriceFromThePurse()
         {
-            NewAccount();
             ShopModule.instance.show();
             ShopView view = (ShopView)ShopModule.instance.view;
 
-            Click(view.DaoJuKindItem);
-            Click(view.GoodsListPanel.transform.GetChild(0).gameObject);
-            Click(view.SilverBuyButton.gameObject);
-            Click(GameObject.Find("YesButton"));
-
-            Answered("buy");
+            BuyFirst(view.DaoJuKindItem);
             Assert.True(Pushed("购买成功"));
             Assert.Equal(GameServer.Server.StartGold - 10 + string.Empty, view.SilverCount.text);
             Assert.True(SignInAgain(GameServer.Server.StartGold - 10));
@@ -79,7 +60,6 @@ namespace Game.Tests
         [Fact]
         public void GoodsPastThePurseAreRefused()
         {
-            NewAccount();
             ShopModule.instance.show();
             ShopView view = (ShopView)ShopModule.instance.view;
 
@@ -96,7 +76,6 @@ namespace Game.Tests
         [Fact]
         public void HouseBuiltInEditModeIsKeptAndPaysItsTax()
         {
-            NewAccount();
             CityView view = (CityView)CityModule.instance.view;
 
             Click(view.CityBuildingButton.gameObject);
@@ -126,7 +105,6 @@ namespace Game.Tests
         [Fact]
         public void BarracksHireAndLevelUpTakeTheirPrice()
         {
-            NewAccount();
             RoleHeroModule.instance.show();
             RoleHeroView view = (RoleHeroView)RoleHeroModule.instance.view;
 

@@ -14,15 +14,7 @@ namespace Game.Tests
         public CitySocialTests()
         {
             GameData.mainRole = new GameUserBean();
-            StartCity();
-            GameObject noID = GameObject.Find("LoginNoIDView");
-            Click(GameObjectUtil.findChild(noID, "LoginButton"));
-            Answered("createUid");
-            GameObject selectRole = GameObject.Find("SelectRoleView");
-            Click(GameObjectUtil.findChild(selectRole, "Role2Head"));
-            GameObjectUtil.findChild(selectRole, "Input").GetComponent<UIInput>().label.text = "Lily";
-            Click(GameObjectUtil.findChild(selectRole, "OkButton"));
-            Answered("building_list");
+            SignUp();
             city = (CityView)CityModule.instance.view;
         }
 

@@ -47,6 +47,31 @@ namespace Game.Tests
             EngineLoop.Frame();
         }
 
+        // A new device's quick start, as the city starts: the account is made, its role (Lily) picked, and the
+        // home city opens with the purse that the sign-in carries.
+        protected void SignUp()
+        {
+            StartCity();
+            Click(GameObjectUtil.findChild(GameObject.Find("LoginNoIDView"), "LoginButton"));
+            Answered("createUid");
+            GameObject selectRole = GameObject.Find("SelectRoleView");
+            GameObjectUtil.findChild(selectRole, "Input").GetComponent<UIInput>().label.text = "Lily";
+            Click(GameObjectUtil.findChild(selectRole, "OkButton"));
+            Answered("building_list");
+        }
+
+        // The first goods of a shop tab, bought from the purse.
+        protected void BuyFirst(GameObject tab)
+        {
+            ShopModule.instance.show();
+            ShopView view = (ShopView)ShopModule.instance.view;
+            Click(tab);
+            Click(view.GoodsListPanel.transform.GetChild(0).gameObject);
+            Click(view.SilverBuyButton.gameObject);
+            Click(GameObject.Find("YesButton"));
+            Answered("buy");
+        }
+
         // A click, and the frames that its queued event needs to reach the handler.
         protected static void Click(GameObject button)
         {
