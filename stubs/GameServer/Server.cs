@@ -1,4 +1,4 @@
-// Stands in for the game server: listens on 127.0.0.1 and answers each order with the reply that ClientRecv names for its cmd; keeps the uploaded scores for the rank query and the accounts for the sign-in.
+// Stands in for the game server: listens on 127.0.0.1 and answers each order with the reply that ClientRecv names for its cmd; keeps the uploaded scores for the rank query, the accounts for the sign-in, and what each account owns (Owned.cs, Arms.cs) and shares with others (Social.cs).
 // Built by GameServer.csproj; stubs/Stubs.csproj leaves this folder out.
 using System;
 using System.Collections.Generic;
@@ -16,8 +16,9 @@ namespace GameServer
     // big-endian. An order is looked up by id in ClientSend (cmd name and the bean class it was sent as) and
     // decoded; when ClientRecv has a row for the same cmd, the reply bean of that row is sent back under its id,
     // with cmd set, success "Y" (true where success is a bool), every field that the order carries under the same
-    // name and type copied over, and other text fields empty. Orders without a ClientRecv row get no reply.
-    // Scores and accounts are kept: see Rank and Accounts.
+    // name and type copied over, and other text fields empty. Orders without a ClientRecv row get no reply, and a
+    // chat line goes to the other accounts (Social) instead of back. Scores and accounts are kept: see Rank and
+    // Accounts.
     public partial class Server : IDisposable
     {
         // A new account's purse.
