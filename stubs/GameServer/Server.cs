@@ -446,11 +446,7 @@ namespace GameServer
                 }
                 else if (attacked != null && accountsByUid.TryGetValue(attack.attackedUid ?? string.Empty, out account))
                 {
-                    attacked.uid = account.uid;
-                    attacked.screenName = account.nickName ?? string.Empty;
-                    attacked.roleKind = account.roleKind ?? string.Empty;
-                    attacked.level = 1;
-                    attacked.sceneList = account.buildings;
+                    Attacked(attacked, account);
                 }
                 else if (role != null && accountsByUid.TryGetValue(roleOf.uid ?? string.Empty, out account))
                 {
@@ -479,6 +475,16 @@ namespace GameServer
         partial void Arms(object order, object reply);
 
         partial void Social(object order, object reply);
+
+        // The reply to attack_city: the attacked account's city.
+        static void Attacked(AttackCityRecvBean attacked, Account account)
+        {
+            attacked.uid = account.uid;
+            attacked.screenName = account.nickName ?? string.Empty;
+            attacked.roleKind = account.roleKind ?? string.Empty;
+            attacked.level = 1;
+            attacked.sceneList = account.buildings;
+        }
 
         // The account that a sign-in order names, made or changed as the order says; null when
         // it is refused.

@@ -190,11 +190,7 @@ namespace GameServer
                     attacked.msg = other == null ? "没有可攻击的城市" : string.Empty;
                     if (other != null)
                     {
-                        attacked.uid = other.uid;
-                        attacked.screenName = other.nickName;
-                        attacked.roleKind = other.roleKind ?? string.Empty;
-                        attacked.level = 1;
-                        attacked.sceneList = other.buildings;
+                        Attacked(attacked, other);
                     }
                 }
                 else if (result != null && accountsByUid.TryGetValue(result.fightUid ?? string.Empty, out other) && other != me)
