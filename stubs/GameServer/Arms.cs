@@ -74,12 +74,12 @@ namespace GameServer
             if (order.handler == "levelUp")
             {
                 XmlElement next = TowerLevel(order.towerId, ArmsCount(account.towers, order.towerId, 1) + 1);
-                int price = next == null ? 0 : (int)Number(next, "money");
-                reply.success = next != null && order.fatherIndex == 0 && account.gold >= price ? "Y" : "N";
-                reply.msg = next == null || order.fatherIndex != 0 ? "已是最高级" : (reply.success == "N" ? "金币不足" : string.Empty);
-                if (reply.success == "Y")
+                if (next == null || order.fatherIndex != 0)
                 {
-                    account.gold -= price;
+                    Refuse(reply, "已是最高级");
+                }
+                else if (Pay(account, (int)Number(next, "money"), 0, reply))
+                {
                     account.towers[order.towerId] = ArmsCount(account.towers, order.towerId, 1) + 1;
                 }
             }
@@ -141,11 +141,16 @@ namespace GameServer
                     string[] cells = used.Split('#');
                     owned = owned && cells.Length == 2 && ArmsCount(account.elements, type + "#" + cells[0], 0) >= int.Parse(cells[1]);
                 }
-                strengthened.success = owned && strengthen.money >= 0 && account.gold >= strengthen.money ? "Y" : "N";
-                strengthened.msg = !owned ? "材料不足" : (strengthened.success == "N" ? "金币不足" : string.Empty);
-                if (strengthened.success == "Y")
+                if (!owned)
                 {
-                    account.gold -= strengthen.money;
+                    Refuse(strengthened, "材料不足");
+                }
+                else if (strengthen.money < 0)
+                {
+                    Refuse(strengthened, "金币不足");
+                }
+                else if (Pay(account, strengthen.money, 0, strengthened))
+                {
                     foreach (string used in strengthen.partsCountList)
                     {
                         string[] cells = used.Split('#');
@@ -259,12 +264,12 @@ namespace GameServer
             bool opened = account.skills.ContainsKey(order.skillName ?? string.Empty);
             if (order.handler == "openSkill")
             {
-                int price = skill == null ? 0 : (int)Number(skill, "unlockMoney");
-                reply.success = skill != null && !opened && account.diamonds >= price ? "Y" : "N";
-                reply.msg = skill == null || opened ? "技能已开启" : (reply.success == "N" ? "钻石不足" : string.Empty);
-                if (reply.success == "Y")
+                if (skill == null || opened)
                 {
-                    account.diamonds -= price;
+                    Refuse(reply, "技能已开启");
+                }
+                else if (Pay(account, 0, (int)Number(skill, "unlockMoney"), reply))
+                {
                     account.skills[order.skillName] = 1;
                 }
             }
@@ -273,21 +278,18 @@ namespace GameServer
                 // levelUp takes the level's gold (levelUpMoney); nextStage its diamonds (type 0) or glory, of
                 // which the stand-in keeps none.
                 bool stage = order.handler == "nextStage";
-                int price = levelRow == null ? 0 : (int)Number(levelRow, stage ? (order.nextStageMoneyType == 0 ? "evolutionDiamond" : "evolutionGlory") : "levelUpMoney");
-                int purse = !stage ? account.gold : (order.nextStageMoneyType == 0 ? account.diamonds : 0);
-                bool next = opened && Row("skillLevelUp", "level", (level + 1).ToString()) != null;
-                reply.success = next && purse >= price ? "Y" : "N";
-                reply.msg = !next ? "已是最高级" : (reply.success == "Y" ? string.Empty : (!stage ? "金币不足" : (order.nextStageMoneyType == 0 ? "钻石不足" : "荣耀不足")));
-                if (reply.success == "Y")
+                bool glory = stage && order.nextStageMoneyType != 0;
+                int price = levelRow == null ? 0 : (int)Number(levelRow, stage ? (glory ? "evolutionGlory" : "evolutionDiamond") : "levelUpMoney");
+                if (!opened || Row("skillLevelUp", "level", (level + 1).ToString()) == null)
                 {
-                    if (stage)
-                    {
-                        account.diamonds -= price;
-                    }
-                    else
-                    {
-                        account.gold -= price;
-                    }
+                    Refuse(reply, "已是最高级");
+                }
+                else if (glory && price > 0)
+                {
+                    Refuse(reply, "荣耀不足");
+                }
+                else if (Pay(account, stage ? 0 : price, stage && !glory ? price : 0, reply))
+                {
                     account.skills[order.skillName] = level + 1;
                 }
             }
@@ -301,8 +303,6 @@ namespace GameServer
             {
                 reply.fightSkillList.Add(new FightSkillBean { skillName = kept.Key, level = kept.Value });
             }
-            reply.goldMoney = account.gold;
-            reply.diamondMoney = account.diamonds;
         }
 
         // queryTrain answers the training (a finished one is over); sartTrain starts the order's hours for
@@ -315,11 +315,16 @@ namespace GameServer
             }
             if (order.handler == "sartTrain")
             {
-                reply.success = account.training == null && order.needDiamond > 0 && account.diamonds >= order.needDiamond ? "Y" : "N";
-                reply.msg = account.training != null ? "训练中" : (reply.success == "N" ? "钻石不足" : string.Empty);
-                if (reply.success == "Y")
+                if (account.training != null)
                 {
-                    account.diamonds -= order.needDiamond;
+                    Refuse(reply, "训练中");
+                }
+                else if (order.needDiamond <= 0)
+                {
+                    Refuse(reply, "钻石不足");
+                }
+                else if (Pay(account, 0, order.needDiamond, reply))
+                {
                     account.training = new HeroTrainBean { timeSpace = order.timeSpace, needDiamond = order.needDiamond, gainExp = order.gainExp, systemTime = order.systemTime };
                 }
             }
@@ -328,7 +333,6 @@ namespace GameServer
                 account.training = null;
             }
             reply.heroTrainBean = account.training ?? new HeroTrainBean();
-            reply.diamondMoney = account.diamonds;
         }
 
         // A kept count or level, or none's where nothing is kept.
