@@ -243,9 +243,12 @@ namespace Game.Tests
             Assert.Equal("player1", view.UserNameInput.label.text);
             view.PassWordInput.label.text = "wrong";
 
-            Click(view.LoginButton.gameObject);
-
-            Assert.Equal("登录中...", view.AlertLabel.text);
+            // The server answers only once its lock is free, so the form shows its wait text first.
+            lock (typeof(GameServer.Server).GetField("sync", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server))
+            {
+                Click(view.LoginButton.gameObject);
+                Assert.Equal("登录中...", view.AlertLabel.text);
+            }
             Answered("login");
             Assert.Equal("帐号或密码错误", view.AlertLabel.text);
             Assert.True(login.isShow);
