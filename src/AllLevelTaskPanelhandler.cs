@@ -231,8 +231,8 @@ public class AllLevelTaskPanelhandler : MonoBehaviour
     public void ShowItemPromotion()
     {
         DecideDiscountItem();
-        // Only one offer is shown; DecideDiscountItem clears SaleWeapon but not discountItem, so a
-        // pack picked on an earlier call also blocks the weapon branch.
+        // Only one offer is shown; DecideDiscountItem clears SaleWeapon and discountItem before
+        // choosing, and a chosen pack takes precedence over the weapon.
         if (SaleWeapon != null && discountItem == null)
         {
             CheapSongData cheapData = new CheapSongData();
@@ -251,7 +251,7 @@ public class AllLevelTaskPanelhandler : MonoBehaviour
                 
             GetComponent<TaskStringAll>().ShowCheapSongPanel(cheapData);
         }
-        else if (SaleWeapon == null && discountItem != null)
+        else if (discountItem != null)
         {
             CheapSongData cheapData = new CheapSongData();
             cheapData.packData = discountItem;
@@ -343,6 +343,7 @@ public class AllLevelTaskPanelhandler : MonoBehaviour
     private void DecideDiscountItem()
     {
         SaleWeapon = null;
+        discountItem = null;
         GlobalPlayerInfo global = GameObject.Find("GlobalData").GetComponent<GlobalPlayerInfo>();
         CharacterShopData weapons = StaticGameData.ShopWeapons[global.SelectedCharID];
         WeaponData currentWeaponData = StaticGameData.GetWeaponData(PlayerStoreData.Instance.SelectedChar.outfit.currentGunID);
