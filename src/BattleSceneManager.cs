@@ -350,10 +350,13 @@ public class BattleSceneManager : MonoBehaviour
 		if (newTalkRole != null)
 		{
 			newTalkRole.removeRole();
-			// oldTalkRole is read here without a null check, unlike the block just above it.
-			newTalkRole.RoleID = oldTalkRole.RoleID;
-			newTalkRole.canMove = oldTalkRole.canMove;
-			newTalkRole.canAttack = oldTalkRole.canAttack;
+			// oldTalkRole is copied from only when the old player had one.
+			if (oldTalkRole != null)
+			{
+				newTalkRole.RoleID = oldTalkRole.RoleID;
+				newTalkRole.canMove = oldTalkRole.canMove;
+				newTalkRole.canAttack = oldTalkRole.canAttack;
+			}
 			newTalkRole.addRole();
 			newTalkRole.playerController = singleController;
 			newTalkRole.movementMoter = roleGo.GetComponent<PlayerMovementMoter>();
