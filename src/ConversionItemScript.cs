@@ -51,15 +51,15 @@ public class ConversionItemScript : MonoBehaviour {
 				break;
 			
 			case ConversionItemType.BUY_GOLD:
-				PayTokenIcon.enabled = false;
+				PayTokenIcon.enabled = true;
 				
 				if(GlobalPlayerInfo.Instance.Language == ScriptLanguage.Chinese)
 				{
-					PriceTagStr = "¥"+conversionItem.PayTokenCount;
+					PriceTagStr = conversionItem.PayTokenCount;
 				}
 				else if(GlobalPlayerInfo.Instance.Language == ScriptLanguage.English)
 				{
-					PriceTagStr = "$ "+conversionItem.PayTokenCount;
+					PriceTagStr = conversionItem.PayTokenCount;
 				}
 			
 				UIEventListener.Get(gameObject).onClick = SelfClickWithNormal;
