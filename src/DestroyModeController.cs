@@ -34,6 +34,13 @@ public class DestroyModeController : MonoBehaviour
 		infoUI.Sprite = "bg_mission_32";
 		infoUI.TextInfo = destroyedTargetNum + " / " + totalDestroyTargetNum;
 		
+		StartCoroutine(InitTargetInstructors());
+	}
+	
+	// Waits one frame so the targets' Start has run before their instructors are set up.
+	private IEnumerator InitTargetInstructors()
+	{
+		yield return null;
 		GameObject sceneRoot = FindTag.instance.find("DynamicSceneRoot",false);
 		DestroyTargetObj[] targetArray = sceneRoot.GetComponentsInChildren<DestroyTargetObj>();
 		
