@@ -31,10 +31,10 @@ public abstract class DragableItemBase
         inPlace = false;
         // Splits the offset into a unit direction and a speed of twice the distance per second,
         // clamped to the range 150 to 250. A 100 px gap gives 200 px/s. A zero distance gives a
-        // NaN direction.
+        // zero direction.
         dir = place.pos - centerPos;
         speed = dir.magnitude;
-        dir /= speed;
+        dir = speed > 0 ? dir / speed : Vector2.zero;
         speed *= 2;
         speed = Mathf.Clamp(speed, 150, 250);
     }
@@ -53,10 +53,12 @@ public abstract class DragableItemBase
         if (!inPlace)
         {
             Vector2 v = dir * speed * Time.deltaTime;
-            centerPos += v;
+            if (v.sqrMagnitude >= (targetPlace.pos - centerPos).sqrMagnitude)
+                centerPos = targetPlace.pos;
+            else
+                centerPos += v;
             // At 250 px/s and 60 fps the icon moves about 4 px per frame, which stays under the 5
-            // px snap radius, so it cannot step past the slot. At low frame rates it can overshoot
-            // and keep moving.
+            // px snap radius. A step that reaches or passes the slot lands exactly on it.
             if (targetPlace.IsIn(centerPos))
             {
                 centerPos = targetPlace.pos;
