@@ -215,7 +215,9 @@ public class DynamicGridObstacle : MonoBehaviour
 			return;
 		}
 		
-		setWalkable (_lastSetWalkablePos, true);
+		if (!MathUtil.comparePosition (_lastSetWalkablePos, Vector3.zero)) {
+			setWalkable (_lastSetWalkablePos, true);
+		}
 		
 		_lastSetWalkablePos.x = b.center.x;
 		_lastSetWalkablePos.z = b.center.z;
