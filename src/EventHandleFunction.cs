@@ -56,8 +56,8 @@ public class EventHandleFunction : MonoBehaviour {
     }
 
     void Update() {
-        if (isFlash) {
-            // While isFlash stays true this is scheduled again on every frame.
+        if (isFlash && !IsInvoking("FlashInterval")) {
+            // While isFlash stays true this is scheduled again once the previous call has run.
             Invoke("FlashInterval", 0.5f);
         }
     }
