@@ -128,6 +128,7 @@ public class FPSVCFollowTarget: MonoBehaviour
 				// On expiry the projection matrix goes back to the camera's default, not to the
 				// stored _originalProjection.
 				GameData.camera.ResetProjectionMatrix ();
+				GameData.camera.rect = new Rect (0, 0, 1, 1);
 				_shakeTimeLength = 0;
 				_startShakeTime = 0;
 			}
