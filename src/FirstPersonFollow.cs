@@ -263,7 +263,9 @@ public class FirstPersonFollow : MonoBehaviour {
 		
 		_newD = _minDistance + _distance;
 		
-		_originalProjection = VelteLix.GameData.camera.projectionMatrix;
+		if (_shakeTimeLength <= 0) {
+			_originalProjection = VelteLix.GameData.camera.projectionMatrix;
+		}
 	}
 	
 	public float xMaxLimit {
