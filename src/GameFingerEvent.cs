@@ -57,6 +57,30 @@ public class GameFingerEvent : MonoBehaviour {
 	
 	private void OnDisable()
 	{
+		TapRecognizer tapRecognizer = GetComponent<TapRecognizer>();
+		if (tapRecognizer != null) {
+			tapRecognizer.OnGesture -= onTapEvent;
+		}
+		
+		PinchRecognizer pinchRecognizer = GetComponent<PinchRecognizer>();
+		if(pinchRecognizer != null) {
+			pinchRecognizer.OnGesture -= onPinchEvent;
+		}
+
+		FingerUpDetector fingerUpDetector = GetComponent<FingerUpDetector>();
+		if (fingerUpDetector != null) {
+			fingerUpDetector.OnFingerUp -= onFingerUpEvent;
+		}
+		
+		FingerDownDetector fingerDownDetector = GetComponent<FingerDownDetector>();
+		if (fingerDownDetector != null) {
+			fingerDownDetector.OnFingerDown -= onFingerDownEvent;
+		}
+
+		FingerMotionDetector fingerMotionDetector = GetComponent<FingerMotionDetector>();
+		if (fingerMotionDetector != null) {
+			fingerMotionDetector.OnFingerMove -= onMoveEvent;
+		}
 	}
 
 	private void onFingerDownEvent(FingerDownEvent e) {
