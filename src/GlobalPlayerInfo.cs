@@ -255,6 +255,7 @@ public class GlobalPlayerInfo : MonoBehaviour{
                     }
                 }
             }
+            GetComponent<SoundFXController>().Volume = MusicVol;
         }
     }
 
