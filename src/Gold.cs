@@ -32,6 +32,7 @@ public class Gold : MonoBehaviour
     void OnEnable()
     {
         eaten = false;
+		if(renderer) renderer.enabled = true;
 		GameObjectUtil.staticGameObject(gameObject);
 
 		startTime = Time.time;
