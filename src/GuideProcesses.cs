@@ -115,7 +115,7 @@ public class BuySkillGuide : GuideProcessBase
                 GuideUI.Instance.ShowFingerGuide(new Rect(450, 375, 120, 55), new Rect(384, 190, 260, 250), FingerShowType.PointRight, StaticGameScripts.GetSceneScript("Guide").GetScript("GuideFingerTip2-2"), true, false);
                 break;
             case 4:
-                Camera.mainCamera.GetComponent<ShopGUI>().weaponShowcasePanel.EnableSlide = false;
+                Camera.mainCamera.GetComponent<ShopGUI>().skillShowcasePanel.EnableSlide = false;
                 GuideUI.Instance.ShowFingerGuide(new Rect(5, 5, 97, 97), FingerShowType.PointLeft, StaticGameScripts.GetSceneScript("Guide").GetScript("GuideFingerTip2-3"), true, false);
                 break;
             #endregion
