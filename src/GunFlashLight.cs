@@ -39,6 +39,11 @@ public class GunFlashLight : MonoBehaviour {
 	
 	void OnEnable() {
 		if(light!=null) light.enabled = false ;
+		if(light!=null)
+		{
+			StopAllCoroutines();
+			StartCoroutine(flashLight()) ;
+		}
 		
 		if(muzzleFlash)
 		{
