@@ -66,7 +66,7 @@ public class InnateShowcaseView : ITouchSlidePanelView
         }
         if (GUI.Button(CsGUI.CRect(posX, posY, 250, 180), string.Empty, "btnWeaponPreview") && commonData.selectedInnateID != data.InnateID && buttonActive)
         {
-            if (Input.touches[0].deltaPosition.x < 10)
+            if (Input.touchCount == 0 || Input.touches[0].deltaPosition.x < 10)
             {
                 commonData.selectedInnateID = data.InnateID;
             }
@@ -113,7 +113,7 @@ public class InnateShowcaseView : ITouchSlidePanelView
                 buttonstr = StaticGameScripts.GetSceneScript("Innate").GetScript("MaxLvl");
                 GUI.enabled = false;
             }
-            else if (PlayerStoreData.Instance.Gold < next.Gold)   //Gold not enough
+            else if (next.PayType != 1 && PlayerStoreData.Instance.Gold < next.Gold)   //Gold not enough
             {
                 buttonstr = "购买";
             }
