@@ -122,7 +122,8 @@ public class LevelClick : MonoBehaviour
         Debug.Log("UnlockClickMap " + mapID);
         if (PlayerStoreData.Instance.UnLockMapIDs.Contains(mapID))
         {
-            setItemNameAndMapId(ButtonGo);
+            if (ButtonGo != null)
+                setItemNameAndMapId(ButtonGo);
             yield break;
         }
         int needDiamond = CommonFunction.GetUnlockMapDiamond(VelteLix.GameData.CurrentFocusSceneID, ClickSceneID);
@@ -138,14 +139,17 @@ public class LevelClick : MonoBehaviour
 
         //将本关卡变亮
         string spriteName = "btn_checkpoint_5";
-        UIImageButton button = ButtonGo.GetComponent<UIImageButton>();
-        button.normalSprite = spriteName;
-        button.hoverSprite = spriteName;
-        button.disabledSprite = spriteName;
-        button.pressedSprite = spriteName;
-        button.UpdateImage(false);
+        if (ButtonGo != null)
+        {
+            UIImageButton button = ButtonGo.GetComponent<UIImageButton>();
+            button.normalSprite = spriteName;
+            button.hoverSprite = spriteName;
+            button.disabledSprite = spriteName;
+            button.pressedSprite = spriteName;
+            button.UpdateImage(false);
 
-        setItemNameAndMapId(ButtonGo);
+            setItemNameAndMapId(ButtonGo);
+        }
         CommonFunction.pushMessage(StaticGameScripts.GetSceneScript("SelectLevel").GetScript("UnLockNewMapID"));
     }
 
@@ -155,6 +159,9 @@ public class LevelClick : MonoBehaviour
         // would read as scene 1.
         string sceneIDstr = id.ToString().Substring(0,1);
         int sceneId = int.Parse(sceneIDstr);
+        ClickMapID = id;
+        ClickSceneID = sceneId;
+        ButtonGo = null;
 
         if (PlayerStoreData.Instance.IsSceneAccessable(sceneId))
         {
