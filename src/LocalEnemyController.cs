@@ -59,9 +59,9 @@ public class LocalEnemyController : EnemyController
 	{
 		if(dmgInfo.duration > 0)
 		{
-			// A damage-over-time effect is split into equal ticks of dmg / duration, applied every
+			// A damage-over-time effect is split into equal ticks of dmg * 0.2 / duration, applied every
 			// 0.2 s, with buff 3 and duration 0 so that each tick takes the instant path.
-			StartCoroutine(ApplyContinueDamage(new BuffDmgInfo(dmgInfo.dmg / dmgInfo.duration, 3, dmgInfo.applier, dmgInfo.dmgType, 0), dmgInfo.duration));
+			StartCoroutine(ApplyContinueDamage(new BuffDmgInfo(dmgInfo.dmg * 0.2f / dmgInfo.duration, 3, dmgInfo.applier, dmgInfo.dmgType, 0), dmgInfo.duration));
 			return;
 		}
 		float dmg = status.CalculateActualDamage(dmgInfo.dmg);
