@@ -128,7 +128,7 @@ public class MainTick : MonoBehaviour
 	public IEnumerator ConstantFindPath( Vector3 pos, int searchLength, VelteLix.Dispatcher.Method method )
 	{
 		_constantPathMethod = method;
-		Pathfinding.ConstantPath constPath = Pathfinding.ConstantPath.Construct( pos, searchLength, OnPathComplete );
+		Pathfinding.ConstantPath constPath = Pathfinding.ConstantPath.Construct( pos, searchLength, p => { _constantPathMethod = method; OnPathComplete( p ); } );
 		AstarPath.StartPath( constPath );
 		
 		yield return constPath.WaitForPath();
