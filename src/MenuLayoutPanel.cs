@@ -79,9 +79,9 @@ public class MenuLayoutPanel : MonoBehaviour {
                 }
             }
             // Random.Range with ints excludes the upper bound, so any index of weaponData can be
-            // picked. If the player can use none of the recommended guns, Count is 0 and indexing
-            // throws.
-            WeaponData rcmGun = weaponData[Random.Range(0, weaponData.Count)];
+            // picked. If the player can use none of the recommended guns, weapon 72 is recommended,
+            // as AllLevelTaskPanelhandler does.
+            WeaponData rcmGun = weaponData.Count > 0 ? weaponData[Random.Range(0, weaponData.Count)] : StaticGameData.GetWeaponData(72);
             recommendGunID = rcmGun.id;
             rcmGunIcon = Resources.Load("Texture/Shop/bg_" + rcmGun.modelName) as Texture2D;
             // Shows only the first entry of the gun's power array.
