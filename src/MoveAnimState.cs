@@ -88,6 +88,10 @@ public class MoveAnimState : AnimStateBase
                         ///1 和为射击服装设计的方向与人物的前后跑，左右跑的方面算出方向与方向的角度
                         ///2 和为射击服装设计的速度的平方与速度平方的差值
                         ///在1,2中计算，不是说1获胜，大家就是败了，再1,2中权重一样，其实应该把其中一个乘以系数
+                        if (animController.animation[anim.clip.name] == null)
+                        {
+                            continue;
+                        }
                         float angleDiff = Mathf.Abs(Mathf.DeltaAngle(animController.angle, anim.angle));
                         float speedDiff = Mathf.Abs(animController.speed - anim.speed);
                         float total = angleDiff + speedDiff;
@@ -117,9 +121,9 @@ public class MoveAnimState : AnimStateBase
                     }
 
                     animController.animation.CrossFade(bestAnimation.clip.name, 0.05f);
-                    // Playback speed is scaled by the clip's own speed; a velocity whose x, y and
-                    // z add up to zero gives division by zero.
-                    animController.animation[bestAnimation.clip.name].speed = animController.speed / Mathf.Abs(bestAnimation.velocity.x + bestAnimation.velocity.y + bestAnimation.velocity.z);
+                    // Playback speed is scaled by the clip's own speed; a zero velocity gives
+                    // division by zero.
+                    animController.animation[bestAnimation.clip.name].speed = animController.speed / bestAnimation.velocity.magnitude;
 
                 }
             }
