@@ -122,9 +122,9 @@ public class MuitGameAllbtnCilck : MonoBehaviour
         Debug.Log(NameString);
         // The pattern matches a non-empty string with none of the characters % & ' , ; = ? $ or ".
         string p = "^[^%&',;=?$\"]+$";
-        // A name over 10 characters that has none of those characters gets the "CheckNameWarn"
-        // text.
-        if (Regex.IsMatch(NameString, p) && NameString.Length > 10)
+        // A name over 10 characters, or a non-empty name with any of those characters, gets the
+        // "CheckNameWarn" text.
+        if (NameString.Length > 10 || (NameString.Length > 0 && !Regex.IsMatch(NameString, p)))
         {
             Debug.Log("zhengze tongguo ");
             GameObject.Find("WarnName_head_01").GetComponent<UILabel>().text = StaticGameScripts.GetSceneScript("MainMenu").GetScript("CheckNameWarn");
