@@ -393,6 +393,7 @@ public class AchieveModule
 public class Counter
 {
 	private static int iSceneId = 0;
+	private static bool bTimeCounted = false;
 	public static bool OnEnterScene(int iScene)
 	{
 		// A second enter without an exit is refused, so one scene is tracked at a time.
@@ -411,9 +412,10 @@ public class Counter
 		{
 			return false;
 		}
-		// Battle time is added here and again in OnExitScene, so a completed scene counts both
-		// times.
+		// Battle time is added here and OnExitScene then skips it, so a completed scene counts
+		// once.
 		TaskModule.Instance.OnCompleteScene(fTime,iChar,fHp);
+		bTimeCounted = true;
 		AchieveModule.Instance.OnAddBattleTime(fTime);
 		AchieveModule.Instance.OnCompleteScene(iSceneId,fHp,fTime);
 		DailyTaskModule.Instance.OnAddBattleTime(fTime);
@@ -429,8 +431,12 @@ public class Counter
 		// This is cleared before the modules run, so a new enter can be accepted straight away.
 		iSceneId = 0;
 		TaskModule.Instance.OnExitScene(fTime);
-		AchieveModule.Instance.OnAddBattleTime(fTime);
-		DailyTaskModule.Instance.OnAddBattleTime(fTime);
+		if(!bTimeCounted)
+		{
+			AchieveModule.Instance.OnAddBattleTime(fTime);
+			DailyTaskModule.Instance.OnAddBattleTime(fTime);
+		}
+		bTimeCounted = false;
 		return true;
 	}
 
