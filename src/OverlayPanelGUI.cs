@@ -1223,7 +1223,7 @@ public class OverlayPanelGUI : MonoBehaviour
             }
         }
 
-        if (unequipIndex == 3)
+        if (unequipIndex == 2)
         {
             return;
         }
