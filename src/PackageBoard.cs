@@ -22,6 +22,7 @@ public  class PackageBoard
 	int nearestPlaceIndex=-1;
 	int dragState = NONE;
 	int fallbackIndex;//备用位置, 当drop的位置不合法时, 将item恢复到备用位置上
+	Vector2 lastDragTouch;
 	
 	/// <summary>
 	/// Place indices follow the order of places; every place starts with a null entry so
@@ -147,9 +148,10 @@ public  class PackageBoard
 							dragItem=itemSet[place];
 							
 							dragState=DRAG_ITEM;
+							lastDragTouch=Input.touches[0].position;
 
 							//remove from PlayerStoreData.Package
-							if (itemSet[place].ID>5000)
+							if (itemSet[place].ID>4000)
 							{
                                 PlayerStoreData.Instance.SelectedChar.outfit.currentSkill[place.placeIndex] = -1;
 							}
@@ -168,7 +170,9 @@ public  class PackageBoard
 		}
 		else if(dragState==DRAG_ITEM)
 		{
-			Vector2 vec = Input.touches[0].position;
+			if(Input.touchCount>0)
+				lastDragTouch=Input.touches[0].position;
+			Vector2 vec = lastDragTouch;
 			vec.y = Screen.height - vec.y;
 			// Keeps the dragged icon inside the board rect.
 			vec.x=Mathf.Clamp(vec.x,rect.xMin,rect.xMax);
