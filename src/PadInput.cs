@@ -492,7 +492,15 @@ public class PadInput : MonoBehaviour
 	public void resetLeftJoyPosition()
 	{
 		leftDrag = false;
+		if (rightDrag)
+		{
+			SinglePlayerController singlePlayerController = this.PlayerController as SinglePlayerController;
+			if(singlePlayerController != null)
+			    singlePlayerController.fire = false;
+		}
 		rightDrag  = false;
+		leftFingerID = -1;
+		rightFingerID = -1;
 		leftButtonPos = leftCenterPos;
 		rightButtonPos = rightCenterPos;
 		LeftStickDir = Vector2.zero;
