@@ -53,7 +53,7 @@ public class PlayerControllerImp : MonoBehaviour {
 		transform.FindChild ("shadows").gameObject.SetActive (true);
         animation.Play();
 		//显示人物模型
-		SkinnedMeshRenderer[] meshRenders = GetComponentsInChildren<SkinnedMeshRenderer> ();
+		SkinnedMeshRenderer[] meshRenders = GetComponentsInChildren<SkinnedMeshRenderer> (true);
 		foreach (SkinnedMeshRenderer meshRender in meshRenders) {
 			meshRender.enabled = true;
 		}
