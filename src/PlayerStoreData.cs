@@ -436,8 +436,8 @@ public class PlayerStoreData
 
 	private static PlayerStoreData m_StoredData;
 	/// <summary>
-	/// The first access loads the file or creates a fresh save. It can still return null if loading
-	/// throws, because the exception is only logged.
+	/// The first access loads the file or creates a fresh save. A file that cannot be parsed is
+	/// replaced by a fresh save.
 	/// </summary>
 	public static PlayerStoreData Instance
 	{
@@ -482,7 +482,14 @@ public class PlayerStoreData
         {
             if (File.Exists(FilePath))
             {
-                m_StoredData = DecryptAndDeserialize(FilePath);
+                try
+                {
+                    m_StoredData = DecryptAndDeserialize(FilePath);
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogException(ex);
+                }
                 if (m_StoredData != null && m_StoredData.Diamond != backUpMoneyData.Diamond)
                     m_StoredData.Diamond = backUpMoneyData.Diamond;
                 if (m_StoredData != null && m_StoredData.Gold != backUpMoneyData.Glod)
