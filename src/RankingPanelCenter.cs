@@ -53,7 +53,7 @@ public class RankingPanelCenter : MonoBehaviour {
     {
         if (_destory)
         {
-            Debug.Log("InitRankingItem gameObject already destory, name:" + root.name);
+            Debug.Log("InitRankingItem gameObject already destory, name:" + (root != null ? root.name : ""));
             return;
 
         }
