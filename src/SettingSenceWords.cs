@@ -69,7 +69,7 @@ public class SettingSenceWords : MonoBehaviour
         if (key.Equals("HasNet"))
         {
             // Only the "HasNet" text is wrapped, with a marker after every 15 characters.
-            return (InsertFormat(StaticGameScripts.GetSceneScript("MainMenu").GetScript(key), 15, "/r/n"));
+            return (InsertFormat(StaticGameScripts.GetSceneScript("MainMenu").GetScript(key), 15, "\n"));
         }
         else
         {
