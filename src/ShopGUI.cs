@@ -302,7 +302,7 @@ public class ShopGUI : MonoBehaviour
 		}		
 	}
 	
-	void onEnable(){
+	void OnEnable(){
 		GameData.shopGUI = this;
 	}
 	
@@ -390,7 +390,7 @@ public class ShopGUI : MonoBehaviour
 			showcaseList);
 
 		// When the default gun is on the last page, the panel opens one page earlier.
-		if(defaultGunIndex == showcaseList.Count - 1)
+		if(showcaseList.Count > 1 && defaultGunIndex == showcaseList.Count - 1)
 		{
 			defaultGunIndex = showcaseList.Count - 2;
 		}
