@@ -20,11 +20,6 @@ public class ShopItemPanelCenter : MonoBehaviour {
 		characterSkills = new List<SkillData>();
 		characterWeapon = new List<WeaponData>();
 		
-		drawChoose(ShopCategory.Weapon);
-		// This is read after drawChoose, so the weapon cards are drawn before selectedGunID is
-		// taken from the outfit.
-		selectedGunID = PlayerStoreData.Instance.SelectedChar.outfit.currentGunID;
-		
 		GameObjectUtil.hide(shoptask.ButtonBag1.gameObject);
 		GameObjectUtil.hide(shoptask.ButtonBag2.gameObject);
 		GameObjectUtil.hide(shoptask.ButtonBag3.gameObject);
@@ -40,6 +35,11 @@ public class ShopItemPanelCenter : MonoBehaviour {
 		GameObjectUtil.hide(shoptask.Buttonweapon3.gameObject);
 		GameObjectUtil.hide(shoptask.Buttonweapon4.gameObject);
 		GameObjectUtil.hide(shoptask.Buttonweapon5.gameObject);
+		
+		drawChoose(ShopCategory.Weapon);
+		// This is read after drawChoose, so the weapon cards are drawn before selectedGunID is
+		// taken from the outfit.
+		selectedGunID = PlayerStoreData.Instance.SelectedChar.outfit.currentGunID;
 	}
 
 	
@@ -584,6 +584,7 @@ public class ShopItemPanelCenter : MonoBehaviour {
 					}
 					else if(skillData.GetUpgradeLv(level+1) > PlayerStoreData.Instance.Level)// upgrade lv limit
 					{
+						shoptask.LeftDown.text = skillData.GetUpgradePrice(level+1).ToString();
 						GameObjectUtil.show(shoptask.ButtonSkill2.gameObject);
 						GameObject g2 = GameObjectUtil.findChild(shoptask.ButtonSkill2.gameObject,"skill_item_but_2_lab");
 						UILabel theLabel2 = g2.GetComponent<UILabel>();
@@ -596,6 +597,7 @@ public class ShopItemPanelCenter : MonoBehaviour {
 					}
 					else// gold
 					{
+						shoptask.LeftDown.text = skillData.GetUpgradePrice(level+1).ToString();
 						GameObjectUtil.show(shoptask.ButtonSkill1.gameObject);
 					}
 				}
