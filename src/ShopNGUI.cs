@@ -537,7 +537,7 @@ public class ShopNGUI : MonoBehaviour
         }
         else
         {
-            enoughPanel.gameObject.SetActive(false);
+            enoughPanel.gameObject.SetActive(true);
         }
     }
 
