@@ -162,7 +162,7 @@ public class SingleHandFireGun : Weapon
 			yield break;
 		}
 		_fireClose = false ;
-		while(enabled) {
+		while(enabled && _fireBullet != null) {
 			
 			// Idle after one second without a shot or when the trigger is up; it then polls every
 			// 0.2 s instead of dealing damage.
