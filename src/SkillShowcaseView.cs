@@ -91,8 +91,8 @@ public class SkillShowcaseView : ITouchSlidePanelView
             if (commonData.selectedSkillID != skillData[i].SkillID && buttonActive)
             {
                 // Ignores taps that arrive as part of a horizontal slide so swiping the panel does
-                // not change selection; this reads the first touch, so it needs an active touch.
-                if (Input.touches[0].deltaPosition.x < 10)
+                // not change selection; this reads the first touch when one is active.
+                if (Input.touchCount == 0 || Input.touches[0].deltaPosition.x < 10)
                 {
                     commonData.selectedSkillID = skillData[i].SkillID;
                 }
