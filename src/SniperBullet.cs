@@ -25,6 +25,7 @@ public class SniperBullet : Bullet
         if (playerGo == null)
         {
             Debug.Log("SniperBullet PlayerGo is null");
+            enabled = false;
             return;
         }
         DisableRayBullet = true;
@@ -33,6 +34,7 @@ public class SniperBullet : Bullet
         if (_qiangKou == null)
         {
             Debug.Log("SniperBullet QiangKou is null, gunTransforms: " + gunTransforms[0].name);
+            enabled = false;
             return;
         }
         refreshPosition();
