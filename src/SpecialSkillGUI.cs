@@ -139,7 +139,7 @@ public class SpecialSkillGUI : MonoBehaviour {
         if(buttonInteractives[index] != null && buttonInteractives[index].ItemID == HpItemID)
         {
             buttonInteractives[index].altButton = null;
-            buttonInteractives[HpButtonIndex].button.itemSkillID = itemID;
+            buttonInteractives[HpButtonIndex].button.itemSkillID = HpItemID;
             buttonInteractives[HpButtonIndex].altButton = null;
         }
 		AddItemSkillButton(itemData, index);
@@ -397,7 +397,7 @@ public class SpecialSkillGUI : MonoBehaviour {
 	{
 		foreach (ItemButtonInteractive ibi in buttonInteractives)
 		{
-			if (ibi != null && ibi.ItemID == itemID)
+			if (ibi != null && ibi.button && ibi.ItemID == itemID)
 				return ibi;
 		}
 		return null;
