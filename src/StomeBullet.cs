@@ -42,7 +42,7 @@ public class StomeBullet : Bullet
         _particles = GetComponentsInChildren<ParticleSystem>();
 
         // Placement order: the nearest visible zombie in view within putBulletRange. Failing that,
-        // the object hit by a ray along the player's facing. Failing that, a point 2 units ahead.
+        // the point hit by a ray along the player's facing. Failing that, a point 2 units ahead.
         Ray searchRay = new Ray(transform.position, playerGo.transform.forward);
         //寻找最近的怪
         GameObject zombie = findMinDistanceZombie();
@@ -56,8 +56,8 @@ public class StomeBullet : Bullet
             RaycastHit hit = new RaycastHit();
             if (Physics.Raycast(searchRay, out hit, putBulletRange))
             {
-                // Uses the position of the hit object, not the hit point.
-                _targetPos = hit.transform.position;
+                // Uses the hit point, not the position of the hit object.
+                _targetPos = hit.point;
             }
             else
             {
