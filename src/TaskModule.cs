@@ -668,8 +668,8 @@ public class TaskModule{
 	}
 
 	/// <summary>
-	/// Replaces the whole stored challenge list with every mission of this level, each Active with
-	/// Arg 0. Progress on other levels is dropped.
+	/// Adds every mission of this level that is missing from the stored challenge list, Active with
+	/// Arg 0. Existing challenges keep their state and progress.
 	/// </summary>
 	public bool GetDataByScene(int iScene, out MapTaskData maptask, out List<TaskData> task, out List<MissionData> mission)
 	{
@@ -684,9 +684,11 @@ public class TaskModule{
 			UnityEngine.Debug.LogError("Scene: " + iScene + " doesn't have MapTaskData!");
 			return false;
 		}
-		m_TaskData.taskData.Clear();
 		for(int i=0;i<maptask.m_MissionList.Count();i++)
 		{
+			int iMissionId = maptask.m_MissionList[i];
+			if( m_TaskData.taskData.Any(t => t.MapId == iScene && t.TaskId == iMissionId) )
+				continue;
 			TaskData item = new TaskData();
 			item.MapId = iScene;
 			item.TaskId = maptask.m_MissionList[i];
