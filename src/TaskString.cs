@@ -349,8 +349,8 @@ public class TaskStringAll : MonoBehaviour
 
     /// <summary>
     /// Slides the shared prompt down from y 1200 to 0 and pauses the countdown. GameObject.Find
-    /// only finds active objects, so the second time this runs, the CheapSong lookup returns null
-    /// and SetActive throws.
+    /// only finds active objects, so once CheapSong is hidden the lookup returns null and the hide
+    /// is skipped.
     /// </summary>
     public void OpenUnLockWindow()
     {
@@ -363,7 +363,11 @@ public class TaskStringAll : MonoBehaviour
         tpos.to = new Vector3(0, 0, -185);
         tpos.enabled = true;
         isPause = true;
-        GameObject.Find("CheapSong").SetActive(false);
+        GameObject cheapSong = GameObject.Find("CheapSong");
+        if (cheapSong != null)
+        {
+            cheapSong.SetActive(false);
+        }
     }
 
 
