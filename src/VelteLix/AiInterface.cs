@@ -201,8 +201,8 @@ namespace VelteLix {
         // started together do not all pick targets on the same tick.
         role.fightBean.findFightRoleLastTime = (getTimer() + MathUtil.random(1f, 4f));
         role.fightBean.lastWalkTime = getTimer();
-        // Only stand spots within the gun skill's moveRange of the role's fixed position are kept.
-        // Spots farther away are never considered in findMovePosition.
+        // When a gun skill exists, only stand spots within its moveRange of the role's fixed
+        // position are kept. Spots farther away are never considered in findMovePosition.
         if ((SceneManager.instance.standList != null)) {
           _standList = new List<StandPositionBean>();
           {
@@ -215,7 +215,8 @@ namespace VelteLix {
                 continue;
               }
               // 如果大于移动范围, 不需要入队
-              if ((_gunSkillModule.skillBean.moveRange < MathUtil.distanceXZ(standBean.pos, role.fixedPosition))) {
+              if (((_gunSkillModule != null) 
+                          && (_gunSkillModule.skillBean.moveRange < MathUtil.distanceXZ(standBean.pos, role.fixedPosition)))) {
                 continue;
               }
               _standList.Add(standBean);
@@ -1241,9 +1242,9 @@ namespace VelteLix {
         }
       }
       roleTask = role.getCurrentTask();
-      // This assumes getCurrentTask never returns null. An existing group walk is redirected
-      // rather than a new task being queued.
-      if(roleTask.taskName == RoleTask.GROUP_WALK && roleTask.groupWalkPlayer != null) {
+      // When there is a current task, an existing group walk is redirected rather than a new
+      // task being queued.
+      if(roleTask != null && roleTask.taskName == RoleTask.GROUP_WALK && roleTask.groupWalkPlayer != null) {
         // 集合行走装饰类
         roleTask.groupWalkPlayer.leaderPosition = destPos;
         roleTask.groupWalkPlayer.followRole = followRole;
