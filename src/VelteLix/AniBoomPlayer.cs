@@ -37,7 +37,7 @@ namespace VelteLix
 			
 			Vector3 lookAt = GameUtil.getRoleLookAt(_mainRole);
 			
-			float angle = MathUtil.angle(lookAt,dPos-sPos);
+			float angle = MathUtil.angle(lookAt,sPos-dPos);
 			
 			angle = Mathf.Abs(angle);
 			if(angle > GameConstants.maxLookAtAngle)
