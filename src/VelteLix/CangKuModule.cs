@@ -274,8 +274,13 @@ namespace VelteLix
             _root.GoodsSellCount.label.text = (int)bean.muBanCount + "";
             _root.MoneySellCount.label.text = "0";
             _root.AllMoney.text = "0";
-            // _selectKind and _selectBG are not reset here, so a sell still uses the last chosen
-            // kind.
+            // The first good becomes the selected kind and any earlier highlight is cleared.
+            if (_selectBG != null)
+            {
+                _selectBG.alpha = 1.0f;
+                _selectBG = null;
+            }
+            _selectKind = "muban";
             _selectCount = bean.muBanCount;
             initSellMoney();
         }
