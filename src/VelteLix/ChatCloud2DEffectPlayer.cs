@@ -233,6 +233,11 @@ namespace VelteLix
 			// Each removal builds a new delegate for the same method on this instance, which
 			// compares equal to the one registered.
 			removeEventListener(Events.ENTER_FRAME, new Dispatcher.Method(update));
+			if (_timer != null)
+			{
+				_timer.stop();
+				_timer.removeEventListener(Events.TIMER, new Dispatcher.Method(update));
+			}
 			BatchManager.instance.removeTask(new Dispatcher.Method(timerHandler));
 			BatchManager.instance.removeTask(new Dispatcher.Method(alphaComplete));
 			BatchManager.instance.removeTask(new Dispatcher.Method(scaleTweenComplete));
@@ -313,11 +318,10 @@ namespace VelteLix
 					return true;
 				}
 			}
-			// Reached only when no bubble follows transform, yet any remaining bubble makes this
-			// return true.
+			// Reached only when no bubble follows transform, so the answer is false.
 			if (playerList.Count > 0)
 			{
-				return true;
+				return false;
 			}
 			Debug.Log("No find role talk message:" + transform.name + " list.Count:" + playerList.Count);
 			return false;
