@@ -77,12 +77,15 @@ namespace VelteLix
 			_targetPos.y = destPos.y;
 			_targetPos.z = destPos.z;
 			
-			// mustFront shifts destPos in front of the bubble nearest the camera, but the position
-			// set below comes from _targetPos, which is already fixed.
+			// mustFront shifts destPos in front of the bubble nearest the camera, and _targetPos
+			// takes the shifted position used below.
 			_mustFront = mustFront;
 			
 			if(_mustFront)
+			{
 				destPos = getFrontPosition(destPos);
+				_targetPos = destPos;
+			}
 			
 			if (_message != null)
 			{
