@@ -266,6 +266,7 @@ namespace VelteLix
 		
 		private void showMessage(string kind, List<ChatMessageBean> msgList)
 		{
+			_selectKind = kind;
 			clearGridList();
 			if(msgList == null)
 			{
@@ -307,6 +308,10 @@ namespace VelteLix
 			go = addMessage(kind, fromUid, fromUserName, toUid, toUserName, message);
 			if(go == null)
 			{
+				if(kind == WorldChat && _worldMsgList.Count > 0)
+				{
+					ChatMessageManager.instance.addTask(_worldMsgList[_worldMsgList.Count - 1].displayMessage);
+				}
 				return null;
 			}
 			data = go.GetComponent<SaveData>();
@@ -352,8 +357,11 @@ namespace VelteLix
 			{
 				ChatMessageBean temp = chatList[0];
 				chatList.Remove(temp);
-				_scrollView.removeElement(temp.go);
-				_root.removeGoEvent(temp.go, Events.MOUSE_CLICK, chatItemMouseClick);
+				if(kind == _selectKind)
+				{
+					_scrollView.removeElement(temp.go);
+					_root.removeGoEvent(temp.go, Events.MOUSE_CLICK, chatItemMouseClick);
+				}
 				if(temp.bg != null)
 				{
 					temp.bg.alpha = 1;
@@ -408,6 +416,20 @@ namespace VelteLix
 				{
 					content += "[0f5577]对[-]" + "[0f5577]" + toUserName +  "[-]" + "说:" + "[0f5577]" + message + "[-]";	
 				}
+			}
+			// Messages for a tab that is not displayed are only stored; their rows are built
+			// when that tab is shown.
+			if(chatList != null && kind != _selectKind)
+			{
+				bean = new ChatMessageBean();
+				bean.message = message;
+				bean.fromUid = fromUid;
+				bean.fromName = fromUserName;
+				bean.toUid = toUid;
+				bean.toName = toUserName;
+				bean.displayMessage = content;
+				chatList.Add(bean);
+				return null;
 			}
 			_testWidthLabel.text = content;
 			_testWidthLabel.MakePixelPerfect();
