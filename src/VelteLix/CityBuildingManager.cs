@@ -382,8 +382,8 @@ namespace VelteLix
 
             Role role;
             List<ShiBingBean> list = GameData.mainRole.shiBingList;
-            // This reads list.Count before the null check just below it.
-            Debug.Log("shiBingList.count:" + list.Count);
+            // Logs the count, or 0 when the list is null.
+            Debug.Log("shiBingList.count:" + (list != null ? list.Count : 0));
             if (list != null)
             {
                 for (int i = 0; i < list.Count; i++)
@@ -927,12 +927,6 @@ namespace VelteLix
         private void addBuildingToScene(ShopGoodsListBean goodsListBean)
         {
 
-            // The next block does the same removal again and also resets the fields.
-            if (_newAddBuildingGo!=null)
-            {
-                CitySceneManager.instance.removeGameObject(_newAddBuildingGo);
-                CitySceneManager.instance.addSendStatusTask(_newAddBuildingGo, ServerEditorBean.REMOVE);
-            }
             if (_newAddBuildingGo != null)
             {
                 CitySceneManager.instance.removeGameObject(_newAddBuildingGo);
@@ -1018,12 +1012,18 @@ namespace VelteLix
             {
 
                 // Checked again at confirm time, since the limit may have been reached after the
-                // item was picked. In that case the return leaves the placed building in the scene
-                // and still pending.
+                // item was picked. In that case the placed building is removed as on a refusal.
                 if (CitySceneManager.instance.checkIsBuildingOver(_newAddGoodsListBean.goodsKind) &&
                     _newAddGoodsListBean.goodsKind != "XiTong")
                 {
                     PushMessageModule.instance.alert("提升等级可以建设更多");
+                    if (_newAddBuildingGo != null)
+                    {
+                        CitySceneManager.instance.removeGameObject(_newAddBuildingGo);
+                        CitySceneManager.instance.addSendStatusTask(_newAddBuildingGo, ServerEditorBean.REMOVE);
+                        CellDisplay.instance.freeCells();
+                        _newAddBuildingGo = null;
+                    }
                     return;
                 }
                 if (CityModule.instance.isShow)
