@@ -181,18 +181,12 @@ namespace VelteLix
                     }
 
                 
-                    // When the tower branch already loaded a config, it is kept, so the soldier's
-                    // HP below comes from the tower's library entry. The soldier's own entry is
-                    // looked up only when the tower had none.
-                    if(roleXMLBean==null)
+                    // The soldier's HP below comes from the soldier's own library entry.
+                    roleXMLBean =(RoleXMLBean) GameData.roleXMLMap.get(towerRoleGoodsListBean.libName);
+                    if(roleXMLBean ==null)
                     {
-                        roleXMLBean =(RoleXMLBean) GameData.roleXMLMap.get(towerRoleGoodsListBean.libName);
-                        if(roleXMLBean ==null)
-                        {
-                            Debug.Log("roleXMLBean is null, "+towerRoleGoodsListBean.libName);
-                            return;
-                        }
-
+                        Debug.Log("roleXMLBean is null, "+towerRoleGoodsListBean.libName);
+                        return;
                     }
                     Vector3 towerPosition = towerPosGo.transform.position;
                     armyRole =new Role(towerRoleGoodsListBean.libName,_currentSceneGO,null);
@@ -217,12 +211,13 @@ namespace VelteLix
                     armyRole.gunGoodsID = towerRoleGoodsListBean.goodsID;
                     armyRole.setHP(null,null,roleXMLBean.hp);
 
-                    // The tower's bean points at the soldier's object so towerMoving and
-                    // removeTower can reach it. The soldier's own bean points back at the tower
-                    // role.
+                    // The tower's bean points at the soldier and its object so towerMoving,
+                    // towerDead and removeTower can reach it. The soldier's own bean points back
+                    // at the tower role.
                     if(towerRole!=null)
                     {
                         towerRole.tower.towerBean.roleGameObject = armyRole.sprite.unityGO;
+                        towerRole.tower.towerBean.armyListRole = armyRole;
                     }
                     // The soldier inherits the tower's build data so code reading build data from
                     // the soldier's object sees the tower's entry.
@@ -1040,6 +1035,10 @@ namespace VelteLix
             if(tower !=null)
             {
                 _buildingList.Remove(tower);
+                if(_armyList.Remove(tower))
+                {
+                    TPSCameraManager.instance.removeRole(tower);
+                }
             }
             if(tower.tower.towerBean.armyListRole!=null)
             {
