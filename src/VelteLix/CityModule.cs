@@ -896,6 +896,8 @@ namespace VelteLix
 		private void deleteBuildingConfirmClick (Events evt)
 		{
 			
+			AlertModule.instance.removeEventListener (Events.ALERT_EVENT, deleteBuildingConfirmClick);
+			
 			string evtType = StringUtil.chgSpace ((string)evt.data.get ("button"));
 			
 			GameObject tmpGo = (GameObject)evt.data.get ("data");
