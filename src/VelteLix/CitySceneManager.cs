@@ -1447,6 +1447,9 @@ namespace VelteLix
 
 			saveGoodsID(tempGo, goodsID);
 
+			sceneBuildingBean = GameUtil.getBuildBean(tempGo);
+			sceneBuildingBean.level = level;
+
 			if (SceneManager.instance.containsGo(tempGo) == false)
 			{
 				setToCellPosition(tempGo, worldPos);
