@@ -468,6 +468,7 @@ namespace VelteLix
                 {
                     AiInterface.FightRoleAIStart = true;
                     _startFightTime = TimeUtil.serverTimeMillis();
+                    _currentWaveStartTime = getTimer();
 
                     _outSoldierTimer.start();
 
