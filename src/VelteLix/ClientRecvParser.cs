@@ -24,7 +24,9 @@ namespace VelteLix
 				OrderXMLBean orderXMLBean;
 				int orderID;
 				XmlNodeList childNodeList = xmlDocument.DocumentElement.ChildNodes;
-				foreach(XmlElement xe in childNodeList){
+				foreach(XmlNode xn in childNodeList){
+					XmlElement xe = xn as XmlElement;
+					if(xe == null) continue;
 					orderID = StringUtil.chgInt(xe.Attributes["id"].Value);
 					orderName = StringUtil.chgSpace(xe.Attributes["name"].Value);
 					orderProcess = StringUtil.chgSpace(xe.Attributes["process"].Value);
