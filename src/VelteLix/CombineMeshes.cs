@@ -121,7 +121,7 @@ public class CombineMeshes : MonoBehaviour
                         {
                             continue;
                         }
-                        Destroy(go);
+                        destroyMerged(go);
                     }
                     list.Clear();
                 }
@@ -137,6 +137,16 @@ public class CombineMeshes : MonoBehaviour
                 }
             }
         }
+    }
+
+    private void destroyMerged(GameObject go)
+    {
+        MeshFilter mf = go.GetComponent<MeshFilter>();
+        if (mf != null && mf.sharedMesh != null)
+        {
+            Destroy(mf.sharedMesh);
+        }
+        Destroy(go);
     }
 
     /// <summary>
@@ -237,7 +247,7 @@ public class CombineMeshes : MonoBehaviour
                     {
                         continue;
                     }
-                    Destroy(childGo);
+                    destroyMerged(childGo);
                 }
                 beanList.Clear();
                 // ---------------------------
