@@ -37,6 +37,8 @@ namespace VelteLix
                         return ConvertType.getDateTime(ConvertType.getString(value)); ;
                     case "System.Byte[]":
                         return ConvertType.getDateTime(ConvertType.getString(value));
+                    case "System.DateTime":
+                        return (DateTime)value;
                     default:
                         return DateTime.MinValue;
                 }
@@ -168,6 +170,8 @@ namespace VelteLix
                         // A byte array is decoded as UTF8 and re-encoded with Encoding.Default,
                         // which changes the bytes when the two encodings differ.
                         return new MemoryStream(System.Text.Encoding.Default.GetBytes(ConvertType.getString(value)));
+                    case "System.IO.MemoryStream":
+                        return new MemoryStream(((MemoryStream)value).ToArray());
                     default:
                         return new MemoryStream(System.Text.Encoding.Default.GetBytes("null"));
                 }
@@ -203,6 +207,8 @@ namespace VelteLix
                         return System.Text.Encoding.Default.GetBytes(ConvertType.getString(value));
                     case "System.IO.MemoryStream":
                         return System.Text.Encoding.Default.GetBytes(ConvertType.getString(value));
+                    case "System.Byte[]":
+                        return (byte[])value;
                     default:
                         return null;
                 }
