@@ -262,8 +262,8 @@ namespace VelteLix
 				if(_needDispatchEvent == null) { return; }
 				int count = _needDispatchEvent.Count;
 				if(count == 0) { return; }
-				// Removing inside the forward loop shifts the next item into index i, so it is
-				// skipped. Two adjacent matches can leave one behind.
+				// Removing inside the forward loop shifts the next item into index i, so the index
+				// is stepped back to check that item too.
 				for(int i = 0; i < _needDispatchEvent.Count; i++)
 				{
 					bean = (EventBean)_needDispatchEvent[i];
@@ -277,7 +277,8 @@ namespace VelteLix
 					}
 					if(bean.events.type == type && bean.method == method)
 					{
-						_needDispatchEvent.Remove(bean);
+						_needDispatchEvent.RemoveAt(i);
+						i--;
 					}
 				}
 			}
