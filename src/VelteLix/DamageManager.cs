@@ -92,10 +92,16 @@ namespace VelteLix
             {
                 return;
             }
-            BuffDmgInfo buffdmgInfo = (BuffDmgInfo)_damageMap.get(go);
+            BuffDmgInfo buffdmgInfo = _damageMap.get(go) as BuffDmgInfo;
             if (buffdmgInfo == null)
             {
-                buffdmgInfo = new BuffDmgInfo(iBulletInfo.dmg, iBulletInfo.buff, iBulletInfo.applier, iBulletInfo.dmgType, iBulletInfo.duration);
+                // A bullet entry held for this target is sent now, so the buff entry can take its
+                // place without losing it.
+                if (_damageMap.get(go) != null)
+                {
+                    go.SendMessage("ApplyDamage", _damageMap.get(go), SendMessageOptions.DontRequireReceiver);
+                }
+                buffdmgInfo = new BuffDmgInfo(0, iBulletInfo.buff, iBulletInfo.applier, iBulletInfo.dmgType, iBulletInfo.duration);
                 _damageMap.put(go, buffdmgInfo);
             }
             // Damage accumulates. Buff, type and duration take the latest hit's values.
@@ -111,9 +117,15 @@ namespace VelteLix
             {
                 return;
             }
-            BulletInfo bulletInfo = (BulletInfo)_damageMap.get(go);
+            BulletInfo bulletInfo = _damageMap.get(go) as BulletInfo;
             if (bulletInfo == null)
             {
+                // A buff entry held for this target is sent now, so the bullet entry can take its
+                // place without losing it.
+                if (_damageMap.get(go) != null)
+                {
+                    go.SendMessage("ApplyDamage", _damageMap.get(go), SendMessageOptions.DontRequireReceiver);
+                }
                 // A new entry starts at zero damage before the add below.
                 bulletInfo = new BulletInfo();
                 _damageMap.put(go, bulletInfo);
