@@ -433,8 +433,10 @@ namespace VelteLix {
 			
 			// Vector3.Angle is unsigned (0..180), so the sign is taken from the x component to get
 			// a signed yaw in -180..180.
-			float cameraForwardAngle = Vector3.Angle(Vector3.forward, GameData.camera.transform.forward);
-			if (GameData.camera.transform.forward.x < 0) {
+			Vector3 cameraForward = GameData.camera.transform.forward;
+			cameraForward.y = 0;
+			float cameraForwardAngle = Vector3.Angle(Vector3.forward, cameraForward);
+			if (cameraForward.x < 0) {
 				cameraForwardAngle =  - cameraForwardAngle;
 			}
 
@@ -809,8 +811,9 @@ namespace VelteLix {
 		
 		private void changeShotDelay(Events evt){
 			// If the camera was stopped or lost its role during the delay, the callback is not run
-			// and _isChangeShot stays set.
+			// and _isChangeShot is cleared.
 			if(_followCameraRole == null || !_isStart){
+				_isChangeShot = false;
 				return;
 			} 
 			
