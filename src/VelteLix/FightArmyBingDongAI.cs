@@ -178,9 +178,9 @@ namespace VelteLix
 			
 			
 			//删除太久以前的射击记录
-			for(int i = shotList.Count,n = 0;n < i;n++)
+			for(int i = shotList.Count-1;i >= 0;i--)
 			{
-				shotBean = shotList[shotList.Count-1];
+				shotBean = shotList[i];
 				
 				if(shotBean == null)
 				{
@@ -189,7 +189,7 @@ namespace VelteLix
 				
 				if(getTimer() - shotBean.shotTime > 15)
 				{
-					shotList.Remove(shotBean);
+					shotList.RemoveAt(i);
 				}
 			}
 			
