@@ -102,13 +102,15 @@ namespace VelteLix
 				// fixedPosition tracks the leader each update, so checkOverMoveRange leashes the
 				// helper to it.
 				role.fixedPosition = followRole.sprite.position;//有集合点
-				// Expiry: the role dies, the scene is told, and deadComplete frees the role once
-				// the death completes.
-				if (getTimer () - createTime > life) {
-					role.dead (deadComplete, true);
-					CitySceneManager.instance.sceneRoleDead (role);
-					return;
-				}
+			}
+			// Expiry: the role dies, the scene is told, and deadComplete frees the role once
+			// the death completes.
+			if (getTimer () - createTime > life) {
+				role.dead (deadComplete, true);
+				CitySceneManager.instance.sceneRoleDead (role);
+				return;
+			}
+			if (followRole != null && followRole.sprite != null) {
 							
 				// The leader's target is chased locally only; role.fightRole stays null.
 				if (followRole.fightRole != null && role.fightRole == null) {
@@ -117,7 +119,7 @@ namespace VelteLix
 				}	
 			}
 			if (_fightRole == null) {
-				if (!checkOverMoveRange (_fightRole)) {
+				if (!checkOverMoveRange (_fightRole) && followRole != null && followRole.sprite != null) {
 					// A new follow walk is issued only when the leader's position differs from the
 					// last followed one by the 0.6 tolerance. The stamp updates only when
 					// followDestPosition succeeds.
