@@ -64,11 +64,14 @@ namespace VelteLix
 		{
 			byte[] data = null;
 			try{
-				// Each step catches and logs its own errors. A failed read still goes on to delete
-				// the source and then write a null buffer to the destination.
+				// Errors are caught and logged. A failed read or write leaves the source file in
+				// place; it is deleted only after the destination has been written.
 				data = readBytes(srcPath);
-				deleteFile(srcPath);
-				writeBytes(destPath, data);
+				if (data == null)
+					return;
+				File.WriteAllBytes(destPath, data);
+				if (srcPath != destPath)
+					deleteFile(srcPath);
 			}catch(System.Exception e){
 				Debug.Log(e.Message + "\n" + e.StackTrace);
 			}
