@@ -473,7 +473,7 @@ public class FirstPersonCameraManager : EventDispatcher {
 				_followCameraRole.standUp = _standUp;
 			}
 			if (_followCameraGun != null) {
-				_followCameraRole.standUp = _standUp;
+				_followCameraGun.standUp = _standUp;
 			}
 		}
 	}
