@@ -191,6 +191,7 @@ namespace VelteLix
 			
 			if ( _armsGO != null )
 				GamePool.instance.gcGameObject( _armsGO );
+			_armsGO = null;
 			// After a hit, _event is null, so this object should not be started again.
 			hitMethod = null;
 			_event = null;
