@@ -528,13 +528,17 @@ namespace VelteLix
 						Debug.Log("texture is null, path:"+path);
 						return null;
 					}
-					bean = new TexturePoolBean();
-					bean.resourcePath = path;
-					bean.texture = texture;
-					// The texture itself is the key, which lets gcTexture map a texture back to
-					// its bean and path.
-					_textureMap.put(bean.texture,bean);
+					bean = (TexturePoolBean)_textureMap.get(texture);
+					if(bean == null){
+						bean = new TexturePoolBean();
+						bean.resourcePath = path;
+						bean.texture = texture;
+						// The texture itself is the key, which lets gcTexture map a texture back to
+						// its bean and path.
+						_textureMap.put(bean.texture,bean);
+					}
 				}
+				bean.refCount++;
 			}catch(Exception e){
 				Debug.Log(e.Message + "\n" + e.StackTrace);
 				return null;
@@ -574,6 +578,10 @@ namespace VelteLix
 				if(list.Contains(bean)){
 					return ;
 				}
+				bean.refCount--;
+				if(bean.refCount > 0){
+					return ;
+				}
 				bean.lastGCTime = getTimer();
 				list.Add(bean);
 			}catch(Exception e){
@@ -595,7 +603,10 @@ namespace VelteLix
 				document.XmlResolver = null;
 			    document.LoadXml(contents);
 			    XmlNodeList list = document.DocumentElement.ChildNodes;
-			    foreach(XmlElement childNode in list){
+			    foreach(XmlNode childNode in list){
+			    	if(!(childNode is XmlElement)){
+			    		continue;
+			    	}
 			    	name = StringUtil.chgSpace (childNode.Attributes["name"].Value);
 					path = StringUtil.chgSpace(childNode.Attributes["path"].Value);
 					// Names and paths are trimmed of spaces; a repeated name keeps the later path
@@ -627,6 +638,10 @@ namespace VelteLix
 		/// 上次垃圾回收时间
 		/// </summary>
 		public float lastGCTime = 0;
+		/// <summary>
+		/// 当前使用者数量
+		/// </summary>
+		public int refCount = 0;
 		/// <summary>
 		/// 地址
 		/// </summary>
