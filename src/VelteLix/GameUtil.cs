@@ -28,7 +28,7 @@ namespace VelteLix
                 }	
             }
             
-            if (physicalAddress != string.Empty)
+            if (physicalAddress == string.Empty)
             {
                 physicalAddress = SystemInfo.deviceUniqueIdentifier;
             }
@@ -282,12 +282,12 @@ namespace VelteLix
         /// <param name="color"></param>
         public static void changeColorNow(GameObject go, Color color)
         {
-            if (go == null || go.renderer == null || go.renderer.material == null)
+            if (go == null)
             {
                 return;
             }
 
-            if (go.renderer.material.HasProperty("_Color"))
+            if (go.renderer != null && go.renderer.material != null && go.renderer.material.HasProperty("_Color"))
             {
                 go.renderer.material.SetColor("_Color", color);
             }
@@ -300,11 +300,11 @@ namespace VelteLix
                 {
                     continue;
                 }
-                if (child == null || child.renderer == null || child.renderer.material == null)
+                if (child == null)
                 {
                     continue;
                 }
-                if(child.renderer.material.HasProperty("_Color"))
+                if (child.renderer != null && child.renderer.material != null && child.renderer.material.HasProperty("_Color"))
                 {
                     child.renderer.material.SetColor("_Color", color);
                 }
@@ -640,14 +640,14 @@ namespace VelteLix
                 // The gap between the target's time to reach the cell and the projectile's time to
                 // reach it. The smallest gap is the best meeting point.
                 distValue = Mathf.Abs(Vector3.Distance(src, nextCell) / targetSpeed - Vector3.Distance(dist, nextCell) / armsSpeed);
-                if (value == 0 || distValue > value)
+                // Once the gap starts to grow again after a first value has been recorded, the
+                // search stops. Only the first local minimum along the path is used.
+                if (value > 0 && distValue > value)
                 {
-                    // Once the gap starts to grow again after a first value has been recorded, the
-                    // search stops. Only the first local minimum along the path is used.
-                    if (value > 0 && distValue > value)
-                    {
-                        break;
-                    }
+                    break;
+                }
+                if (value == 0 || distValue < value)
+                {
                     cell.x = nextCell.x;
                     cell.y = nextCell.y;
                     cell.z = nextCell.z;
