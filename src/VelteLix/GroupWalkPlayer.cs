@@ -162,6 +162,7 @@ namespace VelteLix
 			
 			Vector3 pos = _transform.position;
 			Vector3 nextPos = task.destPosition;
+			_pathNodeDistance = Vector3.Distance(pos, nextPos);
 			
 			
 			// If the leader has moved, the target is updated. A new path is requested only after
@@ -172,7 +173,7 @@ namespace VelteLix
 				
 				if(getTimer() - _lastFindPathTime >_findPathDelay)
 				{
-					_lastFindPathTime = 0;
+					_lastFindPathTime = getTimer();
 					AStarManager.instance.findNoLinePath(_transform.position,_leaderPosition,findPathComplete,_role);
 				}
 				
@@ -184,7 +185,7 @@ namespace VelteLix
 			// leader.
 			if(getTimer() - _lastFindPathTime > _findPathDelay && _pathNodeDistance > GameConstants.cellWidth && Physics.Raycast(_transform.position,nextPos - pos,out _hit,_pathNodeDistance))
 			{
-				_lastFindPathTime = 0;
+				_lastFindPathTime = getTimer();
 				if(_followRole != null && _followRole.sprite != null  && !_followRole.isFree && _hit.transform != _followRole.sprite.getTransform())
 				{
 					
