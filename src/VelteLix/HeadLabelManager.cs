@@ -140,7 +140,7 @@ namespace VelteLix
 				for(i = 0; i < len; i++)
 				{
 					bean = _labelList[i] as HeadLabelBean;
-					if (bean == null || bean.label == null)
+					if (bean == null || bean.label == null || bean.body == null)
 					{
 						continue;
 					}
