@@ -260,8 +260,8 @@ namespace VelteLix
                 bean.Icon.spriteName = xmlBean.icon;
                 bean.Icon.MakePixelPerfect();
                 // setSkillInfoValue returns null when the base skill or the level row is missing
-                // from config. bean is reassigned here, so the lines after it then work on null.
-                bean = setSkillInfoValue(xmlBean, bean, skillLevel);
+                // from config. bean then keeps the item itself, so the lines after it never work on null.
+                bean = setSkillInfoValue(xmlBean, bean, skillLevel) ?? bean;
                 if (_initSkillName == xmlBean.skillName)
                 {
                     _skillListItemBean = bean;
@@ -581,6 +581,10 @@ namespace VelteLix
         {
             SkillXMLBean skillXMLBean = null;
             skillXMLBean = (SkillXMLBean)GameData.skillXMLMap.get(_initSkillName);
+            if (skillXMLBean == null)
+            {
+                return;
+            }
             if (GameData.mainRole.level < skillXMLBean.unlockLevel)
             {
                 PushMessageModule.instance.alert("还未到达解锁等级");
