@@ -66,7 +66,7 @@ namespace VelteLix
                 newBuildDepth2D.data = oldBuildDepth2D.data;
                 oldBuildDepth2D.libBean = null;
                 oldBuildDepth2D.parentGo = null;
-                oldBuildDepth2D.data.clear();
+                oldBuildDepth2D.data = null;
             }
 
 		}
@@ -103,7 +103,7 @@ namespace VelteLix
 			return _rect;
 		}
 		public float getMaxY() {
-			if(this._transform==null) {
+			if(this._transform==null || _go.collider==null) {
 				return 0f;
 			}
 			return _go.collider.bounds.max.y;
