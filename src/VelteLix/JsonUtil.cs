@@ -14,7 +14,10 @@ namespace VelteLix{
 			// A null object gives an empty string rather than "null".
 			if(obj == null) return string.Empty;
 			string result = JsonWriter.Serialize(obj);
-			result = Regex.Unescape(result);
+			result = Regex.Replace(result, @"(?<!\\)((?:\\\\)*)\\u([0-9a-fA-F]{4})", m => {
+				int code = Convert.ToInt32(m.Groups[2].Value, 16);
+				return code < 0x80 ? m.Value : m.Groups[1].Value + (char)code;
+			});
 			return result;
 		}
 		public static object toObject (string json,Type type) {
