@@ -136,7 +136,7 @@ namespace VelteLix {
 			}
 
 
-			if(_levelUpBean!=null) {
+			if(_levelUpBean!=null&&_levelUpTime>0) {
 				if(TimeUtil.serverTimeMillis()-_levelUpTime > _levelUpBean.levelUpTime * 1000f) {//如果时间到了
 					levelUpComplete();//完成升级
 					// Returning false stops this update as soon as the upgrade is complete.
