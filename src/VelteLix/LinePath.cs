@@ -125,7 +125,9 @@ namespace VelteLix
 		{
 			if ( _targetSprite != null && hitMethod != null )
 			{
-				float len = Vector3.Distance( _armsGO.transform.position, _targetSprite.position );
+				Vector3 aimPos = _targetSprite.position;
+				aimPos.y = _targetSprite.getCenterY();
+				float len = Vector3.Distance( _armsGO.transform.position, aimPos );
 				
 				// A hit needs the arrow to be within hitDistance of the target sprite at arrival.
 				// An arrival is reported either way.
@@ -150,6 +152,7 @@ namespace VelteLix
 			
 			if ( _armsGO != null )
 				GamePool.instance.gcGameObject( _armsGO );
+			_armsGO = null;
 			hitMethod = null;
 			arriveMethod = null;
 			// _event is cleared, so each LinePath reports only one flight.
