@@ -54,10 +54,11 @@ namespace VelteLix {
 			if(base.update()==false) {
 				return false;
 			}
-			// A building that is gone or returned to the pool frees this resident, but this update
-			// carries on afterwards with the released role.
+			// A building that is gone or returned to the pool frees this resident and ends
+			// this update.
 			if(_buildingGo==null||GamePool.instance.isGC(_buildingGo)) {
 				free();
+				return false;
 			}
 			// The resident hides during an attack, a building upgrade or edit mode, and is shown
 			// again in idle on the first update after these end.
@@ -75,6 +76,9 @@ namespace VelteLix {
 				status = DaiJi;
 				_hideModule = false;
 			} else if(status==string.Empty||status==DaiJi) {
+				if(_zhanLiDianGo==null) {
+					return true;
+				}
 				if(_startDaiJiTime==0) {
 					_startDaiJiTime = getTimer();
 				}
