@@ -161,7 +161,7 @@ namespace VelteLix
 
         /// <summary>
         /// Scales a window that does not fill the screen so its design-size content fits the screen
-        /// with a 10% margin and sits centred, then puts the shared backdrop behind it.
+        /// with a 10% margin and sits centred, then puts the shared backdrop behind it if it is shown.
         /// </summary>
         public static void setNoFillScreenWindow(GameObject rootGo)
         {
@@ -236,7 +236,9 @@ namespace VelteLix
 
             //-------------- 最底层填充窗口 --------------//
             
-            if(rootGo.name!="WindowBGView")
+            // Only a shown window takes the backdrop; a hidden one would never hide it again.
+            ModuleInterfaceNGUI module = windowMap.get(rootGo.name) as ModuleInterfaceNGUI;
+            if(rootGo.name!="WindowBGView" && (module == null || module.isShow))
             {
                 WinBGModule.instance.show();
                 WinBGModule.instance.showViewRoot = rootGo;
@@ -389,6 +391,7 @@ namespace VelteLix
         public virtual void show()
         {
             _isShow = true;
+            BatchManager.instance.removeTask(new Dispatcher.Method(animationShowComplete));
 
             GameObjectUtil.showUI(_view.gameObject);
 
