@@ -16,6 +16,8 @@ namespace VelteLix
 		private MonoUIInterface _view;
 		private bool _aniShow = false;
 		private float _aniShowDelay = 0.26f;
+		private int _pendingHide = 0;
+		private int _staleHide = 0;
 		public bool animationShow
 		{
 			get{
@@ -133,6 +135,7 @@ namespace VelteLix
 		/// </summary>
 		public virtual void show() {
 			_isShow = true;
+			_staleHide = _pendingHide;
 			GameObjectUtil.show(_view.gameObject);
 			if(_audioPlayer != null){
 				_audioPlayer.play();
@@ -159,7 +162,7 @@ namespace VelteLix
 		/// <summary>
 		/// With animation, the window stays visible and isShow stays true until
 		/// animationShowComplete runs about 0.31 s later (0.26 + 0.05); a second show in that gap
-		/// can be hidden by the pending task.
+		/// makes the pending task skip.
 		/// </summary>
 		public virtual void hide() {
 			if(_audioPlayer != null){
@@ -176,6 +179,7 @@ namespace VelteLix
 				Vector3 loc = _view.gameObject.transform.localPosition;
 				loc.y = GameConstants.normalScreenH;
 				TweenPosition.Begin(_view.gameObject, _aniShowDelay, loc);
+				_pendingHide++;
 				BatchManager.instance.addTask(null, animationShowComplete, _aniShowDelay + 0.05f);
 			}
 			// The back callback runs once, right away, even while the slide-out is still running,
@@ -190,6 +194,11 @@ namespace VelteLix
 		
 		private void animationShowComplete(Events evt)
 		{
+			_pendingHide--;
+			if(_staleHide > 0){
+				_staleHide--;
+				return;
+			}
 			GameObjectUtil.hide(_view.gameObject);
 			Vector3 loc = _view.gameObject.transform.localPosition;
 			loc.x = 0;
