@@ -232,10 +232,10 @@ namespace VelteLix{
 					}else{
 						// Position is set before advancing. With cellWidth 100, height 50 and
 						// maxPerLine 2: item0 (0, 0), item1 (0, -50), item2 (100, -100). A
-						// maxPerLine of 0 throws and the catch stops layout.
+						// maxPerLine of 0 keeps every item at x 0.
 						vec.x = x;
 						vec.y = y;
-						x = (i % _gridUI.maxPerLine) * _cellWidth;
+						x = _gridUI.maxPerLine > 0 ? (i % _gridUI.maxPerLine) * _cellWidth : 0;
 						y += -1 * (int)cellHeight;
 					}
 					go.transform.localPosition = vec;
