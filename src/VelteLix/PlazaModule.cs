@@ -534,12 +534,12 @@ namespace VelteLix
                 }//end if
                 bean.status = PlazaModule.WAITING;
                 _roleList.Add(bean);
-                // Figures are spaced 1.3 units apart along negative x by list position: the third
-                // entry sits 2.6 to the left of the first. Removing a middle entry leaves a gap
-                // and does not shift the others.
+                // Figures are spaced 1.3 units apart along negative x by slot: the third slot
+                // sits 2.6 to the left of the first. Removing a middle entry leaves a gap that
+                // the next new figure fills; the others do not shift.
                 float tmp1 = -1.3f;
                 tmpPos = bean.root.transform.position;
-                tmpPos.x = tmpPos.x+(_roleList.Count - 1)*tmp1;
+                tmpPos.x = tmpPos.x+getFreeSlot(bean, tmp1)*tmp1;
                 bean.root.transform.position = tmpPos;
             }
             else
@@ -588,6 +588,28 @@ namespace VelteLix
                 freeStandRole(bean);
                 _roleList.Remove(bean);
             }
+        }
+
+        private int getFreeSlot(PVPStandRoleBean self, float step)
+        {
+            for (int slot = 0; slot < _roleList.Count; ++slot)
+            {
+                bool used = false;
+                for (int i = 0; i < _roleList.Count; ++i)
+                {
+                    PVPStandRoleBean other = _roleList[i];
+                    if (other == null || other == self || other.root == null)
+                        continue;
+                    if (Mathf.RoundToInt((other.root.transform.position.x - self.root.transform.position.x) / step) == slot)
+                    {
+                        used = true;
+                        break;
+                    }
+                }
+                if (!used)
+                    return slot;
+            }
+            return _roleList.Count;
         }
 
         private PVPStandRoleBean getStandRoleBean(string uid)
