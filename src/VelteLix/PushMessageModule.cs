@@ -22,6 +22,7 @@ namespace VelteLix
 		private Vector3 _hidePos;
 		private Vector3 _topPos;
 		private Vector3 _lowerPos;
+		private bool _posChecked;
 		
 		public PushMessageModule()
 		{
@@ -112,6 +113,10 @@ namespace VelteLix
 		/// </summary>
 		private void checkPos()
 		{
+		    if(_posChecked)
+		    {
+		        return;
+		    }
 		    Vector3 oldPos = _root.WindowContainer.gameObject.transform.position;
 		    Vector3 bgBottomPos = _root.WindowBGBottom.gameObject.transform.position;
 		    Vector3 newPos = bgBottomPos;
@@ -119,6 +124,7 @@ namespace VelteLix
 
 		    _showPos = oldPos;
 		    _hidePos = newPos;
+		    _posChecked = true;
 		}
 		
 		public void alert(string msg)
