@@ -174,7 +174,7 @@ public class Role:EventDispatcher{
 		GameObject right = GameObjectUtil.findChild (_roleGO.unityGO, GameConstants.rightArmsBipName);
 
 		if (_leftArmsLibName != string.Empty && left != null) {
-			goi = GamePool.instance.createGameObject (_leftArmsLibName) as GameObject;
+			goi = _leftArmsGo = GamePool.instance.createGameObject (_leftArmsLibName) as GameObject;
 			GameObjectUtil.show(goi);
 			goi.transform.parent = left.transform;
 			goi.transform.localPosition = Vector3.zero;
@@ -182,7 +182,7 @@ public class Role:EventDispatcher{
 		}
 		
 		if (_rightArmsLibName != string.Empty && right != null){
-			goj = GamePool.instance.createGameObject (_rightArmsLibName) as GameObject;
+			goj = _rightArmsGo = GamePool.instance.createGameObject (_rightArmsLibName) as GameObject;
 			GameObjectUtil.show(goj);
 			goj.transform.parent = right.transform;
 			goj.transform.localPosition = Vector3.zero;
