@@ -220,16 +220,21 @@ namespace VelteLix
             }
             // Keeps the main role's list in line so that initShiBingList rebuilds from the new
             // values.
+            bool _found = false;
             for (int i = 0; i < GameData.mainRole.shiBingList.Count; i++) {
                 ShiBingBean _shibing = GameData.mainRole.shiBingList[i];
                 if (_shibing == null) {
                     continue;
                 }
                 if (_shibing.gunGoodsID == shiBingBean.gunGoodsID) {
+                    _found = true;
                     _shibing.count = shiBingBean.count;
                     _shibing.level = shiBingBean.level;
                     _shibing.standMapID = shiBingBean.standMapID;
                 }
+            }
+            if (!_found) {
+                GameData.mainRole.shiBingList.Add(shiBingBean);
             }
             initShiBingList();
             refreshTopInfo();
