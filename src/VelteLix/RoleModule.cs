@@ -569,9 +569,9 @@ namespace VelteLix{
 			
 		}
 		private void preserveClick(Events evt){
-			// For a preset head, only the chosen resource path is sent. If no preset was clicked
-			// since open, _headUrl still holds whatever setUserBean or headBackLoad last assigned.
-			if(_headType=="system" && _userBean.uid!=null){
+			// For a preset head, only the chosen resource path is sent. If _headUrl does not hold
+			// a preset path, nothing is sent.
+			if(_headType=="system" && _userBean.uid!=null && _headUrl!=null && _headUrl.StartsWith("systemHead/",StringComparison.Ordinal)){
 				HeadPhotoSendBean _send=new HeadPhotoSendBean();
 				_send.cmd="headPhoto_save";
 				_send.uid=_userBean.uid;
