@@ -155,7 +155,7 @@ namespace VelteLix
                         CameraPos.y = MainPos.y;
                         // Turns the hero toward the camera shake root at the hero's height before
                         // the win animation.
-                        mainPlayer.transform.LookAt(CameraPos - MainPos);
+                        mainPlayer.transform.LookAt(CameraPos);
                         time = playeraction.playGameWinAnimation() + 0.3f;
                         Weapon weaponaction = mainPlayer.GetComponent<Weapon>();
                         if (weaponaction != null)
