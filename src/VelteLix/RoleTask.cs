@@ -177,6 +177,7 @@ namespace VelteLix
 			}
 			
 			_distance = Vector3.Distance(_srcPosition, _destPosition);
+			_pathNodeDistance = MathUtil.getDistanceSqr(_srcPosition, _destPosition);
 			// Fraction of the trip covered per second, so (now - start) * _nowSpeed is the Lerp
 			// factor; e.g. distance 10 at speed 5 gives 0.5, done in 2 seconds. Zero distance
 			// yields infinity, which is harmless because such a task is already marked
