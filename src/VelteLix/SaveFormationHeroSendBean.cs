@@ -16,6 +16,6 @@ namespace VelteLix
 		[ProtoMember(3)]
 		public bool isAttack;
 		[ProtoMember(4)]
-		List<string> petList;
+		public List<string> petList;
     }
 }
