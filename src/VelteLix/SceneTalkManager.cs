@@ -608,7 +608,7 @@ public class SceneTalkManager : EventDispatcher
             {
                 if (!_isMapFinished)
                 {
-                    SceneTalkUtils.startClose2DTalkUI(nowBean);
+                    SceneTalkUtils.startClose3DTalkUI(nowBean);
                 }
             }
             else if (operationKind == SceneOperationType.OnCreateZombie)
