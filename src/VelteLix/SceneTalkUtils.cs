@@ -190,7 +190,7 @@ namespace VelteLix
 				talkBean.complete = true;
 			}
 			
-			if(string.Empty != talkBean.xml.chatAniName)
+			if(null != roleGo && string.Empty != talkBean.xml.chatAniName)
 			{
 				Animation anim = roleGo.animation;
 				if(null != anim)
@@ -230,13 +230,13 @@ namespace VelteLix
 			talkBean.chatCloudPlayer = playChatCloud(roleGo, talkBean.xml.chatMessage);
 			
 			//聊天状态角色不能攻击
-			SceneTalkID sceneTalkID = roleGo.GetComponent<SceneTalkID>();
+			SceneTalkID sceneTalkID = null == roleGo ? null : roleGo.GetComponent<SceneTalkID>();
 			if(null != sceneTalkID)
 			{
 				sceneTalkID.canAttack = false;
 			}
 			
-			if(string.Empty != talkBean.xml.chatAniName)
+			if(null != roleGo && string.Empty != talkBean.xml.chatAniName)
 			{
 				Animation anim = roleGo.animation;
 				if(null != anim)
