@@ -29,7 +29,7 @@ namespace VelteLix
 		private Events _event;		/// 通知结束事件
 		private bool _isHalf;	/// true 固定是半径为90度
 		/// <summary>
-		/// The number of path samples. Every start on a half curve halves this field again.
+		/// The number of path samples. Every start resets it and halves it for a half curve.
 		/// </summary>
 		private int _splitCount = 200;	/// 份数 !!!部份数多，则速度慢
 		private float _pathHeight = 2.5f;
@@ -59,6 +59,7 @@ namespace VelteLix
 			
 			//判断是否半支撑的曲线
 			_isHalf = isHalf;
+			this._splitCount = 200;
 			_pathHeight = maxHeight;
 			if ( _isHalf == true )
 			{
@@ -157,6 +158,7 @@ namespace VelteLix
 			_targetRole = targetRole;
 			
 			_isHalf = isHalf;
+			this._splitCount = 200;
 			_pathHeight = maxHeight;
 			if ( _isHalf == true )
 			{
@@ -378,7 +380,9 @@ namespace VelteLix
 			if ( _targetSprite != null )
 			{
 				// The hit is judged by distance at arrival, like LinePath.
-				float len = Vector3.Distance( _arms.position, _targetSprite.position );
+				Vector3 aimPos = _targetSprite.position;
+				aimPos.y = _targetSprite.getCenterY();
+				float len = Vector3.Distance( _arms.position, aimPos );
 				if ( len <= hitDistance && hitMethod != null )
 				{
 					_event.type = Events.HIT_TARGET;
@@ -402,6 +406,7 @@ namespace VelteLix
 			
 			if ( _arms != null )
 				GamePool.instance.gcGameObject( _arms.gameObject );
+			_arms = null;
 		}
 	}
 }
