@@ -83,7 +83,7 @@ namespace VelteLix
                     return true;
                 }
             }
-            return true;
+            return false;
         }        
         private void boom(Events evt)
         {
