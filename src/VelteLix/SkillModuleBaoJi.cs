@@ -32,9 +32,9 @@ namespace VelteLix
 		
             if (role.fightRole != null)
             {
-                // The target is dropped only when it is both dead and freed, or when this role is
+                // The target is dropped when it is dead or freed, or when this role is
                 // walking under player control.
-                if ((role.fightRole.isDead && role.fightRole.isFree) || role.isActiveWalking())
+                if ((role.fightRole.isDead || role.fightRole.isFree) || role.isActiveWalking())
                 {
                     setFightRole(role, null);
                 }
