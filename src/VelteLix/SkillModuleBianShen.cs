@@ -162,9 +162,12 @@ namespace VelteLix
                 _recvSkillDelay = 0;
                 role.rollbackSkin();
                 role.speed = role.oldSpeed;
-                // This replays the effect on restore and assumes the effect exists. The effect is
+                // This replays the effect on restore when the effect exists. The effect is
                 // null when the attacker had no attackedEffect.
-                _xffectPlayer.play();
+                if (_xffectPlayer != null)
+                {
+                    _xffectPlayer.play();
+                }
             }
         }
 
