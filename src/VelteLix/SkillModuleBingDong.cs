@@ -165,13 +165,14 @@ namespace VelteLix
 			base.update ();	
 			Role r = role.fightRole;
 			// A zero start time or delay means no slow is running, so the expiry check is skipped.
-			if (_recvSkillStartTime == 0 || _recvSkillDelay == 0) {
+			if ((_recvSkillStartTime == 0 || _recvSkillDelay == 0) && r == null) {
 				return;	
 			}
-			// Expiry restores speed and color but leaves the timers set. Every later update
-			// therefore passes this check and dispatches IDLE again, and the range check below
-			// never runs.
-			if (getTimer()- _recvSkillStartTime > _recvSkillDelay) {
+			// Expiry restores speed and color and clears the timers, so IDLE is dispatched once
+			// and later updates reach the range check below.
+			if (_recvSkillStartTime != 0 && _recvSkillDelay != 0 && getTimer()- _recvSkillStartTime > _recvSkillDelay) {
+				_recvSkillStartTime = 0;
+				_recvSkillDelay = 0;
 				role.speed = role.oldSpeed;
 				role.sprite.color = GameConstants.normalColor;
 				//走发呆
