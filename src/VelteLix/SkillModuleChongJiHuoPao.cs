@@ -53,7 +53,8 @@ namespace VelteLix
 			}	
 			t = find;
 			// Stored for hitMethod, which aims the cone at where this role stands on impact.
-			_fightRole = t;	
+			if (t != null)
+				_fightRole = t;	
 			if (t != null) {
 				role.lastFightTime[skillIndex - 1] = getTimer();				
 				GameObject po = role.addArmsGO;
