@@ -161,14 +161,17 @@ namespace VelteLix
 			if (_recvSkillStartTime == 0 || _recvSkillDelay == 0) {
 				return;	
 			}
-			// Expiry leaves the timers set, so the cleanup and IDLE repeat on every later update.
+			// Expiry clears the timers, so the cleanup and IDLE run once.
 			if(getTimer()- _recvSkillStartTime > _recvSkillDelay)
 			{
+				_recvSkillStartTime = 0;
+				_recvSkillDelay = 0;
 				role.speed = role.oldSpeed;
 				role.sprite.color = GameConstants.normalColor;
 				if(_xffectPlayer != null)
 				{
 					_xffectPlayer.free();
+					_xffectPlayer = null;
 				}
 				//走发呆
 				events = new Events();
