@@ -167,8 +167,10 @@ namespace VelteLix
 			
 			// 在炸弹爆炸出
 			_baoZhaGo = GamePool.instance.createGameObject(skillBean.attackedEffect);
-			GameObjectUtil.show(_baoZhaGo);
-			_baoZhaGo.transform.position = _sinPath.destPosition;
+			if(_baoZhaGo != null){
+				GameObjectUtil.show(_baoZhaGo);
+				_baoZhaGo.transform.position = _sinPath.destPosition;
+			}
 			
 			if(_armsGo != null){
 				GamePool.instance.gcGameObject(_armsGo);
