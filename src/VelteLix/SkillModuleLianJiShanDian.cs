@@ -31,6 +31,7 @@ namespace VelteLix
 			List<Role> list = findRole(role, skillBean, false);
 			
 			Role tempFr = null;
+			Role lastHit = null;
 			
 			int n, m = list.Count;
 			bool hit = false;
@@ -50,15 +51,16 @@ namespace VelteLix
 					break;
 				}
 				tempFr.addRecvSkillModule(role, skillIndex, skillBean.fightDelay);
+				lastHit = tempFr;
 			}
 			
 			if (hit) {
 				
 				role.lastFightTime [skillIndex - 1] = getTimer ();
 				
-				// tempFr is the last role looked at. After a break that is the unhit fourth role,
+				// lastHit is the last role that was actually hit,
 				// which is the one the caster faces.
-				role.fight(tempFr.sprite.rolePosition, skillBean.skillName, true, true);
+				role.fight(lastHit.sprite.rolePosition, skillBean.skillName, true, true);
 				events = new Events();
 				events.type = Events.IDLE;
 				events.data.put ("role", role);
