@@ -127,9 +127,11 @@ namespace VelteLix
 					if(sm == null){
 						continue;
 					}
-					// Every skill, even one that was never buffed, goes back to old_skill_hurt
+					// Every skill that was buffed goes back to old_skill_hurt
 					// when the buff ends.
-					sm.skillBean.skill_hurt = sm.skillBean.old_skill_hurt;
+					if(sm.skillBean.skill_hurt > 0 && sm.skillBean.old_skill_hurt > 0){
+						sm.skillBean.skill_hurt = sm.skillBean.old_skill_hurt;
+					}
 				}
 
 				Events evt = new Events();
