@@ -44,17 +44,19 @@ namespace VelteLix
         private void timerHandler(Events evt)
         {
             int l = _audioList.Count;
-            for (int i = 0; i < l; i++)
+            for (int i = l - 1; i >= 0; i--)
             {
                 AudioSource audio = _audioList[i];
                 if (audio == null)
                 {
+                    _audioList.RemoveAt(i);
                     continue;
                 }
                 if (audio.isPlaying == false)
                 {
                     audio.Stop();
                     removeAudioSource(audio);
+                    _audioList.RemoveAt(i);
                 }
             }
         }
