@@ -99,10 +99,7 @@ namespace VelteLix
         return;
       }
 
-      if(GameData.mainRole.petList.Count == 0)
-      {
-        LoadingModule.instance.open(null, loadingWindowComplete, true);
-      }
+      LoadingModule.instance.open(null, loadingWindowComplete, true);
       
       hide();
     }
