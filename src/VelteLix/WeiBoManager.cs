@@ -158,8 +158,8 @@ namespace VelteLix
             __url += "type=5&";
             __url += "playurl=" + WWW.EscapeURL(_video_uri + "#" + TimeUtil.currentTimeMillis());
 
-            // Listeners are added on every call and none are ever removed, so repeated shares or
-            // logins add more handlers to the shared Web.
+            // Listeners are added on every call and none are ever removed; adding a pair that is
+            // already registered does nothing, so each reply is handled once.
             _web.addEventListener(Events.REQUEST_URL_COMPLETE, new Dispatcher.Method(requestUrlComplete));
             _web.addEventListener(Events.REQUEST_URL_ERROR, new Dispatcher.Method(requestUrlError));
             _web.request(__url, "POST");
@@ -243,7 +243,7 @@ namespace VelteLix
                     _web.hideView();
                 }
             }
-            else if (__url.IndexOf(_login_uri.Replace("https://", string.Empty)) >= 0)
+            else if (__url.IndexOf(_login_uri.Replace("https://", string.Empty).Replace("http://", string.Empty)) >= 0)
             {
                 if (_web != null)
                 {
