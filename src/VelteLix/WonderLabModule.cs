@@ -262,7 +262,7 @@ namespace VelteLix {
                 Debug.Log("_selectedEleMap:" + _selectedEleMap.count);
                // Only levels the player checked take part. The lookup key is the material's level
                // (1 to 3).
-               if(_selectedEleMap.get(eleBean.gunEleLevel).ToString() != "true")
+               if(_selectedEleMap.get(eleBean.gunEleLevel) == null || _selectedEleMap.get(eleBean.gunEleLevel).ToString() != "true")
                {
                    continue;
                }
@@ -1053,13 +1053,17 @@ namespace VelteLix {
             _root.PartOneCount.text = "0";
             _root.PartTwoCount.text = "0";
             _root.PartThreeCount.text = "0";
-            // On empty input, _elementsList keeps its previous value.
+            // On empty input, _elementsList is left empty as well.
+            _elementsList = elementsList;
+            _selectedEleMap = new HashMap(null);
+            _root.PartOneButton.selected = false;
+            _root.PartTwoButton.selected = false;
+            _root.PartThreeButton.selected = false;
             if (elementsList == null || elementsList.Count == 0) 
             {
                 return;
             }
             GunEleListBean eleBean = null;
-            _elementsList = elementsList;
             for (int i = 0; i < elementsList.Count; ++i)
             {
                 eleBean = elementsList[i];
@@ -1485,6 +1489,9 @@ namespace VelteLix {
         /// </summary>
         private void clear() {
             cleraPartsBeanList();
+            _gridBeanList.Clear();
+            _gridUpGrideBeanList.Clear();
+            _defenseBeanList.Clear();
             _scrollView.clear();
         }
 
