@@ -63,7 +63,7 @@ public class Weapon : MonoBehaviour
 
     protected float CritProb
     {
-        get { return attribute.critProb; }
+        get { return attribute.critProb * (1 + buffAttribute.critProbPer); }
     }
 
     protected float CritRate
@@ -356,7 +356,7 @@ public class WeaponBonding : MonoBehaviour {
         // The base should be place inverse to the grip point, so when the grip is
         // alligend to the hand the gun itself will be positioned accordingly
         transform.localRotation = Quaternion.Inverse(gunHandlePoint.localRotation);
-        // Position is the negated grip offset, turned by the grip's own rotation.
-        transform.localPosition = -gunHandlePoint.TransformDirection(gunHandlePoint.localPosition);
+        // Position is the negated grip offset, turned by the inverse of the grip's local rotation.
+        transform.localPosition = -(Quaternion.Inverse(gunHandlePoint.localRotation) * gunHandlePoint.localPosition);
 	}
 }
