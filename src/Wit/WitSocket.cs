@@ -92,7 +92,7 @@ namespace Wit
           m_pAcceptCB(new WitSocket(sSocket), pState);
         }
 
-        if (m_sSocket.Connected == true)
+        if (m_sSocket.IsBound == true)
         {
           UnityEngine.Debug.Log("[WitSocket] OnAcceptCallback BeginAccept");
           m_sSocket.BeginAccept(new AsyncCallback(this.AcceptCallback), pState);
@@ -201,6 +201,7 @@ namespace Wit
       if (Blocking == true) { iRet = m_sSocket.Receive(pData, iSize, eFlags); }
       else
       {
+        if (pState == null) { pState = new WitAsyncReciveArgs { Buffer = pData }; }
         m_sSocket.BeginReceive(pData, 0, pData.Length, eFlags, new AsyncCallback(this.ReceiveCallback), pState);
       }
       return iRet;
@@ -213,6 +214,7 @@ namespace Wit
       if (Blocking == true) { iRet = m_sSocket.ReceiveFrom(pData, iSize, eFlags, ref sAddr); }
       else
       {
+        if (pState == null) { pState = new WitAsyncReciveArgs { Buffer = pData }; }
         m_sSocket.BeginReceiveFrom(pData, 0, pData.Length, eFlags, ref sAddr, new AsyncCallback(this.ReceiveCallback), pState);
       }
 
