@@ -61,7 +61,9 @@ public class ZombieAIAttackState : ZombieAIBaseAtkState {
 		if(!enabled){
 			yield break;
 		}
-		fxScript.enabled = true;
+		if(fxScript){
+			fxScript.enabled = true;
+		}
         if (fxScriptExtra)
         {
             fxScriptExtra.enabled = true;
@@ -71,7 +73,10 @@ public class ZombieAIAttackState : ZombieAIBaseAtkState {
 		if(!enabled){
 			yield break;
 		}
-        fxScript.enabled = false;
+        if (fxScript)
+        {
+            fxScript.enabled = false;
+        }
         if (fxScriptExtra)
         {
             fxScriptExtra.enabled = false;
