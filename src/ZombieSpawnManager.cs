@@ -213,6 +213,7 @@ public class ZombieSpawnManager : MonoBehaviour {
 			//检查是不是已经死亡
 			if(obj.GetComponent<ZombieAIStateController>().CurrentState==ZombieState.UnderGround) {
 				obj.SetActive(true);
+				obj.GetComponent<EnemyStatus>().Level=zombieLevel;
 				obj.SendMessage("SetBirthPos", pos);
 				obj.GetComponent<EnemyController>().SetState(ZombieState.Birthing);
 				obj.GetComponent<ZombieAIStateController>().spawner=this;
