@@ -81,7 +81,7 @@ public class GunShowcaseView : ITouchSlidePanelView
         if (GUI.Button(CsGUI.CRect(posX, posY, 250, 180), string.Empty, "btnWeaponPreview")
             && commonData.selectedGunID != weaponData[i].id && buttonActive)
         {
-            if (Input.touches[0].deltaPosition.x < 10)
+            if (Input.touchCount == 0 || Input.touches[0].deltaPosition.x < 10)
             {
                 if (canUseIt)
                 {
