@@ -81,9 +81,9 @@ public class ItemShowcaseView : ITouchSlidePanelView
             && commonData.selectedItemID != itemData[i].ItemID && buttonActive)
         {
             // A tap only selects when the first touch moved less than 10 on x, so a horizontal
-            // drag of the slide panel does not select the card. This reads Input.touches[0], so it
-            // needs at least one active touch when the button fires.
-            if (Input.touches[0].deltaPosition.x < 10)
+            // drag of the slide panel does not select the card. With no active touch (a mouse
+            // click) the tap selects.
+            if (Input.touchCount == 0 || Input.touches[0].deltaPosition.x < 10)
             {
                 commonData.selectedItemID = itemData[i].ItemID;
             }
