@@ -215,7 +215,7 @@ public class PlayerAnimation : MonoBehaviour {
 		if(lowerBodyWeight < 1){
 			Vector3 anySpaceVelocity = Vector3.zero;
 			foreach(MoveAnimation anim in moveAnimations){
-				if(animation[anim.clip.name].weight==0)
+				if(animation[anim.clip.name]==null || animation[anim.clip.name].weight==0)
 					continue;
 				// Move clips pointing away from the current local velocity are left out, so a
 				// backward clip cannot pull the legs the wrong way.
