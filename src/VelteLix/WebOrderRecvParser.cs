@@ -22,7 +22,9 @@ namespace VelteLix {
 				
 				OrderXMLBean orderXMLBean;
 				XmlNodeList childNodeList = xmlDocument.DocumentElement.ChildNodes;
-				foreach(XmlElement xe in childNodeList){
+				foreach(XmlNode xn in childNodeList){
+					XmlElement xe = xn as XmlElement;
+					if(xe == null) continue;
 					orderProcess = StringUtil.chgSpace(xe.Attributes["process"].Value);
 					orderName = StringUtil.chgSpace(xe.Attributes["name"].Value);
 					orderInfo = StringUtil.chgSpace(xe.Attributes["info"].Value);
