@@ -81,8 +81,8 @@ namespace VelteLix
 				free();
 				return;
 			}
-			// Keeps the raw position, since other instances measure against position. The
-			// front-adjusted destPos computed below goes unused.
+			// With mustFront, _targetPos takes the front-adjusted position, which other instances
+			// measure against.
 			_targetPos.x = destPos.x;
 			_targetPos.y = destPos.y;
 			_targetPos.z = destPos.z;
@@ -90,6 +90,7 @@ namespace VelteLix
 			if(_mustFront)
 			{
 				destPos = getFrontPosition(destPos);
+				_targetPos = destPos;
 			}
 			// Characters past the sprite count are dropped. With six sprites, "1234567" shows as
 			// "123456".
