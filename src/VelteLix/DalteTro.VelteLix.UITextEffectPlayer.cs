@@ -73,9 +73,9 @@ namespace VelteLix
 			_mustFront = mustFront;
 			if(_mustFront)
 			{
-				// The result is discarded: the popup is placed at _srcPos, not at the
-				// front-adjusted point.
+				// The popup is placed at the front-adjusted point.
 				srcPos = getFrontPosition(srcPos);
+				_srcPos = srcPos;
 			}
 			_followTransform = followTransform;
 			_height = height;
