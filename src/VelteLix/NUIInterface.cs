@@ -107,8 +107,11 @@ namespace VelteLix
             if (windowGo==null)
             {
             	windowGo = GamePool.instance.createGameObject(_windowName);
-            	windowGo.name = _windowName;
-            	_createWindowGoFromPool = true;
+            	if (windowGo != null)
+            	{
+            		windowGo.name = _windowName;
+            		_createWindowGoFromPool = true;
+            	}
             }
             if(windowGo != null){
                 windowGo.transform.parent = _nguiAnchor.transform;
