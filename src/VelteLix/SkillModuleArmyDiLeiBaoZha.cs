@@ -59,12 +59,11 @@ namespace VelteLix
                 if (MathUtil.getSimpleDistance(cp.sprite.position, rolePosition) < 1.5f)
                 {                   
                     boom();
-                    // Returns true whether or not the mine fired; only the early exits above
-                    // return false.
+                    // Returns true only when the mine fired.
                     return true;
                 }
             }
-            return true;
+            return false;
         }        
         private void boom()
         {
