@@ -764,6 +764,32 @@ namespace Game.Tests
             Assert.Equal(burnt, status.currentHealth);
         }
 
+        [Fact]
+        public void BulletAndBlastHitsOnOneZombieWithinOneDamageTickCostTheirSum()
+        {
+            // Map 205's zombies (level 10, no defence) outlast both rounds.
+            BattleSceneManager battle = StartBattle(205);
+            GameObject zombie = null;
+            Assert.True(Play(() => (zombie = HuntingZombie(battle)) != null, 600));
+            EnemyStatus status = zombie.GetComponent<EnemyStatus>();
+            BulletInfo shot = new BulletInfo();
+            shot.dmg = 10;
+            shot.shooter = battle.player;
+            shot.direction = -zombie.transform.forward;
+
+            // A bullet then a rocket's blast, as they hand their hits on, and then the other way round.
+            float life = status.currentHealth;
+            DamageManager.instance.applyDamage(zombie, shot);
+            DamageManager.instance.applyDamage(zombie, new BuffDmgInfo(15, 1, battle.player, DamageType.Other, 0));
+            EngineLoop.Run(Frames(0.4f));
+            Assert.Equal(life - 25, status.currentHealth, 3);
+
+            DamageManager.instance.applyDamage(zombie, new BuffDmgInfo(15, 1, battle.player, DamageType.Other, 0));
+            DamageManager.instance.applyDamage(zombie, shot);
+            EngineLoop.Run(Frames(0.4f));
+            Assert.Equal(life - 50, status.currentHealth, 3);
+        }
+
         // The map fails at the time-out of a non-endless map.
         private void TimeOut(int mapID)
         {

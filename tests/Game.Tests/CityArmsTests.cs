@@ -113,6 +113,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OpenButtonClickedBeforeAnySkillIsPickedAsksNothing()
+        {
+            HeroSkillModule.instance.show();
+            HeroSkillView view = (HeroSkillView)HeroSkillModule.instance.view;
+            Answered("skillHandler");
+
+            Click(view.OpenButton.gameObject);
+
+            Assert.False(Logged("Object reference not set"), Debug.lines.Find(line => line.Contains("Object reference not set")));
+            Assert.False(AlertModule.instance.isShow);
+        }
+
+        [Fact]
         public void TrainingStartsForTheDiamondsOfItsHoursAndASkillPastThePurseIsRefused()
         {
             RoleTrainModule.instance.show();

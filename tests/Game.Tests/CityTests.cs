@@ -368,5 +368,43 @@ namespace Game.Tests
             Assert.Equal(20, GameData.mainRole.happy);
         }
 
+        [Fact]
+        public void BuildingKeptFromADeleteAnsweredNoStandsAfterALevelUpAnsweredYes()
+        {
+            GameData.mainRole.level = 2;
+            GameData.mainRole.goldMoney = 1000;
+            ShowHomeCity(Building("M1", "S1003", 41, 71));
+            Assert.True(UICamera.Click(((CityView)CityModule.instance.view).CityBuildingButton.gameObject));
+            EngineLoop.Frame();
+            PushLevelUpView menu = (PushLevelUpView)PushLevelUpModule.instance.view;
+
+            Tap(new Vector3(41f, 0f, 71f));
+            Assert.True(UICamera.Click(menu.DeleteButton.gameObject));
+            EngineLoop.Frame();
+            Assert.True(UICamera.Click("NoButton"));
+            EngineLoop.Frame();
+            Tap(new Vector3(41f, 0f, 71f));
+            Assert.True(UICamera.Click(menu.LevelUpButton.gameObject));
+            EngineLoop.Frame();
+            Assert.True(UICamera.Click("YesButton"));
+
+            Assert.True(RunUntil(() => Orders<UpSceneStatusSendBean>().Count == 1, 90));
+            Assert.NotNull(CitySceneManager.instance.findGo("M1"));
+            Assert.Equal(2, GameUtil.getBuildBean(CitySceneManager.instance.findGo("M1")).level);
+            Assert.StartsWith("update#M1#", Assert.Single(Orders<UpSceneStatusSendBean>()[0].list));
+        }
+
+        [Fact]
+        public void BuildingOfLevelTwoFromTheBuildingListKeepsItsLevelAndSendsNoUpdate()
+        {
+            // A house of level 2.
+            ShowHomeCity("M1#S1003#2#41#71#0#1#");
+
+            EngineLoop.Run(90);
+            Assert.Empty(Orders<UpSceneStatusSendBean>());
+            Assert.Equal(2, GameUtil.getBuildBean(CitySceneManager.instance.findGo("M1")).level);
+            Assert.Equal("2", GameData.mainRole.buildingList[0][2]);
+        }
+
     }
 }

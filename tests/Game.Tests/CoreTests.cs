@@ -96,6 +96,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SaveThatDecryptsButIsNotTheSavesXmlIsReplacedByAFreshSave()
+        {
+            StartGlobalData();
+            PlayerStoreData data = PlayerStoreData.Instance;
+            data.Gold = 800;
+            data.UnlockMap(102);
+            data.SaveData();
+            // The save is cut short while it is written, encrypted as the game writes it.
+            CommonFunction.WriteFile(PlayerStoreData.FilePath, "<?xml version=\"1.0\" encoding=\"utf-16\"?><PlayerStoreData");
+
+            Relaunch();
+            PlayerStoreData loaded = PlayerStoreData.Instance;
+
+            Assert.NotNull(loaded);
+            Assert.True(loaded.IsMapAccessable(101));
+            Assert.False(loaded.IsMapAccessable(102));
+            Assert.Equal(CommonFunction.GetInitDiamond(), loaded.Diamond);
+        }
+
+        [Fact]
         public void TablesGiveAWeaponAMapAndACharactersLevels()
         {
             WeaponData gun = StaticGameData.GetWeaponData(72);

@@ -526,6 +526,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WindowShownAgainDuringItsSlideOutStaysShown()
+        {
+            SignIn();
+            MailModule mail = MailModule.instance;
+            mail.show();
+
+            mail.hide();
+            mail.show();
+            EngineLoop.Run(30);
+
+            Assert.True(mail.isShow);
+            Assert.True(mail.view.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void TaskReplyKeepsTheTaskStateAndATakenTaskIsFlagged()
         {
             SignIn();

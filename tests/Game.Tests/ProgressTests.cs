@@ -180,6 +180,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACompletedLevelsBattleTimeCountsOnceTowardsTheDailyBattleTask()
+        {
+            SceneTable.Start("SelectHero");
+            DailyTaskStoreData daily = PlayerStoreData.Instance.dailyTaskData;
+            // The next day, the app hands out the day's tasks: the diamond one is 30 minutes of battle.
+            daily.flushDailyTaskTime = DateTime.Now.AddHours(-3).AddDays(-1).ToString();
+            DailyTaskModule.Instance.DailyTaskInit();
+            Assert.Equal(TaskState.Running, daily.GetDailyTaskData(81).State);
+
+            // A level won after 20 minutes, as BattleSceneManager reports it: completed, then left.
+            Assert.True(Counter.OnEnterScene(101));
+            Counter.OnCompleteScene(1200f, GlobalPlayerInfo.Instance.SelectedCharID, 1f);
+            Counter.OnExitScene(1200f);
+            Assert.Equal(1200, daily.GetDailyTaskData(81).Arg);
+            Assert.Equal(TaskState.Running, daily.GetDailyTaskData(81).State);
+
+            // A level left after 10 more minutes finishes the task.
+            Assert.True(Counter.OnEnterScene(101));
+            Counter.OnExitScene(600f);
+            Assert.Equal(TaskState.Finished, daily.GetDailyTaskData(81).State);
+        }
+
+        [Fact]
         public void EachDailyTaskRowShowsTheTasksTitleAndDescription()
         {
             SceneTable.Start("SelectHero");

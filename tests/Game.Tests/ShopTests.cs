@@ -321,6 +321,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NguiShopSellsItsLastGunPastTheLevelLockForDiamonds()
+        {
+            PlayerStoreData data = PlayerStoreData.Instance;
+            data.Level = 3;
+            data.MaxLevel = 3;
+            data.Diamond = 50;
+            OpenNguiShop();
+
+            // The last card is 31, locked below level 10: it sells past the lock for 50 diamonds.
+            Transform grid = GameObject.Find("ShopUIGrid").transform;
+            GameObject card = grid.GetChild(grid.childCount - 1).gameObject;
+            Assert.Equal(31, card.GetComponent<ShopTaskItemCenter>().wdata.id);
+            Assert.True(UICamera.Click(GameObjectUtil.findChild(card, "Buttonweapon3")));
+            Assert.Equal(0, data.Diamond);
+            Assert.NotNull(data.GetGun(31));
+        }
+
+        [Fact]
         public void EndlessUnlockPanelAsksFiveDiamonds()
         {
             GameObject parent = new GameObject("FunctionPanelParent");
