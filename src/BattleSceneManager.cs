@@ -1161,9 +1161,9 @@ public class BattleSceneManager : MonoBehaviour
 			return;
 		}
 
-		int hh = spawnManager.CurrentAliveZombieNum;
+		int aliveCount = spawnManager.CurrentAliveZombieNum;
 		
-		if (hh < 6)
+		if (aliveCount < 6)
 		{
 			foreach (GameObject g in spawnManager.aliveZombies)
 			{

@@ -87,11 +87,11 @@ public class DestroyModeController : MonoBehaviour
 	/// </summary>
 	void ImmPlaySce()
 	{
-		TimeIntervalForInstructor[] aobj = battleSceneNGUI.mainPanel.GetComponentsInChildren<TimeIntervalForInstructor>();
+		TimeIntervalForInstructor[] instructors = battleSceneNGUI.mainPanel.GetComponentsInChildren<TimeIntervalForInstructor>();
 		
-		foreach (TimeIntervalForInstructor aaobj in aobj)
+		foreach (TimeIntervalForInstructor instructor in instructors)
 		{
-			aaobj.PlaySpecial();
+			instructor.PlaySpecial();
 		}
 	}
 }

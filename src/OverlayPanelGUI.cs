@@ -387,8 +387,8 @@ public class OverlayPanelGUI : MonoBehaviour
                     textStyle.alignment = TextAnchor.MiddleCenter;
                     // Progress is shown as current/target. For example, 3 of 10 kills shows
                     // "3/10".
-                    string mm = playertaskData[i].Arg + "/" + missionData[i].ObjValue2;
-                    GUI.Label(CsGUI.CRect(634, 295 + i * taskInterval, 131, 51), mm, textStyle);
+                    string progress = playertaskData[i].Arg + "/" + missionData[i].ObjValue2;
+                    GUI.Label(CsGUI.CRect(634, 295 + i * taskInterval, 131, 51), progress, textStyle);
                 }
 
                 //金币加成

@@ -59,7 +59,7 @@ namespace VelteLix
 			subKind = StringUtil.chgSpace(subKind);
 			goodsID = StringUtil.chgSpace(goodsID);
 			
-			bool b1, b2, b3;
+			bool kindMatches, subKindMatches, idMatches;
 			int max = GameData.mainRole.bagItemsList.Count;
 			for(int i = 0; i < max; i++)
 			{
@@ -68,26 +68,26 @@ namespace VelteLix
 				{
 					continue;
 				}
-				b1 = false;
-				b2 = false;
-				b3 = false;
+				kindMatches = false;
+				subKindMatches = false;
+				idMatches = false;
 				
 				if(allKind == string.Empty || allKind == bean.allKind)
 				{
-					b1 = true;
+					kindMatches = true;
 				}
 
 				if(subKind == string.Empty || subKind == bean.subKind)
 				{
-					b2 = true;
+					subKindMatches = true;
 				}
 
 				if(goodsID == string.Empty || goodsID == bean.goodsID)
 				{
-					b3 = true;
+					idMatches = true;
 				}
 
-				if(b1 == true && b2 == true && b3 == true)
+				if(kindMatches == true && subKindMatches == true && idMatches == true)
 				{
 					result.Add(bean);
 				}

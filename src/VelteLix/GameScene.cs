@@ -745,8 +745,8 @@ namespace VelteLix
                 
                 // A hit role is dropped half of the time, turning the shot into a miss. That miss
                 // still goes to readySkill through the else branch.
-                float aaa = MathUtil.random(0, 1);
-                if (aaa < 0.5f)
+                float roll = MathUtil.random(0, 1);
+                if (roll < 0.5f)
                 {
                     hitRole = null;
                 }
