@@ -32,14 +32,14 @@ public class AchieveView : ITouchSlidePanelView
         float x = startX / CsGUI.XRate;
         float y = startY / CsGUI.YRate;
         GUI.DrawTexture(CsGUI.CRect(x, y, 701, 130), panel.texSingleAchieve);
-        Texture icon = panel.GetAchieveIcon((int)achieve.Image);
+        Texture icon = panel.GetAchieveIcon(achieve.Image);
         if (icon != null)
         {
             GUI.DrawTexture(CsGUI.CRect(x + 10, y + 10, 110, 110), icon);
         }
         GUI.Label(CsGUI.CRect(x + 135, y + 10, 400, 40), achieve.Name, panel.achieveStyle);
         GUI.Label(CsGUI.CRect(x + 135, y + 50, 400, 40), achieve.Des);
-        for (int i = 0; i < (int)achieve.Level; i++)
+        for (int i = 0; i < achieve.Level; i++)
         {
             GUI.DrawTexture(CsGUI.CRect(x + 560 + i * 30, y + 10, 30, 30), panel.texStar);
         }

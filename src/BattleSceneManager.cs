@@ -74,7 +74,7 @@ public class BattleSceneManager : MonoBehaviour
 	{
 		battleSceneUIGo = Instantiate(Resources.Load("Battle/UI/BattleSceneUI_MainCamera") as GameObject) as GameObject;
 		
-		playerData = GameObject.Find("GlobalData").GetComponent<GlobalPlayerInfo>() as GlobalPlayerInfo;
+		playerData = GameObject.Find("GlobalData").GetComponent<GlobalPlayerInfo>();
 		if (AstarPath.active != null)
 		{
 		}
@@ -160,7 +160,7 @@ public class BattleSceneManager : MonoBehaviour
 		_killZombieTimer.addEventListener(Events.TIMER, killZombieTick);
 		_killZombieTimer.start();
 
-		playerController = player.GetComponent<SinglePlayerController>() as SinglePlayerController;
+		playerController = player.GetComponent<SinglePlayerController>();
 		if (playerController == null)
 		{
 			playerController = player.AddComponent<SinglePlayerController>() as SinglePlayerController;
@@ -171,7 +171,7 @@ public class BattleSceneManager : MonoBehaviour
 			playerController.enableAutoMoveFaceDir = false;
 		}
 		
-		LocalPlayerImp controllerImp = player.GetComponent<LocalPlayerImp>() as LocalPlayerImp;
+		LocalPlayerImp controllerImp = player.GetComponent<LocalPlayerImp>();
 		if (controllerImp == null)
 		{
 			controllerImp = player.AddComponent<LocalPlayerImp>() as LocalPlayerImp;
@@ -182,7 +182,7 @@ public class BattleSceneManager : MonoBehaviour
 		player.GetComponent<PadInput>().ShowUI = false;
 		player.GetComponent<PadInput>().enabled = false;
 		player.GetComponent<SpecialSkillGUI>().ShowUI = false;
-		SceneTalkID talkRole = player.GetComponent<SceneTalkID>() as SceneTalkID;
+		SceneTalkID talkRole = player.GetComponent<SceneTalkID>();
 		if (talkRole != null)
 		{
 			talkRole.removeRole();
@@ -288,7 +288,7 @@ public class BattleSceneManager : MonoBehaviour
 		}
 		
 		//移除子弹配置
-		PlayerBuffManager buffManager = player.GetComponent<PlayerBuffManager>() as PlayerBuffManager;
+		PlayerBuffManager buffManager = player.GetComponent<PlayerBuffManager>();
 		buffManager.RemoveAllBuffIcon();
 		
 		Debug.Log("change gun : gunID:" + gunId + " gun.id:" + newGun.id + " gun.atkRate:" + newGun.atkRate[0]);
@@ -300,8 +300,8 @@ public class BattleSceneManager : MonoBehaviour
 			Debug.Log("rolego is null, modelName:" + charName);
 			return null;
 		}
-		CharacterStatus oldCharStatus = player.GetComponent<CharacterStatus>() as CharacterStatus;
-		CharacterStatus newCharStatus = roleGo.GetComponent<CharacterStatus>() as CharacterStatus;
+		CharacterStatus oldCharStatus = player.GetComponent<CharacterStatus>();
+		CharacterStatus newCharStatus = roleGo.GetComponent<CharacterStatus>();
 		if (newCharStatus != null)
 		{
 			newCharStatus.gamingCharData.gunID = gunId;
@@ -309,8 +309,8 @@ public class BattleSceneManager : MonoBehaviour
 			newCharStatus.refreshScale();
 		}
 		
-		PlayerMovementMoter oldMoter = player.GetComponent<PlayerMovementMoter>() as PlayerMovementMoter;
-		PlayerMovementMoter newMoter = roleGo.GetComponent<PlayerMovementMoter>() as PlayerMovementMoter;
+		PlayerMovementMoter oldMoter = player.GetComponent<PlayerMovementMoter>();
+		PlayerMovementMoter newMoter = roleGo.GetComponent<PlayerMovementMoter>();
 		newMoter.WalkSpeed = oldMoter.WalkSpeed;
 		newMoter.IsActive = oldMoter.IsActive;	
 		newMoter.turnDamp = oldMoter.turnDamp;
@@ -339,14 +339,14 @@ public class BattleSceneManager : MonoBehaviour
 		
 		roleGo.GetComponent<SpecialSkillGUI>().ShowUI = player.GetComponent<SpecialSkillGUI>().ShowUI;
 		
-		SceneTalkID oldTalkRole = player.GetComponent<SceneTalkID>() as SceneTalkID;
+		SceneTalkID oldTalkRole = player.GetComponent<SceneTalkID>();
 		if (oldTalkRole != null)
 		{
 			oldTalkRole.removeRole();
 			oldTalkRole.playerController = null;
 		}
 		
-		SceneTalkID newTalkRole = roleGo.GetComponent<SceneTalkID>() as SceneTalkID;
+		SceneTalkID newTalkRole = roleGo.GetComponent<SceneTalkID>();
 		if (newTalkRole != null)
 		{
 			newTalkRole.removeRole();
@@ -530,7 +530,7 @@ public class BattleSceneManager : MonoBehaviour
 		yield return StartCoroutine(SceneTalkManager.instance.waitingTaskPause());
 		if (player != null)
 		{
-			playerController = player.GetComponent<SinglePlayerController>() as SinglePlayerController;
+			playerController = player.GetComponent<SinglePlayerController>();
 			if (playerController != null)
 			{
 				playerController.enableAutoMoveFaceDir = true;
@@ -543,7 +543,7 @@ public class BattleSceneManager : MonoBehaviour
 		case GamePlayMode.KillZombie:
 			GetComponent<KillZombieModeController>().enabled = true;
 			yield return new WaitForSeconds(spawnDealy);
-			waveSpawner = spawnManager.GetComponent<ZombieWaveSpawn>() as ZombieWaveSpawn;
+			waveSpawner = spawnManager.GetComponent<ZombieWaveSpawn>();
 			waveSpawner.StartSpawner(spawnManager.gameObject.AddComponent<LocalSpawnZombieImp>() as LocalSpawnZombieImp);
 			break;
 		case GamePlayMode.Endless:
@@ -552,51 +552,51 @@ public class BattleSceneManager : MonoBehaviour
 			// Endless mode checks zombie icons every 2 s, starting after 1.5 s. It has no time-out
 			// coroutine.
 			InvokeRepeating("CheckIsZombieNearby", 1.5f, 2f);
-			endlessSpawner = spawnManager.GetComponent<ZombieEndlessWaveSpawn>() as ZombieEndlessWaveSpawn;
+			endlessSpawner = spawnManager.GetComponent<ZombieEndlessWaveSpawn>();
 			endlessSpawner.StartSpawner(spawnManager.gameObject.AddComponent<LocalSpawnZombieImp>() as LocalSpawnZombieImp);
 			break;
 		case GamePlayMode.Escape:
 			GetComponent<EscapeModeController>().enabled = true;
 			yield return new WaitForSeconds(spawnDealy);
-			continuousSpawner = spawnManager.GetComponent<ZombieContinuousSpawn>() as ZombieContinuousSpawn;
+			continuousSpawner = spawnManager.GetComponent<ZombieContinuousSpawn>();
 			continuousSpawner.StartSpawner();
 			break;
 		case GamePlayMode.Defend:
 			GetComponent<DefendModeController>().enabled = true;
 			yield return new WaitForSeconds(spawnDealy);
-			attackSpawner = spawnManager.GetComponent<ZombieAttackSpawn>() as ZombieAttackSpawn;
+			attackSpawner = spawnManager.GetComponent<ZombieAttackSpawn>();
 			attackSpawner.StartSpawner();
 			break;
 		case GamePlayMode.Collect:
 			Debug.Log("current mode  collect");
 			GetComponent<CollectModeController>().enabled = true;
 			yield return new WaitForSeconds(spawnDealy);
-			continuousSpawner = spawnManager.GetComponent<ZombieContinuousSpawn>() as ZombieContinuousSpawn;
+			continuousSpawner = spawnManager.GetComponent<ZombieContinuousSpawn>();
 			continuousSpawner.StartSpawner();
 			break;
 		case GamePlayMode.Gather:
 			Debug.Log("current mode  Gather");
 			GetComponent<GatherModeController>().enabled = true;
 			yield return new WaitForSeconds(spawnDealy);
-			continuousSpawner = spawnManager.GetComponent<ZombieContinuousSpawn>() as ZombieContinuousSpawn;
+			continuousSpawner = spawnManager.GetComponent<ZombieContinuousSpawn>();
 			continuousSpawner.StartSpawner();
 			break;
 		case GamePlayMode.DestroyObj:
 			GetComponent<DestroyModeController>().enabled = true;
 			yield return new WaitForSeconds(spawnDealy);
-			continuousSpawner = spawnManager.GetComponent<ZombieContinuousSpawn>() as ZombieContinuousSpawn;
+			continuousSpawner = spawnManager.GetComponent<ZombieContinuousSpawn>();
 			continuousSpawner.StartSpawner();
 			break;
 		case GamePlayMode.Survival:
 			GetComponent<SurvivalModeController>().enabled = true;
 			yield return new WaitForSeconds(spawnDealy);
-			continuousSpawner = spawnManager.GetComponent<ZombieContinuousSpawn>() as ZombieContinuousSpawn;
+			continuousSpawner = spawnManager.GetComponent<ZombieContinuousSpawn>();
 			continuousSpawner.StartSpawner();
 			break;
 		case GamePlayMode.KillBoss:
 			GetComponent<BossModeController>().enabled = true;
 			yield return new WaitForSeconds(spawnDealy);
-			bossSpawner = spawnManager.GetComponent<ZombieBossSpawn>() as ZombieBossSpawn;
+			bossSpawner = spawnManager.GetComponent<ZombieBossSpawn>();
 			bossSpawner.StartSpawn();
 			break;
 		}
@@ -920,7 +920,7 @@ public class BattleSceneManager : MonoBehaviour
 			return;
 		}
 		
-		PlayerController playerController = player.GetComponent<PlayerController>() as PlayerController;
+		PlayerController playerController = player.GetComponent<PlayerController>();
 		if (playerController != null && !playerController.isMain) 
 		{
 			return;
@@ -1009,7 +1009,7 @@ public class BattleSceneManager : MonoBehaviour
 		Transform playerTrans = player.transform;
 		foreach (GameObject g in golds)
 		{
-			Gold goldScript = g.GetComponent<Gold>() as Gold;
+			Gold goldScript = g.GetComponent<Gold>();
 			if (goldScript == null)
 			{
 				continue;
@@ -1309,7 +1309,7 @@ public class BattleSceneManager : MonoBehaviour
 		Transform playerTrans = player.transform;
 		foreach (GameObject g in golds)
 		{
-			Gold goldScript = g.GetComponent<Gold>() as Gold;
+			Gold goldScript = g.GetComponent<Gold>();
 			if (goldScript == null)
 			{
 				continue;

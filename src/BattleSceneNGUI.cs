@@ -480,7 +480,7 @@ public class BattleSceneNGUI : MonoBehaviour {
 		// The time scale is reset, since WaitForSeconds does not advance while it is 0.
 		Time.timeScale = 1f;
 		// get camera's script
-		BattleSceneNGUI nguiScript = (BattleSceneNGUI)Camera.mainCamera.GetComponent<BattleSceneNGUI>();
+		BattleSceneNGUI nguiScript = Camera.mainCamera.GetComponent<BattleSceneNGUI>();
 		
 		// kill all zombies
 		yield return new WaitForSeconds(0.1f);

@@ -469,17 +469,17 @@ public class EnableSelectHero : MonoBehaviour {
     /// </summary>
     /// <param name="isLock"></param>
     private void LockChangeBtnState(bool isLock) {
-        ((BoxCollider)btnWordShop.transform.parent.gameObject.GetComponent<BoxCollider>()).enabled = !isLock;
-        ((BoxCollider)btnWordGun.transform.parent.gameObject.GetComponent<BoxCollider>()).enabled = !isLock;
-        ((BoxCollider)btnWordAttribut.transform.parent.gameObject.GetComponent<BoxCollider>()).enabled = !isLock;
-        ((BoxCollider)btnWordSkill.transform.parent.gameObject.GetComponent<BoxCollider>()).enabled = !isLock;
-        ((BoxCollider)btnWordStart.transform.parent.gameObject.GetComponent<BoxCollider>()).enabled = !isLock;
-        ((BoxCollider)btnEndLess.transform.parent.gameObject.GetComponent<BoxCollider>()).enabled = !isLock;
+        btnWordShop.transform.parent.gameObject.GetComponent<BoxCollider>().enabled = !isLock;
+        btnWordGun.transform.parent.gameObject.GetComponent<BoxCollider>().enabled = !isLock;
+        btnWordAttribut.transform.parent.gameObject.GetComponent<BoxCollider>().enabled = !isLock;
+        btnWordSkill.transform.parent.gameObject.GetComponent<BoxCollider>().enabled = !isLock;
+        btnWordStart.transform.parent.gameObject.GetComponent<BoxCollider>().enabled = !isLock;
+        btnEndLess.transform.parent.gameObject.GetComponent<BoxCollider>().enabled = !isLock;
         // The unlock button exists only while the shown hero is locked. The other buttons lose
         // their colliders instead, so they stay visible but cannot be clicked.
         btnUnLock.transform.parent.gameObject.SetActive(isLock);
 
-        ((UITexture)heroLockTexture.GetComponent<UITexture>()).enabled = isLock;
+        heroLockTexture.GetComponent<UITexture>().enabled = isLock;
         if (isLock) {
             ((UISprite)btnWordStart.transform.parent.gameObject.GetComponentInChildren<UISprite>()).spriteName = "btn_common_down";
             ((UISprite)btnEndLess.transform.parent.gameObject.GetComponentInChildren<UISprite>()).spriteName = "btn_common_down";
@@ -488,19 +488,19 @@ public class EnableSelectHero : MonoBehaviour {
             ((UISprite)btnWordGun.transform.parent.gameObject.GetComponentInChildren<UISprite>()).spriteName = "weapon_down";
             ((UISprite)btnWordAttribut.transform.parent.gameObject.GetComponentInChildren<UISprite>()).spriteName = "train_down";
             ((UISprite)btnWordSkill.transform.parent.gameObject.GetComponentInChildren<UISprite>()).spriteName = "skill_down";
-            ((UILabel)get.GetComponent<UILabel>()).enabled = true;
+            get.GetComponent<UILabel>().enabled = true;
             // This tests the id of the hero on display, set in SettingUnLockCondition.
             if (shownHeroID == 2) { //章鱼
-                ((UITexture)RTexture.GetComponent<UITexture>()).enabled = false;
-                ((UILabel)where.GetComponent<UILabel>()).enabled = false;
+                RTexture.GetComponent<UITexture>().enabled = false;
+                where.GetComponent<UILabel>().enabled = false;
             } else {
-                ((UITexture)RTexture.GetComponent<UITexture>()).enabled = true;
-                ((UILabel)where.GetComponent<UILabel>()).enabled = true;
+                RTexture.GetComponent<UITexture>().enabled = true;
+                where.GetComponent<UILabel>().enabled = true;
             }
         } else {
-            ((UILabel)get.GetComponent<UILabel>()).enabled = false;
-            ((UITexture)RTexture.GetComponent<UITexture>()).enabled = false;
-            ((UILabel)where.GetComponent<UILabel>()).enabled = false;
+            get.GetComponent<UILabel>().enabled = false;
+            RTexture.GetComponent<UITexture>().enabled = false;
+            where.GetComponent<UILabel>().enabled = false;
             ((UISprite)btnWordStart.transform.parent.gameObject.GetComponentInChildren<UISprite>()).spriteName = "btn_common_up";
             ((UISprite)btnEndLess.transform.parent.gameObject.GetComponentInChildren<UISprite>()).spriteName = "btn_common_up";
 

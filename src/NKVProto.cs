@@ -969,7 +969,7 @@ public class INTER_RoomInfo : WitMarshalData
         // the count first and then loops over it, so the two methods must keep this layout in
         // step.
         rhsOS.Write((uint)m_vUser.Count);
-	    for (int i = 0; i < (int)m_vUser.Count; ++i)
+	    for (int i = 0; i < m_vUser.Count; ++i)
 	    {
 	        rhsOS.Write(m_vUser[i]);
 	    }

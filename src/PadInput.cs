@@ -81,7 +81,7 @@ public class PadInput : MonoBehaviour
 				GameObject player = CommonFunction.getMainPlayer();
 				if (player == null)
 					return null;
-				playerController = player.GetComponent<PlayerController>() as PlayerController;
+				playerController = player.GetComponent<PlayerController>();
 			}
 			return playerController;
 		}

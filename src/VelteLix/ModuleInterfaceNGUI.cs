@@ -182,8 +182,8 @@ namespace VelteLix
                 return;
             }
 
-            float __viewW = (float)Screen.width;
-            float __viewH = (float)Screen.height;
+            float __viewW = Screen.width;
+            float __viewH = Screen.height;
             float __viewRatio = __viewW / __viewH;
             float __menuContainerRatio = GameConstants.normalScreenW / GameConstants.normalScreenH;
             float __menuContainerW;
