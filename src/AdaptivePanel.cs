@@ -8,8 +8,8 @@ public class AdaptivePanel : MonoBehaviour
         UIPanel panel = GetComponent<UIPanel>();
         Vector4 rate = panel.clipRange;
 
-        rate.z *= Screen.width / 1024f;
-        rate.w *= Screen.height / 768f;
+        rate.z *= Screen.width / CsGUI.DesignWidth;
+        rate.w *= Screen.height / CsGUI.DesignHeight;
 
         if (enableStretch)
         {

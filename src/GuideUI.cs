@@ -177,10 +177,10 @@ public class GuideUI : MonoBehaviour
 		{
 			// Four buttons around the hole catch every press that misses it.
 			Rect hole = maskHoleRect;
-			GUI.Button(CsGUI.CRect(0, 0, 1024, hole.y), string.Empty, maskStyle);
-			GUI.Button(CsGUI.CRect(0, hole.yMax, 1024, 768 - hole.yMax), string.Empty, maskStyle);
+			GUI.Button(CsGUI.CRect(0, 0, CsGUI.DesignWidth, hole.y), string.Empty, maskStyle);
+			GUI.Button(CsGUI.CRect(0, hole.yMax, CsGUI.DesignWidth, CsGUI.DesignHeight - hole.yMax), string.Empty, maskStyle);
 			GUI.Button(CsGUI.CRect(0, hole.y, hole.x, hole.height), string.Empty, maskStyle);
-			GUI.Button(CsGUI.CRect(hole.xMax, hole.y, 1024 - hole.xMax, hole.height), string.Empty, maskStyle);
+			GUI.Button(CsGUI.CRect(hole.xMax, hole.y, CsGUI.DesignWidth - hole.xMax, hole.height), string.Empty, maskStyle);
 		}
 
 		if (flashFinger && Mathf.Repeat(Time.realtimeSinceStartup, 0.6f) > 0.45f)
