@@ -92,7 +92,7 @@ public class ItemShowcaseView : ITouchSlidePanelView
         if (item != null)
         {
             // Item 2007 gets a centred buy button and, further down, no equip button.
-            if(itemData[i].ItemID == 2007)
+            if(itemData[i].ItemID == PlayerItemSkill.HealthPotionID)
             {
                 if (GUI.Button(CsGUI.CRect(posX + 67, posY + 195, 120, 65), commonData.scripts.GetScript("Buy"), commonData.buyItemStyle) && buttonActive)
                 {
@@ -159,7 +159,7 @@ public class ItemShowcaseView : ITouchSlidePanelView
                     break;
                 }
             }
-            if(item.itemID != 2007)
+            if(item.itemID != PlayerItemSkill.HealthPotionID)
             {
                 if (GUI.Button(CsGUI.CRect(posX + 125, posY + 195, 110, 65), commonData.scripts.GetScript(isEquipped ? 13 : 1), commonData.operateItemStyle) && buttonActive)
                 {

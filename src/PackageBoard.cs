@@ -58,7 +58,7 @@ public  class PackageBoard
 	{
         // Null and item 2007 are ignored; a replaced occupant leaves itemList so it is no longer
         // drawn.
-        if (item != null && item.ID!= 2007)
+        if (item != null && item.ID!= PlayerItemSkill.HealthPotionID)
         {
             if (itemSet[placeList[placeIndex]] != null)
             {
@@ -250,7 +250,7 @@ public  class PackageBoard
 				else if (item.ID>1000)
 				{
 					//catch 2007 火箭助力, 因为这个在物品中, 但是要放到角色中的
-					if(item.ID != 2007) 
+					if(item.ID != PlayerItemSkill.HealthPotionID) 
                         PlayerStoreData.Instance.itemPackage[i] = item.ID;
 				}
 			}

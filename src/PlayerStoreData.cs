@@ -1216,7 +1216,7 @@ public class PlayerStoreData
 				PlayerStoreData.Instance.itemPackage[i]=-1;
 			}
             // Item 2007 is always taken out of its slot, whatever its count.
-            if (item != null && item.itemID == 2007)
+            if (item != null && item.itemID == PlayerItemSkill.HealthPotionID)
             {
                 PlayerStoreData.Instance.itemPackage[i] = -1;
             }

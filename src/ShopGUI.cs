@@ -1182,7 +1182,7 @@ public class ShopGUI : MonoBehaviour
 		else if(boardID == Board.ITEM_RECOMMENDCHEESS)
 		{
 			category = ShopCategory.Package;
-			selectedItemID = 2006;
+			selectedItemID = PlayerItemSkill.DecoyID;
 			// This opens the item showcase on page 1 with item 2006 selected.
 			itemShowcasePanel.CurrentIndex = 1;
 		}

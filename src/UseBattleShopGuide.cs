@@ -23,7 +23,7 @@ public class UseBattleShopGuide: GuideProcessBase {
 			Camera.mainCamera.GetComponent<BattleSceneNGUI>().UIInteractive[3].enabled = true;
 			Camera.mainCamera.GetComponent<GuideUI>().ShowFingerGuide(new Rect(430,720,160,48), FingerShowType.PointDown, StaticGameScripts.GetSceneScript("Guide").GetScript("GuideFingerTip5"), true, false);
 			// add tutorial item
-			PlayerStoreData.Instance.BuyItem(2002,5);
+			PlayerStoreData.Instance.BuyItem(PlayerItemSkill.AdrenalineID,5);
 			// unload item
 			int item = PlayerStoreData.Instance.itemPackage[0];
 			// -1 marks an empty slot; slot 0 is always cleared so the tutorial item is not already
@@ -34,7 +34,7 @@ public class UseBattleShopGuide: GuideProcessBase {
 			}
 			item = PlayerStoreData.Instance.itemPackage[1];
 			// Slot 1 is cleared only when it holds item 2002, the item just given above.
-			if(item == 2002){
+			if(item == PlayerItemSkill.AdrenalineID){
 				PlayerStoreData.Instance.itemPackage[1] = -1;
 				CommonFunction.getMainPlayer(false).GetComponent<SpecialSkillGUI>().UnloadItemSkill(1, item);
 			}

@@ -17,7 +17,7 @@ public class UseHealthBagGuide : GuideProcessBase {
 			Camera.mainCamera.GetComponent<GuideUI>().ShowFingerGuide(new Rect(0, 325, 125, 125), FingerShowType.PointLeft, StaticGameScripts.GetSceneScript("Guide").GetScript("GuideFingerTip9-1"), true, false);		
 
 			// Grants one of item 2007 so the highlighted button has something to use.
-			PlayerStoreData.Instance.BuyItem(2007,1);
+			PlayerStoreData.Instance.BuyItem(PlayerItemSkill.HealthPotionID,1);
 			// Main panel events are switched off, so the collider enabled below is what lets the
 			// item button take the tap.
 			Camera.mainCamera.GetComponent<BattleSceneNGUI>().EnableMainPanelEvent = false;

@@ -266,7 +266,7 @@ namespace Game.Tests
             PlayerStoreData.Instance.BuyItem(PlayerItemSkill.RagePotionID, 1);
             PlayerStoreData.Instance.itemPackage[0] = PlayerItemSkill.RagePotionID;
             // The lure, sold for diamonds, none in stock.
-            PlayerStoreData.Instance.itemPackage[1] = 2006;
+            PlayerStoreData.Instance.itemPackage[1] = PlayerItemSkill.DecoyID;
             BattleSceneManager battle = StartBattle(101);
             Weapon weapon = battle.player.GetComponent<Weapon>();
             ItemButton button = null;
@@ -277,7 +277,7 @@ namespace Game.Tests
                 {
                     button = b;
                 }
-                if (b.itemSkillID == 2006)
+                if (b.itemSkillID == PlayerItemSkill.DecoyID)
                 {
                     lure = b;
                 }
