@@ -88,7 +88,7 @@ public class GuideManager
     // 进入战斗场景
     public void OnEnterBattleScene()
     {
-        if (PlayerStoreData.Instance.maxFinishedMapID == 0 && PlayerStoreData.Instance.HasGuide(0))
+        if (PlayerStoreData.Instance.maxFinishedMapID == 0 && PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.BattlePlayOperation))
         {
             this.RegisterGuideProcess(GuideIdentifier.BattlePlayOperation);
         }
@@ -98,13 +98,13 @@ public class GuideManager
     public bool OnEnterSelectHeroScene()
     {
 		bool result = true;
-        if (PlayerStoreData.Instance.maxFinishedMapID > 100 && PlayerStoreData.Instance.HasGuide(1) && 
+        if (PlayerStoreData.Instance.maxFinishedMapID > 100 && PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.EnterShopOperation) && 
                 PlayerStoreData.Instance.Gold >= 400 && !PlayerStoreData.Instance.HasGun(21))
         {
             this.RegisterGuideProcess(GuideIdentifier.EnterShopOperation);
 			result = false;
         }
-        else if (PlayerStoreData.Instance.maxFinishedMapID > 101 && PlayerStoreData.Instance.HasGuide(2) && 
+        else if (PlayerStoreData.Instance.maxFinishedMapID > 101 && PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.BuySkillOperation) && 
                     PlayerStoreData.Instance.Gold > 200 &&
                      !(PlayerStoreData.Instance.SelectedChar.HasSkill(5001) ||
                      PlayerStoreData.Instance.SelectedChar.HasSkill(5006) ||
@@ -114,14 +114,14 @@ public class GuideManager
 			this.RegisterGuideProcess(GuideIdentifier.BuySkillOperation);
 			result = false;
         }
-        else if (PlayerStoreData.Instance.maxFinishedMapID > 102 && PlayerStoreData.Instance.HasGuide(6) && 
+        else if (PlayerStoreData.Instance.maxFinishedMapID > 102 && PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.UpgradeWeapon) && 
                                         PlayerStoreData.Instance.Gold >= 200 && 
                                         PlayerStoreData.Instance.HasGun(21))
         {
             this.RegisterGuideProcess(GuideIdentifier.UpgradeWeapon);
 			result = false;
         }
-        else if (PlayerStoreData.Instance.maxFinishedMapID > 201 && PlayerStoreData.Instance.HasGuide(7) && 
+        else if (PlayerStoreData.Instance.maxFinishedMapID > 201 && PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.LearnInnate) && 
                  PlayerStoreData.Instance.Gold >= 200 && PlayerStoreData.Instance.Level >= 4 && 
                  PlayerStoreData.Instance.GetInnateLvl(6001) == 0)
         {
@@ -228,11 +228,11 @@ public class GuideManager
     
 	public void OnSpawnZombieWave(int sceneID,int waveIndex)
 	{
-		if(sceneID == 101 && waveIndex == 1 && PlayerStoreData.Instance.HasGuide(3))	
+		if(sceneID == 101 && waveIndex == 1 && PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.DamageItem))	
 		{
 			this.RegisterGuideProcess(GuideIdentifier.DamageItem);
 		}
-		else if(sceneID == 101 && waveIndex == 2 && PlayerStoreData.Instance.HasGuide(4)) 
+		else if(sceneID == 101 && waveIndex == 2 && PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.CollectItem)) 
 		{
 			this.RegisterGuideProcess(GuideIdentifier.CollectItem);
 		}
@@ -241,7 +241,7 @@ public class GuideManager
 
     public void OnEnterGuideBattleShopTrigger()
     {
-		if(PlayerStoreData.Instance.HasGuide(5))
+		if(PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.UseBattleShop))
 		{
 			this.RegisterGuideProcess(GuideIdentifier.UseBattleShop);
 		}
@@ -268,7 +268,7 @@ public class GuideManager
 	
 	public void OnUseItem(int itemID)
 	{
-        if (itemID == 2002)
+        if (itemID == PlayerItemSkill.AdrenalineID)
         {
             GuideProcessBase guide = GuideManager.Instance.GetGuide(GuideIdentifier.UseBattleShop);
             if (guide != null)
@@ -276,7 +276,7 @@ public class GuideManager
                 guide.OnOperationComplete();
             }
         }
-        else if (itemID == 2007)
+        else if (itemID == PlayerItemSkill.HealthPotionID)
         {
 			GuideProcessBase guide = GuideManager.Instance.GetGuide(GuideIdentifier.UseHealthBag);
             if (guide != null)
@@ -312,7 +312,7 @@ public class GuideManager
     //进入复活引导
     public void OnPlayerDeath()
     {
-        if (PlayerStoreData.Instance.HasGuide(8))
+        if (PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.UseResurrection))
         {
             RegisterGuideProcess(GuideIdentifier.UseResurrection);
         }
@@ -329,7 +329,7 @@ public class GuideManager
     //进入使用血包引导
     public void OnPlayerEndangered()
     {
-        if (PlayerStoreData.Instance.HasGuide(9))
+        if (PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.UseHealthBag))
         {
             RegisterGuideProcess(GuideIdentifier.UseHealthBag);
         }

@@ -723,7 +723,7 @@ public static class StaticGameData
     public static MapData GetMapData(int mapId)
     {
         // Map 1101 is always the first map of the last scene, whatever the scene count is.
-        if (mapId == 1101)
+        if (mapId == CsConst.EndlessModeMapiD)
         {
             return SceneDatas[SceneDatas.Count - 1].maps[0];
         }
