@@ -70,7 +70,6 @@ public class EnableSelectHero : MonoBehaviour {
     public UIImageButton jalvoliaAbout;
     public UITexture heroLockTexture;
     public GameObject roleRotationContainer;//角色旋转容器
-    private int shownHeroID; //当前显示的英雄id
 
     void Awake() {
         // The battle camera survives into this scene. Its loading mask is disabled and the static
@@ -489,8 +488,8 @@ public class EnableSelectHero : MonoBehaviour {
             ((UISprite)btnWordAttribut.transform.parent.gameObject.GetComponentInChildren<UISprite>()).spriteName = "train_down";
             ((UISprite)btnWordSkill.transform.parent.gameObject.GetComponentInChildren<UISprite>()).spriteName = "skill_down";
             get.GetComponent<UILabel>().enabled = true;
-            // This tests the id of the hero on display, set in SettingUnLockCondition.
-            if (shownHeroID == 2) { //章鱼
+            // This tests the id of the hero on display, which HeroHome keeps.
+            if (GetComponent<HeroHome>().HeroId == 2) { //章鱼
                 RTexture.GetComponent<UITexture>().enabled = false;
                 where.GetComponent<UILabel>().enabled = false;
             } else {
@@ -587,7 +586,6 @@ public class EnableSelectHero : MonoBehaviour {
     /// <param name="heroId"></param>
     /// <returns></returns>
     private void SettingUnLockCondition(int heroId) {
-        shownHeroID = heroId;
         // Hero 2 shows only a text condition; hero 1 shows no condition at all.
         if (heroId == 2) {
             get.transform.localPosition = new Vector3(25, 0, 0);
