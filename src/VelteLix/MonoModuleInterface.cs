@@ -16,8 +16,6 @@ namespace VelteLix
 		private MonoUIInterface _view;
 		private bool _aniShow = false;
 		private float _aniShowDelay = 0.26f;
-		private int _pendingHide = 0;
-		private int _staleHide = 0;
 		public bool animationShow
 		{
 			get{
@@ -135,7 +133,7 @@ namespace VelteLix
 		/// </summary>
 		public virtual void show() {
 			_isShow = true;
-			_staleHide = _pendingHide;
+			BatchManager.instance.removeTask(new Dispatcher.Method(animationShowComplete));
 			GameObjectUtil.show(_view.gameObject);
 			if(_audioPlayer != null){
 				_audioPlayer.play();
@@ -162,7 +160,7 @@ namespace VelteLix
 		/// <summary>
 		/// With animation, the window stays visible and isShow stays true until
 		/// animationShowComplete runs about 0.31 s later (0.26 + 0.05); a second show in that gap
-		/// makes the pending task skip.
+		/// cancels the pending task.
 		/// </summary>
 		public virtual void hide() {
 			if(_audioPlayer != null){
@@ -179,7 +177,6 @@ namespace VelteLix
 				Vector3 loc = _view.gameObject.transform.localPosition;
 				loc.y = GameConstants.normalScreenH;
 				TweenPosition.Begin(_view.gameObject, _aniShowDelay, loc);
-				_pendingHide++;
 				BatchManager.instance.addTask(null, animationShowComplete, _aniShowDelay + 0.05f);
 			}
 			// The back callback runs once, right away, even while the slide-out is still running,
@@ -194,11 +191,6 @@ namespace VelteLix
 		
 		private void animationShowComplete(Events evt)
 		{
-			_pendingHide--;
-			if(_staleHide > 0){
-				_staleHide--;
-				return;
-			}
 			GameObjectUtil.hide(_view.gameObject);
 			Vector3 loc = _view.gameObject.transform.localPosition;
 			loc.x = 0;
