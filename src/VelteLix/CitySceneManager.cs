@@ -1459,12 +1459,9 @@ namespace VelteLix
 				Debug.Log("SceneManager already have go: " + tempGo.name);
 			}
 
-			sceneBuildingBean = GameUtil.getBuildBean(tempGo);
 			// The current position is recorded as the last server position, so placement alone
 			// does not count as a later move.
 			sceneBuildingBean.oldServerPos = tempGo.transform.position;
-
-			sceneBuildingBean.level = level;
 
 			shopGoodsListBean = GameUtil.getGoodsListBeanByID(goodsID);
 
