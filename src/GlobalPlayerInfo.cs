@@ -224,7 +224,6 @@ public class GlobalPlayerInfo : MonoBehaviour{
         infoMessageStyle.richText = true;
         infoMessageStyle.wordWrap = true;
 
-        GetComponent<SoundFXController>().Volume = MusicVol;
         CsConst.RefreshNotificationPush();
        
         if(Instance.payChannel == IAPPlugin.MobileJDPay)
@@ -255,8 +254,9 @@ public class GlobalPlayerInfo : MonoBehaviour{
                     }
                 }
             }
-            GetComponent<SoundFXController>().Volume = MusicVol;
         }
+        // Applied after the channel's music switch may have changed the settings.
+        GetComponent<SoundFXController>().Volume = MusicVol;
     }
 
     void OnEnable() {
