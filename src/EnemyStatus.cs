@@ -233,10 +233,10 @@ public class EnemyStatus : DamagableObject
 	/// </summary>
 	public bool ApplyBulletDamage(float dmg, UnityEngine.Vector3 bulletDir)
 	{
-		currentHealth -= dmg;
-		// After the subtraction, only health that was still left counts toward the knockback
+		// Before the subtraction, only health that was still left counts toward the knockback
 		// total, so overkill damage is not accumulated.
 		dmgAccum += (dmg > currentHealth ?currentHealth : dmg);
+		currentHealth -= dmg;
 		// Hit-back happens only when the bullet comes from the front (within about 37 degrees),
 		// accumulated damage exceeds onHitDmg, and the zombie is not being born. The total then
 		// resets to zero.
