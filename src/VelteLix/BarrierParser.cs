@@ -34,9 +34,9 @@ namespace VelteLix
 			foreach(XmlElement xe in childNodeList){
 				foreach(XmlElement ogre in xe){
 					barrierWaveBean = new BarrierWaveBean();
-					waveList.Add(barrierWaveBean);
 					groupList = barrierWaveBean.groupList;
 					if(ogre.Name.ToLower() == "wave"){
+						waveList.Add(barrierWaveBean);
 						barrierWaveBean.delay = StringUtil.chgFloat(StringUtil.chgSpace(ogre.Attributes["delay"].Value));
 						parserGroup(barrierBean,groupList,ogre.ChildNodes);
 					}  
