@@ -216,12 +216,10 @@ namespace VelteLix {
                     }
                 }
             }
-            // An item is only added to _sort when its placement order differs from its precomputed
-            // depth; the rest get no z update in this pass.
-            if (_depth != obj.depth) {
-                obj.sortIndex = _depth;
-                _sort.Add(obj);
-            }
+            // Every placed item goes to _sort in placement order, since the z pass renumbers the
+            // whole list.
+            obj.sortIndex = _depth;
+            _sort.Add(obj);
             _count++;
             _depth++;
         }
