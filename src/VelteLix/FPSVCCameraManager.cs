@@ -94,7 +94,7 @@ namespace VelteLix {
 		}
 		
 		private void touchMoveStartEvent (Events evt){
-			if(evt == null || evt.data == null || _followCameraRole.isDead || _followCameraRole.sprite == null){
+			if(evt == null || evt.data == null || _followCameraRole == null || _followCameraRole.isDead || _followCameraRole.sprite == null){
 				return;
 			}
 			
@@ -119,7 +119,7 @@ namespace VelteLix {
 
 		
 		private void touchMoveEvent (Events evt){
-			if(evt == null || evt.data == null || _followCameraRole.isDead || _followCameraRole.sprite == null || !_touchMoving)
+			if(evt == null || evt.data == null || _followCameraRole == null || _followCameraRole.isDead || _followCameraRole.sprite == null || !_touchMoving)
 			{
 				return;
 			}

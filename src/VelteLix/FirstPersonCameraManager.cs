@@ -42,8 +42,7 @@ public class FirstPersonCameraManager : EventDispatcher {
 	}
 	
 	private void init() {
-		// _followTarget is never assigned in this class before init runs, so these calls depend on
-		// how FirstPersonFollow behaves as a field.
+		_followTarget = GameData.camera.GetComponent<FirstPersonFollow>();
 		_followTarget.stop = true;
 		_followTarget.mouseTest = false;
 		_followTarget.refresh(_rotationX, _rotationY);
@@ -126,9 +125,8 @@ public class FirstPersonCameraManager : EventDispatcher {
 		}
 		Vector2 screenPos = (Vector2)evt.data.get("screenPos");
 
-		// _followCameraRole is used without a null check, so setFollowCameraRole must be called
-		// before a drag starts.
-		if (!_followCameraRole.isDead) {
+		// stop clears the role, so a drag before setFollowCameraRole is called again moves nothing.
+		if (_followCameraRole != null && !_followCameraRole.isDead) {
 			_followTarget.target = _followCameraRole.sprite.getTransform();
 			_followTarget.stop = false;
 		}
