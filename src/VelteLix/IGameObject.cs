@@ -512,7 +512,7 @@ namespace VelteLix
                     tmpPos.z = _transform.position.z;
                     // 怪物的y值比较特殊，不能取原点Y，而是中心点Y
                     tmpPos.y = _rect.height / 2.0f;
-                    return _transform.position;
+                    return tmpPos;
 				}
 				return Vector3.zero;
 			}set {
