@@ -116,6 +116,20 @@ namespace VelteLix
 		{
 			try
 			{		
+				// This object's enter-frame listeners are kept in the Tick map, so they are found
+				// there by the object their method belongs to.
+				ArrayList frameList = (ArrayList)Tick.instance._eventMap.get(Events.ENTER_FRAME);
+				if(id != "Tick" && frameList != null)
+				{
+					for(int f = frameList.Count - 1; f >= 0; f--)
+					{
+						EventBean frameBean = (EventBean)frameList[f];
+						if(frameBean != null && frameBean.method != null && frameBean.method.Target == this)
+						{
+							Tick.instance.removeEventListener(Events.ENTER_FRAME, frameBean.method);
+						}
+					}
+				}
 				ArrayList keyList = _eventMap.getKeyList();
 				if(keyList == null)
 				{
