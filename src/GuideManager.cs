@@ -47,6 +47,9 @@ public class GuideManager
 			case GuideIdentifier.BattlePlayOperation:
 				guides.Add(guideID,new BattleOperationGuide(this));
 				break;
+            case GuideIdentifier.EnterShopOperation:
+                guides.Add(guideID, new EnterShopGuide(this));
+                break;
             case GuideIdentifier.BuySkillOperation:
                 guides.Add(guideID, new BuySkillGuide(this));
                 break;
