@@ -509,12 +509,16 @@ namespace VelteLix{
 			//----清理现有的显示列表----
 			_combineMesh.clear();
 			
-			for(int i=0;i<_colliderList.Count;i++){
-				go = (GameObject)_colliderList[i];
-				if(go == null){continue;}
-				GamePool.instance.gcGameObject(go);
+			// The border colliders are rebuilt only while isCreateWalkbale is set, so only then are
+			// the old ones given back.
+			if(_isCreateWalkbale){
+				for(int i=0;i<_colliderList.Count;i++){
+					go = (GameObject)_colliderList[i];
+					if(go == null){continue;}
+					GamePool.instance.gcGameObject(go);
+				}
+				_colliderList.Clear();
 			}
-			_colliderList.Clear();
 
 			
 			for(int i=0;i<_arrayW;i++){
