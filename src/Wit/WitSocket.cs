@@ -114,6 +114,7 @@ namespace Wit
         }
         else
         {
+          if (pState == null) { pState = new WitAsyncConnectArgs(); }
           m_sSocket.BeginConnect(sAddr.GetEP(), new AsyncCallback(this.ConnectCallback), pState);
         }
       }
