@@ -219,10 +219,10 @@ public class LoginGiftManager :MonoBehaviour{
     }
     public void CilckGetGain()
     {
-        CommonFunction.ShowSuccess(StaticGameScripts.GetSceneScript("Shop").GetScript("BuyGetPriceSuccess"));
         StartCoroutine(CheckNetwork.Instance.Check());
         if (CheckNetwork.Instance.Available)
         {
+            CommonFunction.ShowSuccess(StaticGameScripts.GetSceneScript("Shop").GetScript("BuyGetPriceSuccess"));
             currGift.AwardAndSyncData(characterItems);
             Debug.Log("开始同步");
             currGift.DayBtnState = DayBtnState.HasReward;
