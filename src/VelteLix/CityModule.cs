@@ -916,6 +916,21 @@ namespace VelteLix
 			
 			CitySceneManager.instance.addSendStatusTask (tmpGo, ServerEditorBean.REMOVE);
 			
+			// Removing the building under upgrade also frees the upgrade slot, as its completion
+			// would.
+			if (_levelUpMapID != string.Empty && CitySceneManager.instance.findGo (_levelUpMapID) == tmpGo) {
+				
+				_levelUpCountDownTimer.stop ();
+				
+				_levelUpTime = 0;
+				
+				_levelUpMapID = string.Empty;
+				
+				NGUIUtils.setButtonEnabled (_root.SpeedUpButton, false);
+				
+				CityAIManager.instance.levelUpComplete ();
+			}
+			
 			CitySceneManager.instance.removeGameObject (tmpGo);
 			
 			_selectGo = null;
