@@ -62,18 +62,18 @@ namespace VelteLix
 				GameObjectUtil.show(_go);
 			}
 
-			// Aim at the target before the restart below, so the new burst already points the
-			// right way.
-			if(_targetTransform != null)
-			{
-				lookAt(_targetTransform.position);
-			}
 			// Deactivate first so Active() restarts the effect from the beginning, even if it was
 			// already playing.
 			_xffect.DeActive();
 			if(_bondTransform != null)
 			{
 				_transform.position = _bondTransform.position + _offset;
+			}
+			// Aim at the target from the bond position, before the restart below, so the new
+			// burst already points the right way.
+			if(_targetTransform != null)
+			{
+				lookAt(_targetTransform.position);
 			}
 
 			_xffect.Active();
