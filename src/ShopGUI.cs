@@ -1026,10 +1026,10 @@ public class ShopGUI : MonoBehaviour
 		DragableSkill skillNow = new DragableSkill(skillData, skillData.SkillType == 1);
 		int num = 0;
 		// Type 1 skills go into slots 2–4 and other skills into slots 0–1. The first slot holding
-		// an ID below 5000 is used. If none is free, num ends at 5 or 2 and is passed on as is.
+		// an ID below 5000 is used. If none is free, the last slot of the type (4 or 1) is replaced.
 		if(skillData.SkillType == 1) {
 			num = 2;
-			for(; num<5; num++) 
+			for(; num<4; num++) 
 			{
 				if(PlayerStoreData.Instance.SelectedChar.outfit.currentSkill[num] < 5000) {
 					break;
@@ -1039,7 +1039,7 @@ public class ShopGUI : MonoBehaviour
 		}
 		else {
 			num = 0;
-			for(; num<2; num++)
+			for(; num<1; num++)
 			{
 				if(PlayerStoreData.Instance.SelectedChar.outfit.currentSkill[num] < 5000) {
 					break;
