@@ -1249,8 +1249,8 @@ namespace VelteLix
         }
         /// <summary>
         /// Sends every stand entry to the server as six strings: id, standMapID, level, x, y
-        /// (ground z) and gunGoodsID. With no entries nothing is sent, so clearing the last soldier
-        /// is not sent from here.
+        /// (ground z) and gunGoodsID. Only the player's own list, which showDefence takes from
+        /// mainRole, is sent, even when empty, so clearing the last soldier reaches the server.
         /// </summary>
         public void sendStandToServer()
         {
@@ -1258,7 +1258,7 @@ namespace VelteLix
 
             List<string[]> list = null;
             string[] arr = null;
-            if (_standShiBingList == null || _standShiBingList.Count == 0)
+            if (_standShiBingList == null || _standShiBingList != GameData.mainRole.defenceShiBingList)
             {
                 return;
             }
