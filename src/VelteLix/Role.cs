@@ -351,7 +351,7 @@ public class Role:EventDispatcher{
 		}
 		
 		// HP is taken from the level tables only on the first start. A level of 0 or a missing row
-		// yields 0 maxHP.
+		// keeps the configured HP of the role's xml.
 		if(_isInitRole == false) {
 			_isInitRole = true;
 			maxHP = getXMLHpValue();
@@ -360,7 +360,7 @@ public class Role:EventDispatcher{
 	}
 	
 	private float getXMLHpValue() {
-		float hp = 0;
+		float hp = _xml.hp;
 		int level = 0;
 		if(this.isMain == true){
 			level = GameData.mainRole.level;
