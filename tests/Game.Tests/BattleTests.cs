@@ -790,6 +790,22 @@ namespace Game.Tests
             Assert.Equal(life - 50, status.currentHealth, 3);
         }
 
+        [Fact]
+        public void AFrontHitOfMostOfAZombiesLifeKnocksItBack()
+        {
+            BattleSceneManager battle = StartBattle(101);
+            GameObject zombie = null;
+            Assert.True(Play(() => (zombie = HuntingZombie(battle)) != null, 600));
+            EnemyStatus status = zombie.GetComponent<EnemyStatus>();
+            ZombieAIStateController ai = zombie.GetComponent<ZombieAIStateController>();
+            Assert.True(status.data.OnHitDmgPer < 0.9f && ai.HasState(ZombieState.HitBack));
+
+            // Nine tenths of its full life: more than the knockback needs, though less than what is left after it.
+            Assert.False(status.ApplyBulletDamage(status.currentHealth * 0.9f, -zombie.transform.forward));
+
+            Assert.True(RunUntil(() => ai.CurrentState == ZombieState.HitBack, 5));
+        }
+
         // The map fails at the time-out of a non-endless map.
         private void TimeOut(int mapID)
         {

@@ -344,6 +344,88 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DefenderTakenAwayAgainIsSentAsAnEmptySaveDefenceSolider()
+        {
+            ShiBingBean bears = new ShiBingBean();
+            bears.gunGoodsID = "SB1001";
+            bears.level = 1;
+            bears.count = 2;
+            GameData.mainRole.shiBingList = new List<ShiBingBean> { bears };
+            ShowHomeCity(Building("M1", "S1003", 41, 71));
+            CityBuildingManager.instance.showBuidling();
+            Assert.True(UICamera.Click(MenuItem("士兵")));
+            EngineLoop.Frame();
+            Assert.True(UICamera.Click(MenuItem("雪域熊人")));
+            Tap(new Vector3(51f, 0f, 81f));
+            Assert.Equal(1, bears.defenceCount);
+
+            // The "空" entry, then a tap on the soldier's body (the art's collider), takes it away.
+            GameData.mainRole.defenceShiBingList[0].role.sprite.unityGO.AddComponent<BoxCollider>();
+            Assert.True(UICamera.Click(MenuItem("空")));
+            Tap(new Vector3(51f, 0f, 81f));
+            Assert.Equal(0, bears.defenceCount);
+            Assert.False(CityBuildingManager.instance.buildingBackButtonClick());
+
+            Assert.True(RunUntil(() => server.Received.Contains("save_defence_solider")));
+            SaveDefenceSoliderSendBean order = (SaveDefenceSoliderSendBean)server.Orders[server.Received.IndexOf("save_defence_solider")];
+            Assert.True(order.defenceShiBingList == null || order.defenceShiBingList.Count == 0);
+            Assert.Empty(GameData.mainRole.defenceShiBingList);
+        }
+
+        [Fact]
+        public void HousesResidentWithNoLevelStartsWithTheHpOfItsRoleTable()
+        {
+            // As MinFangAI makes it: a role with no soldier entry, so no level.
+            Role resident = new Role("R_LaoFuRen", SceneManager.instance.getCurrentSceneGO());
+            resident.start();
+
+            Assert.Equal(50f, resident.maxHP);
+            Assert.Equal(50f, resident.hp);
+        }
+
+        [Fact]
+        public void RolesAimPointIsTheMiddleOfItsBody()
+        {
+            Role bear = Soldier("SB1001", GameConstants.defence, 50f, 54f);
+            // The model's body, as the art gives it: two high, standing on the ground.
+            BoxCollider body = bear.sprite.unityGO.AddComponent<BoxCollider>();
+            body.size = new Vector3(1f, 2f, 1f);
+            body.center = new Vector3(0f, 1f, 0f);
+
+            Assert.Equal(new Vector3(50f, 1f, 54f), bear.sprite.rolePosition);
+        }
+
+        [Fact]
+        public void EffectBoundToAPointAimsFromThereAtItsTarget()
+        {
+            EffectPlayer effect = new EffectPlayer("e_penxue");
+            Transform bond = new GameObject("bond").transform;
+            bond.position = new Vector3(10f, 0f, 0f);
+            Transform target = new GameObject("target").transform;
+            target.position = new Vector3(10f, 0f, 10f);
+            effect.bondTransform = bond;
+            effect.targetTransform = target;
+
+            effect.play();
+
+            Assert.Equal(new Vector3(10f, 0f, 0f), effect.go.transform.position);
+            Assert.Equal(Vector3.forward, effect.go.GetComponent<Xft.XffectComponent>().DirectionAxis);
+        }
+
+        [Fact]
+        public void FlatSpriteWhoseGridDepthEqualsItsPlaceIsGivenItsZ()
+        {
+            // A sprite on the grid's first cell, whose grid depth is 0, the first place.
+            GameObject sprite = new GameObject("sprite");
+            sprite.transform.position = new Vector3(0f, 0f, 999f);
+            sprite.AddComponent<BuildingDepth2D>().libBean = new Scene2DLibBean();
+
+            EngineLoop.Run(10);
+
+            Assert.Equal(GameConstants.depthW, sprite.transform.position.z);
+        }
+
+        [Fact]
         public void TaxButtonCollectsTheBuildingsMoneyWithGcTaxAndChangeTaxSetsTheTax()
         {
             // A house holding 30 gold not yet collected.
@@ -392,6 +474,31 @@ namespace Game.Tests
             Assert.NotNull(CitySceneManager.instance.findGo("M1"));
             Assert.Equal(2, GameUtil.getBuildBean(CitySceneManager.instance.findGo("M1")).level);
             Assert.StartsWith("update#M1#", Assert.Single(Orders<UpSceneStatusSendBean>()[0].list));
+        }
+
+        [Fact]
+        public void RemovingTheBuildingUnderUpgradeLetsAnotherBuildingUpgrade()
+        {
+            GameData.mainRole.level = 2;
+            GameData.mainRole.goldMoney = 1000;
+            // An upgrade under way, as BuildingList hands it on before the buildings are placed.
+            CityModule.instance.setLevelUpInfo("M1", TimeUtil.serverTimeMillis());
+            ShowHomeCity(Building("M1", "S1003", 41, 71), Building("M2", "S1003", 51, 61));
+            Assert.True(UICamera.Click(((CityView)CityModule.instance.view).CityBuildingButton.gameObject));
+            EngineLoop.Frame();
+            PushLevelUpView menu = (PushLevelUpView)PushLevelUpModule.instance.view;
+
+            Tap(new Vector3(41f, 0f, 71f));
+            Assert.True(UICamera.Click(menu.DeleteButton.gameObject));
+            EngineLoop.Frame();
+            Assert.True(UICamera.Click("YesButton"));
+            EngineLoop.Run(3);
+            Tap(new Vector3(51f, 0f, 61f));
+            Assert.True(UICamera.Click(menu.LevelUpButton.gameObject));
+            EngineLoop.Frame();
+            Assert.True(UICamera.Click("YesButton"));
+
+            Assert.True(RunUntil(() => Orders<UpSceneStatusSendBean>().Exists(order => order.list.Exists(row => row.StartsWith("update#M2#"))), 90));
         }
 
         [Fact]

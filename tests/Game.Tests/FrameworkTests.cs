@@ -70,6 +70,33 @@ namespace Game.Tests
             Assert.False(timer.running);
         }
 
+        [Fact]
+        public void RemoveAllEventsAlsoStopsTheEnterFrameListenersThatTheTickKeeps()
+        {
+            StartMainTick();
+            Timer timer = new Timer(100, 0);
+            timer.start();
+            EngineLoop.Run(30);
+            int count = timer.currentCount;
+            Assert.True(count > 0);
+
+            timer.removeAllEvents();
+            EngineLoop.Run(30);
+
+            Assert.Equal(count, timer.currentCount);
+        }
+
+        [Fact]
+        public void BarrierKeepsOnlyItsWaveSectionsAsWaves()
+        {
+            BarrierBean barrier = new BarrierParser().parserBarrier("<barriers><barrier name=\"B\">"
+                + "<wave delay=\"5\"><group name=\"R_XueYuXiongRen\" count=\"2\" outDelay=\"1\"/></wave>"
+                + "<boss/></barrier></barriers>");
+
+            BarrierWaveBean wave = Assert.IsType<BarrierWaveBean>(Assert.Single(barrier.waveList));
+            Assert.Equal(5f, wave.delay);
+        }
+
         // The handlers answer through windows, which open under the scene's Anchor.
         private void ConnectToServer()
         {

@@ -108,6 +108,7 @@ namespace Game.Tests
             Assert.Equal(1, PlayerStoreData.Instance.GetItemNum(2002));
             Assert.Equal(2, PlayerStoreData.Instance.itemsList.Count);
             Assert.Equal(1, PlayerStoreData.Instance.specSignCount);
+            Assert.True(Logged("Success: " + StaticGameScripts.GetSceneScript("Shop").GetScript("BuyGetPriceSuccess")));
             Assert.Equal(PlayerStoreData.Instance.Gold.ToString(), GameObject.Find("Money_NUM").GetComponent<UILabel>().text);
             Assert.False(gift.btnGet.activeSelf);
             Click("btnClose");
@@ -135,8 +136,26 @@ namespace Game.Tests
 
             Assert.Equal(gold, PlayerStoreData.Instance.Gold);
             Assert.Equal(0, PlayerStoreData.Instance.specSignCount);
+            Assert.False(Logged("Success: " + StaticGameScripts.GetSceneScript("Shop").GetScript("BuyGetPriceSuccess")));
             Assert.Null(GameObject.Find("EveryDayGain_old"));
             Assert.Equal(StaticGameScripts.GetSceneScript("SignPanel").GetScript("warnNotLine"), Panel<TishiPanelCenter>().content.text);
+        }
+
+        [Fact]
+        public void HeroScreenAfterTheFirstMapWithGoldForAGunStartsTheShopGuide()
+        {
+            SetStatic(typeof(GuideManager), "_instance");
+            SceneTable.Start("SelectHero");
+            EngineLoop.Run(5);
+            PlayerStoreData.Instance.maxFinishedMapID = 101;
+            PlayerStoreData.Instance.Gold = 400;
+            GuideUI tips = GuideUI.Instance;
+
+            Assert.False(GuideManager.Instance.OnEnterSelectHeroScene());
+
+            Assert.NotNull(GuideManager.Instance.GetGuide(GuideIdentifier.EnterShopOperation));
+            Assert.False(PlayerStoreData.Instance.HasGuide((int)GuideIdentifier.EnterShopOperation));
+            Assert.True(tips.IsShowingBoard);
         }
 
         [Fact]

@@ -59,6 +59,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void FirstPersonCameraTakesTheMainCamerasFollowerAndADragAfterARestartHasNoRoleToMove()
+        {
+            FirstPersonFollow follow = GameData.camera.gameObject.AddComponent<FirstPersonFollow>();
+            FirstPersonCameraManager camera = FirstPersonCameraManager.instance;
+            Assert.True(follow.stop);
+            camera.moveEnabled = true;
+            camera.start();
+            camera.stop();
+            camera.start();
+
+            Events drag = new Events();
+            drag.type = Events.TOUCH_MOVE_START;
+            drag.data.put("screenPos", new Vector2(100f, 100f));
+            TouchControl.instance.dispatch(drag);
+            EngineLoop.Frame();
+
+            Assert.False(Logged("Object reference not set"));
+            Assert.True(follow.stop);
+
+            // The joystick's first-person camera, on the same drag.
+            FPSVCFollowTarget joystickFollow = GameData.camera.gameObject.AddComponent<FPSVCFollowTarget>();
+            FPSVCCameraManager.instance.start();
+            FPSVCCameraManager.instance.stop();
+            FPSVCCameraManager.instance.start();
+            drag.data.put("touchIndex", 0);
+            TouchControl.instance.dispatch(drag);
+            drag.type = Events.TOUCH_MOVE;
+            TouchControl.instance.dispatch(drag);
+            EngineLoop.Frame();
+
+            Assert.False(Logged("Object reference not set"));
+            Assert.True(joystickFollow.stop);
+        }
+
+        [Fact]
         public void PlazaDummyTappedStartsThePractice()
         {
             PlazaModule plaza = PlazaModule.instance;

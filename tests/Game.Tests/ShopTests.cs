@@ -232,6 +232,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SkillEquippedWithItsSlotsFullTakesTheLastSlotOfItsType()
+        {
+            // Skill bar places 0 and 1 hold type 0 skills, 2 to 4 type 1 skills; all are full.
+            int[] bar = PlayerStoreData.Instance.SelectedChar.outfit.currentSkill;
+            new int[] { 5003, 5009, 5001, 5002, 5006 }.CopyTo(bar, 0);
+            OpenShop();
+
+            shop.EquipSkill(5007);
+            shop.EquipSkill(5008);
+
+            Assert.Equal(new int[] { 5003, 5008, 5001, 5002, 5007 }, bar);
+        }
+
+        [Fact]
         public void DiamondPackThroughThePayAgentStaysUnpaid()
         {
             OpenShop();

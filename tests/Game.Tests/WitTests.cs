@@ -187,5 +187,26 @@ namespace Game.Tests
       Assert.Equal("room599", pRecvd.m_sRoomInfo[599].m_sRoomName);
       Assert.Equal(599, pRecvd.m_sRoomInfo[599].m_iMap);
     }
+
+    [Fact]
+    public void ConnectWithoutAStateStillReportsItsResult()
+    {
+      Socket sListen = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+      sListen.Bind(new WitIpAddress("127.0.0.1", 0).GetEP());
+      sListen.Listen(1);
+      int iPort = ((IPEndPoint)sListen.LocalEndPoint).Port;
+
+      WitSocket pClient = new WitSocket();
+      Assert.True(pClient.InitTcpClient(new WitIpAddress("127.0.0.1", iPort)));
+      WitAsyncConnectArgs pResult = null;
+      ManualResetEventSlim sConnected = new ManualResetEventSlim();
+      pClient.ConnectCB = pArgs => { pResult = pArgs; sConnected.Set(); };
+      pClient.Connect(new WitIpAddress("127.0.0.1", iPort));
+
+      Assert.True(sConnected.Wait(TimeSpan.FromSeconds(10)));
+      Assert.True(pResult.Success, pResult.Msg);
+      pClient.Close();
+      sListen.Close();
+    }
   }
 }
