@@ -244,17 +244,7 @@ namespace VelteLix
 				// Once the completion is sent, the timer stops and the upgrade slot is cleared.
 				// This lets another building start an upgrade and stops the completion from being
 				// sent again on the next tick.
-				_levelUpCountDownTimer.stop ();
-				
-				_levelUpTime = 0;
-				
-				_levelUpMapID = string.Empty;
-				
-				_root.LeaveTime.text = "00:00";
-				
-				NGUIUtils.setButtonEnabled (_root.SpeedUpButton, false);
-				
-				CityAIManager.instance.levelUpComplete ();
+				freeLevelUp ();
 				
 			} else {
 				
@@ -264,6 +254,22 @@ namespace VelteLix
 				
 				GameObjectUtil.show(_root.SpeedUpPanel.gameObject);
 			}
+		}
+
+		private void freeLevelUp ()
+		{
+			
+			_levelUpCountDownTimer.stop ();
+			
+			_levelUpTime = 0;
+			
+			_levelUpMapID = string.Empty;
+			
+			_root.LeaveTime.text = "00:00";
+			
+			NGUIUtils.setButtonEnabled (_root.SpeedUpButton, false);
+			
+			CityAIManager.instance.levelUpComplete ();
 		}
 
 		public override void show ()
@@ -920,15 +926,7 @@ namespace VelteLix
 			// would.
 			if (_levelUpMapID != string.Empty && CitySceneManager.instance.findGo (_levelUpMapID) == tmpGo) {
 				
-				_levelUpCountDownTimer.stop ();
-				
-				_levelUpTime = 0;
-				
-				_levelUpMapID = string.Empty;
-				
-				NGUIUtils.setButtonEnabled (_root.SpeedUpButton, false);
-				
-				CityAIManager.instance.levelUpComplete ();
+				freeLevelUp ();
 			}
 			
 			CitySceneManager.instance.removeGameObject (tmpGo);
