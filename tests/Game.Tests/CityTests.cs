@@ -313,8 +313,8 @@ namespace Game.Tests
             Assert.Equal(new string[] { "0#0", "14#20", "15#20", "14#21", "15#21" }, order.list);
         }
 
-        [Fact]
-        public void DefenderPlacedFromTheSoldierMenuIsSentInSaveDefenceSolider()
+        // A player with two bears (雪域熊人) hired places one from the soldier menu at (51, 81).
+        private ShiBingBean PlaceBearFromTheSoldierMenu()
         {
             ShiBingBean bears = new ShiBingBean();
             bears.gunGoodsID = "SB1001";
@@ -329,6 +329,13 @@ namespace Game.Tests
             Assert.True(UICamera.Click(MenuItem("雪域熊人")));
             Tap(new Vector3(51f, 0f, 81f));
             Assert.Equal(1, bears.defenceCount);
+            return bears;
+        }
+
+        [Fact]
+        public void DefenderPlacedFromTheSoldierMenuIsSentInSaveDefenceSolider()
+        {
+            ShiBingBean bears = PlaceBearFromTheSoldierMenu();
             Assert.DoesNotContain("save_defence_solider", server.Received);
             Assert.False(CityBuildingManager.instance.buildingBackButtonClick());
 
@@ -346,18 +353,7 @@ namespace Game.Tests
         [Fact]
         public void DefenderTakenAwayAgainIsSentAsAnEmptySaveDefenceSolider()
         {
-            ShiBingBean bears = new ShiBingBean();
-            bears.gunGoodsID = "SB1001";
-            bears.level = 1;
-            bears.count = 2;
-            GameData.mainRole.shiBingList = new List<ShiBingBean> { bears };
-            ShowHomeCity(Building("M1", "S1003", 41, 71));
-            CityBuildingManager.instance.showBuidling();
-            Assert.True(UICamera.Click(MenuItem("士兵")));
-            EngineLoop.Frame();
-            Assert.True(UICamera.Click(MenuItem("雪域熊人")));
-            Tap(new Vector3(51f, 0f, 81f));
-            Assert.Equal(1, bears.defenceCount);
+            ShiBingBean bears = PlaceBearFromTheSoldierMenu();
 
             // The "空" entry, then a tap on the soldier's body (the art's collider), takes it away.
             GameData.mainRole.defenceShiBingList[0].role.sprite.unityGO.AddComponent<BoxCollider>();
